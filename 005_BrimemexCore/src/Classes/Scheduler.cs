@@ -1,0 +1,6 @@
+namespace Brimemex.Core.Classes
+{
+    internal class Scheduler
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace Brimemex.Transactions.Controls
+{
+    public partial class TransactionsList : UserControl
+    {
+    }
+}
