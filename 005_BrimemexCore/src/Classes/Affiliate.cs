@@ -24,7 +24,7 @@ namespace Brimemex.Core.Classes
         public static bool SelectAffiliate()
         {
             var context = new DatabaseContext();
-            Search searchContact = new Search();
+            Forms.Search searchContact = new Forms.Search();
             searchContact.Heading = "Select an Affiliate";
             searchContact.DB = context;
             searchContact.SearchText = "Name";
@@ -66,7 +66,7 @@ namespace Brimemex.Core.Classes
             }
 
             var context = new DatabaseContext();
-            Search searchContact = new Search();
+            Forms.Search searchContact = new Forms.Search();
             searchContact.Heading = "Select an Affiliate";
             searchContact.DB = context;
             searchContact.SearchText = "Name";

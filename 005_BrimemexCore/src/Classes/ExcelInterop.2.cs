@@ -59,7 +59,7 @@ public static partial class ExcelInterop
             {
                 DatabaseContext db = new DatabaseContext();
                 long firstInvoiceID = invoiceIDs[0];
-                Invoice firstInvoice = await db.Invoices.FindAsync(firstInvoiceID);
+                Entities.Invoice firstInvoice = await db.Invoices.FindAsync(firstInvoiceID);
                 string outputFile = "";
                 string friendlyPrefix = await Clients.CreateFriendlyFilePrefixAsync(firstInvoice.InvoiceID);
                 string blobFolder = await Clients.CreateBLOBFolderName(firstInvoice.InvoiceID);
@@ -73,7 +73,6 @@ public static partial class ExcelInterop
                 fi = new FileInfo(Helpers.CreateFileFromReportTemplateBLOB(reportTemplate));
                 var guid = Guid.NewGuid().ToString("N");
 
-                OfficeOpenXml.ExcelPackage.LicenseContext = LicenseContext.Commercial;
 
                 using (ExcelPackage p = new ExcelPackage(fi))
                 {
@@ -360,7 +359,7 @@ public static partial class ExcelInterop
                                         if (storedField == "UID")
                                         {
 
-                                            Invoice singleInvoice = await db.Invoices.FirstOrDefaultAsync(i => i.InvoiceID == invoiceID);
+                                            Entities.Invoice singleInvoice = await db.Invoices.FirstOrDefaultAsync(i => i.InvoiceID == invoiceID);
 
                                             if (singleInvoice != null)
                                             {
@@ -377,7 +376,7 @@ public static partial class ExcelInterop
                                         {
 
 
-                                            Invoice singleInvoice = await db.Invoices.FirstOrDefaultAsync(i => i.InvoiceID == invoiceID);
+                                            Entities.Invoice singleInvoice = await db.Invoices.FirstOrDefaultAsync(i => i.InvoiceID == invoiceID);
 
                                             if (singleInvoice != null)
                                             {
@@ -397,7 +396,7 @@ public static partial class ExcelInterop
                                         else if (storedField == "DOC#")
                                         {
 
-                                            Invoice singleInvoice = await db.Invoices.FirstOrDefaultAsync(i => i.InvoiceID == invoiceID);
+                                            Entities.Invoice singleInvoice = await db.Invoices.FirstOrDefaultAsync(i => i.InvoiceID == invoiceID);
 
                                             if (singleInvoice != null)
                                             {
@@ -409,7 +408,7 @@ public static partial class ExcelInterop
                                         }
                                         else if (storedField == "GEOLOCATION")
                                         {
-                                            Invoice singleInvoice = await db.Invoices.FirstOrDefaultAsync(i => i.InvoiceID == invoiceID);
+                                            Entities.Invoice singleInvoice = await db.Invoices.FirstOrDefaultAsync(i => i.InvoiceID == invoiceID);
                                             if (singleInvoice != null)
                                             {
                                                 if (singleInvoice.Photo != null)
@@ -423,7 +422,7 @@ public static partial class ExcelInterop
                                         }
                                         else if (storedField == "CATEGORY")
                                         {
-                                            Invoice singleInvoice = await db.Invoices.FirstOrDefaultAsync(i => i.InvoiceID == invoiceID);
+                                            Entities.Invoice singleInvoice = await db.Invoices.FirstOrDefaultAsync(i => i.InvoiceID == invoiceID);
                                             if (singleInvoice != null)
                                             {
                                                 if (singleInvoice.Photo != null)
@@ -436,7 +435,7 @@ public static partial class ExcelInterop
                                         else if (storedField == "CAUSE")
                                         {
 
-                                            Invoice singleInvoice = await db.Invoices.FirstOrDefaultAsync(i => i.InvoiceID == invoiceID);
+                                            Entities.Invoice singleInvoice = await db.Invoices.FirstOrDefaultAsync(i => i.InvoiceID == invoiceID);
                                             if (singleInvoice != null)
                                             {
                                                 if (singleInvoice.Photo != null)
@@ -449,7 +448,7 @@ public static partial class ExcelInterop
                                         else if (storedField == "DESCRIPTION")
                                         {
 
-                                            Invoice singleInvoice = await db.Invoices.FirstOrDefaultAsync(i => i.InvoiceID == invoiceID);
+                                            Entities.Invoice singleInvoice = await db.Invoices.FirstOrDefaultAsync(i => i.InvoiceID == invoiceID);
                                             if (singleInvoice != null)
                                             {
                                                 if (singleInvoice.Photo != null)
@@ -634,7 +633,7 @@ public static partial class ExcelInterop
             {
                 DatabaseContext db = new DatabaseContext();
                 long firstInvoiceID = invoiceIDs[0];
-                Invoice firstInvoice = await db.Invoices.FindAsync(firstInvoiceID);
+                Entities.Invoice firstInvoice = await db.Invoices.FindAsync(firstInvoiceID);
                 string outputFile = "";
 
                 string friendlyPrefix = await Clients.CreateFriendlyFilePrefixAsync(firstInvoice.InvoiceID);
@@ -674,7 +673,6 @@ public static partial class ExcelInterop
                 FileInfo fi;
                 fi = new FileInfo(Helpers.CreateFileFromReportTemplateBLOB(reportTemplate));
                 var guid = Guid.NewGuid().ToString("N");
-                OfficeOpenXml.ExcelPackage.LicenseContext = LicenseContext.Commercial;
 
 
 
@@ -786,7 +784,6 @@ public static partial class ExcelInterop
                 var guid = Guid.NewGuid().ToString("N");
 
 
-                OfficeOpenXml.ExcelPackage.LicenseContext = LicenseContext.Commercial;
 
                 var tempFolder = Path.GetTempPath();
                 string outputFile = tempFolder + "DataOnly-" + guid + ".xlsx";

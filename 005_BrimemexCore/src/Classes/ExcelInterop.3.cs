@@ -17,14 +17,7 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using static Brimemex.Core.Classes.BLOB;
 using static Brimemex.Core.Classes.Clients;
-using TP = Brimemex.Core.Entities.TransactionProperty;
-using static Brimemex.Core.Classes.Translator;
-using static Brimemex.Core.Classes.RevJson;
-using Device = Brimemex.Core.Entities.Device;
-using Element = Brimemex.Core.Entities.Element;
-using ThirdParty = Brimemex.Core.Entities.ThirdParty;
 using static Brimemex.Core.Classes.Helpers;
-using Reference = Brimemex.Core.Entities.Reference;
 
 namespace Brimemex.Core.Classes
 {
@@ -97,7 +90,6 @@ namespace Brimemex.Core.Classes
 
                         var guid = Guid.NewGuid().ToString("N");
 
-                        ExcelPackage.LicenseContext = LicenseContext.Commercial;
 
                         using (var p = new ExcelPackage(file))
                         {
@@ -180,7 +172,7 @@ namespace Brimemex.Core.Classes
                                         }
 
                                         // compute the col number
-                                        var sampleCol = ExcelColumnNameToNumber(_sampleCol);
+                                        var sampleCol = TextToNumber(_sampleCol);
 
                                         foreach (var group in subGroup)
                                         {
@@ -214,7 +206,7 @@ namespace Brimemex.Core.Classes
                                     }
 
                                     //remove template placeholders from all page
-                                    var sampleCol2 = ExcelColumnNameToNumber(_sampleCol);
+                                    var sampleCol2 = TextToNumber(_sampleCol);
 
                                     //loop ranges to find //if A28 == {{SampleNumber}}
                                     foreach (var section in sectionSplitter)

@@ -45,7 +45,7 @@ namespace Brimemex.Core.Classes
                     long firstInvoiceID = invoiceIDs[0];
                     // The first invoice decides the file prefix, the storage folder, the header
                     // cells and the limit lookups for all selected invoices.
-                    Invoice firstInvoice = await db.Invoices.FindAsync(firstInvoiceID);
+                    Entities.Invoice firstInvoice = await db.Invoices.FindAsync(firstInvoiceID);
                     string fullFilePath = "";
 
                     string friendlyPrefix = await Clients.CreateFriendlyFilePrefixAsync(firstInvoice.InvoiceID);
@@ -77,7 +77,6 @@ namespace Brimemex.Core.Classes
                     }
 
                     //open template and assign cells
-                    ExcelPackage.LicenseContext = LicenseContext.Commercial;
                     // The package is opened on the temporary template copy and disposed when the
                     // block ends, after the save and upload.
                     using (ExcelPackage p = new ExcelPackage(templateFile))
@@ -461,7 +460,7 @@ namespace Brimemex.Core.Classes
                                             Dictionary<string, string> invoiceDictionary = await Invoice.CreateInvoiceDictionary(invoiceID);
                                             // The invoice can be null. Every fixed-key branch
                                             // below checks for that before writing.
-                                            Invoice invoice = await db.Invoices.FirstOrDefaultAsync(i => i.InvoiceID == invoiceID);
+                                            Entities.Invoice invoice = await db.Invoices.FirstOrDefaultAsync(i => i.InvoiceID == invoiceID);
 
                                             //columns
                                             foreach (KeyValuePair<string, int> kvp in columnDictionary)

@@ -330,7 +330,7 @@ namespace Brimemex.Core.Classes
 
                 // The same invoice is fetched on every iteration. FindAsync returns the tracked
                 // entity after the first load.
-                Invoice invoice = await db.Invoices.FindAsync(invoiceID);
+                Entities.Invoice invoice = await db.Invoices.FindAsync(invoiceID);
                 if(invoice != null)
                 {
                     // When the invoice has a photo, its description replaces every row's
@@ -574,7 +574,7 @@ namespace Brimemex.Core.Classes
         /// <param name="signatureText"></param>
         /// <returns></returns>
         public static async Task<ExcelWorksheet> PopulateCellsFromInvoiceUsingTokensV2(ExcelPackage p, ExcelWorksheet ws, ReportTemplate reportTemplate, long invoiceID, bool isDebug
-            , Dictionary<string, string> dictionary, string signatureURL, int signatureRowOffset, string signatureText, string group)
+            , Dictionary<string, string> dictionary, string signatureURL, int signatureRowOffset, string signatureText, string group = "")
         {
 
             DatabaseContext db = new DatabaseContext();
@@ -582,7 +582,7 @@ namespace Brimemex.Core.Classes
             // Replaces tokens using the key/value map from CreateTransactionDictionary instead of
             // raw transactions. The map is keyed by token text as written in the template,
             // case-sensitively.
-            Invoice invoice = await db.Invoices.FindAsync(invoiceID);
+            Entities.Invoice invoice = await db.Invoices.FindAsync(invoiceID);
 
             // Limit markers come from the same group as the token map. A numeric value whose key
             // is in this map shows "BDL" or "BQL" instead of the number.
@@ -815,7 +815,7 @@ namespace Brimemex.Core.Classes
 
             DatabaseContext db = new DatabaseContext();
 
-            Invoice invoice = await db.Invoices.FindAsync(invoiceID);
+            Entities.Invoice invoice = await db.Invoices.FindAsync(invoiceID);
 
             // getTransactions and invoice are loaded but not used by the replacement loop.
             List<Transaction> getTransactions = await db.Transactions.Where(t => t.Invoice.InvoiceID == invoiceID && !t.IsDeleted).OrderBy(o => o.DisplayOrder).ToListAsync();

@@ -629,7 +629,7 @@ namespace Brimemex.Core.Classes
                 var signatureStream = new MemoryStream(signatureWeb.DownloadData(signatureURL));
                 // The drawing is always named "Signature", so only one signature can be added to a
                 // sheet.
-                var pic = ws.Drawings.AddPicture("Signature", signatureStream);
+                var pic = ws.Drawings.AddPicture("Signature", System.Drawing.Image.FromStream(signatureStream));
                 // SignatureColumn and SignatureRow are taken as 1-based and converted to the
                 // zero-based drawing position. Math.Abs turns a value of 0 into position 1 instead
                 // of -1.

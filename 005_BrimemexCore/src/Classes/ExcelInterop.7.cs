@@ -60,7 +60,6 @@ namespace Brimemex.Core.Classes
                 // overwrite an earlier list.
                 string uuid = Guid.NewGuid().ToString("N");
 
-                ExcelPackage.LicenseContext = LicenseContext.Commercial;
 
                 using (var package = new ExcelPackage(fi))
                 {
@@ -101,7 +100,7 @@ namespace Brimemex.Core.Classes
                                 breed = await db.Breeds.FindAsync(straw.Subject.Breed.BreedID);
                         }
 
-                        Affiliate aff = null;
+                        Entities.Affiliate aff = null;
 
                         if (straw.Affiliate != null)
                             aff = await db.Affiliates.FindAsync(straw.Affiliate.AffiliateID);

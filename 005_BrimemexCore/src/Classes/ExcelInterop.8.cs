@@ -4,7 +4,6 @@ using System.Data.Entity;
 using System.IO;
 using System.Threading.Tasks;
 using Brimemex.Core.Entities;
-using Brimemex.Utilities.Classes;
 using Newtonsoft.Json;
 using OfficeOpenXml;
 
@@ -103,7 +102,6 @@ namespace Brimemex.Core.Classes
                 Directory.CreateDirectory(reportFolder);
                 FileInfo templateFileInf = new FileInfo(templatePath);
                 string guid = Guid.NewGuid().ToString("N");
-                ExcelPackage.LicenseContext = LicenseContext.Commercial;
                 using (ExcelPackage p = new ExcelPackage(templateFileInf))
                 {
                     // With 1-based indexing, Worksheets[1] refers to the first sheet and not the
@@ -136,7 +134,7 @@ namespace Brimemex.Core.Classes
                                 breed = await db.Breeds.FindAsync(straw.Subject.Breed.BreedID);
                         }
 
-                        Affiliate fin = null;
+                        Entities.Affiliate fin = null;
                         if (straw.Affiliate != null)
                             fin = await db.Affiliates.FindAsync(straw.Affiliate.AffiliateID);
                         string animalNumber = "", breedDescription = "", affiliateDescription = "";

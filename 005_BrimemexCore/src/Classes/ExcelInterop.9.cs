@@ -14,7 +14,6 @@ using DocumentFormat.OpenXml.Spreadsheet;
 using Newtonsoft.Json.Linq;
 using OfficeOpenXml;
 using OfficeOpenXml.Drawing;
-using Section = DocumentFormat.OpenXml.Wordprocessing.Section;
 
 namespace Brimemex.Core.Classes
     {
@@ -53,8 +52,8 @@ namespace Brimemex.Core.Classes
                     // name on each call.
                     var name = System.DateTime.Now.Ticks.ToString();
 
-                    var picture = oSheet.Drawings.AddPicture(name, tmpStream);
-                    picture.ChangeCellAnchor(eEditAs.TwoCell);
+                    var picture = oSheet.Drawings.AddPicture(name, System.Drawing.Image.FromStream(tmpStream));
+                    picture.EditAs = eEditAs.TwoCell;
                     picture.EditAs = eEditAs.Absolute;
 
                     picture.From.Column = colIndex;
@@ -78,6 +77,21 @@ namespace Brimemex.Core.Classes
             int mtus = pixels * 9525;
             return mtus;
             }
+
+        /// <summary>
+        /// A row height in points as pixels at 96 DPI: 15 pt gives 20 px.
+        /// </summary>
+        private static int ExcelHeightPointsToPixels(double points) => (int)(points * 96 / 72);
+
+        /// <summary>
+        /// A column width in characters (Excel's unit) as pixels for the default 7-pixel font,
+        /// with Excel's 5 pixels of padding: 8.43 gives 64 px.
+        /// </summary>
+        private static int ExcelWidthInchesToPixels(double width) => (int)Math.Truncate(((256 * width + Math.Truncate(128.0 / 7)) / 256) * 7);
+
+        private static int GetHeightInPixels(ExcelRange cell) => OpenXMLExcel.GetHeightInPixels(cell);
+
+        private static int GetWidthInPixels(ExcelRange cell) => OpenXMLExcel.GetWidthInPixels(cell);
 
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace Brimemex.Core.Classes
             {
                 var db = new DatabaseContext();
                 var invoice = await db.Invoices.FindAsync(invoiceID);
-                long? interfaceSession = invoice.InterfaceSession;
+                long? interfaceSession = long.TryParse(invoice.InterfaceSession, out var sessionID) ? sessionID : (long?)null;
                 ReportTemplate reportTemplate = null;
                 Company company = null;
 
@@ -77,7 +77,6 @@ namespace Brimemex.Core.Classes
                 string guid = Guid.NewGuid().ToString("N");
 
                 // The license context must be set before the package is constructed.
-                OfficeOpenXml.ExcelPackage.LicenseContext = OfficeOpenXml.LicenseContext.Commercial;
 
 
                 using (ExcelPackage excelPackage = new ExcelPackage(_template)) {
@@ -143,7 +142,7 @@ namespace Brimemex.Core.Classes
         /// Builds the key/value map for the non-token template path. Keys are item codes with
         /// suffixes such as ":QC" and ":LOD", plus fixed document keys.
         /// </summary>
-        public static async Task<Dictionary<string, object>> CreateTransactionDictionary(long invoiceID, Languages language, string group)
+        public static async Task<Dictionary<string, object>> CreateTransactionDictionary(long invoiceID, Languages language, string group = "")
         {
             var db = new DatabaseContext();
             var pairs = new Dictionary<string, object>();

@@ -166,7 +166,6 @@ namespace Brimemex.Core.Classes
                         }
                     }
 
-                    ExcelPackage.LicenseContext = LicenseContext.Commercial;
 
                     var fi = new FileInfo(Helpers.CreateFileFromReportTemplateBLOB(reportTemplate));
                     using (var p = new ExcelPackage(fi))
@@ -638,7 +637,7 @@ namespace Brimemex.Core.Classes
             var db = new Brimemex.Core.Entities.DatabaseContext();
 
             var dict = new Dictionary<string, object>();
-            Invoice invoice = await db.Invoices.FindAsync(invoiceID);
+            Entities.Invoice invoice = await db.Invoices.FindAsync(invoiceID);
 
             // invoice is dereferenced here, before the null check below, so a missing invoice
             // throws at this point.
@@ -1171,7 +1170,7 @@ namespace Brimemex.Core.Classes
         {
             DatabaseContext db = new DatabaseContext();
             Dictionary<string, object> dict = new Dictionary<string, object>();
-            Invoice invoice = await db.Invoices.FindAsync(invoiceID);
+            Entities.Invoice invoice = await db.Invoices.FindAsync(invoiceID);
             Dictionary<string, string> strings = Helpers.CreateDictionary((byte)language, invoice.Company.CompanyID, false, true, false);
 
             var transactions = new List<Transaction>();
@@ -1422,7 +1421,7 @@ namespace Brimemex.Core.Classes
             {
                 WebClient webClient = new WebClient();
                 System.IO.MemoryStream imageMemoryStream = new System.IO.MemoryStream(webClient.DownloadData(signatureURL));
-                ExcelPicture image = ws.Drawings.AddPicture("Signature", imageMemoryStream);
+                ExcelPicture image = ws.Drawings.AddPicture("Signature", System.Drawing.Image.FromStream(imageMemoryStream));
 
                 // Template row and column are one-based, and SetPosition is zero-based. Math.Abs
                 // maps an unset 0 to position 0 instead of -1.
@@ -1463,9 +1462,9 @@ namespace Brimemex.Core.Classes
                     // Picture names come from clock ticks. Two pictures added within the same tick
                     // would share a name.
                     string stringName = DateTime.Now.Ticks.ToString();
-                    ExcelPicture image = oSheet.Drawings.AddPicture(stringName, imageStream);
+                    ExcelPicture image = oSheet.Drawings.AddPicture(stringName, System.Drawing.Image.FromStream(imageStream));
 
-                    image.ChangeCellAnchor(OfficeOpenXml.Drawing.eEditAs.TwoCell);
+                    image.EditAs = OfficeOpenXml.Drawing.eEditAs.TwoCell;
                     // Absolute editing keeps the picture fixed in size when rows or columns are
                     // resized. The anchor moves one row up from the token row, matching the
                     // zero-based From.Row.
@@ -1487,7 +1486,7 @@ namespace Brimemex.Core.Classes
             return text.Select(c => c - 'A' + 1).Aggregate((sum, next) => sum * 26 + next);
         }
 
-        private static int GetHeightInPixels(ExcelRange cell)
+        internal static int GetHeightInPixels(ExcelRange cell)
         {
             using (var g = Graphics.FromHwnd(IntPtr.Zero))
             {
@@ -1498,7 +1497,7 @@ namespace Brimemex.Core.Classes
             }
         }
 
-        private static int GetWidthInPixels(ExcelRange cell)
+        internal static int GetWidthInPixels(ExcelRange cell)
         {
             double _cellWidth = cell.Worksheet.Column(cell.Start.Column).Width;
             Font excelFont = new Font(cell.Style.Font.Name, cell.Style.Font.Size, FontStyle.Regular);

@@ -31,7 +31,7 @@ namespace Brimemex.Core.Classes
 
         public class MultiLineExcelReport
         {
-            public List<Invoice> Invoices { get; set; }
+            public List<Entities.Invoice> Invoices { get; set; }
             public List<long> InvoiceIDs { get; set; }
             public string ReportGUI { get; set; }
             public bool IsExcelTokens { get; set; }

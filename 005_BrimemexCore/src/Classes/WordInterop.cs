@@ -9,6 +9,7 @@ using Parameter = RestSharp.Parameter;
 using ParameterType = RestSharp.ParameterType;
 using RestClient = RestSharp.RestClient;
 using RestRequest = RestSharp.RestRequest;
+using RestSharp;
 
 namespace Brimemex.Core.Classes
 {

@@ -76,5 +76,18 @@ namespace Brimemex.Core.Entities
         public virtual Company Company { get; set; }
 
         #endregion 
+
+        /// <summary>
+        /// Gives the affiliate an empty address to fill in.
+        /// </summary>
+        public static async System.Threading.Tasks.Task AddDefaultAddress(long affiliateID)
+        {
+            using (var db = new DatabaseContext())
+            {
+                var affiliate = await db.Affiliates.FindAsync(affiliateID);
+                affiliate.Address = new Address { Description = "Address" };
+                await db.SaveChangesAsync();
+            }
+        }
     }
 }

@@ -4,7 +4,6 @@ namespace Brimemex.Core.Entities
     using System.Collections.Generic;
     using System.ComponentModel.DataAnnotations.Schema;
     using System.ComponentModel.DataAnnotations;
-    using Enums;
 
     /// <summary>
     /// Person linked to a company. ShortName carries UI flags rather than an abbreviation:
@@ -109,6 +108,25 @@ namespace Brimemex.Core.Entities
         /// </summary>
         public byte[] ProfileImage { get; set; }
         public virtual List<NotificationProfile> NotificationProfiles { get; set; }
+
+        /// <summary>
+        /// Adds the affiliate's first contact, notified by e-mail and mobile where they are given.
+        /// </summary>
+        public static async System.Threading.Tasks.Task AddDefaultContact(long companyID, long affiliateID, string email, string mobile)
+        {
+            using (var db = new DatabaseContext())
+            {
+                var company = await db.Companies.FindAsync(companyID);
+                var affiliate = await db.Affiliates.FindAsync(affiliateID);
+                var profiles = new List<NotificationProfile>();
+                if (!string.IsNullOrEmpty(email))
+                    profiles.Add(new NotificationProfile { CommunicationType = CommunicationTypes.Email, NumberOrAddress = email, Company = company });
+                if (!string.IsNullOrEmpty(mobile))
+                    profiles.Add(new NotificationProfile { CommunicationType = CommunicationTypes.Mobile, NumberOrAddress = mobile, Company = company });
+                affiliate.Contacts.Add(new Contact { Description = "Contact", Company = company, NotificationProfiles = profiles });
+                await db.SaveChangesAsync();
+            }
+        }
 
 
     }

@@ -2,7 +2,6 @@ namespace Brimemex.Core.Entities
 {
     using System.ComponentModel.DataAnnotations.Schema;
     using System.ComponentModel.DataAnnotations;
-    using Enums;
 
     /// <summary>
     /// HTML letter template chosen by affiliate, language and category for a company.

@@ -4,7 +4,6 @@ namespace Brimemex.Core.Entities
     using System.Configuration;
     using System.Data.Entity;
     using System.ComponentModel.DataAnnotations.Schema;
-    using Enums;
 
     /// <summary>
     /// Entity Framework 6 context for every stored table. Settings from app config override the

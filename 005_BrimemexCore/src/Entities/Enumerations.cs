@@ -23,7 +23,8 @@ namespace Brimemex.Core.Entities
         User = 0,
         Client = 1,
         Data = 2,
-        System = 3
+        System = 3,
+        Notification = 4
     }
 
     public enum AuditSubCategories : byte
@@ -37,6 +38,7 @@ namespace Brimemex.Core.Entities
         Automation = 6,
         Change = 7,
         POPI = 8,
+        NotificationQueue = 9
 
     }
 
@@ -107,7 +109,11 @@ namespace Brimemex.Core.Entities
         Medium = 2,
         Strong = 3,
         Invoice = 4,
-        Newsletter = 5
+        Newsletter = 5,
+        FinalNotice = 25,
+        NoCollectionsAction = 26,
+        OnHold = 27,
+        PaymentRequired = 28
     }
 
     public enum CommunicationCategories : byte
@@ -134,7 +140,11 @@ namespace Brimemex.Core.Entities
         Mobile = 4,
         WhatsApp = 5,
         Pushover = 6,
-        Push = 7
+        Push = 7,
+        MobileTelephone = 8,
+        OfficeTelephone = 9,
+        SMSLandline = 10,
+        SMSMobile = 11
 
     }
 
@@ -149,7 +159,10 @@ namespace Brimemex.Core.Entities
         Word = 2,
         PDF = 4,
         Image = 5,
-        Unknown = 6
+        Unknown = 6,
+        DOCX = 7,
+        EXCEL = 8,
+        WORDXML = 9
     }
 
     public enum FileType : byte
@@ -206,7 +219,9 @@ namespace Brimemex.Core.Entities
         Finalized = 3,
         Amended = 4,
         Archived = 5,
-        Attachment = 6
+        Attachment = 6,
+        Choice = 7,
+        Completed = 8
 
     }
 
@@ -221,7 +236,10 @@ namespace Brimemex.Core.Entities
         Field_Inspection = 6,
         Report_Segment = 7,
         Data_Only = 8,
-        Source = 9
+        Source = 9,
+        Client = 10,
+        SystemReport = 11,
+        eReport = 12
     }
 
     public enum ResultTranslation : byte

@@ -2,7 +2,6 @@ namespace Brimemex.Core.Entities
 {
     using System;
     using System.ComponentModel.DataAnnotations.Schema;
-    using Enums;
     using System.ComponentModel.DataAnnotations;
 
     /// <summary>

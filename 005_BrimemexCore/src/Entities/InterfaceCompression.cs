@@ -3,7 +3,6 @@ namespace Brimemex.Core.Entities
     using System;
     using System.ComponentModel.DataAnnotations.Schema;
     using System.ComponentModel.DataAnnotations;
-    using Enums;
 
     /// <summary>
     /// One compression reading from a test instrument. Rows stay unprocessed until IsProcessed is

@@ -3,7 +3,6 @@ namespace Brimemex.Core.Entities
     using System;
     using System.ComponentModel.DataAnnotations.Schema;
     using System.ComponentModel.DataAnnotations;
-    using Enums;
 
     /// <summary>
     /// One tensile splitting reading from a test instrument, built like the compression reading but

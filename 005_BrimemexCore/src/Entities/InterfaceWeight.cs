@@ -3,7 +3,6 @@ namespace Brimemex.Core.Entities
     using System;
     using System.ComponentModel.DataAnnotations.Schema;
     using System.ComponentModel.DataAnnotations;
-    using Enums;
 
     /// <summary>
     /// One weight reading from an instrument, with specimen dimensions stored as whole numbers.

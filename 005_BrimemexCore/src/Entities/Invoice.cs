@@ -1,7 +1,6 @@
 using System;
 using System.Data.Entity;
 using Brimemex.Core.Classes;
-using Brimemex.Core.Resources.Localization;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 

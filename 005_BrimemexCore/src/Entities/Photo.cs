@@ -265,6 +265,8 @@ namespace Brimemex.Core.Entities
     /// <summary>
     /// These are non-entity DTOs that carry audit form content alongside a Photo.
     /// </summary>
+    public class BillOfQuantity { }
+    public class DynamicFormItem { }
     public class DynamicFormSection
     {
         public string Heading { get; set; }

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
-using Brimemex.Core.Classes.History;
+using static Brimemex.Core.Classes.History;
 using Brimemex.Core.Entities;
 
 namespace Brimemex.Core.Entities
@@ -89,7 +89,7 @@ namespace Brimemex.Core.Entities
         public static string DotNetVersion { get; set; } = "";
         public static bool SuppressTestClient { get; set; } = true;
         public static Dictionary<String, String> RecentEntityDictionary = new Dictionary<String, String>();
-        public static object Developer { get; set; }
+        public static dynamic Developer { get; set; }
 
         public static List<Entry> HistoryEntries { get; set; } = new List<Entry>();
         /// <summary>

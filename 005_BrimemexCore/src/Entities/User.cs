@@ -5,8 +5,6 @@ using System.Linq;
 using System.Security.Principal;
 using System.Windows.Forms;
 using Brimemex;
-using Brimemex.Utilities;
-using Brimemex.Utilities.Extensions;
 
 namespace Brimemex.Core.Entities
 {

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Brimemex.Utilities.Extensions;
 using Newtonsoft.Json;
 
 namespace Brimemex.Core.Entities.Core

@@ -3,11 +3,8 @@ using System.ComponentModel.DataAnnotations;
 using Brimemex;
 using Brimemex.Core;
 using Brimemex.Core.Entities;
-using Brimemex.Utilities;
-using Brimemex.Utilities.Extensions;
 using Brimemex.Core.Entities.Core;
 using System.IO;
-using Brimemex.Utilities.Converters;
 
 
 namespace Brimemex.Core.Entities.Library
