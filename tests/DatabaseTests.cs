@@ -136,7 +136,13 @@ namespace Brimemex.Tests
 
             DbGeography pretoria = DbGeography.FromText(Pretoria);
             Assert.InRange(pretoria.Distance(within[1].Location).Value, 50000, 56000);
-            Assert.True(Brimemex.Core.Classes.Geolocation.isInside(DbGeography.PolygonFromText("POLYGON((28 -25, 29 -25, 29 -26, 28 -26, 28 -25))", 4326), -25.7461, 28.1881));
+            // As in SQL Server, a polygon's inside lies left of its ring: clockwise, it covers the rest of the globe
+            // (isInside answers the opposite of Intersects, as the code has it).
+            var counterClockwise = DbGeography.PolygonFromText("POLYGON((28 -25, 28 -26, 29 -26, 29 -25, 28 -25))", 4326);
+            var clockwise = DbGeography.PolygonFromText("POLYGON((28 -25, 29 -25, 29 -26, 28 -26, 28 -25))", 4326);
+            Assert.True(counterClockwise.Intersects(pretoria));
+            Assert.False(clockwise.Intersects(pretoria));
+            Assert.True(Brimemex.Core.Classes.Geolocation.isInside(clockwise, -25.7461, 28.1881));
         }
 
         [Fact]
@@ -162,8 +168,8 @@ namespace Brimemex.Tests
             Assert.Equal("C0002", invoices.Rows[0]["ClientNumber"]);
             DataTable straws = await Helpers.GetDataTableAsync("SELECT * FROM StrawGrid ORDER BY StrawNumber");
             Assert.Equal(3, straws.Rows.Count);
-            Assert.Equal("0", await Helpers.SQLCommandStringReader("SELECT COUNT(*) AS N FROM cfg.JsonDocuments", "N"));
-            Assert.Equal(0, (await Helpers.GetDataTableAsync("SELECT * FROM rpt.LabResultFact")).Rows.Count);
+            Assert.Equal("0", await Helpers.SQLCommandStringReader("SELECT COUNT(*) AS N FROM [cfg.JsonDocuments]", "N"));
+            Assert.Equal(0, (await Helpers.GetDataTableAsync("SELECT * FROM [rpt.LabResultFact]")).Rows.Count);
         }
     }
 }

@@ -4,10 +4,10 @@
 -- context. Column types are ones System.Data.SQLite reads back as the .NET type EF6 expects
 -- (INT, INTEGER, BIT, DECIMAL(p,s), DATETIME, REAL, TEXT, BLOB); geography is WKT in TEXT.
 -- NOT NULL columns get a DEFAULT (EF6 always writes them; the default serves hand-written SQL).
--- After the tables: the tables and views that the program's own SQL reads. The schema-qualified
--- cfg.JsonDocuments and rpt.LabResultFact are the tables JsonDocuments and LabResultFact here:
--- every SQLite connection the program opens attaches this same file as "cfg" and "rpt"
--- (stubs/SQLiteEF6/SQLiteConfiguration.cs).
+-- After the tables: the tables and views that the program's own SQL reads. SQL Server's schema-qualified
+-- cfg.JsonDocuments and rpt.LabResultFact are tables literally named so, in this one file: SQL that reaches
+-- SQLite names them quoted, [cfg.JsonDocuments] (unquoted, SQLite would look for an attached database "cfg";
+-- attaching this same file under a second name deadlocks EF6's write transactions).
 --
 -- Create a database:  sqlite3 brimemex.db < 005_BrimemexCore/Database/schema.sql
 PRAGMA foreign_keys = ON;
@@ -2097,7 +2097,7 @@ CREATE INDEX [IX_Versions_Company_CompanyID] ON [Versions] ([Company_CompanyID])
 CREATE INDEX [IX_Versions_Document_DocumentID] ON [Versions] ([Document_DocumentID]);
 
 -- cfg.JsonDocuments: named JSON documents of a company (Classes/JsonDocument.cs).
-CREATE TABLE [JsonDocuments] (
+CREATE TABLE [cfg.JsonDocuments] (
   [JsonDocumentID] INTEGER PRIMARY KEY AUTOINCREMENT,
   [CompanyID] INTEGER NOT NULL,
   [Name] TEXT NOT NULL,
@@ -2111,7 +2111,7 @@ CREATE TABLE [JsonDocuments] (
 );
 
 -- rpt.LabResultFact: one laboratory result per row for reporting (LabResultFactList, ReportBuilderExcel).
-CREATE TABLE [LabResultFact] (
+CREATE TABLE [rpt.LabResultFact] (
   [LabResultFactID] INTEGER PRIMARY KEY AUTOINCREMENT,
   [LabReportID] INTEGER NOT NULL DEFAULT 0,
   [TransactionID] INTEGER NOT NULL DEFAULT 0,
@@ -2134,7 +2134,7 @@ CREATE TABLE [LabResultFact] (
   [SourceUpdatedAt] DATETIME,
   [SyncedUtc] DATETIME
 );
-CREATE INDEX [IX_LabResultFact_CompanyID_TestedAt] ON [LabResultFact] ([CompanyID], [TestedAt]);
+CREATE INDEX [IX_LabResultFact_CompanyID_TestedAt] ON [rpt.LabResultFact] ([CompanyID], [TestedAt]);
 
 -- Transactions lists and explorer (TransactionsList, TransactionsExplorer).
 CREATE VIEW [InvoiceGrid] AS

@@ -1,5 +1,6 @@
 // Stands in for SQL Server's geography support in EF6 (SqlProviderServices with Microsoft.SqlServer.Types):
-// wraps System.Data.SQLite.EF6's provider services so that DbGeography columns are stored as WKT text.
+// wraps System.Data.SQLite.EF6's provider services so that DbGeography columns are stored as WKT text, and
+// decimals are written rounded to their column's scale, as SQL Server stores them (SQLite keeps every digit).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -41,7 +42,7 @@ namespace Brimemex.Stubs.SQLiteEF6
         protected override DbCommandDefinition CreateDbCommandDefinition(DbProviderManifest providerManifest, DbCommandTree commandTree)
         {
             DbProviderManifest sqliteManifest = (providerManifest as GeographyProviderManifest)?.Inner ?? providerManifest;
-            return inner.CreateCommandDefinition(sqliteManifest, GeographyAsText(commandTree));
+            return inner.CreateCommandDefinition(sqliteManifest, AsStoreValues(commandTree));
         }
 
         protected override void SetDbParameterValue(DbParameter parameter, TypeUsage parameterType, object value)
@@ -68,37 +69,41 @@ namespace Brimemex.Stubs.SQLiteEF6
         }
 
         /// <summary>
-        /// SQLite's SQL generator cannot bind a geography constant, so inserts and updates get its WKT instead.
+        /// Inserts and updates: SQLite's SQL generator cannot bind a geography constant, so it gets the WKT instead;
+        /// a decimal is rounded to the scale of its column.
         /// </summary>
-        private static DbCommandTree GeographyAsText(DbCommandTree tree)
+        private static DbCommandTree AsStoreValues(DbCommandTree tree)
         {
-            if (tree is DbInsertCommandTree insert && HasSpatialConstant(insert.SetClauses))
-                return new DbInsertCommandTree(insert.MetadataWorkspace, insert.DataSpace, insert.Target, AsText(insert.SetClauses), insert.Returning);
-            if (tree is DbUpdateCommandTree update && HasSpatialConstant(update.SetClauses))
-                return new DbUpdateCommandTree(update.MetadataWorkspace, update.DataSpace, update.Target, update.Predicate, AsText(update.SetClauses), update.Returning);
+            if (tree is DbInsertCommandTree insert && insert.SetClauses.Any(c => StoreValue((DbSetClause)c) != null))
+                return new DbInsertCommandTree(insert.MetadataWorkspace, insert.DataSpace, insert.Target, AsStoreValues(insert.SetClauses), insert.Returning);
+            if (tree is DbUpdateCommandTree update && update.SetClauses.Any(c => StoreValue((DbSetClause)c) != null))
+                return new DbUpdateCommandTree(update.MetadataWorkspace, update.DataSpace, update.Target, update.Predicate, AsStoreValues(update.SetClauses), update.Returning);
             return tree;
         }
 
-        private static bool HasSpatialConstant(IEnumerable<DbModificationClause> clauses)
-        {
-            return clauses.OfType<DbSetClause>().Any(c => SpatialText(c.Value) != null);
-        }
-
-        private static ReadOnlyCollection<DbModificationClause> AsText(IEnumerable<DbModificationClause> clauses)
+        private static ReadOnlyCollection<DbModificationClause> AsStoreValues(IEnumerable<DbModificationClause> clauses)
         {
             var result = new List<DbModificationClause>();
-            foreach (DbModificationClause clause in clauses)
+            foreach (DbSetClause clause in clauses)
             {
-                string wkt = clause is DbSetClause set ? SpatialText(set.Value) : null;
-                result.Add(wkt == null ? clause : DbExpressionBuilder.SetClause(((DbSetClause)clause).Property, DbExpression.FromString(wkt)));
+                DbExpression value = StoreValue(clause);
+                result.Add(value == null ? clause : DbExpressionBuilder.SetClause(clause.Property, value));
             }
             return result.AsReadOnly();
         }
 
-        private static string SpatialText(DbExpression value)
+        /// <summary>The value to write instead of the clause's constant, or null to keep it.</summary>
+        private static DbExpression StoreValue(DbSetClause clause)
         {
-            object constant = (value as DbConstantExpression)?.Value;
-            return (constant as DbGeography)?.AsText() ?? (constant as DbGeometry)?.AsText();
+            object constant = (clause.Value as DbConstantExpression)?.Value;
+            string wkt = (constant as DbGeography)?.AsText() ?? (constant as DbGeometry)?.AsText();
+            if (wkt != null) return DbExpression.FromString(wkt);
+            if (constant is decimal number && clause.Property.ResultType.Facets.TryGetValue("Scale", false, out Facet scale) && scale.Value is byte digits)
+            {
+                decimal rounded = Math.Round(number, digits, MidpointRounding.AwayFromZero);
+                if (rounded != number) return DbExpression.FromDecimal(rounded);
+            }
+            return null;
         }
 
         /// <summary>Reads a WKT text column back as geography or geometry.</summary>

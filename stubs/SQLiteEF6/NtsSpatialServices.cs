@@ -1,9 +1,12 @@
 // Stands in for SQL Server's spatial types (Microsoft.SqlServer.Types behind EF6's SqlSpatialServices):
 // DbGeography and DbGeometry values hold a NetTopologySuite geometry, read from and written as WKT.
-// Geography distance is the great-circle distance in metres, as SQL Server's; the other operations are
-// NetTopologySuite's planar ones on longitude/latitude. Geodesic length, area and buffer, and GML, are not given.
+// Geography distance is the great-circle distance in metres, as SQL Server's. As in SQL Server, a geography
+// polygon whose outer ring runs clockwise covers the rest of the globe: Intersects and Distance take that into
+// account. The other operations are NetTopologySuite's planar ones on longitude/latitude. Geodesic length, area
+// and buffer, and GML, are not given.
 using System;
 using System.Data.Entity.Spatial;
+using NetTopologySuite.Algorithm;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.IO;
 using NetTopologySuite.Operation.Distance;
@@ -24,14 +27,45 @@ namespace Brimemex.Stubs.SQLiteEF6
             return geometry;
         }
 
-        /// <summary>Great-circle distance in metres between the nearest points of two longitude/latitude geometries.</summary>
+        /// <summary>
+        /// Great-circle distance in metres between the nearest points of two longitude/latitude geometries;
+        /// 0 where one lies in the other's globe-covering (clockwise) polygon.
+        /// </summary>
         public static double GeodesicDistance(Geometry a, Geometry b)
         {
+            if (CoversRestOfGlobe(a) && CoversRestOfGlobe(b)) return 0;
+            if (CoversRestOfGlobe(b)) { Geometry swap = a; a = b; b = swap; }
+            if (CoversRestOfGlobe(a))
+            {
+                if (!ContainsProperly(a, b)) return 0;
+                a = a.Boundary;
+            }
             Coordinate[] nearest = DistanceOp.NearestPoints(a, b);
             double lat1 = nearest[0].Y * Math.PI / 180, lat2 = nearest[1].Y * Math.PI / 180;
             double dLat = lat2 - lat1, dLon = (nearest[1].X - nearest[0].X) * Math.PI / 180;
             double h = Math.Pow(Math.Sin(dLat / 2), 2) + Math.Cos(lat1) * Math.Cos(lat2) * Math.Pow(Math.Sin(dLon / 2), 2);
             return 2 * 6371008.8 * Math.Asin(Math.Min(1, Math.Sqrt(h)));
+        }
+
+        /// <summary>Geography intersection, reading a clockwise polygon as the rest of the globe.</summary>
+        public static bool GeographyIntersects(Geometry a, Geometry b)
+        {
+            if (CoversRestOfGlobe(a) && CoversRestOfGlobe(b)) return true;
+            if (CoversRestOfGlobe(a)) return !ContainsProperly(a, b);
+            if (CoversRestOfGlobe(b)) return !ContainsProperly(b, a);
+            return a.Intersects(b);
+        }
+
+        /// <summary>b lies wholly in the interior of a.</summary>
+        private static bool ContainsProperly(Geometry a, Geometry b)
+        {
+            return a.Relate(b, "T**FF*FF*");
+        }
+
+        /// <summary>SQL Server's geography keeps a polygon's inside on the left of its outer ring.</summary>
+        private static bool CoversRestOfGlobe(Geometry geometry)
+        {
+            return geometry is Polygon polygon && !polygon.IsEmpty && !Orientation.IsCCW(polygon.ExteriorRing.CoordinateSequence);
         }
 
         private static Geometry ReadBinary(byte[] wellKnownBinary, int coordinateSystemId)
@@ -126,8 +160,8 @@ namespace Brimemex.Stubs.SQLiteEF6
         public override DbGeography GetStartPoint(DbGeography geographyValue) { return Geo((G(geographyValue) as LineString)?.StartPoint); }
         public override DbGeography GetEndPoint(DbGeography geographyValue) { return Geo((G(geographyValue) as LineString)?.EndPoint); }
         public override double Distance(DbGeography geographyValue, DbGeography otherGeography) { return GeodesicDistance(G(geographyValue), G(otherGeography)); }
-        public override bool Intersects(DbGeography geographyValue, DbGeography otherGeography) { return G(geographyValue).Intersects(G(otherGeography)); }
-        public override bool Disjoint(DbGeography geographyValue, DbGeography otherGeography) { return G(geographyValue).Disjoint(G(otherGeography)); }
+        public override bool Intersects(DbGeography geographyValue, DbGeography otherGeography) { return GeographyIntersects(G(geographyValue), G(otherGeography)); }
+        public override bool Disjoint(DbGeography geographyValue, DbGeography otherGeography) { return !GeographyIntersects(G(geographyValue), G(otherGeography)); }
         public override bool SpatialEquals(DbGeography geographyValue, DbGeography otherGeography) { return G(geographyValue).EqualsTopologically(G(otherGeography)); }
         public override DbGeography Buffer(DbGeography geographyValue, double distance) { throw NotGiven("Geodesic buffer"); }
         public override DbGeography Intersection(DbGeography geographyValue, DbGeography otherGeography) { return Geo(G(geographyValue).Intersection(G(otherGeography))); }

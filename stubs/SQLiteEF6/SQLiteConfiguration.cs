@@ -18,11 +18,10 @@ namespace Brimemex.Stubs.SQLiteEF6
     {
         static SQLiteConfiguration()
         {
-            // Spatial calls inside LINQ reach SQLite as SQL functions of the same name.
+            // Spatial calls inside LINQ reach SQLite as SQL functions of the same name; CONCAT as SQL Server has it.
             SQLiteFunction.RegisterFunction(typeof(DistanceFunction));
             SQLiteFunction.RegisterFunction(typeof(IntersectsFunction));
             SQLiteFunction.RegisterFunction(typeof(ConcatFunction));
-            SQLiteConnection.Changed += AttachSchemas;
         }
 
         public SQLiteConfiguration()
@@ -37,25 +36,6 @@ namespace Brimemex.Stubs.SQLiteEF6
             SetDefaultSpatialServices(NtsSpatialServices.Instance);
             // The schema comes from Database/schema.sql; EF never creates or checks the database.
             AddDependencyResolver(new NoDatabaseInitializer());
-        }
-
-        /// <summary>
-        /// The program's SQL names cfg.JsonDocuments and rpt.LabResultFact: each opened connection attaches its
-        /// own file again as "cfg" and "rpt", so those names find the tables JsonDocuments and LabResultFact.
-        /// </summary>
-        private static void AttachSchemas(object sender, ConnectionEventArgs e)
-        {
-            var connection = sender as SQLiteConnection;
-            if (e.EventType != SQLiteConnectionEventType.Opened || connection == null || string.IsNullOrEmpty(connection.FileName)) return;
-            foreach (string schema in new[] { "cfg", "rpt" })
-            {
-                using (var command = connection.CreateCommand())
-                {
-                    command.CommandText = "ATTACH DATABASE @file AS " + schema;
-                    command.Parameters.AddWithValue("@file", connection.FileName);
-                    command.ExecuteNonQuery();
-                }
-            }
         }
 
         private sealed class FactoryResolver : IDbProviderFactoryResolver

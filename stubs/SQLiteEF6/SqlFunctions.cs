@@ -22,7 +22,7 @@ namespace Brimemex.Stubs.SQLiteEF6
         public override object Invoke(object[] args)
         {
             if (!(args[0] is string a) || !(args[1] is string b)) return DBNull.Value;
-            return NtsSpatialServices.Read(a).Intersects(NtsSpatialServices.Read(b));
+            return NtsSpatialServices.GeographyIntersects(NtsSpatialServices.Read(a), NtsSpatialServices.Read(b));
         }
     }
 
