@@ -27,7 +27,7 @@ namespace Brimemex.Tests
         /// A new database file from the shipped schema (and optionally the seed) in a folder of its own,
         /// which becomes |DataDirectory| of the configured connection.
         /// </summary>
-        private static void CreateDatabase(bool seed = false)
+        internal static void CreateDatabase(bool seed = false)
         {
             string folder = Path.Combine(Path.GetTempPath(), "brimemex-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
