@@ -20,6 +20,7 @@ using Microsoft.Build.Tasks.Deployment.ManifestUtilities;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using MenuItem = Brimemex.Core.Entities.MenuItem;
+using Search = Brimemex.Core.Classes.Search;
 
 namespace Brimemex.Authentication
 {
@@ -618,6 +619,7 @@ namespace Brimemex.Authentication
                 Session.WebAPIPath = "https://www.portal.example/desktopmodules/webapi/api";
                 lblHeading.Text = " API: Production";
             }
+            Session.WebAPIPath = System.Configuration.ConfigurationManager.AppSettings["WebAPIPath"] ?? Session.WebAPIPath;
         }
 
         private async Task Login()
@@ -897,6 +899,7 @@ namespace Brimemex.Authentication
             // keys say.
             IsVpn = false;
             Session.WebAPIPath = "https://www.portal.example/desktopmodules/webapi/api";
+            Session.WebAPIPath = System.Configuration.ConfigurationManager.AppSettings["WebAPIPath"] ?? Session.WebAPIPath;
 
             if (!await Classes.WindowsHelloHelper.IsAvailableAsync()) return false;
 

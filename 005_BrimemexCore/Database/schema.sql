@@ -1579,6 +1579,7 @@ CREATE TABLE [Settings] (
   [IsBarcodeScannerEnabled] BIT NOT NULL DEFAULT 0,
   [BarcodePrinterName] TEXT,
   [Developer] TEXT,
+  [companyCode] TEXT NOT NULL DEFAULT '',
   [Company_CompanyID] INTEGER,
   [DefaultAffiliate_AffiliateID] INTEGER,
   FOREIGN KEY ([Company_CompanyID]) REFERENCES [Companies] ([CompanyID]),

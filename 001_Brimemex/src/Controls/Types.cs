@@ -1,4 +1,3 @@
-using Brimemex.Core.Entities.Enums;
 using System;
 using System.Windows.Forms;
 using Brimemex.Core.Classes;

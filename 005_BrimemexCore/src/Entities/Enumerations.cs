@@ -200,7 +200,8 @@ namespace Brimemex.Core.Entities
         Tshivenda = 9,
         isiNdebele = 10,
         Reserved = 11,
-        Unspecified = 12
+        Unspecified = 12,
+        EN_GB = 13
     }
 
     public enum PaymentMethods : byte

@@ -439,6 +439,11 @@ namespace Brimemex.Core.Entities
         /// </summary>
         [Display(Name = "Developer Settings", Order =600, GroupName = "General", Prompt = "JSON", ShortName = "Note: Developer Settings")]
         public string Developer { get; set; } = "";
+
+        /// <summary>
+        /// Put in front of every invoice number the legacy data import makes.
+        /// </summary>
+        public string companyCode { get; set; } = "";
         #endregion
     }
 }

@@ -1,43 +1,19 @@
 #region
 
-using FontAwesome.Sharp;
 using System;
 using System.Drawing;
 using System.IO;
 using System.IO.Compression;
 using System.Net;
 using System.Windows.Forms;
-using Brimemex.Application.Forms.General;
-using Brimemex.Application.Managers;
-using Brimemex.Authentication.Entities;
-using Brimemex.Authentication.Forms.UserAccounts;
 using Brimemex.Core.Classes;
 using Brimemex.Core.Controls;
-using Brimemex.Core.Controls.Forms.Views;
-using Brimemex.Core.Controls.UserControls.Contacts.Company;
 using Brimemex.Core.Entities;
-using Brimemex.EMS.Accounting.UserControls.Transactions;
-using Brimemex.EMS.Inventory.Entities;
-using Brimemex.EMS.Inventory.UserControls.Transactions;
-using Brimemex.EMS.IVF.Entities;
-using Brimemex.EMS.IVF.UserControls.Transactions;
-using Microsoft.Web.WebView2.Core;
 using RestSharp;
 using Environment = System.Environment;
 using Timer = System.Windows.Forms.Timer;
-using Brimemex.Updater.Forms;
-using Brimemex.Core.Entities.Enums;
-using Brimemex.Core.Entities.Common;
 using Label = System.Windows.Forms.Label;
-using Brimemex.Application.Forms.Help;
-using Brimemex.Application.Forms.Admin;
-using Brimemex.Application.Forms.IVF;
-using Brimemex.Core.Entities.Contacts;
-using Brimemex.EMS.Andrology;
-using Brimemex.EMS.Andrology.Entities;
-using Brimemex.Updater.Class;
-using Brimemex.Application.Forms.Tasks;
-using Brimemex.Core.Controls.Forms.Lists;
+using Image = System.Drawing.Image;
 
 #endregion
 
@@ -45,6 +21,82 @@ namespace Brimemex.Application.Forms
 {
     public partial class ApplicationForm : Form, IMenuHost
     {
+        public ApplicationForm()
+        {
+            InitializeComponent();
+            Text = "Brimemex - " + Session.Company?.DisplayName;
+            DrawMenuStructure();
+            SetSplashImage();
+        }
+
+        /// <summary>
+        /// Builds the menu from Session.MenuItems, sub menus indented under their parent.
+        /// </summary>
+        public void DrawMenuStructure()
+        {
+            panMenu.Controls.Clear();
+            foreach (var menuItem in Session.MenuItems ?? new System.Collections.Generic.List<Core.Entities.MenuItem>())
+                AddMenuItem(menuItem, 0);
+        }
+
+        private void AddMenuItem(Core.Entities.MenuItem menuItem, int depth)
+        {
+            var item = new Controls.SubMenuItem
+            {
+                Label = menuItem.Label,
+                OriginalLabel = menuItem.Label,
+                ClassName = menuItem.ClassName,
+                AssemblyName = menuItem.AssemblyName,
+                Parameter = menuItem.Parameter,
+                URL = menuItem.URL,
+                Icon = menuItem.Icon,
+                Type = (Brimemex.Controls.Types)(byte)menuItem.Type,
+                Width = panMenu.ClientSize.Width - SystemInformation.VerticalScrollBarWidth,
+                Margin = new Padding(depth * 16, 0, 0, 0)
+            };
+            item.Render();
+            item.OnUserControlButtonClicked += (sender, e) => OpenMenuItem(item);
+            panMenu.Controls.Add(item);
+            foreach (var subMenu in menuItem.SubMenus ?? new System.Collections.Generic.List<Core.Entities.MenuItem>())
+                AddMenuItem(subMenu, depth + 1);
+        }
+
+        /// <summary>
+        /// Opens the entry's class from its assembly: a control into panControl, a form as a
+        /// dialog; an entry with a URL opens it in the browser.
+        /// </summary>
+        private void OpenMenuItem(Controls.SubMenuItem item)
+        {
+            Session.ControlParameter = item.Parameter ?? "";
+            try
+            {
+                if (!string.IsNullOrEmpty(item.URL))
+                {
+                    System.Diagnostics.Process.Start(item.URL);
+                    return;
+                }
+                if (string.IsNullOrEmpty(item.ClassName))
+                    return;
+
+                var type = System.Reflection.Assembly.Load(item.AssemblyName).GetType(item.ClassName, true);
+                var instance = Activator.CreateInstance(type);
+                if (item.Type == Brimemex.Controls.Types.Control)
+                {
+                    var control = (Control)instance;
+                    control.Dock = DockStyle.Fill;
+                    panControl.Controls.Clear();
+                    panControl.Controls.Add(control);
+                }
+                else
+                    ((Form)instance).ShowDialog(this);
+            }
+            catch (Exception exception)
+            {
+                Helpers.Log("Menu", item.Label + ": " + exception);
+                MessageBox.Show(this, item.Label + " could not be opened: " + exception.Message, "Brimemex", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
+        }
+
         private void SetSplashImage()
         {
             // Sets the protocols for the whole process before any download, so later web requests
