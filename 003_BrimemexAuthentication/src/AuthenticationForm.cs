@@ -482,7 +482,8 @@ namespace Brimemex.Authentication
             // branches write "www" to the API value, and only the caption differs.
             if (AppDomain.CurrentDomain.ActivationContext != null)
             {
-                using (var MemStream = new System.IO.MemoryStream(AppDomain.CurrentDomain.ActivationContext.DeploymentManifestBytes))
+                // Read through a lambda, compiled apart from this handler, since Mono's ActivationContext lacks the manifest bytes.
+                using (var MemStream = new System.IO.MemoryStream(((Func<byte[]>)(() => AppDomain.CurrentDomain.ActivationContext.DeploymentManifestBytes))()))
                 {
                     var versionctl = (DeployManifest)ManifestReader.ReadManifest("Deployment", MemStream, true);
                     if (versionctl != null)
