@@ -14,7 +14,7 @@ CREATE TABLE IF NOT EXISTS [ApiPasswords] (
 );
 
 INSERT INTO Companies (CompanyID, RoleGroupID, RoleID, DisplayName, RegisteredName, SubscriptionStartDate, SubscriptionEndDate, LogoPath, SplashPath, DesktopTabEntry, WebTabEntry, GUID, AppVersion)
-VALUES (1, 1, 1, 'Brimemex Demo Laboratory', 'Brimemex Demo Laboratory (Pty) Ltd', '2024-01-01 00:00:00', '2099-12-31 00:00:00', '', '', 1, 2, 'c0a80101-0000-4000-8000-000000000001', '1.0.0');
+VALUES (1, 1, 1, 'Brimemex Demo Laboratory', 'Brimemex Demo Laboratory (Pty) Ltd', '2024-01-01 00:00:00', '2099-12-31 00:00:00', '', '', 4666, 2, 'c0a80101-0000-4000-8000-000000000001', '1.0.0');
 
 INSERT INTO Affiliates (AffiliateID, Name, CompanyName, Initials, InvoicePrefix, InvoiceNumber, InvoiceNumberPattern, InvoiceNumberPadding, LabNumberPattern, LabNumberPadding, IsInvoiceDeleteAllowed, IsInvoiceMetaChangesAllowed, IsActive, LinkedUserName, CreatedAt, CreatedBy, LegacyID, DeprecatedID, Company_CompanyID)
 VALUES (1, 'Head Office', 'Brimemex Demo Laboratory', 'HO', 'HO', 0, '''INV''yy-SEQ', 5, '''LAB''yy-SEQ', 5, 1, 1, 1, 'admin', '2024-01-01 08:00:00', 'admin', -1, -1, 1);

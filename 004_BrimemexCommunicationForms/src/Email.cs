@@ -8,6 +8,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Invoice = Brimemex.Core.Entities.Invoice;
+using Search = Brimemex.Core.Forms.Search;
 
 namespace Brimemex.Communication.Forms
 {
@@ -147,7 +149,7 @@ namespace Brimemex.Communication.Forms
             search.PrimaryKey = "CONCAT(NotificationProfileID,',',ContactID)";
             search.TableName = "ContactsGrid";
             search.OrderColumn = "DisplayName";
-            search.WhereClause = string.Format("CommunicationType = {0} AND Client_ClientID = {1}", (byte)Brimemex.Core.Entities.CommunicationType.Email, Client.ClientID);
+            search.WhereClause = string.Format("CommunicationType = {0} AND Client_ClientID = {1}", (byte)Brimemex.Core.Entities.CommunicationTypes.Email, Client.ClientID);
             search.LoadDefaultData();
             search.ShowDialog();
 
@@ -312,7 +314,7 @@ namespace Brimemex.Communication.Forms
                         notification.Invoice = invoice;
                         notification.Client = await db.Clients.FindAsync(invoice.Client.ClientID);
                         notification.Affiliate = await db.Affiliates.FindAsync(invoice.Affiliate.AffiliateID);
-                        notification.CommunicationCategoryID = (int)CommunicationCategory.Invoice;
+                        notification.CommunicationCategoryID = (int)CommunicationCategories.Financial;
                     }
                 }
                 else if (Session.Client != null)
@@ -322,13 +324,13 @@ namespace Brimemex.Communication.Forms
                     if (client != null)
                     {
                         notification.Client = client;
-                        notification.CommunicationCategoryID = (int)CommunicationCategory.Client;
+                        notification.CommunicationCategoryID = (int)CommunicationCategories.General;
                     }
                 }
 
                 notification.Company = company;
                 notification.CreatedAt = DateTime.Now;
-                notification.CommunicationTypeID = (byte)Brimemex.Core.Entities.CommunicationType.Email;
+                notification.CommunicationTypeID = (byte)Brimemex.Core.Entities.CommunicationTypes.Email;
                 // Uses the rendered body, so SetFields must have run before this button is
                 // pressed.
                 notification.HTMLBody = body;

@@ -20,9 +20,19 @@ namespace Brimemex.DocumentControl.Controls
             InitializeComponent();
         }
 
-        private void DocumentIndexDetail_Load(object sender, EventArgs e)
+        /// <summary>
+        /// Opened from the menu, the control's parameter names the DocumentIndexID to show.
+        /// </summary>
+        private async void DocumentIndexDetail_Load(object sender, EventArgs e)
         {
+            if (DocumentIndex == null && long.TryParse(Session.ControlParameter, out long documentIndexID))
+                DocumentIndex = await new DatabaseContext().DocumentIndexes.FindAsync(documentIndexID);
 
+            if (DocumentIndex != null)
+            {
+                await SetDetail();
+                await SetRecurring();
+            }
         }
 
         private void tpDetail_Click(object sender, EventArgs e)

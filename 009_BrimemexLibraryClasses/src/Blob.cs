@@ -12,7 +12,7 @@ namespace Brimemex.Library.Classes
     /// </summary>
     internal class BLOB
     {
-        private static string STORAGE_CONNECTION_STRING = "DefaultEndpointsProtocol=https;AccountName=<storage-account-name>;AccountKey=<storage-account-key>;EndpointSuffix=core.windows.net";
+        private static string STORAGE_CONNECTION_STRING = System.Configuration.ConfigurationManager.AppSettings["BlobEndpoint"] ?? "DefaultEndpointsProtocol=https;AccountName=<storage-account-name>;AccountKey=<storage-account-key>;EndpointSuffix=core.windows.net";
         public static async Task<bool> Create(string base64, Company company, string extension, string contentType)
         {
             CloudStorageAccount storageAccount;

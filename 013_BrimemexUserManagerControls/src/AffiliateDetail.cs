@@ -11,6 +11,8 @@ using Brimemex.Core.Classes;
 using Brimemex.Core.Controls;
 using Brimemex.Core.Entities;
 using Brimemex.Core.Forms;
+using Search = Brimemex.Core.Forms.Search;
+using Geolocation = Brimemex.Core.Classes.Geolocation;
 
 namespace Brimemex.UserManager.Controls
 {

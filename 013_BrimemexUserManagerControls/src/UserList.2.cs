@@ -1,10 +1,6 @@
 using Brimemex.Core.Classes;
-using Brimemex.Core.Components;
 using Brimemex.Core.Entities;
-using Brimemex.Core.Entities.Lab;
 using Brimemex.Core.Forms;
-using Brimemex.Core.Functions;
-using Brimemex.Core.Functions.Lab;
 using System;
 using System.Linq;
 using System.Windows.Forms;

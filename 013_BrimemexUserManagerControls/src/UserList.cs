@@ -1,9 +1,5 @@
-using Bloodhound.Common.Classes;
 using Brimemex.Communication.Classes.SMS;
-using Brimemex.Communication.Emails;
 using Brimemex.Core.Classes;
-using Brimemex.Core.Forms.Lists;
-using Brimemex.Core.Interfaces;
 using System;
 using System.Data.Entity;
 using System.Data.SqlClient;
@@ -14,11 +10,12 @@ using System.Net;
 using System.Threading.Tasks;
 using Brimemex.Core.Entities;
 using Brimemex.Core.Forms;
+using Search = Brimemex.Core.Forms.Search;
+using Affiliate = Brimemex.Core.Entities.Affiliate;
 using RestSharp;
 using RestSharp.Authenticators;
 using Newtonsoft;
 using Newtonsoft.Json;
-using Brimemex.Core.Classes.ExtensionMethods;
 using System.Transactions;
 using ClosedXML.Excel;
 
@@ -26,6 +23,177 @@ namespace Brimemex.UserManager.Controls
 {
     public partial class UserList : UserControl
     {
+        /// <summary>
+        /// The user shown in the detail tabs; -1 when none is chosen.
+        /// </summary>
+        public long CurrentUserID { get; set; } = -1;
+
+        /// <summary>
+        /// True lists the active users, false the inactive ones (the tabs of tcUserTypes).
+        /// </summary>
+        public bool ActiveFilter { get; set; } = true;
+
+        public UserCreation UserCreation { get; set; } = UserCreation.Invite;
+
+        public UserList()
+        {
+            InitializeComponent();
+
+            DataGridViewExpantension.DoubleBuffered(this.dgvUsers, true);
+            DataGridViewExpantension.DoubleBuffered(this.dgvWorksheetAccess, true);
+        }
+
+        private async void UserList_Load(object sender, EventArgs e)
+        {
+            await SetGUI();
+        }
+
+        /// <summary>
+        /// Fills the roles, layouts and worksheet access grids and the user list.
+        /// </summary>
+        private async Task SetGUI()
+        {
+            DatabaseContext db = new DatabaseContext();
+            Setting setting = await db.Settings.FirstOrDefaultAsync(s => s.Company.CompanyID == Session.Company.CompanyID);
+
+            dgvRoles.Rows.Clear();
+            string[] defaultRoles = (setting?.DefaultRolesForNewUsers ?? "").Split(',').Select(r => r.Trim()).ToArray();
+            foreach (MenuRole role in await Core.API.Menu.GetRolesAsync())
+            {
+                if (!HiddenRoles.Contains(role.RoleName))
+                    dgvRoles.Rows.Add(defaultRoles.Contains(role.RoleName), role.RoleName);
+            }
+
+            dgvLayouts.Rows.Clear();
+            string[] defaultLayouts = (setting?.DefaulLayoutsForNewUsers ?? "").Split(',').Select(l => l.Trim()).ToArray();
+            foreach (Layout layout in await db.Layouts.Where(l => l.IsActive && !l.IsDeleted).OrderBy(l => l.Code).ToListAsync())
+            {
+                dgvLayouts.Rows.Add(defaultLayouts.Contains(layout.Code), layout.Code);
+            }
+
+            // One row per user, one check column per worksheet group of the settings.
+            dgvWorksheetAccess.Rows.Clear();
+            dgvWorksheetAccess.Columns.Clear();
+            cmsWorksheetAccess.Items.Clear();
+            dgvWorksheetAccess.Columns.Add("WorksheetUserID", "ID");
+            dgvWorksheetAccess.Columns.Add("WorksheetUser", "User");
+            string[] groups = (setting?.WorksheetGroups ?? "").Split(',').Select(g => g.Trim()).Where(g => g != "").ToArray();
+            foreach (string group in groups)
+            {
+                dgvWorksheetAccess.Columns.Add(new DataGridViewCheckBoxColumn() { Name = group, HeaderText = group });
+                ToolStripMenuItem item = new ToolStripMenuItem("Toggle " + group) { Tag = group };
+                item.Click += ToggleWorksheetAccessMenuItem_Click;
+                cmsWorksheetAccess.Items.Add(item);
+            }
+            var users = await db.Users.Where(u => u.Company.CompanyID == Session.Company.CompanyID && u.IsActive && !u.IsDeleted).OrderBy(u => u.DisplayName).ToListAsync();
+            foreach (User user in users)
+            {
+                DataGridViewRow row = dgvWorksheetAccess.Rows[dgvWorksheetAccess.Rows.Add()];
+                row.Cells["WorksheetUserID"].Value = user.UserID;
+                row.Cells["WorksheetUser"].Value = user.DisplayName;
+                string[] visible = (user.VisibleGroups ?? "").Split(',').Select(g => g.Trim()).ToArray();
+                foreach (string group in groups)
+                    row.Cells[group].Value = visible.Contains(group);
+            }
+
+            await LoadUserGrid(ActiveFilter);
+        }
+
+        private async Task LoadUserGrid(bool active)
+        {
+            lblLoading.Text = "Loading users...";
+            DatabaseContext db = new DatabaseContext();
+            dgvUsers.DataSource = await db.Users.
+                Where(u => u.Company.CompanyID == Session.Company.CompanyID && u.IsActive == active && !u.IsDeleted).
+                OrderBy(u => u.DisplayName).
+                Select(u => new { u.UserID, u.UserName, u.DisplayName, u.Email, u.MobileNumber, u.IsEnterprise, u.LastLoginDate }).
+                ToListAsync();
+            lblLoading.Text = "";
+        }
+
+        private async void dgvUsers_SelectionChanged(object sender, EventArgs e)
+        {
+            if (dgvUsers.CurrentRow != null && dgvUsers.CurrentRow.Cells["UserID"].Value != null)
+                await LoadUserDetail((int)dgvUsers.CurrentRow.Cells["UserID"].Value);
+        }
+
+        /// <summary>
+        /// Shows the user in pgUser and fills the forms, checklists, sub users and visible
+        /// affiliates grids from the user's assigned lists.
+        /// </summary>
+        private async Task LoadUserDetail(long userID)
+        {
+            CurrentUserID = userID;
+            DatabaseContext db = new DatabaseContext();
+            User user = await db.Users.FindAsync((int)userID);
+            if (user == null)
+                return;
+
+            pgUser.DB = db;
+            pgUser.ClassName = "Brimemex.Core.Entities.User";
+            pgUser.ClassInstance = db.Set(pgUser.ClassName);
+            pgUser.Query = db.Users.Where(u => u.UserID == user.UserID);
+            pgUser.ID = user.UserID;
+            pgUser.GroupNameFilter = "General";
+            pgUser.WhereClause = $"UserID = {user.UserID}";
+            await pgUser.DrawGrid(true);
+
+            Setting setting = await db.Settings.FirstOrDefaultAsync(s => s.Company.CompanyID == Session.Company.CompanyID);
+            FillAssignedGrid(dgvForms, setting?.DefaultFormsForNewUsers, user.AssignedForms);
+            FillAssignedGrid(dgvChecklists, setting?.DefaultChecklistsForNewUsers, user.AssignedChecklists);
+
+            dgvSubUsers.Rows.Clear();
+            foreach (string subUser in user.SubUsers.Split(',').Where(s => s.Trim() != ""))
+                dgvSubUsers.Rows.Add(subUser.Trim());
+
+            dgvVisibleAffiliates.Rows.Clear();
+            string[] assigned = (user.AssignedAffiliates ?? "").Split(',').Select(a => a.Trim()).ToArray();
+            var affiliates = await db.Affiliates.Where(a => a.Company.CompanyID == Session.Company.CompanyID && a.IsActive && !a.IsDeleted).OrderBy(a => a.Name).ToListAsync();
+            foreach (Affiliate affiliate in affiliates)
+                dgvVisibleAffiliates.Rows.Add(assigned.Contains(affiliate.AffiliateID.ToString()), affiliate.AffiliateID, affiliate.Name);
+        }
+
+        /// <summary>
+        /// One row per available or assigned item, checked when assigned; the row Tag holds the item.
+        /// </summary>
+        private static void FillAssignedGrid(DataGridView dgv, string available, string assigned)
+        {
+            dgv.Rows.Clear();
+            var chosen = (assigned ?? "").Split(',').Select(s => s.Trim()).Where(s => s != "").ToList();
+            foreach (string item in (available ?? "").Split(',').Select(s => s.Trim()).Where(s => s != "").Union(chosen))
+            {
+                int r = dgv.Rows.Add(chosen.Contains(item), item);
+                dgv.Rows[r].Tag = item;
+            }
+        }
+
+        /// <summary>
+        /// Saves each row's checked worksheet groups as that user's VisibleGroups.
+        /// </summary>
+        private async Task SaveWorksheetAccessAsync()
+        {
+            lblLoading.Text = "Saving worksheet access...";
+            DatabaseContext db = new DatabaseContext();
+            foreach (DataGridViewRow row in dgvWorksheetAccess.Rows)
+            {
+                User user = await db.Users.FindAsync((int)row.Cells["WorksheetUserID"].Value);
+                if (user == null)
+                    continue;
+                user.VisibleGroups = string.Join(",", dgvWorksheetAccess.Columns.Cast<DataGridViewColumn>().
+                    Where(c => c is DataGridViewCheckBoxColumn && row.Cells[c.Name].Value is bool granted && granted).
+                    Select(c => c.Name));
+            }
+            await db.SaveChangesAsync();
+            lblLoading.Text = "";
+        }
+
+        private void btnAddUser_Click(object sender, EventArgs e)
+        {
+            this.panInviteUser.Visible = true;
+            this.btnSendInvitation.Text = "&Add";
+            UserCreation = UserCreation.Add;
+        }
+
         private async void btnSetAsDefaultLayout_Click(object sender, EventArgs e)
         {
             DatabaseContext db = new DatabaseContext();
@@ -195,20 +363,6 @@ namespace Brimemex.UserManager.Controls
             }
 
             return "Unknown UserCreation";
-        }
-
-        class AppUser
-        {
-            public string RegistrationEmail { get; set; }
-            public string MobileNumber { get; set; }
-            public string InvitationCode { get; set; }
-            public string FirstName { get; set; }
-            public string LastName { get; set; }
-            public string Password { get; set; }
-            public long LinkedClientID { get; set; }
-            public string InvitedByEmail { get; set; }
-            public bool SendSms { get; set; }
-            public bool SendEmail { get; set; }
         }
 
         private async void sendSMSToolStripMenuItem_Click(object sender, EventArgs e)

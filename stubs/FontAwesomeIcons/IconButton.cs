@@ -10,7 +10,7 @@ namespace FontAwesomeIcons
     /// <summary>The icons the program names, in the casing it uses.</summary>
     public enum IconType
     {
-        AngleDown, AngleRight, ArrowCircleLeft, ArrowCircleRight, Eye, Fingerprint, HourglassEnd, Infinity, Lock, Recycle,
+        AngleDown, AngleRight, ArrowCircleLeft, ArrowCircleRight, Eye, Fingerprint, HourglassEnd, Infinity, Lock, @lock, Recycle,
         Sync, Times, Trash, Wrench, Filter, Unlock, calendar, sync, unlock, search, infoCircle
     }
 

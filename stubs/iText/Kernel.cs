@@ -1,5 +1,6 @@
 // Replacement for the parts of iText 7 (iText.Kernel.Pdf, iText.Kernel.Utils) that the program calls,
-// handing the work on to PDFsharp: open a PDF for reading, write a new one, count and copy its pages.
+// handing the work on to PDFsharp: open a PDF for reading, write a new one, count and copy its pages
+// (and to PdfPig for the text of a page: Canvas.cs).
 using System;
 using System.IO;
 using PdfSharp.Pdf.IO;
@@ -26,13 +27,18 @@ namespace iText.Kernel.Pdf
     public class PdfPage
     {
         internal readonly PdfSharp.Pdf.PdfPage Page;
-        internal PdfPage(PdfSharp.Pdf.PdfPage page) { Page = page; }
+        internal readonly PdfDocument Owner;
+        internal readonly int Number;
+        internal PdfPage(PdfSharp.Pdf.PdfPage page, PdfDocument owner, int number) { Page = page; Owner = owner; Number = number; }
     }
 
     public class PdfDocument : IDisposable
     {
         internal readonly SharpDocument Document;
         private readonly PdfWriter writer;
+        // The bytes read, for reading words through PdfPig (Canvas.cs).
+        internal readonly byte[] Bytes;
+        internal UglyToad.PdfPig.PdfDocument Words;
         private bool closed;
 
         public PdfDocument(PdfReader reader)
@@ -40,6 +46,7 @@ namespace iText.Kernel.Pdf
             var buffer = new MemoryStream();
             reader.Stream.CopyTo(buffer);
             buffer.Position = 0;
+            Bytes = buffer.ToArray();
             Document = PdfSharp.Pdf.IO.PdfReader.Open(buffer, PdfDocumentOpenMode.Import);
         }
 
@@ -52,12 +59,13 @@ namespace iText.Kernel.Pdf
         public int GetNumberOfPages() => Document.PageCount;
 
         /// <summary>Pages are numbered from 1, as in iText.</summary>
-        public PdfPage GetPage(int pageNumber) => new PdfPage(Document.Pages[pageNumber - 1]);
+        public PdfPage GetPage(int pageNumber) => new PdfPage(Document.Pages[pageNumber - 1], this, pageNumber);
 
         public void Close()
         {
             if (closed) return;
             closed = true;
+            Words?.Dispose();
             if (writer != null)
             {
                 Document.Save(writer.Stream, false);

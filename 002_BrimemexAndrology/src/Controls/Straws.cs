@@ -216,6 +216,277 @@ namespace Brimemex.Andrology.Controls
 
         }
 
+        private async void tmrGUI_Tick(object sender, EventArgs e)
+        {
+            tmrGUI.Enabled = false;
+            SetGUI();
+            cmbLimiter.SelectedItem = TopRecords.ToString();
+            if (Session.Client == null)
+                await Classes.Clients.SelectClient();
+            await ShowClient();
+        }
+
+        /// <summary>
+        /// Shows the session's client and loads its straws and movements; the withdrawal list loads
+        /// when its tab is opened.
+        /// </summary>
+        private async Task ShowClient()
+        {
+            lblColumnName.Text = Session.Client == null ? "No client selected" : $"{Session.Client.ClientNumber} {Session.Client.CompanyName}";
+            lblFilterNote.Text = IsClientFilterEnabled ? "Showing the selected client's straws" : "Showing the straws of all clients";
+            if (IsClientFilterEnabled && Session.Client == null)
+                return;
+            await Search(tbSearch.Text.Trim());
+            await GetStrawMovement(tbSearch.Text.Trim());
+        }
+
+        /// <summary>
+        /// Keyword search of the straw grid. A term "Column:value" (from the search menu) matches
+        /// that column; any other text matches the straw number, subject, breed or locations.
+        /// Terms are separated by commas.
+        /// </summary>
+        private async Task Search(string searchTerm)
+        {
+            try
+            {
+                string connectionString = new DatabaseContext().Database.Connection.ConnectionString;
+                using (SqlConnection con = Db.NewConnection(connectionString))
+                {
+                    SqlCommand cmd = new SqlCommand();
+                    cmd.Connection = con;
+                    cmd.CommandType = CommandType.Text;
+
+                    string whereSearch = "";
+                    int p = 0;
+                    foreach (string term in searchTerm.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        string parameter = "@p" + p++;
+                        int colon = term.IndexOf(':');
+                        string column = colon > 0 ? term.Substring(0, colon).Trim() : "";
+                        if (column != "" && dgvStraws.Columns.Cast<DataGridViewColumn>().Any(c => c.DataPropertyName == column))
+                        {
+                            whereSearch += $" AND [{column}] LIKE {parameter}";
+                            cmd.Parameters.AddWithValue(parameter, "%" + term.Substring(colon + 1).Trim() + "%");
+                        }
+                        else
+                        {
+                            whereSearch += $" AND (StrawNumber LIKE {parameter} OR IDNumber LIKE {parameter} OR SubjectName LIKE {parameter} OR Breed LIKE {parameter} " +
+                                $"OR StorageLocation1 LIKE {parameter} OR StorageLocation2 LIKE {parameter} OR StorageLocation3 LIKE {parameter})";
+                            cmd.Parameters.AddWithValue(parameter, "%" + term.Trim() + "%");
+                        }
+                    }
+
+                    string filter = SQLFilterSearch == "" ? "" : $" AND ({SQLFilterSearch})";
+                    string order = SortColumn == "" ? "StrawNumber ASC" : $"[{SortColumn}] {SortDirection}";
+                    string queryString;
+                    if (!this.IsClientFilterEnabled)
+                        queryString = $"SELECT TOP({TopRecords}) * FROM StrawGrid WHERE Company_CompanyID = @CompanyID AND IsDeleted = 0 {whereSearch}{filter} {SQLFilterOptions} ORDER BY {order}";
+                    else
+                        queryString = $"SELECT TOP({TopRecords}) * FROM StrawGrid WHERE ClientNumber = @ClientNumber AND Company_CompanyID = @CompanyID AND IsDeleted = 0 {whereSearch}{filter} {SQLFilterOptions} ORDER BY {order}";
+
+                    cmd.CommandText = queryString;
+                    cmd.Parameters.AddWithValue("@CompanyID", Session.Company.CompanyID);
+                    if (this.IsClientFilterEnabled)
+                        cmd.Parameters.AddWithValue("@ClientNumber", Session.Client.ClientNumber);
+
+                    await con.OpenAsync();
+
+                    SqlDataAdapter adapter = new SqlDataAdapter(cmd);
+                    DataTable datatable = new DataTable();
+
+                    lblLoading.Text = "Please wait...";
+                    await Task.Run(() => adapter.Fill(datatable));
+
+                    await CalculateTotals(datatable);
+                    dgvStraws.DataSource = datatable;
+                    dgvStraws.ClearSelection();
+
+                    lblLoading.Text = $"Displaying {datatable.Rows.Count} bundle(s)";
+                    lblHeading.Text = "Done.";
+                }
+            }
+            catch (Exception ex)
+            {
+                lblLoading.Text = "Error. " + ex.Message;
+            }
+        }
+
+        private async void btnAdd_Click(object sender, EventArgs e)
+        {
+            if (Session.Client == null)
+            {
+                MessageBox.Show("Select a client first.");
+                return;
+            }
+            if (!await Classes.Straws.SelectStrawType() || Session.StrawType == null)
+                return;
+            if (!await Classes.Straws.SelectStorageCode() || Session.StorageCode == null)
+                return;
+
+            UserInput input = new UserInput();
+            input.FieldTitle = "Straw number";
+            input.ShowDialog();
+            if (input.IsCancel || input.Value == "")
+                return;
+
+            DatabaseContext db = new DatabaseContext();
+            Straw straw = new Straw();
+            straw.Number = input.Value;
+            straw.Type = Session.StrawType.Description;
+            straw.StorageCode = Session.StorageCode.Code;
+            straw.Client = await db.Clients.FindAsync(Session.Client.ClientID);
+            straw.Company = await db.Companies.FindAsync(Session.Company.CompanyID);
+            straw.CreatedBy = Session.User.UserName;
+            db.Straws.Add(straw);
+            await db.SaveChangesAsync();
+
+            await Search(tbSearch.Text.Trim());
+        }
+
+        private void btnExport_Click(object sender, EventArgs e)
+        {
+            if (!(dgvStraws.DataSource is DataTable table))
+                return;
+            SaveFileDialog saveFileDialog = new SaveFileDialog() { Filter = "CSV files (*.csv)|*.csv", FileName = "Straws.csv" };
+            if (saveFileDialog.ShowDialog() == DialogResult.OK)
+            {
+                using (var writer = new System.IO.StreamWriter(saveFileDialog.FileName))
+                {
+                    Helpers.WriteDataTable(table, writer, true);
+                }
+                lblLoading.Text = $"Exported {table.Rows.Count} bundle(s) to {saveFileDialog.FileName}";
+            }
+        }
+
+        private async void btnClientSummary_Click(object sender, EventArgs e)
+        {
+            await Classes.Clients.SelectClient();
+            await ShowClient();
+        }
+
+        private async void btnFilter_Click(object sender, EventArgs e)
+        {
+            IsClientFilterEnabled = !IsClientFilterEnabled;
+            await ShowClient();
+        }
+
+        /// <summary>
+        /// Opens the consent document stored on the selected movement.
+        /// </summary>
+        private async void btnPrintConsentForm_Click(object sender, EventArgs e)
+        {
+            if (!(dgvStrawMovement.CurrentRow?.DataBoundItem is StrawMovement row))
+            {
+                MessageBox.Show("Select a movement first.");
+                return;
+            }
+            DatabaseContext db = new DatabaseContext();
+            StrawMovement movement = await db.StrawMovements.FindAsync(row.StrawMovementID);
+            if (movement?.BLOB == null)
+            {
+                MessageBox.Show("This movement has no consent document.");
+                return;
+            }
+            string fileName = System.IO.Path.Combine(System.IO.Path.GetTempPath(), $"Consent-{movement.StrawMovementID}.{movement.FileExtension.TrimStart('.')}");
+            System.IO.File.WriteAllBytes(fileName, movement.BLOB);
+            System.Diagnostics.Process.Start(fileName);
+        }
+
+        /// <summary>
+        /// Lists the client's bundles whose units in storage differ from their total less the units
+        /// moved out.
+        /// </summary>
+        private async void btnStrawRecon_Click(object sender, EventArgs e)
+        {
+            if (Session.Client == null)
+                return;
+            DatabaseContext db = new DatabaseContext();
+            var straws = await db.Straws.Where(s => s.Company.CompanyID == Session.Company.CompanyID && s.Client.ClientID == Session.Client.ClientID && !s.IsDeleted).ToListAsync();
+            var moved = (await db.StrawMovements.Where(m => m.Company.CompanyID == Session.Company.CompanyID && m.Client.ClientID == Session.Client.ClientID && m.Straw != null)
+                .Select(m => new { m.Straw.StrawID, m.TotalUnitsMoved }).ToListAsync())
+                .GroupBy(m => m.StrawID).ToDictionary(g => g.Key, g => g.Sum(m => m.TotalUnitsMoved));
+            string differences = "";
+            foreach (Straw straw in straws)
+            {
+                int expected = straw.Total - (moved.ContainsKey(straw.StrawID) ? moved[straw.StrawID] : 0);
+                if (expected != straw.InStorage)
+                    differences += $"{straw.Number}: {straw.InStorage} in storage, {expected} expected\r\n";
+            }
+            MessageBox.Show(differences == "" ? $"All {straws.Count} bundle(s) reconcile." : differences, "Straw Recon");
+        }
+
+        private void ibSaveSearchSession_Click(object sender, EventArgs e)
+        {
+            if (tbSearch.Text.Trim() == "")
+                return;
+            dgvSearchTerms.Rows.Add(tbSearch.Text.Trim(), SQLFilterSearch);
+        }
+
+        private async void dgvSearchTerms_CellClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex < 0)
+                return;
+            SQLFilterSearch = dgvSearchTerms[1, e.RowIndex].Value?.ToString() ?? "";
+            if (dgvSearchTerms[1, e.RowIndex].Value == null || SQLFilterSearch == "1=1")
+                SQLFilterSearch = "";
+            lblHeading.Text = "Searching Straws...";
+            await Search(tbSearch.Text.Trim());
+        }
+
+        private async void cmbLimiter_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (long.TryParse(cmbLimiter.Text, out long top) && top != TopRecords)
+            {
+                TopRecords = top;
+                await Search(tbSearch.Text.Trim());
+            }
+        }
+
+        private async void addStrawToListToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            DatabaseContext db = new DatabaseContext();
+            foreach (DataGridViewRow row in dgvStraws.SelectedRows)
+            {
+                long strawID = Convert.ToInt64(row.Cells["StrawID"].Value);
+                StrawWithdrawal withdrawal = new StrawWithdrawal();
+                withdrawal.Straw = await db.Straws.FindAsync(strawID);
+                withdrawal.Client = withdrawal.Straw.Client;
+                withdrawal.Company = await db.Companies.FindAsync(Session.Company.CompanyID);
+                withdrawal.Affiliate = withdrawal.Straw.Affiliate;
+                withdrawal.CreatedBy = Session.User.UserName;
+                db.StrawWithdrawals.Add(withdrawal);
+            }
+            await db.SaveChangesAsync();
+            await GetStrawWithdrawal();
+        }
+
+        private async void removeStrawToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            DatabaseContext db = new DatabaseContext();
+            foreach (DataGridViewRow row in dgvStrawWithdrawal.SelectedRows)
+            {
+                StrawWithdrawal withdrawal = await db.StrawWithdrawals.FindAsync(Convert.ToInt64(row.Cells["StrawWithdrawalID"].Value));
+                if (withdrawal != null)
+                    withdrawal.IsDeleted = true;
+            }
+            await db.SaveChangesAsync();
+            await GetStrawWithdrawal();
+        }
+
+        private async void changeClientToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            await Classes.Clients.SelectClient();
+            await ShowClient();
+        }
+
+        private async void tcMain_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (tcMain.SelectedTab == tpMovement)
+                await GetStrawMovement(tbSearch.Text.Trim());
+            else if (tcMain.SelectedTab == tpList)
+                await GetStrawWithdrawal();
+        }
+
         private void CustomToolStripMenuItem_Click(object sender, EventArgs e)
         {
             tbSearch.Text = $"{tbSearch.Text.TrimEnd(',')}" + $",{((ToolStripMenuItem)sender).Name}:";

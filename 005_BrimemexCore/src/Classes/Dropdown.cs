@@ -6,7 +6,7 @@ using Brimemex.Core.Entities;
 
 namespace Brimemex.Core.Classes
 {
-    public static class Dropdown
+    public static partial class Dropdown
     {
         /// <summary>
         /// The company's undeleted entry with this key and every entry below it, found by

@@ -221,7 +221,7 @@ namespace Brimemex.Core.Controls
                 if (display == null) continue;
 
                 string group = display.GetGroupName() ?? "";
-                if (filters.Count > 0 && !filters.Any(f => string.Equals(f.Trim(), group, StringComparison.OrdinalIgnoreCase))) continue;
+                if (filters.Count > 0 && !filters.Any(f => group.Split('-').Concat(new[] { group }).Any(g => string.Equals(f.Trim(), g.Trim(), StringComparison.OrdinalIgnoreCase)))) continue;
 
                 rows.Add(new RowDefinition(property, display));
             }

@@ -1,10 +1,6 @@
 using iText.Kernel.Pdf.Canvas;
-using iText.Kernel.Pdf.Xobject;
 using iText.Kernel.Geom;
-using iText.Svg.Renderers;
-using iText.Svg.Renderers.Path.Impl;
 using iText.Kernel.Pdf;
-using iText.Svg.Converter;
 using Brimemex.Core.Entities;
 using Newtonsoft.Json;
 using System;
@@ -20,7 +16,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static Brimemex.Core.Entities.Enums;
 using Color = System.Drawing.Color;
 using Control = System.Windows.Forms.Control;
 using DataGridView = System.Windows.Forms.DataGridView;
@@ -36,20 +31,23 @@ namespace Brimemex.Core.Controls
 {
     public partial class Tools : UserControl
     {
+        private sealed partial class CloneContext
+        {
         /// <summary>
         /// Resolves (and caches) the newly-cloned <see cref="Subject"/>
         /// corresponding to a legacy subject ID.
         /// </summary>
-        public async Task<Subject> GetSubjectMapAsync(DatabaseContext db, long legacySubjectID)
+        public async Task<Subject> GetTargetSubjectAsync(long legacySubjectID)
         {
             if (subjectCache.TryGetValue(legacySubjectID, out var cached)) return cached;
             // Only subjects belonging to the target company match, so a source subject with the
             // same legacy ID is never returned.
-            var result = await db.Subjects.FirstOrDefaultAsync(x => x.Company.CompanyID == toCompanyID && x.LegacyID == legacySubjectID);
+            var result = await db.Subjects.FirstOrDefaultAsync(x => x.Company.CompanyID == options.toCompanyID && x.LegacyID == legacySubjectID);
             // A null result is cached too, so a legacy ID with no copied subject in the target
             // company is not queried again.
             subjectCache[legacySubjectID] = result;
             return result;
+        }
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace Brimemex.Core.Controls
 {
     public partial class Tools : UserControl
     {
-        public async Task<ClientClonePlan> BuildClientClonePlanAsync(long toCompanyID, long clientID)
+        private async Task<ClientClonePlan> BuildClientClonePlan(DatabaseContext db, long toCompanyID, long clientID)
         {
             var plan = new ClientClonePlan();
             // A copy in the target company is recognised by LegacyID equal to the source ClientID.

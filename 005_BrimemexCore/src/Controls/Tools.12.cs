@@ -10,7 +10,7 @@ namespace Brimemex.Core.Controls
 {
     public partial class Tools : UserControl
     {
-        private async Task<string> BackupEntireClient(BrimemexContext db, long fromCompanyID, Company toCompany, long clientID, ClonePlan plan)
+        private async Task<string> CloneSingleClient(DatabaseContext db, long fromCompanyID, Company toCompany, long clientID, ClientClonePlan plan)
         {
             long toCompanyID = toCompany.CompanyID;
 
@@ -155,11 +155,11 @@ namespace Brimemex.Core.Controls
                 .Include(s => s.Group).Include(s => s.Specie).Include(s => s.Breed).Include(s => s.Gender)
                 .Where(s => s.Client.ClientID == clientID && !s.IsDeleted)
                 .ToListAsync();
-            Func<Specie, Specie> mapSpecie = src => src == null ? null : targetSpecies.FirstOrDefault(s => s.SpecieName == src.SpecieName);
-            Func<Breed, Breed> mapBreed = src => src == null ? null : targetBreeds.FirstOrDefault(b => b.BreedName == src.BreedName);
-            Func<Group, Group> mapGroup = src => src == null ? null : targetGroups.FirstOrDefault(g => g.GroupName == src.GroupName);
-            Func<Gender, Gender> mapGender = src => src == null ? null : targetGenders.FirstOrDefault(g => g.GenderName == src.GenderName);
-            Func<Affiliate, Affiliate> mapAffiliate = src => src == null ? null : targetAffiliates.FirstOrDefault(a => a.AffiliateName == src.AffiliateName);
+            Func<Specie, Specie> mapSpecie = src => src == null ? null : targetSpecies.FirstOrDefault(s => s.Description == src.Description);
+            Func<Breed, Breed> mapBreed = src => src == null ? null : targetBreeds.FirstOrDefault(b => b.Description == src.Description);
+            Func<Group, Group> mapGroup = src => src == null ? null : targetGroups.FirstOrDefault(g => g.Description == src.Description);
+            Func<Gender, Gender> mapGender = src => src == null ? null : targetGenders.FirstOrDefault(g => g.Description == src.Description);
+            Func<Affiliate, Affiliate> mapAffiliate = src => src == null ? null : targetAffiliates.FirstOrDefault(a => a.Name == src.Name);
             int subjectsCloned = 0, subjectsProcessed = 0, scalarRefsUnmapped = 0;
             long subjectsDoneRows = _cloneDoneRows;
             int subjectTotal = subjectsList.Count;

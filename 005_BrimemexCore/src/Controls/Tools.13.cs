@@ -16,11 +16,11 @@ namespace Brimemex.Core.Controls
     // Resolve pasted client rows (client IDs or client numbers) against
     // the From company. Every non-empty row is returned; rows that could
     // not be resolved carry the reason in Problem.
-    private async Task<List<ClientBatchRow>> InterpretPastedClientsAsync(
+    private async Task<List<ClientBatchRow>> ResolveClientRows(
+      DatabaseContext db,
       long fromCompanyID,
       IEnumerable<string> rawRows,
-      ClientRowKind kind,
-      DatabaseContext db)
+      ClientRowKind kind)
     {
       var rows = new List<ClientBatchRow>();
       var seen = new HashSet<long>();
@@ -97,7 +97,7 @@ namespace Brimemex.Core.Controls
       return rows;
     }
 
-    private async Task RemapReflexTemplatesAsync(
+    private async Task CloneReflexTemplatesAsync(
       long fromCompanyID,
       Company toCompany,
       DatabaseContext db,

@@ -41,6 +41,11 @@ namespace Brimemex.Core.Controls
             public Dictionary<long, Straw> strawCache;
         }
 
+        private async void btnCopyMissingInvoices_Click(object sender, EventArgs e)
+        {
+            await CloneMissingInvoicesAsync();
+        }
+
         private async Task CloneMissingInvoicesAsync()
         {
             CloneOptions options = new CloneOptions();

@@ -31,7 +31,7 @@ namespace Brimemex.Core.Controls
         /// GUID, CreatedAt and Version=1. Progress is written to the
         /// Output tab (tbOutputGeneral).
         /// </summary>
-        private async void btnCloneMissingTemplates_Click(object sender, EventArgs e)
+        private async void btnCopyMissingTemplates_Click(object sender, EventArgs e)
         {
             tcMain.SelectedTab = tpOutput;
             tbOutputGeneral.Text = "Clone missing Templates: starting...\r\n";

@@ -1,8 +1,6 @@
 using DynamicExpresso;
 using Brimemex.Core.Classes;
 using Brimemex.Core.Entities;
-using Brimemex.Core.Forms.Employees;
-using Brimemex.Core.Forms.Customers;
 using Newtonsoft.Json;
 using System;
 using System.ComponentModel;
@@ -19,7 +17,6 @@ using QRCoder;
 using Microsoft.Azure.Storage.Blob;
 using Microsoft.Azure.Storage;
 using Address = Brimemex.Core.Entities.Address;
-using static Brimemex.Core.Classes.RC;
 using QRCodeGenerator = QRCoder.QRCodeGenerator;
 using System.Media;
 

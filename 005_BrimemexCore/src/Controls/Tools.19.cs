@@ -1,10 +1,5 @@
-using Brimemex.Core.Entities.Helpers;
 using Brimemex.Core.Entities;
-using Brimemex.Core.Extensions;
-using Brimemex.Core.Entities.Recardio;
 using Brimemex.Core.Forms;
-using Brimemex.Core.Reports;
-using BrimemexDBConnection.Entities;
 using Microsoft.Azure.Storage;
 using Microsoft.Azure.Storage.Auth;
 using Microsoft.Azure.Storage.Blob;
@@ -22,18 +17,9 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Windows.Forms;
-using Tesseract;
 using static Brimemex.Core.Forms.LoadingFindMessageBox;
-using Brimemex.Core.Adapters;
-using VetScreenApp.Forms.AI;
-using Brimemex.Core.Forms.Inventory;
 using System.Diagnostics;
 using System.Transactions;
-using static Brimemex.Core.Reports.OutboxReport;
-using Brimemex.Core.Forms.Notifications.Templates;
-using Brimemex.Core.Entities.Settings;
-using Brimemex.Core.Reports.Pdf;
-using Brimemex.Core.Usecases;
 
 namespace Brimemex.Core.Controls
 {
@@ -44,7 +30,7 @@ namespace Brimemex.Core.Controls
         /// template in the source company, and only when the target has no active copy of that key.
         /// Only IsActive, UpdatedBy and UpdatedAt are changed; no rows are inserted or deleted.
         /// </summary>
-        private async void btnReactivateMatchingTemplates_Click(object sender, EventArgs e)
+        private async void btnReactivateTemplates_Click(object sender, EventArgs e)
         {
             tcMain.SelectedTab = tpOutput;
             tbOutputGeneral.Text = "Reactivate matching Templates: starting...\r\n";

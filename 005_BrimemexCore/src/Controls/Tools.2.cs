@@ -14,7 +14,6 @@ using DynamicExpresso;
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using Brimemex.Core.Entities;
-using Brimemex.Core.Tools;
 using OfficeOpenXml;
 using Brimemex.Core.Forms;
 

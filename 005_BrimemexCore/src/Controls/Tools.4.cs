@@ -48,7 +48,7 @@ namespace Brimemex.Core.Controls
             return map;
         }
 
-        private async Task CloneCoverLetters(DatabaseContext db,
+        private async Task CloneCoverLettersAsync(DatabaseContext db,
             long fromCompanyID, Company toCompany, Dictionary<long, Affiliate> affiliateMap, List<long> affFilter)
         {
             bool r = affFilter != null && affFilter.Count > 0;
@@ -73,7 +73,7 @@ namespace Brimemex.Core.Controls
             CloneLog($"Cover Letters: {sources.Count}");
         }
 
-        private async Task<Dictionary<long, long>> CloneInvoicesAndTransactions(DatabaseContext db,
+        private async Task<Dictionary<long, long>> CloneInvoicesWithTransactionsAsync(DatabaseContext db,
             long fromCompanyID, Company toCompany,
             Dictionary<long, Affiliate> affiliateMap, Dictionary<long, Client> clientMap,
             Dictionary<long, Batch> batchMap, Dictionary<long, Subject> subjectMap, Dictionary<long, Straw> strawMap,
@@ -214,7 +214,7 @@ namespace Brimemex.Core.Controls
             return invoiceIdMap;
         }
 
-        private async Task CloneReportTemplates(DatabaseContext db, long fromCompanyID, Company toCompany)
+        private async Task CloneReportTemplatesAsync(DatabaseContext db, long fromCompanyID, Company toCompany)
         {
             var sources = await db.ReportTemplates.AsNoTracking()
                 .Include(r => r.Company)
@@ -304,7 +304,7 @@ namespace Brimemex.Core.Controls
             };
         }
 
-        private async Task CloneReports(DatabaseContext db,
+        private async Task CloneReportsAsync(DatabaseContext db,
             long fromCompanyID, Company toCompany,
             Dictionary<long, Client> clientMap, Dictionary<long, long> invoiceIdMap)
         {

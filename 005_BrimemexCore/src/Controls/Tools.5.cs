@@ -13,24 +13,6 @@ namespace Brimemex.Core.Controls
 {
     public partial class Tools : UserControl
     {
-        /// <summary>
-        /// Written by the cancel handler and read between clients and after each clone returns, so
-        /// a cancel always lands at a client boundary.
-        /// </summary>
-        private volatile bool _cloneCancelled;
-        private long _cloneTotalRows;
-        private long _cloneDoneRows;
-        private bool _cloneNotify;
-        private DateTime _cloneLastPush;
-        private DateTime _cloneStartProcessing;
-        private DateTime _etaWindowTime;
-        private long _etaWindowRows;
-        private double _etaLastRatePerSec;
-        private int _cloneSectionIndex;
-        private int _cloneSectionTotal;
-        private bool _cloneContinueOnError;
-        private int _cloneErrorCount;
-
         // Composite dedup key for an InvoiceTransaction bundle.
         private static string TxSignature(long invoiceLegacyID, string code, decimal totalIncTax)
         {

@@ -14,6 +14,8 @@ using System.Net.Http;
 using Newtonsoft.Json;
 using DynamicExpresso;
 using System.Data.Entity;
+using Invoice = Brimemex.Core.Entities.Invoice;
+using Affiliate = Brimemex.Core.Entities.Affiliate;
 
 namespace Brimemex.Core.Controls
 {

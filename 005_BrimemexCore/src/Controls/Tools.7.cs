@@ -1,11 +1,6 @@
 using Brimemex.Core.Entities;
-using Brimemex.Core.Managers;
-using Brimemex.Core.Commands;
 using Brimemex.Core.Entities;
 using Brimemex.Core.Forms;
-using Brimemex.Core.Helpers;
-using Brimemex.Core.Helpers.AzureStorageBlob;
-using Brimemex.Core.Helpers.CloudStorage;
 using QRCoder;
 using System;
 using System.ComponentModel;

@@ -28,16 +28,16 @@ namespace Brimemex.Core.Controls
 		/// of the three enums. For example, " Sales Report " becomes "sales report|" followed by
 		/// the three integers joined by "|". A null description yields an empty first field.
 		/// </summary>
-		internal static string abg(string desc, SystemEntities ent, Extensions ext, Languages lang)
+		internal static string CloneMissingTemplates_DescKey(string desc, SystemEntities ent, Extensions ext, Languages lang)
 		{
 			return string.Format("{0}|{1}|{2}|{3}", (desc ?? "").Trim().ToLowerInvariant(), (int)ent, (int)ext, (int)lang);
 		}
 
 		/// <summary>
-		/// Produces exactly the same format as abg, so keys from either method compare equal for
+		/// Produces exactly the same format as CloneMissingTemplates_DescKey, so keys from either method compare equal for
 		/// equal inputs.
 		/// </summary>
-		internal static string abh(string desc, SystemEntities ent, Extensions ext, Languages lang)
+		internal static string NormalizeKey(string desc, SystemEntities ent, Extensions ext, Languages lang)
 		{
 			return string.Format("{0}|{1}|{2}|{3}", (desc ?? "").Trim().ToLowerInvariant(), (int)ent, (int)ext, (int)lang);
 		}

@@ -4,9 +4,11 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Entity;
+using System.Data.Entity.Infrastructure;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 
 namespace Brimemex.Core.Controls
@@ -270,13 +272,12 @@ namespace Brimemex.Core.Controls
                         dst.Company = toCompany;
                         // DefaultLocalization is not a navigation property here, so it is looked
                         // up by its string key; this runs one Find per client.
-                        dst.DefaultLocalization = db.Localizations.Find(src.DefaultLocalization.ToString()); // not a nav prop
+                        dst.DefaultLocalization = src.DefaultLocalization; // not a nav prop
                         dst.DefaultLocalizationString = src.DefaultLocalizationString;
                         dst.Affiliate = affiliateMap.TryGetValue(src.Affiliate?.AffiliateID ?? -1, out var a) ? a : null;
                         dst.AffiliateString = src.AffiliateString;
                     },
                     () => db.Clients.AsNoTracking()
-                        .Include(c => c.Affiliate)   // often null — guard above avoids NRE
                         .Where(c => c.Company.CompanyID == fromCompanyID)
                         .FilterByAffiliates(affFilter)
                         .OrderBy(c => c.ClientID)
@@ -307,7 +308,7 @@ namespace Brimemex.Core.Controls
                         dst.GenderString = src.GenderString;
                     },
                     () => db.Subjects.AsNoTracking()
-                        .Include(s => s.Client).Include(s => s.Affiliate).Include(s => s.Specie)
+                        .Include(s => s.Client).Include(s => s.Specie)
                         .Include(s => s.Breed).Include(s => s.Group).Include(s => s.Gender)
                         .Where(s => s.Company.CompanyID == fromCompanyID)
                         .FilterByAffiliates(affFilter)
@@ -353,7 +354,7 @@ namespace Brimemex.Core.Controls
                         dst.SubjectString = src.SubjectString;
                     },
                     () => db.StrawMovements.AsNoTracking()
-                        .Include(m => m.Straw).Include(m => m.Subject)
+                        .Include(m => m.Straw)
                         .Where(m => m.Company.CompanyID == fromCompanyID)
                         .FilterByAffiliates(affFilter)
                         .OrderBy(m => m.StrawMovementID)
@@ -378,11 +379,9 @@ namespace Brimemex.Core.Controls
                         dst.SemenCollectionString = src.SemenCollectionString;
                         // The parent batch is always cleared: batches are copied in ID order, so a
                         // parent might not be in batchMap yet. Only the text form is kept.
-                        dst.Batch = null;  // parent batch reference — none in source
                         dst.BatchString = src.BatchString;
                     },
                     () => db.Batches.AsNoTracking()
-                        .Include(b => b.SemenCollection)
                         .Where(b => b.Company.CompanyID == fromCompanyID)
                         .FilterByAffiliates(affFilter)
                         .OrderBy(b => b.BatchID).ToListAsync(),
@@ -390,25 +389,25 @@ namespace Brimemex.Core.Controls
 
                 // ---- 14. CoverLetters ----
                 BeginCloneSection("CoverLetters");
-                await CloneCoverLettersAsync();
+                await CloneCoverLettersAsync(db, fromCompanyID, toCompany, affiliateMap, affFilter);
                 if (_cloneCancelled) { CloneLog("Cancelled."); SafeRollback(transaction); return; }
 
                 // ---- 15. Invoices + all transaction types ----
                 BeginCloneSection("Invoices & Transactions");
                 // The returned map is used only for the invoice count in the summary.
-                var invoiceIdMap = await CloneInvoicesWithTransactionsAsync();
+                var invoiceIdMap = await CloneInvoicesWithTransactionsAsync(db, fromCompanyID, toCompany, affiliateMap, clientMap, batchMap, subjectMap, strawMap, affFilter);
                 if (_cloneCancelled) { CloneLog("Cancelled."); SafeRollback(transaction); return; }
 
                 // ---- 16. ReflexTemplates ----
                 BeginCloneSection("Reflex Templates");
-                await CloneReflexTemplatesAsync();
+                await CloneReflexTemplatesAsync(fromCompanyID, toCompany, db, invoiceIdMap);
 
                 // ---- 17. ReportTemplates + Reports ----
                 BeginCloneSection("ReportTemplates");
-                await CloneReportTemplatesAsync();
+                await CloneReportTemplatesAsync(db, fromCompanyID, toCompany);
 
                 BeginCloneSection("Reports");
-                await CloneReportsAsync();
+                await CloneReportsAsync(db, fromCompanyID, toCompany, clientMap, invoiceIdMap);
 
                 // ===================== END CLONE =====================
                 stopwatch.Stop();
@@ -509,6 +508,87 @@ namespace Brimemex.Core.Controls
                 btnCloneCompany.Text = "Clone Company";
                 if (failed && logPath != null)
                     MessageBox.Show($"An error log was saved to:\r\n{logPath}");
+            }
+
+            /// <summary>
+            /// One Company Clone section: loads the source rows, copies each (DeepCopy), lets map re-point
+            /// the copy's references, adds it and saves. Returns ids (source key to copy), or null when none is kept.
+            /// </summary>
+            async Task<Dictionary<long, T>> CloneEntitiesAsync<T>(bool continueOnError, bool assignNew,
+                Action<T, T> map, Func<Task<List<T>>> load, Dictionary<long, T> ids) where T : class
+            {
+                var key = ((IObjectContextAdapter)db).ObjectContext.CreateObjectSet<T>().EntitySet.ElementType.KeyMembers[0].Name;
+                var keyProperty = typeof(T).GetProperty(key);
+                List<T> sources = await load();
+                foreach (T source in sources)
+                {
+                    if (_cloneCancelled) break;
+                    long id = Convert.ToInt64(keyProperty.GetValue(source));
+                    TryCloneRow(string.Format("{0} {1}", typeof(T).Name, id), () =>
+                    {
+                        T copy = source.DeepCopy();
+                        // A new key is left for the database to assign; otherwise the source key stays on the copy.
+                        if (assignNew) keyProperty.SetValue(copy, Convert.ChangeType(0, keyProperty.PropertyType));
+                        map(source, copy);
+                        db.Set<T>().Add(copy);
+                        if (ids != null) ids[id] = copy;
+                    });
+                }
+                await SaveCloneAsync(db);
+                SetClonePercent(_cloneDoneRows + sources.Count);
+                CloneLog(string.Format("{0}: {1}", typeof(T).Name, sources.Count));
+                return ids;
+            }
+
+            /// <summary>
+            /// Copies the source company's billable items into the target company, then its profiles'
+            /// items with the child references pointed at the copies.
+            /// </summary>
+            async Task CloneBillableItemsAsync()
+            {
+                List<BillableItem> sources = await db.BillableItems.AsNoTracking()
+                    .Include(b => b.ProfileItems)
+                    .Where(b => b.Company.CompanyID == fromCompanyID && !b.IsDeleted)
+                    .OrderBy(b => b.BillableItemID)
+                    .ToListAsync();
+                var items = new Dictionary<long, BillableItem>();
+                foreach (BillableItem source in sources)
+                {
+                    if (_cloneCancelled) break;
+                    TryCloneRow(string.Format("BillableItem {0}", source.BillableItemID), () =>
+                    {
+                        BillableItem copy = CloneBillableItemScalars(source);
+                        copy.Company = toCompany;
+                        db.BillableItems.Add(copy);
+                        items[source.BillableItemID] = copy;
+                    });
+                }
+                await SaveCloneAsync(db);
+
+                int profileItems = 0;
+                foreach (BillableItem source in sources.Where(b => b.IsProfile && b.ProfileItems != null))
+                {
+                    if (!items.TryGetValue(source.BillableItemID, out BillableItem profile)) continue;
+                    foreach (ProfileItem sp in source.ProfileItems.Where(p => !p.IsDeleted))
+                    {
+                        if (!items.TryGetValue(sp.ChildItemReferenceID, out BillableItem child)) continue;
+                        db.ProfileItems.Add(new ProfileItem
+                        {
+                            BillableItem = profile,
+                            ChildItemReferenceID = child.BillableItemID,
+                            DisplayOrder = sp.DisplayOrder,
+                            Quantity = sp.Quantity,
+                            Description = sp.Description,
+                            IsDeleted = false,
+                            CreatedAt = DateTime.Now,
+                            CreatedBy = Session.User?.DisplayName ?? "",
+                        });
+                        profileItems++;
+                    }
+                }
+                await SaveCloneAsync(db);
+                SetClonePercent(_cloneDoneRows + sources.Count);
+                CloneLog(string.Format("Billable Items: {0}, Profile Items: {1}", sources.Count, profileItems));
             }
         }
         #endregion

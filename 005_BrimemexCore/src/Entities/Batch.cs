@@ -21,5 +21,12 @@ namespace Brimemex.Core.Entities
         /// BatchReference is a free text label, separate from the numeric key.
         /// </summary>
         public string BatchReference { get; set; } = "";
+        /// <summary>Read by Tools' Company Clone; not stored.</summary>
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
+        public SemenCollection SemenCollection { get; set; }
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
+        public string SemenCollectionString { get; set; }
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
+        public string BatchString { get; set; }
     }
 }

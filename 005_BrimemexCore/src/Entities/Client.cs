@@ -200,6 +200,15 @@ namespace Brimemex.Core.Entities
         public string Notes { get; set; } = "";
         [NotMapped]
         public string DisplayName { get; set; } = "";
+        /// <summary>Read by Tools' Company Clone; not stored.</summary>
+        [NotMapped]
+        public Localization DefaultLocalization { get; set; }
+        [NotMapped]
+        public string DefaultLocalizationString { get; set; }
+        [NotMapped]
+        public Affiliate Affiliate { get; set; }
+        [NotMapped]
+        public string AffiliateString { get; set; }
 
     }
 }

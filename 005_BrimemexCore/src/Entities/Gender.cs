@@ -14,5 +14,8 @@ namespace Brimemex.Core.Entities
         public string Code { get; set; }
         public bool IsDeleted { get; set; }
         public Company Company { get; set; }
+        /// <summary>Read by Tools' Company Clone; not stored.</summary>
+        [NotMapped]
+        public Specie Specie { get; set; }
     }
 }

@@ -40,6 +40,9 @@ namespace Brimemex.Core.Entities
         [Display(Name = "Is Deleted", Order = 1002, GroupName = "")]
         public bool IsDeleted { get; set; } = false;
         public Company Company { get; set; }
+        /// <summary>Read by Tools' Company Clone; not stored.</summary>
+        [NotMapped]
+        public Specie Specie { get; set; }
 
     }
 }

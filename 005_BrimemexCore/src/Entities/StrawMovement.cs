@@ -58,5 +58,12 @@ namespace Brimemex.Core.Entities
         public string CreatedBy { get; set; } = "";  // RN-56
         [Display(Name = "Requested By", Order = 1002, GroupName = "General", ShortName = "ReadOnly")]
         public string RequestedBy { get; set; } = "";  // RN-57
+        /// <summary>Read by Tools' Company Clone; not stored.</summary>
+        [NotMapped]
+        public Subject Subject { get; set; }
+        [NotMapped]
+        public string StrawString { get; set; }
+        [NotMapped]
+        public string SubjectString { get; set; }
     }
 }

@@ -105,6 +105,21 @@ namespace Brimemex.Core.Entities
         public bool IsImported { get; set; } = false; // RN-32
         [Display(Name = "Is Active", Order = 120, GroupName = "General")]
         public bool IsActive { get; set; } = true;  // RN-34
+        /// <summary>Read by Tools' Company Clone; not stored.</summary>
+        [NotMapped]
+        public string ClientString { get; set; }
+        [NotMapped]
+        public Affiliate Affiliate { get; set; }
+        [NotMapped]
+        public string AffiliateString { get; set; }
+        [NotMapped]
+        public string SpecieString { get; set; }
+        [NotMapped]
+        public string BreedString { get; set; }
+        [NotMapped]
+        public string GroupString { get; set; }
+        [NotMapped]
+        public string GenderString { get; set; }
         #endregion
     }
 }

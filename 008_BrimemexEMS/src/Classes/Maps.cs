@@ -1,6 +1,5 @@
 using Brimemex.Core.Classes;
 using Brimemex.Core.Entities;
-using Brimemex.Core.PageForms;
 using Newtonsoft.Json;
 using System;
 using System.Data;

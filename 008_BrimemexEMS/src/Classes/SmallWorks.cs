@@ -5,7 +5,6 @@ using RestSharp;
 using Newtonsoft.Json;
 using SharpKml.Base;
 using SharpKml.Dom;
-using SharpKml.Engine;
 using System.Security.Cryptography;
 
 namespace Brimemex.EMS.Classes

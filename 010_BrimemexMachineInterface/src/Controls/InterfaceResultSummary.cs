@@ -18,6 +18,8 @@ using Brimemex.Core.Classes;
 using Brimemex.Core.Entities;
 using Brimemex.Core.Entities.Interface;
 using Newtonsoft.Json;
+using Invoice = Brimemex.Core.Entities.Invoice;
+using Laboratory = Brimemex.Core.API.Laboratory;
 
 namespace Brimemex.MachineInterface.Controls {
     /// <summary>

@@ -15,6 +15,7 @@ using Brimemex.Core.Forms;
 using Brimemex.MachineInterface.Configuration;
 using Brimemex.MachineInterface.Parsing;
 using Brimemex.MachineInterface.Processing;
+using Rule = Brimemex.MachineInterface.Configuration.Rule;
 
 namespace Brimemex.MachineInterface.Controls
 {

@@ -394,6 +394,7 @@ namespace Brimemex.ReportViewer.Classes
     {
         Client = 0,
         Invoice = 1,
-        Photo = 2
+        Photo = 2,
+        Transactions = 3
     }
 }

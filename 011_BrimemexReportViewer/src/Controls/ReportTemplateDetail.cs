@@ -21,9 +21,14 @@ namespace Brimemex.ReportViewer.Controls
             InitializeComponent();
         }
 
-        private void ReportTemplateDetail_Load(object sender, EventArgs e)
+        private async void ReportTemplateDetail_Load(object sender, EventArgs e)
         {
-
+            // Opened from the menu: the entry's Parameter names the template.
+            if (ReportTemplateID == 0 && long.TryParse(Session.ControlParameter, out long reportTemplateID))
+            {
+                ReportTemplateID = reportTemplateID;
+                await SetGUI();
+            }
         }
 
         private void Panfooter_Paint(object sender, PaintEventArgs e)
@@ -138,7 +143,7 @@ namespace Brimemex.ReportViewer.Controls
             // Runs for every user, after the company branch above too, and duplicates whichever
             // template ReportTemplateID holds at this point; the panel then reloads to show the
             // copy.
-            ReportTemplateID = await Classes.Report.DuplicateTemplate(ReportTemplateID);
+            ReportTemplateID = await Classes.Report.DuplicateTemplate(ReportTemplateID, null);
             await SetGUI();
         }
 
@@ -173,7 +178,7 @@ namespace Brimemex.ReportViewer.Controls
         {
             try
             {
-                var saved = await Report
+                var saved = await Classes.Report
                     .SaveTemplateFromFile(ReportTemplateID, _editFilePath);
                 // On a false result the edit session stays open, so the user can save again.
                 if (!saved)

@@ -42,7 +42,7 @@ namespace Brimemex.Transactions.Classes
         // a ';' followed by anything else (e.g. 'IIF(Value->...->Max; ') is
         // an IIF comma-substitute and must stay glued to its sub-calc.
         private static readonly Regex SubCalcSeparator = new Regex(
-            @";(?=\s*(GValue|GQC|Value|QC)\s*->)",
+            @";(?=\s*(?:GValue|GQC|Value|QC)\s*->)",
             RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
-using Brimemex.Core.Models;
 using System.Security.Cryptography;
 
 namespace Brimemex.Transactions.Classes

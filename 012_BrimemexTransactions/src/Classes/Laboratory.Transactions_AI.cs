@@ -13,7 +13,7 @@ using System.Text.RegularExpressions;
 
 namespace Brimemex.Transactions.Classes
 {
-    public class Laboratory
+    public partial class Laboratory
     {        
         /// <summary>
         /// Works out formula results for one lab document. A null transactionID recalculates every
@@ -29,7 +29,7 @@ namespace Brimemex.Transactions.Classes
             List<CalculationDetail> calculationDetails = new List<CalculationDetail>();
             Calculation calculationResult = new Calculation();
             DatabaseContext db = new DatabaseContext();
-            Invoice invoice = await db.Invoices.FindAsync(invoiceID);
+            Core.Entities.Invoice invoice = await db.Invoices.FindAsync(invoiceID);
             if (invoice != null)
             {
                 //don't process templates
@@ -50,11 +50,11 @@ namespace Brimemex.Transactions.Classes
                 {
                     //PREPARE
                     await db.Transactions.Where(item => item.Invoice.InvoiceID == invoice.InvoiceID && item.IsDeleted == false).OrderBy(item => item.DisplayOrder).LoadAsync();
-                    BindingList<Transaction> transactions = db.Transactions.Local.ToBindingList();
+                    BindingList<Core.Entities.Transaction> transactions = db.Transactions.Local.ToBindingList();
                     //BUILD DICTIONARY
                     if (transactions != null)
                     {
-                        foreach (Transaction transaction in transactions)
+                        foreach (Core.Entities.Transaction transaction in transactions)
                         {
                             decimal numericValue = 0.0m;
                             if (transaction != null)
@@ -113,10 +113,10 @@ namespace Brimemex.Transactions.Classes
                         }
 
                         //PROCESS TRANSACTIONS
-                        BindingList<Transaction> _transactions = new BindingList<Transaction>();
+                        BindingList<Core.Entities.Transaction> _transactions = new BindingList<Core.Entities.Transaction>();
                         if (transactionID != null)
                         {                            
-                            Transaction _transaction = await db.Transactions.FindAsync(transactionID.Value);
+                            Core.Entities.Transaction _transaction = await db.Transactions.FindAsync(transactionID.Value);
                             _transactions.Add(_transaction);
                         }
                         else
@@ -126,7 +126,7 @@ namespace Brimemex.Transactions.Classes
                         Dictionary<string, object> localTransactionDictionary = new Dictionary<string, object>();
                         Dictionary<string, object> localQualityControlDictionary = new Dictionary<string, object>();
                         Dictionary<string, object> localDescriptionDictionary = new Dictionary<string, object>();
-                        foreach (Transaction transaction in _transactions)
+                        foreach (Core.Entities.Transaction transaction in _transactions)
                         {
                             if (transaction != null)
                             {
@@ -152,8 +152,8 @@ namespace Brimemex.Transactions.Classes
                                     foreach (string line in splittedCalculations)
                                     {
                                         var parsed = CalculationPrefix.Parse(line);
-                                        string prefix = parsed.Target;
-                                        bool isLocal = parsed.Local;
+                                        string prefix = parsed.Level;
+                                        bool isLocal = parsed.IsGroupGrain;
                                         string expression = parsed.Expression;
 
                                         // The flag is not reset between lines. Once one line of a
@@ -343,10 +343,10 @@ namespace Brimemex.Transactions.Classes
         public static async Task CreateDepartmentSummary(long invoiceID)
         {
             DatabaseContext db = new DatabaseContext();
-            Invoice invoice = await db.Invoices.FindAsync(invoiceID);
+            Core.Entities.Invoice invoice = await db.Invoices.FindAsync(invoiceID);
             if (invoice == null) return;
 
-            List<Transaction> trans = await db.Transactions.Where(t => t.Invoice.InvoiceID == invoice.InvoiceID && !t.IsDeleted && t.Group != "SampleTemplate").ToListAsync();
+            List<Core.Entities.Transaction> trans = await db.Transactions.Where(t => t.Invoice.InvoiceID == invoice.InvoiceID && !t.IsDeleted && t.Group != "SampleTemplate").ToListAsync();
             int gravimetricCount = trans.Count(t => t.Department == "Gravimetric");
             int silicaCount = trans.Count(t => t.Department == "Silica");
             int metalsCount = trans.Count(t => t.Department == "Metals");
@@ -374,7 +374,7 @@ namespace Brimemex.Transactions.Classes
             if (clientID != null)
             {
                 #region DOCUMENT
-                Invoice invoice = await db.Invoices.FindAsync(invoiceID);
+                Core.Entities.Invoice invoice = await db.Invoices.FindAsync(invoiceID);
                 if (invoice.IsTemplate) return dictionary;
                 // Only properties whose type is exactly String, Int32, Int64, DateTime or Boolean
                 // are read. Nullable types have a different type name and are skipped, and so are
@@ -444,7 +444,7 @@ namespace Brimemex.Transactions.Classes
                 if (invoice.Affiliate != null)
                 {
                     //Load the FULL Affiliate because the linked Affiliate isn't fully populated
-                    Affiliate aff = await db.Affiliates.FindAsync(invoice.Affiliate.AffiliateID);
+                    Core.Entities.Affiliate aff = await db.Affiliates.FindAsync(invoice.Affiliate.AffiliateID);
 
                     #region AFFILIATE PROPERTIES
                     foreach (var prop in aff.GetType().GetProperties().Where(p => p.PropertyType.Name == "String" || p.PropertyType.Name == "Int32" || p.PropertyType.Name == "Int64" || p.PropertyType.Name == "DateTime" || p.PropertyType.Name == "Boolean"))
@@ -741,7 +741,7 @@ namespace Brimemex.Transactions.Classes
             foreach (KeyValuePair<string, object> entry in dictionary)
             {
                 // Use FirstOrDefaultAsync instead of the strict SingleAsync to prevent "Sequence contains more than one element" crashes
-                Transaction transactions = await db.Transactions.FirstOrDefaultAsync(t => t.Invoice.InvoiceID == invoiceID && t.BillableItemCode == entry.Key && t.IsDeleted == false);
+                Core.Entities.Transaction transactions = await db.Transactions.FirstOrDefaultAsync(t => t.Invoice.InvoiceID == invoiceID && t.BillableItemCode == entry.Key && t.IsDeleted == false);
                 if (transactions != null)
                 {
                     if (entry.Value != null)
@@ -1164,9 +1164,9 @@ namespace Brimemex.Transactions.Classes
             db.Configuration.AutoDetectChangesEnabled = false;
             // Documents already marked "Done" are skipped. "Busy" and "Not Started" ones are
             // worked out again on every run.
-            List<Invoice> invoices = await db.Invoices.Where(i => i.Company.CompanyID == companyID && i.Summary5 != "Done").ToListAsync();
+            List<Core.Entities.Invoice> invoices = await db.Invoices.Where(i => i.Company.CompanyID == companyID && i.Summary5 != "Done").ToListAsync();
             int count = 0;
-            foreach (Invoice invoice in invoices)
+            foreach (Core.Entities.Invoice invoice in invoices)
             {
                 await CalculateTAT(invoice.InvoiceID);
                 count++;
@@ -1184,11 +1184,11 @@ namespace Brimemex.Transactions.Classes
             string tatTriggerValue = "0";
             string tatEndCode = "REPS";
             DatabaseContext db = new DatabaseContext();
-            Invoice invoice = await db.Invoices.FindAsync(invoiceID);
+            Core.Entities.Invoice invoice = await db.Invoices.FindAsync(invoiceID);
             if (invoice == null) return;
 
-            Transaction start = await db.Transactions.Where(t => t.Invoice.InvoiceID == invoiceID && t.BillableItemCode == tatTriggerCode && t.Value != tatTriggerValue).OrderBy(t => t.CreatedAt).Take(1).FirstOrDefaultAsync();
-            Transaction end = await db.Transactions.FirstOrDefaultAsync(t => t.Invoice.InvoiceID == invoiceID && t.BillableItemCode == tatEndCode && t.Value == "Signed");
+            Core.Entities.Transaction start = await db.Transactions.Where(t => t.Invoice.InvoiceID == invoiceID && t.BillableItemCode == tatTriggerCode && t.Value != tatTriggerValue).OrderBy(t => t.CreatedAt).Take(1).FirstOrDefaultAsync();
+            Core.Entities.Transaction end = await db.Transactions.FirstOrDefaultAsync(t => t.Invoice.InvoiceID == invoiceID && t.BillableItemCode == tatEndCode && t.Value == "Signed");
 
             if (start != null && end != null)
             {

@@ -82,7 +82,6 @@ namespace Brimemex.Transactions.Classes
             Dictionary<string, string> siteValueByDescription = await BuildSiteValueMapAsync(report.SiteDropdownEntryId);
             List<SiteRows> siteRows = BuildSiteRows(report, data, siteValueByDescription);
 
-            ExcelPackage.LicenseContext = LicenseContext.Commercial;
 
             // This runs before the File.Exists check, so a template that is only materialised here
             // is still picked up.

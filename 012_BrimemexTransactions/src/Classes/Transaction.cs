@@ -27,7 +27,6 @@ using Brimemex.Communication;
 
 
 
-using Brimemex.Core.Classes.Reporting;
 
 using Brimemex.Core.Forms;
 
@@ -114,8 +113,8 @@ namespace Brimemex.Transactions.Classes
         {
             DatabaseContext db = new DatabaseContext();
             Company? company = await db.Companies.FindAsync(companyID);
-            Client? client = await db.Clients.FindAsync(clientID);
-            Invoice? invoice = await db.Invoices.FindAsync(invoiceID);
+            Core.Entities.Client? client = await db.Clients.FindAsync(clientID);
+            Core.Entities.Invoice? invoice = await db.Invoices.FindAsync(invoiceID);
             Brimemex.Core.Entities.Transaction? transaction = await db.Transactions.FindAsync(transactionID);
             // This holds local time despite the variable name, and the same value is used for both
             // created and updated stamps.
@@ -348,7 +347,7 @@ namespace Brimemex.Transactions.Classes
                     // sum and the invoice count.
                     transactionTypeIDs = new List<long> { 7 };
 
-                    List<Invoice> invoices = await dbContext.Invoices.Where(i => i.PurchaseOrder == invoice.PurchaseOrder && transactionTypeIDs.Contains(i.TransactionType.TransactionTypeID)).OrderByDescending(o => o.InvoiceID).ToListAsync();
+                    List<Core.Entities.Invoice> invoices = await dbContext.Invoices.Where(i => i.PurchaseOrder == invoice.PurchaseOrder && transactionTypeIDs.Contains(i.TransactionType.TransactionTypeID)).OrderByDescending(o => o.InvoiceID).ToListAsync();
 
 
                     decimal sum = 0;
@@ -427,7 +426,7 @@ namespace Brimemex.Transactions.Classes
         {
             bool isDebug = false;
 
-            MultiLineExcelReport multiLineExcelReport = new MultiLineExcelReport();
+            Reporting.MultiLineExcelReport multiLineExcelReport = new Reporting.MultiLineExcelReport();
 
             multiLineExcelReport.Invoices = null;
             multiLineExcelReport.IsToBeSigned = false; //ADOBE blocks any document that is ETAG enabled
@@ -687,7 +686,7 @@ namespace Brimemex.Transactions.Classes
 
 
                             // find the invoice (hence the glorious exception if not)
-                            Invoice invoice = await db.Invoices.FindAsync(invoiceID);
+                            Core.Entities.Invoice invoice = await db.Invoices.FindAsync(invoiceID);
 
 
                             if (invoice.Photo != null)
@@ -929,7 +928,7 @@ namespace Brimemex.Transactions.Classes
                             label.Text = $"Creating Excel Document {documentCounter} of {count}...";
 
 
-                            Invoice invoice = await db.Invoices.FindAsync(invoiceID);
+                            Core.Entities.Invoice invoice = await db.Invoices.FindAsync(invoiceID);
 
                             List<long> destinationInvoiceIDs = new List<long>();
                             destinationInvoiceIDs.Add(invoiceID);

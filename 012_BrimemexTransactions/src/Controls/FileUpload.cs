@@ -1,6 +1,7 @@
 using Brimemex.Core.API;
 using Brimemex.Core.Classes;
-using Brimemex.Core.Classes.BLOB;
+using static Brimemex.Core.Classes.BLOB;
+using BLOB = Brimemex.Core.API.BLOB;
 using Brimemex.Core.Entities;
 using System;
 using System.IO;

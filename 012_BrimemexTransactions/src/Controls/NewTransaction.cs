@@ -1,10 +1,12 @@
 using Brimemex.Core.Classes;
+using Search = Brimemex.Core.Forms.Search;
+using Helpers = Brimemex.Core.Classes.Helpers;
 using Brimemex.Core.Entities;
 using Brimemex.Core.Entities.Interface;
 using Brimemex.Core.Forms;
-using Brimemex.Core.Security;
 using Brimemex.Transactions.Classes;
 using Brimemex.Transactions.Forms;
+using Invoice = Brimemex.Core.Entities.Invoice;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
@@ -224,7 +226,7 @@ namespace Brimemex.Transactions.Controls
                                     // The next number is assigned before AssignPattern, whose
                                     // result then becomes InvoiceNumber.
                                     Brimemex.Transactions.Classes.Invoice.AssignNextInvoiceNumber(setting, invoice, invoice.TransactionType.Code);
-                                    invoice.InvoiceNumber = await Core.Classes.Invoice.AssignPattern(invoice);
+                                    invoice.InvoiceNumber = await Core.Classes.Invoice.AssignPattern(invoice, null);
                                 }
                             }
                             else
@@ -384,7 +386,7 @@ namespace Brimemex.Transactions.Controls
                         var clientSelected = await Core.Classes.Clients.SelectClient("");
                         if (clientSelected && Session.Client != null)
                         {
-                            var affiliateSelected = await Core.Classes.Affiliate.SelectAffiliate();
+                            var affiliateSelected = await Core.Classes.Affiliate.SelectAffiliate(false);
                             if (affiliateSelected && Session.Affiliate != null)
                             {
 
@@ -446,7 +448,7 @@ namespace Brimemex.Transactions.Controls
 
                                         // In this branch the pattern is applied even when the
                                         // company has no settings row, unlike LaunchTemplate.
-                                        invoice.InvoiceNumber = await Core.Classes.Invoice.AssignPattern(invoice);
+                                        invoice.InvoiceNumber = await Core.Classes.Invoice.AssignPattern(invoice, null);
                                         await db.SaveChangesAsync();
                                         await Classes.Invoice.UpdateInvoiceMetaData(invoice.InvoiceID);
                                         Classes.Invoice.AssignContactToInvoice(invoice);
@@ -476,7 +478,7 @@ namespace Brimemex.Transactions.Controls
 
                     // Affiliate is chosen before client. Leaving Session.Invoice null makes the
                     // detail screen start a blank transaction.
-                    var affiliateSelected = await Core.Classes.Affiliate.SelectAffiliate();
+                    var affiliateSelected = await Core.Classes.Affiliate.SelectAffiliate(false);
                     if (affiliateSelected)
                     {
                         var clientSelected = await Core.Classes.Clients.SelectClient("");
@@ -594,7 +596,7 @@ namespace Brimemex.Transactions.Controls
                             {
                                 Brimemex.Transactions.Classes.Invoice.AssignNextInvoiceNumber(setting, invoice, invoice.TransactionType.Code);
 
-                                invoice.InvoiceNumber = await Core.Classes.Invoice.AssignPattern(invoice);
+                                invoice.InvoiceNumber = await Core.Classes.Invoice.AssignPattern(invoice, null);
                                 await db.SaveChangesAsync();
                                 await Classes.Invoice.UpdateInvoiceMetaData(invoice.InvoiceID);
                                 Classes.Invoice.AssignContactToInvoice(invoice);

@@ -17,6 +17,8 @@ using Brimemex.Core.Forms;
 using Brimemex.Transactions.Classes;
 using Microsoft.Win32;
 using Transaction = Brimemex.Core.Entities.Transaction;
+using Laboratory = Brimemex.Transactions.Classes.Laboratory;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 
 namespace Brimemex.Transactions.Controls
 {
@@ -292,7 +294,7 @@ namespace Brimemex.Transactions.Controls
                 // ReloadItemsAsync must run after this call with applyEngineResults=true so that
                 // Actual reflects the new values and errors. The breakdown and error prompt read
                 // Actual.
-                var i = await Laboratory.Calculations(invoiceId);
+                var i = await Laboratory.Calculations(invoiceId, null);
                 Log("Engine finished. Success = " + i?.IsCalculationSuccessful);
 
                 await ReloadItemsAsync(profile, invoiceId, true);

@@ -10,10 +10,10 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using OfficeOpenXml;
 using Brimemex.Core.Classes;
-using Brimemex.Core.Classes.Control;
 using Brimemex.Core.Entities;
 using Brimemex.Core.Forms;
 using Brimemex.Transactions.Classes;
+using Transaction = Brimemex.Core.Entities.Transaction;
 
 namespace Brimemex.Transactions.Controls {
 	public partial class ProfileTestBench : UserControl {
@@ -366,7 +366,6 @@ namespace Brimemex.Transactions.Controls {
 			try {
 				// EPPlus requires the license context to be set before any ExcelPackage is
 				// created.
-				ExcelPackage.LicenseContext = LicenseContext.Commercial;
 				// The file name is stamped to the second, so exports made in different seconds do
 				// not overwrite each other.
 				var path = Path.Combine(Path.GetTempPath(), $"ProfileTestBench_Values_{DateTime.Now:yyyyMMdd_HHmmss}.xlsx");

@@ -1,6 +1,5 @@
 using Brimemex.Communication;
 using Brimemex.Core.Entities;
-using Brimemex.Core.Repositories;
 using Brimemex.Transactions.Classes;
 using System;
 using System.Collections.Generic;
@@ -92,12 +91,12 @@ namespace Brimemex.Transactions.Controls
                     // Comparer decides the tie-break among ready rows. The rows picked earliest by
                     // it keep their relative order, so data that is already valid comes out
                     // unchanged.
-                    if (pick == null || Comparer(r, pick) < 0) pick = r;
+                    if (pick == null || CompareItemRows(r, pick) < 0) pick = r;
                 }
                 // None ready (a genuine cycle) → force the earliest pending to avoid deadlock.
                 if (pick == null)
                     foreach (var r in pending)
-                        if (pick == null || Comparer(r, pick) < 0) pick = r;
+                        if (pick == null || CompareItemRows(r, pick) < 0) pick = r;
                 result.Add(pick);
                 emitted.Add(pick);
                 pending.Remove(pick);
@@ -165,7 +164,7 @@ namespace Brimemex.Transactions.Controls
                 Log($"Reordered groups alphabetically; updated Display Order on {newOrderByTx.Count} item(s).", LogPassColor);
                 // The grid is reloaded from the database so that DetectOrderIssues checks the
                 // saved order rather than the order held in memory.
-                await ReloadItemsAsync(profile, invoiceId, autoSave: false);
+                await ReloadItemsAsync(profile, invoiceId, applyEngineResults: false);
                 // Show whether the new order is actually valid.
                 int after = DetectOrderIssues(markGrid: true);
                 if (after == 0)

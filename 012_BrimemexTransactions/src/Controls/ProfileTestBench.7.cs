@@ -9,6 +9,7 @@ using Brimemex.Core.Entities;
 using Brimemex.Core.Forms;
 using Brimemex.Transactions.Classes;
 using OfficeOpenXml;
+using Transaction = Brimemex.Core.Entities.Transaction;
 
 namespace Brimemex.Transactions.Controls
 {
@@ -120,7 +121,6 @@ namespace Brimemex.Transactions.Controls
                 {
                     // EPPlus refuses to create a package until a license context is set, so this
                     // must run before the ExcelPackage is constructed.
-                    ExcelPackage.LicenseContext = LicenseContext.Commercial;
                     using (ExcelPackage pkg = new ExcelPackage())
                     {
                         ExcelWorksheet ws = pkg.Workbook.Worksheets.Add("Test Panels");

@@ -387,7 +387,6 @@ namespace Brimemex.Transactions.Controls
             try
             {
                 // EPPlus needs a license context set before a package is opened.
-                OfficeOpenXml.ExcelPackage.LicenseContext = OfficeOpenXml.LicenseContext.Commercial;
 
                 using (OfficeOpenXml.ExcelPackage package =
                        new OfficeOpenXml.ExcelPackage(new System.IO.FileInfo(path)))

@@ -137,7 +137,6 @@ namespace Brimemex.Transactions.Controls
         {
             // Set before every package is constructed, because EPPlus requires a license context
             // before an ExcelPackage is created.
-            ExcelPackage.LicenseContext = LicenseContext.Commercial;
             using (ExcelPackage package = new ExcelPackage(new FileInfo(path)))
             {
                 _sheetNames.Clear();
@@ -275,7 +274,6 @@ namespace Brimemex.Transactions.Controls
                 throw new InvalidOperationException("No workbook is loaded.");
             }
 
-            ExcelPackage.LicenseContext = LicenseContext.Commercial;
             using (ExcelPackage package = new ExcelPackage(new FileInfo(_filePath)))
             {
                 // _sheetName was taken from this same file in LoadFrom, so the lookup is expected

@@ -7,6 +7,7 @@ using System.Data.Entity;
 using System.Linq;
 using System.Windows.Forms;
 using InvoiceClass = Brimemex.Transactions.Classes.Invoice;
+using Invoice = Brimemex.Core.Entities.Invoice;
 using StatementAPI = Brimemex.Core.API.Statement;
 
 namespace Brimemex.Transactions.Controls

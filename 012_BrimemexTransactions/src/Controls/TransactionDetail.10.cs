@@ -14,6 +14,7 @@ using System.Windows.Forms;
 using Brimemex.Core;
 using Brimemex.Core.API;
 using Brimemex.Core.Classes;
+using Helpers = Brimemex.Core.Classes.Helpers;
 using Brimemex.Core.Entities;
 using Brimemex.Core.Forms;
 using Brimemex.EMS;
@@ -953,7 +954,7 @@ namespace Brimemex.Transactions.Controls
             else
             {
                 // Restore final state
-                await UpdateGUI(refreshTransactions: true,bypassLongProcesses: true,showProgress: false,"refreshTransactionsToolStripMenuItem_Click");
+                await UpdateGUI(true, true, false, "refreshTransactionsToolStripMenuItem_Click");
             }
         }
         /// <summary>
@@ -981,11 +982,11 @@ namespace Brimemex.Transactions.Controls
             {
                 // Reload
                 UpdateProgressBar(false, "Loading Transactions");
-                await RefreshTransactions();
+                await LoadTransactions(false, false);
 
                 // Restore final state
                 UpdateProgressBar(false, "Updating GUI");
-                await UpdateGUI(refreshTransactions: true, bypassLongProcesses: true, showProgress: false, "refreshTransactionsToolStripMenuItem_Click");
+                await UpdateGUI(true, true, false, "refreshTransactionsToolStripMenuItem_Click");
                 UpdateProgressBar(true, "");
             }
         }

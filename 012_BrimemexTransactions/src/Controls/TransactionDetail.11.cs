@@ -1,5 +1,6 @@
 using Brimemex.Core.API;
 using Brimemex.Core.Classes;
+using Helpers = Brimemex.Core.Classes.Helpers;
 using Brimemex.Core.Entities;
 using Brimemex.Core.Forms;
 using Spire.Xls;
@@ -166,7 +167,7 @@ namespace Brimemex.Transactions.Controls
         {
             UpdateProgressBar(false, "About to start search");
 
-            await SearchBillableItems();
+            await SearchBillableItems(SelectedTabTag);
 
             UpdateProgressBar(false, "Page loaded");
         }
@@ -214,11 +215,11 @@ namespace Brimemex.Transactions.Controls
             {
                 // The sync has to finish before RefreshTransactions and UpdateGUI, or the grid
                 // would show results from before the sync.
-                await Brimemex.Transactions.Classes.Laboratory.SyncInterfaceResults(invoiceNumber: Session.Invoice.InvoiceNumber, companyID: Session.Company.CompanyID);
+                await Core.API.Laboratory.SyncInterfaceResults(Session.Invoice.InvoiceNumber);
 
-                await RefreshTransactions();
+                await LoadTransactions(false, false);
 
-                await UpdateGUI(true, true, false);
+                await UpdateGUI(true, true, false, "btnRefresh_Click");
 
                 // The analysis refresh runs only after the grid is updated. Its failures are
                 // logged and swallowed so they never stop the indicator from closing or the button
@@ -264,7 +265,7 @@ namespace Brimemex.Transactions.Controls
 
                 await db.SaveChangesAsync();
 
-                await UpdateGUI(true, false, false);
+                await UpdateGUI(true, false, false, "lblInvoiceDescription_Click");
             }
         }
 
@@ -290,7 +291,7 @@ namespace Brimemex.Transactions.Controls
             // rows.
             SelectedDisplayOrder = null;
             SelectedTabTag = tcTransactionFilter.SelectedTab?.Tag?.ToString();
-            await RefreshTransactions();
+            await LoadTransactions(false, false);
             await SearchBillableItems(SelectedTabTag);
 
             // RowIndex stays 0 for an empty grid; otherwise it points at the last row, e.g. 5 rows

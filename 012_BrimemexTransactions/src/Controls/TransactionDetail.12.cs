@@ -8,7 +8,6 @@ using System.ComponentModel;
 using Brimemex.Core.API;
 using Brimemex.Core.Classes;
 using Brimemex.Core.Entities;
-using Brimemex.ReportViewer.Forms;
 using Spire.Xls;
 using Label = System.Windows.Forms.Label;
 using System.Net;
@@ -212,7 +211,7 @@ namespace Brimemex.Transactions.Controls
 
                         // The invoice number pattern is applied after the next number is assigned,
                         // and both are saved together by the SaveChangesAsync call that follows.
-                        invoice.InvoiceNumber = await Brimemex.Core.Classes.Invoice.AssignPattern(invoice);
+                        invoice.InvoiceNumber = await Brimemex.Core.Classes.Invoice.AssignPattern(invoice, null);
 
                         await db.SaveChangesAsync();
 
@@ -324,7 +323,7 @@ namespace Brimemex.Transactions.Controls
                         }
 
 
-                        invoice.InvoiceNumber = await Brimemex.Core.Classes.Invoice.AssignPattern(invoice);
+                        invoice.InvoiceNumber = await Brimemex.Core.Classes.Invoice.AssignPattern(invoice, null);
 
                         await db.SaveChangesAsync();
 

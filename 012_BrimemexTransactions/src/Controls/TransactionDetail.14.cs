@@ -3,18 +3,11 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Text.RegularExpressions;
-using Brimemex.Windows;
 using Brimemex.Core.Entities;
 using Brimemex.Communication;
 using Brimemex.Core;
-using Brimemex.Core.BusinessLogic;
-using Brimemex.Core.DataAccess;
-using Brimemex.Core.BusinessEntities;
-using Brimemex.Core.Utilities;
 using Newtonsoft.Json;
 using RestSharp;
-using static Brimemex.Windows.Notes.NotesUc;
-using Brimemex.Windows.Notes;
 
 namespace Brimemex.Transactions.Controls
 {
@@ -870,7 +863,7 @@ namespace Brimemex.Transactions.Controls
             this.dgvTransactions.TabIndex = 24;
             this.dgvTransactions.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvTransactions_CellClick);
             this.dgvTransactions.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvTransactions_CellEndEdit);
-            this.dgvTransactions.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.dgvTransactions_CellFormatting);
+            this.dgvTransactions.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.FormatCells);
             this.dgvTransactions.CellMouseMove += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dgvTransactions_CellMouseMove);
             this.dgvTransactions.ColumnHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dgvTransactions_ColumnHeaderMouseClick);
             this.dgvTransactions.DataBindingComplete += new System.Windows.Forms.DataGridViewBindingCompleteEventHandler(this.dgvTransactions_DataBindingComplete);

@@ -4,10 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Brimemex.Core;
-using Brimemex.Core.Helpers;
-using Brimemex.Reports;
-using Brimemex.Transactions.Dialogs;
-using Brimemex.Printing;
 
 namespace Brimemex.Transactions.Controls
 {

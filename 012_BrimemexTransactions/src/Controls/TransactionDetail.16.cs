@@ -16,7 +16,7 @@ namespace Brimemex.Transactions.Controls
         /// the tab control is gone. A non-null group only adds that group to the existing list
         /// instead of reloading it.
         /// </summary>
-        private async Task<string> ConfigureTabsAsync(string group)
+        private async Task<string> BuildGroupTabs(string group = null)
         {
             ibTabFilter.InActiveColor = Session.Highlight;
 

@@ -1,8 +1,8 @@
 using Brimemex.Communication.Forms;
 using Brimemex.Core.Classes;
+using Helpers = Brimemex.Core.Classes.Helpers;
 using Brimemex.Core.Entities;
 using Brimemex.Core.Forms;
-using Brimemex.Core.FormSubscriptions;
 using Brimemex.ReportViewer;
 using Brimemex.Transactions.Classes;
 using System;
@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using System.Windows.Forms;
-using Report = Brimemex.ReportViewer.Report;
+using Report = Brimemex.ReportViewer.Classes.Report;
 using Brimemex.Transactions.Forms;
 
 namespace Brimemex.Transactions.Controls

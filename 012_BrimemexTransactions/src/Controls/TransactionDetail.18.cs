@@ -1,5 +1,6 @@
 using Brimemex.Core.API;
 using Brimemex.Core.Classes;
+using Helpers = Brimemex.Core.Classes.Helpers;
 using Brimemex.Core.Entities;
 using Brimemex.Core.Forms;
 using Microsoft.Web.WebView2.WinForms;
@@ -12,13 +13,16 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Data.Entity;
 using Spire.Xls;
-using Spire.Xls.Core.Spreadsheet.Collections;
 using System.Diagnostics.Eventing.Reader;
 using Brimemex.Communication.Forms;
 using RestSharp;
 using Brimemex.Transactions.Classes;
 using Microsoft.CSharp;
 using Newtonsoft.Json;
+using Invoice = Brimemex.Core.Entities.Invoice;
+using Client = Brimemex.Core.Entities.Client;
+using Affiliate = Brimemex.Core.Entities.Affiliate;
+using Laboratory = Brimemex.Core.API.Laboratory;
 
 namespace Brimemex.Transactions.Controls
 {

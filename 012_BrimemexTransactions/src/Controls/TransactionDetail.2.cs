@@ -1,12 +1,9 @@
-using Brimemex.Communication.Classes.Helpers;
 using Brimemex.Core.Classes;
+using Helpers = Brimemex.Core.Classes.Helpers;
 using Brimemex.Core.Entities;
 using Brimemex.Core.Forms;
-using Brimemex.EMS.Forms.Control;
-using Brimemex.ReportViewer.Forms;
 using Brimemex.Transactions.Classes;
 using Brimemex.Transactions.Forms;
-using Brimemex.Transactions.Forms.Control;
 using Spire.Xls;
 using System;
 using System.Collections.Generic;
@@ -18,6 +15,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Brimemex.Core.Controls;
 
 namespace Brimemex.Transactions.Controls
 {
@@ -40,14 +38,14 @@ namespace Brimemex.Transactions.Controls
         public bool ShowTransactionDate { get; set; } = false;
         public List<string> TransactionGroups { get; set; } = new List<string>();
         public string[] BillableItemCodeFilter { get; set; } = null;
-        public RelocationMode Relocating { get; set; } = RelocationMode.INACTIVE;
+        public RelocationMode Relocating { get; set; } = RelocationMode.None;
         public int MaxBillableItems { get; set; } = 100;
         public bool IsTabsHidden { get; set; } = true;
         public string SelectedTabTag { get; set; } = "";
         /// <summary>
         /// True for any relocation mode except INACTIVE.
         /// </summary>
-        public bool IsRelocatingTransaction { get { return Relocating != RelocationMode.INACTIVE ? true : false; } }
+        public bool IsRelocatingTransaction { get { return Relocating != RelocationMode.None ? true : false; } }
         public int TransactionsDataErrorCounter { get; set; } = 0;
 
         #endregion "End of Properties"
@@ -291,7 +289,7 @@ namespace Brimemex.Transactions.Controls
                 // and client. Otherwise the session takes those values from the invoice, so later
                 // steps read the invoice's transaction type.
                 if (Session.Invoice == null)
-                    await Invoice.CreateNewInvoice("", false, null, null, null, Session.Company.CompanyID, Session.Affiliate.AffiliateID, Session.TransactionType.TransactionTypeID, Session.Client.ClientID, Session.User.DisplayName);
+                    await Classes.Invoice.CreateNewInvoice("", false, null, null, null, Session.Company.CompanyID, Session.Affiliate.AffiliateID, Session.TransactionType.TransactionTypeID, Session.Client.ClientID, Session.User.DisplayName);
                 else
                 {
                     Session.Affiliate = Session.Invoice.Affiliate;

@@ -1,8 +1,6 @@
 using Brimemex.Core.Entities;
 using Brimemex.Core.Forms;
-using Brimemex.Core.Providers.Reports;
 using Brimemex.EMS.Classes;
-using Brimemex.EMS.Controls.Panels;
 using Brimemex.Transactions.Classes;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json;
@@ -160,7 +158,7 @@ namespace Brimemex.Transactions.Controls
                     // the new amounts.
                     Session.Invoice = await Transactions.Classes.Invoice.CalculateInvoiceTotals(Session.Invoice, true);
 
-                    await UpdateGUI(false, true, false);
+                    await UpdateGUI(false, true, false, "QuickAdd");
                     await LoadTransactions(false, true);
                     // RowIndex can fall outside the reloaded grid; when it is below zero the last
                     // row is selected instead.
@@ -275,12 +273,12 @@ namespace Brimemex.Transactions.Controls
 
         private async void importValuesUpdateToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            await ImportValuesAsync(clearFirst: false);
+            await ImportValuesAsync(clearExistingFirst: false);
         }
 
         private async void clearAndImportValuesToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            await ImportValuesAsync(clearFirst: true);
+            await ImportValuesAsync(clearExistingFirst: true);
         }
     }
 }

@@ -91,7 +91,7 @@ namespace Brimemex.Transactions.Controls
 				}
 				await db.SaveChangesAsync();
 				// Reloads after saving so the grid shows the stored values.
-				await LoadTransactions(refresh: false, scrollToBottom: false);
+				await LoadTransactions(false, false);
 				List<string> notFound = (from k in valueByCode.Keys
 					where !matched.Contains(k)
 					select k).ToList();

@@ -1,15 +1,9 @@
 using Brimemex.Communication;
 using Brimemex.Core;
-using Brimemex.Core.Classes.EMS;
 using Brimemex.Core.Entities;
-using Brimemex.Core.Models;
-using Brimemex.EMS.Common;
-using Brimemex.EMS.Common.Classes;
 using Brimemex.ReportViewer;
 using Brimemex.Transactions.Classes;
-using Brimemex.Transactions.Classes.EMS;
 using Brimemex.Transactions.Forms;
-using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json;
 using RestSharp;
@@ -21,7 +15,6 @@ using System.Runtime.Remoting.Contexts;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static FontAwesome.Sharp.FontAwesomeIcon;
 using Point = System.Drawing.Point;
 
 

@@ -2,8 +2,6 @@ using Brimemex.Core.Classes;
 using Brimemex.Core.Entities;
 using Brimemex.ReportViewer;
 using Brimemex.Transactions.Classes;
-using Brimemex.Transactions.Dialogs;
-using Brimemex.Transactions.Reports;
 using System;
 using System.ComponentModel;
 using System.Data.Entity;
@@ -11,6 +9,8 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Image = System.Drawing.Image;
+using Laboratory = Brimemex.Transactions.Classes.Laboratory;
 
 namespace Brimemex.Transactions.Controls
 {

@@ -1,6 +1,6 @@
 using FontAwesomeIcons;
-using Brimemex.Communication.Controls;
 using Brimemex.Core.Classes;
+using Helpers = Brimemex.Core.Classes.Helpers;
 using Brimemex.Core.Entities;
 using Brimemex.Core.Forms;
 using Brimemex.ReportViewer.Classes;
@@ -14,6 +14,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.Web.WebView2.WinForms;
 using Brimemex.Transactions.Classes;
+using Image = System.Drawing.Image;
 
 namespace Brimemex.Transactions.Controls
 {
@@ -100,7 +101,7 @@ namespace Brimemex.Transactions.Controls
                         dgvClientInformation.Rows.Add("Area", Session.Client.Area);
                         dgvClientInformation.Rows.Add("Language", Session.Client.Language);
                     }
-                    UpdateProgressBar(doProgress: false, "About to find primary address'", "UpdateGUI", 1382);
+                    UpdateProgressBar(reset: false, "About to find primary address'", "UpdateGUI", 1382);
                     List<Address> clientAddresses = Session.Client.Addresses;
                     Address displayAddress = null;
                     // The first address that is both primary and not deleted wins. Any later
@@ -166,7 +167,7 @@ namespace Brimemex.Transactions.Controls
                 tpReports.Controls.Add(rlTransactions);
                 rlTransactions.Dock = DockStyle.Fill;
                 tcMain.TabPages.Add(tpReports);
-                UpdateProgressBar(doProgress: false, "About to find the associated Affiliate", "UpdateGUI", 1447);
+                UpdateProgressBar(reset: false, "About to find the associated Affiliate", "UpdateGUI", 1447);
                 // The lock, delete, options, recycle and reload buttons are restyled only when an
                 // affiliate is set. Without one, they keep their previous colours and tooltips.
                 if (Session.Affiliate != null)
@@ -221,7 +222,7 @@ namespace Brimemex.Transactions.Controls
                     ibRefreshClient.InActiveColor = Session.Highlight;
                     ibRefreshClient.ToolTipText = "Reload Document";
                 }
-                UpdateProgressBar(doProgress: false, "About to search all notification profiles", "UpdateGUI", 1506);
+                UpdateProgressBar(reset: false, "About to search all notification profiles", "UpdateGUI", 1506);
                 if (Session.NotificationProfile != null && Session.Contact != null)
                 {
                     await db.Contacts.FindAsync(Session.Contact.ContactID);
@@ -331,7 +332,7 @@ namespace Brimemex.Transactions.Controls
                 }
                 Cursor.Current = Cursors.Default;
             }
-            UpdateProgressBar(doProgress: false, $"About to search all Transactions and order them for Invoice ID '{Session.Invoice.InvoiceID}'", "UpdateGUI", 1618);
+            UpdateProgressBar(reset: false, $"About to search all Transactions and order them for Invoice ID '{Session.Invoice.InvoiceID}'", "UpdateGUI", 1618);
             if (updateGrids)
             {
                 if (invoice != null)
@@ -453,7 +454,7 @@ namespace Brimemex.Transactions.Controls
                         }
                     }
                 }
-                UpdateProgressBar(doProgress: false, "About to show Totals for Invoice#'" + Session.Invoice.InvoiceNumber + "'", "UpdateGUI", 1787);
+                UpdateProgressBar(reset: false, "About to show Totals for Invoice#'" + Session.Invoice.InvoiceNumber + "'", "UpdateGUI", 1787);
                 // The totals are drawn from Session.Invoice, not from the reloaded copy.
                 UpdateTotalsGUI(Session.Invoice);
             }

@@ -1,12 +1,9 @@
 using Brimemex.Core.Classes;
 using Brimemex.Core.Entities;
 using Brimemex.Core.Forms;
-using Brimemex.EMS.Forms;
 using Brimemex.ReportViewer;
 using Brimemex.Transactions.Forms;
-using Brimemex.Transactions.Interface;
 using Brimemex.Transactions.Classes;
-using Brimemex.Transactions.PricingEngine;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json;
 using System;
@@ -16,6 +13,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Search = Brimemex.Core.Forms.Search;
 
 namespace Brimemex.Transactions.Controls
 {
@@ -428,7 +426,7 @@ namespace Brimemex.Transactions.Controls
                 SearchForm.TableName = "ContactsGrid";
                 SearchForm.OrderColumn = "DisplayName";
                 SearchForm.WhereClause = String.Format("CommunicationType = {0} AND Client_ClientID = {1}",
-                    (byte)CommunicationMode.Email,
+                    (byte)CommunicationTypes.Email,
                     Session.Client.ClientID);
                 SearchForm.LoadDefaultData();
                 SearchForm.ShowDialog();
@@ -518,7 +516,7 @@ namespace Brimemex.Transactions.Controls
                     _invoice.TransactionDate = date;
                     // The invoice number is built again from the new date before saving, so the
                     // number follows the date.
-                    _invoice.InvoiceNumber = await Core.Classes.Invoice.AssignPattern(_invoice);
+                    _invoice.InvoiceNumber = await Core.Classes.Invoice.AssignPattern(_invoice, null);
                     // The session takes the entity from this context, so later code sees the new
                     // date and number.
                     Session.Invoice = _invoice;
@@ -641,7 +639,7 @@ namespace Brimemex.Transactions.Controls
                         await db.SaveChangesAsync();
                         // A full reload shows the new order; the grid positions are not kept, so
                         // the drop row is selected again by index.
-                        await LoadTransactions(attemptToKeepDataGridRow: false, attemptToKeepDisplayOrder: false);
+                        await LoadTransactions(false, false);
 
                         dgvTransactions.ClearSelection();
                         if ((rowIndexOfItemUnderMouseToDrop > -1) && (dgvTransactions.Rows.Count > rowIndexOfItemUnderMouseToDrop))

@@ -1,7 +1,6 @@
 using Brimemex.Core.Classes;
-using Brimemex.Core.Common;
+using Helpers = Brimemex.Core.Classes.Helpers;
 using Brimemex.Core.Entities;
-using Brimemex.Core.Enums;
 using Brimemex.Core.Forms;
 using Brimemex.EMS.Controls;
 using System;
@@ -13,44 +12,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.Web.WebView2.WinForms;
+using Invoice = Brimemex.Core.Entities.Invoice;
 
 namespace Brimemex.Transactions.Controls
 {
     public partial class TransactionDetail : UserControl
     {
-        #region "private variables"
-
-        private Rectangle dragBoxFromMouseDown;
-        private int rowIndexFromMouseDown;
-        private MyTextBox tbSearch;
-        private TextBox tbInvoiceNotes;
-        private TextBox tbInternalNotes;
-        private Label lblEntityStatus;
-        private Label lblScannerStatus;
-        private TabControl tcTransactions;
-        private TabPage tpTransactions;
-        private Label lblTransactionsHeading;
-        private customDataGridView dgvTransactions;
-        private DataGridViewTextBoxColumn Action;
-        private WebView2 webView;
-        private DataGridViewTextBoxColumn Add;
-        private DataGridViewImageColumn CalculationCheck;
-        private DataGridViewTextBoxColumn DisplayOrder;
-        private DataGridViewTextBoxColumn TransactionID;
-        private DataGridViewTextBoxColumn Description;
-        private DataGridViewTextBoxColumn Value;
-        private DataGridViewTextBoxColumn CalculationError;
-        private Cursor cur;
-        private decimal progressCounterMax;
-        #endregion
-
-        #region "public variables"
-
-        public RelocationMode Relocating { get; set; }
-        public bool IsRelocatingTransaction => Relocating != RelocationMode.None;
-
-        #endregion
-
         #region "events"
 
         #region "Draggin Events and Methods"

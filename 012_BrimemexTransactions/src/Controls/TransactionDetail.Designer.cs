@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using Microsoft.Web.WebView2.Core;
 
 namespace Brimemex.Transactions.Controls
 {

@@ -9,11 +9,14 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Brimemex.Core.Classes;
+using Brimemex.Core.Controls;
+using Helpers = Brimemex.Core.Classes.Helpers;
 using Brimemex.Core.Entities;
 using Brimemex.Core.Forms;
 using Brimemex.Transactions.Classes;
 using System.Data.SqlClient;
 using System.Threading.Tasks;
+using Dropdown = Brimemex.Core.Entities.Dropdown;
 
 namespace Brimemex.Transactions.Controls
 {

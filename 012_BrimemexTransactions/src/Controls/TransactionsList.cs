@@ -1,4 +1,5 @@
 using Brimemex.Core.Classes;
+using Helpers = Brimemex.Core.Classes.Helpers;
 using Brimemex.Core.Entities;
 using Brimemex.Transactions.Classes;
 using System;

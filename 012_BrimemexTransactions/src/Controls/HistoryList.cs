@@ -1,0 +1,33 @@
+using System;
+using System.Data.Entity;
+using System.Linq;
+using System.Windows.Forms;
+using Brimemex.Core.Entities;
+
+namespace Brimemex.Transactions.Controls
+{
+    /// <summary>The e-mails sent or queued for Session.Invoice, newest first.</summary>
+    public class HistoryList : UserControl
+    {
+        private readonly DataGridView dgvList = new DataGridView
+        {
+            Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false,
+            SelectionMode = DataGridViewSelectionMode.FullRowSelect, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill, BackgroundColor = System.Drawing.Color.White
+        };
+
+        public HistoryList()
+        {
+            Controls.Add(dgvList);
+            Load += async (s, e) => await LoadListAsync();
+        }
+
+        private async System.Threading.Tasks.Task LoadListAsync()
+        {
+            var db = new DatabaseContext();
+            if (Session.Invoice == null) return;
+            long invoiceID = Session.Invoice.InvoiceID;
+            dgvList.DataSource = await db.NotificationPayloads.Where(p => p.Invoice.InvoiceID == invoiceID).OrderByDescending(p => p.CreatedAt)
+                .Select(p => new { p.CreatedAt, p.Subject, p.ToAddress, p.IsSent, p.SentAt, p.IsRead, p.SendResult }).ToListAsync();
+        }
+    }
+}

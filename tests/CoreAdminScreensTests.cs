@@ -1,0 +1,406 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Brimemex.Core.Controls;
+using Brimemex.Core.Entities;
+using Xunit;
+
+namespace Brimemex.Tests
+{
+    /// <summary>
+    /// Core's admin screens (Tools, MenuDesigner, SystemSettings): each job run from its button on the
+    /// control, on the seeded SQLite database, with the message boxes answered as a user would.
+    /// </summary>
+    [Collection("Database")]
+    public class CoreAdminScreensTests : IDisposable
+    {
+        private readonly SynchronizationContext previousContext = SynchronizationContext.Current;
+        private readonly string endPoint = ConfigurationManager.AppSettings["DBEndPoint"];
+        private readonly Form host = new Form { Width = 1400, Height = 900 };
+        private readonly List<string> boxes = new List<string>();
+        private readonly Queue<DialogResult> answers = new Queue<DialogResult>();
+        private readonly System.Windows.Forms.Timer boxWatcher = new System.Windows.Forms.Timer { Interval = 100 };
+
+        public CoreAdminScreensTests()
+        {
+            // The handlers are async void: their awaits come back through the WinForms message loop.
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            boxWatcher.Tick += (s, e) => AnswerMessageBox();
+            Application.ThreadException += (s, e) => boxes.Add("unhandled: " + e.Exception);
+            boxWatcher.Start();
+        }
+
+        public void Dispose()
+        {
+            SetEndPoint(endPoint);
+            boxWatcher.Dispose();
+            host.Dispose();
+            SynchronizationContext.SetSynchronizationContext(previousContext);
+        }
+
+        /// <summary>Records the text of an open message box and answers it (the next queued answer, else OK/Yes).</summary>
+        private void AnswerMessageBox()
+        {
+            Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+            if (box == null) return;
+            string text = string.Join(" ", box.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+                .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)));
+            boxes.Add(box.Text + ": " + text);
+            DialogResult answer = answers.Count > 0 ? answers.Dequeue() : DialogResult.OK;
+            Button button = box.Controls.OfType<Button>().FirstOrDefault(b => b.DialogResult == answer)
+                ?? box.Controls.OfType<Button>().FirstOrDefault(b => b.DialogResult == DialogResult.Yes || b.DialogResult == DialogResult.OK);
+            if (button != null) button.PerformClick(); else box.DialogResult = answer;
+        }
+
+        private void Until(Func<bool> done, int seconds = 30)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!done())
+            {
+                Assert.True(DateTime.Now < end, "timed out; message boxes: " + string.Join(" | ", boxes)
+                    + "; open forms: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + " '" + f.Text + "'"))
+                    + "; output: " + string.Join(" | ", host.Controls.Find("tbOutputGeneral", true).Select(c => c.Text)));
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        private T Show<T>() where T : Control, new()
+        {
+            var control = new T { Dock = DockStyle.Fill };
+            host.Controls.Add(control);
+            host.Show();
+            Application.DoEvents();
+            return control;
+        }
+
+        /// <summary>Brings the button's tab to the front, as a user would, and clicks it.</summary>
+        private static void Click(Control control, string name)
+        {
+            Button button = Get<Button>(control, name);
+            for (Control c = button; c != null; c = c.Parent)
+            {
+                if (c is TabPage page) ((TabControl)page.Parent).SelectedTab = page;
+            }
+            Application.DoEvents();
+            button.PerformClick();
+        }
+
+        private static T Get<T>(Control control, string name) where T : Control
+        {
+            return (T)control.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>
+        /// A seeded database and the seeded admin signed in. The connection string is given without its SQLite-only
+        /// "Foreign Keys" keyword, because the jobs show the server and database through SqlConnectionStringBuilder.
+        /// </summary>
+        private static void SeededDatabase()
+        {
+            DatabaseTests.CreateDatabase(seed: true);
+            SetEndPoint("Data Source=|DataDirectory|brimemex.db");
+            using (var db = new DatabaseContext())
+            {
+                Session.User = db.Users.First(u => u.UserName == "admin");
+                Session.Company = db.Companies.Find(1L);
+            }
+        }
+
+        /// <summary>DBEndPoint in the running configuration (Mono's ClientConfigurationSystem keeps it in its Configuration).</summary>
+        private static void SetEndPoint(string endPoint)
+        {
+            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var configuration = (Configuration)system.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+                .First(f => f.FieldType == typeof(Configuration)).GetValue(system);
+            configuration.AppSettings.Settings["DBEndPoint"].Value = endPoint;
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        private static void Invoke(object owner, string method, params object[] arguments)
+        {
+            owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, arguments);
+        }
+
+        private static void Execute(string database, string sql)
+        {
+            using (var connection = new System.Data.SQLite.SQLiteConnection("Data Source=" + database))
+            using (var command = connection.CreateCommand())
+            {
+                connection.Open();
+                command.CommandText = sql;
+                command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>The host's live pages as "TabName|ParentId|TabOrder".</summary>
+        private static List<string> Tabs(string database)
+        {
+            var tabs = new List<string>();
+            using (var connection = new System.Data.SQLite.SQLiteConnection("Data Source=" + database))
+            using (var command = connection.CreateCommand())
+            {
+                connection.Open();
+                command.CommandText = "SELECT TabName, ParentId, TabOrder FROM ApiTabs WHERE IsDeleted = 0";
+                using (var reader = command.ExecuteReader())
+                {
+                    while (reader.Read()) tabs.Add(reader[0] + "|" + reader[1] + "|" + reader[2]);
+                }
+            }
+            return tabs;
+        }
+
+        private static long NewCompany(string name)
+        {
+            using (var db = new DatabaseContext())
+            {
+                var company = new Company { DisplayName = name, RegisteredName = name + " (Pty) Ltd" };
+                db.Companies.Add(company);
+                db.SaveChanges();
+                return company.CompanyID;
+            }
+        }
+
+        [Fact]
+        public void Dropdown_dictionary_turns_each_column_into_a_json_dropdown()
+        {
+            Tools tools = Show<Tools>();
+            Get<TextBox>(tools, "tbDropdownInput").Text = "Category\tSand\tClay\r\nColour\tYellow\tRed\r\nTexture\tCoarse\tFine";
+            Click(tools, "btnDropdown");
+            Assert.Equal("Sand\tJSON:{\"Colour\":\"Yellow\",\"Texture\":\"Coarse\"}\r\nClay\tJSON:{\"Colour\":\"Red\",\"Texture\":\"Fine\"}\r\n",
+                Get<TextBox>(tools, "tbOutput").Text);
+        }
+
+        [Fact]
+        public void Form_builder_transform_lists_value_and_title_cased_caption_pairs()
+        {
+            Tools tools = Show<Tools>();
+            Get<TextBox>(tools, "tbFormBuilderInput").Text = "VOL\tVOLUME OF THE SAMPLE\tY\tMOT\tMOTILITY\r\nPH\tPH AND COLOUR\tN";
+            Click(tools, "btnTransformInput");
+            Assert.Equal("VOL\tVolume of the Sample\r\nMOT\tMotility\r\nPH\tPh and Colour", Get<TextBox>(tools, "tbFormBuilderOutput").Text);
+        }
+
+        [Fact]
+        public void Copy_billable_items_copies_the_items_into_the_other_company()
+        {
+            SeededDatabase();
+            long toCompanyID = NewCompany("Second Laboratory");
+            Tools tools = Show<Tools>();
+            Get<TextBox>(tools, "tbFromCompanyID").Text = "1";
+            Get<TextBox>(tools, "tbToCompanyID").Text = toCompanyID.ToString();
+            answers.Enqueue(DialogResult.Yes);
+            Click(tools, "btnCopyBillableItems");
+            Until(() => boxes.Any(b => b.Contains("Copy completed")));
+
+            using (var db = new DatabaseContext())
+            {
+                var source = db.BillableItems.Where(b => b.Company.CompanyID == 1 && !b.IsDeleted).Select(b => b.Code).OrderBy(c => c).ToList();
+                var copied = db.BillableItems.Where(b => b.Company.CompanyID == toCompanyID).Select(b => b.Code).OrderBy(c => c).ToList();
+                Assert.NotEmpty(source);
+                Assert.Equal(source, copied);
+            }
+        }
+
+        [Fact]
+        public void Copy_reports_copies_the_active_report_templates_with_new_guids()
+        {
+            SeededDatabase();
+            long toCompanyID = NewCompany("Second Laboratory");
+            Tools tools = Show<Tools>();
+            Get<TextBox>(tools, "tbFromCompanyID").Text = "1";
+            Get<TextBox>(tools, "tbToCompanyID").Text = toCompanyID.ToString();
+            answers.Enqueue(DialogResult.Yes);
+            Click(tools, "btnCopyReports");
+            Until(() => boxes.Any(b => b.Contains("Copy completed")));
+
+            using (var db = new DatabaseContext())
+            {
+                var source = db.ReportTemplates.Where(r => r.Company.CompanyID == 1 && r.IsActive).ToList();
+                var copied = db.ReportTemplates.Where(r => r.Company.CompanyID == toCompanyID).ToList();
+                Assert.NotEmpty(source);
+                Assert.Equal(source.Select(r => r.Description).OrderBy(d => d), copied.Select(r => r.Description).OrderBy(d => d));
+                Assert.Empty(copied.Select(r => r.GUID).Intersect(source.Select(r => r.GUID)));
+            }
+        }
+
+        [Fact]
+        public void Clone_company_dry_run_saves_nothing_then_the_clone_fills_the_empty_company()
+        {
+            SeededDatabase();
+            long toCompanyID = NewCompany("Clone Target");
+            Tools tools = Show<Tools>();
+            Get<TextBox>(tools, "tbCloneFromCompanyID").Text = "1";
+            Get<TextBox>(tools, "tbCloneToCompanyID").Text = toCompanyID.ToString();
+            Get<TextBox>(tools, "tbAffiliateIds").Text = "";   // no affiliate filter: the whole company
+
+            Get<CheckBox>(tools, "cbDryRun").Checked = true;
+            answers.Enqueue(DialogResult.Yes);
+            Click(tools, "btnCloneCompany");
+            Until(() => boxes.Any(b => b.Contains("DRY RUN completed")));
+            using (var db = new DatabaseContext())
+            {
+                Assert.Equal(0, db.Clients.Count(c => c.Company.CompanyID == toCompanyID));
+            }
+
+            Get<CheckBox>(tools, "cbDryRun").Checked = false;
+            answers.Enqueue(DialogResult.Yes);
+            Click(tools, "btnCloneCompany");
+            Until(() => boxes.Any(b => b.Contains("Company Clone completed")));
+            using (var db = new DatabaseContext())
+            {
+                Assert.Equal(db.Clients.Count(c => c.Company.CompanyID == 1), db.Clients.Count(c => c.Company.CompanyID == toCompanyID));
+                Assert.Equal(db.Subjects.Count(s => s.Company.CompanyID == 1), db.Subjects.Count(s => s.Company.CompanyID == toCompanyID));
+                Assert.Equal(db.Invoices.Count(i => i.Company.CompanyID == 1), db.Invoices.Count(i => i.Company.CompanyID == toCompanyID));
+                Assert.Equal(db.Straws.Count(i => i.Company.CompanyID == 1), db.Straws.Count(i => i.Company.CompanyID == toCompanyID));
+                Assert.Equal(db.Affiliates.Count(a => a.Company.CompanyID == 1), db.Affiliates.Count(a => a.Company.CompanyID == toCompanyID));
+            }
+
+            Click(tools, "btnVerifyToCompany");
+            Until(() => boxes.Any(b => b.Contains("Verify Company")));
+            Assert.Contains("=== Verify Company: Clone Target", Get<TextBox>(tools, "tbOutputGeneral").Text);
+        }
+
+        [Fact]
+        public void Clone_clients_clones_the_client_numbers_pasted_on_input()
+        {
+            SeededDatabase();
+            long toCompanyID = NewCompany("Clone Target");
+            Tools tools = Show<Tools>();
+            Get<TextBox>(tools, "tbCloneFromCompanyID").Text = "1";
+            Get<TextBox>(tools, "tbCloneToCompanyID").Text = toCompanyID.ToString();
+            Get<TextBox>(tools, "tbInput").Text = "C0001\r\nC0002\r\nC9999";
+            answers.Enqueue(DialogResult.Yes);   // the rows are client numbers
+            answers.Enqueue(DialogResult.Yes);   // start the clone
+            Click(tools, "btnCloneClient");
+            Until(() => boxes.Any(b => b.Contains("Client Clone (batch) - Complete")));
+
+            Assert.Contains("'C9999' — no client with that number in the From company", boxes[1]);
+            using (var db = new DatabaseContext())
+            {
+                var cloned = db.Clients.Where(c => c.Company.CompanyID == toCompanyID).OrderBy(c => c.LegacyID).ToList();
+                Assert.Equal(new[] { "C0001", "C0002" }, cloned.Select(c => c.ClientNumber));
+                Assert.Equal(new[] { 1L, 2L }, cloned.Select(c => c.LegacyID));
+            }
+        }
+
+        [Fact]
+        public void Import_interface_results_stores_a_before_and_after_weight_per_pasted_line()
+        {
+            SeededDatabase();
+            Tools tools = Show<Tools>();
+            Get<TextBox>(tools, "tbInput").Text = "P1-1\t1.25\t1.5\t2024-05-01\tAlex\r\nP1-2\t0\t1.5\t2024-05-01\tSam\r\nB2-1\t2.5\t2.75\t2024-05-02\tJordan";
+            answers.Enqueue(DialogResult.Yes);
+            Click(tools, "btnImportInterfaceResults");
+            Func<List<Brimemex.Core.Entities.Interface.InterfaceResult>> stored = () =>
+            {
+                using (var db = new DatabaseContext())
+                {
+                    return db.InterfaceResults.Where(r => r.Note == "XXX Filters").OrderBy(r => r.SampleNumber).ThenBy(r => r.SessionName).ToList();
+                }
+            };
+            Until(() => stored().Count == 4);
+            Application.DoEvents();
+
+            var results = stored();
+            Assert.Equal(new[] { "B2-1", "B2-1", "P1-1", "P1-1" }, results.Select(r => r.SampleNumber));
+            Assert.Equal(new[] { "Before", "ReferenceBefore" }, results.Take(2).Select(r => r.SessionName));
+            Assert.Equal("jordan.lane@lab.example", results[0].CreatedBy);
+            Assert.Equal(1.25m, decimal.Parse(results[2].Value));
+        }
+
+        [Fact]
+        public void Menu_designer_adds_renames_moves_and_deletes_a_page()
+        {
+            SeededDatabase();
+            // The designer works beneath tab 4666 (Core.API.Menu.RootTabId): the company's desktop menu is rooted there.
+            string database = System.IO.Path.Combine((string)AppDomain.CurrentDomain.GetData("DataDirectory"), "brimemex.db");
+            Execute(database, "UPDATE Companies SET DesktopTabEntry = 4666 WHERE CompanyID = 1;");
+            Execute(database, System.IO.File.ReadAllText(typeof(DatabaseTests).GetMethod("RepositoryFile", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { "stubs/api/host.sql" }).ToString()));
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            using (var server = new Brimemex.Stubs.Api.ApiServer(port))
+            {
+                server.Start();
+                Session.WebAPIPath = server.BaseAddress;
+                Session.UserName = "admin";
+                Session.Password = "brimemex";
+
+                MenuDesigner designer = Show<MenuDesigner>();
+                TreeView tree = Get<TreeView>(designer, "tvMenu");
+                Func<string> pages = () => string.Join(",", tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Until(() => pages() == "Transactions,Andrology,Administration");
+
+                Field<ToolStripMenuItem>(designer, "miAddTopLevel").PerformClick();
+                Until(() => pages() == "Transactions,Andrology,Administration,New Page");
+                TreeNode added = tree.Nodes[3];
+                added.EndEdit(true);
+                Invoke(designer, "tvMenu_AfterLabelEdit", tree, new NodeLabelEditEventArgs(added, "Reports"));
+                Until(() => Tabs(database).Contains("Reports|4666|4"));
+
+                // Dragged onto Transactions: a top-level page goes after it.
+                designer.GetType().GetField("_draggedNode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(designer, added);
+                System.Drawing.Rectangle bounds = tree.Nodes[0].Bounds;
+                System.Drawing.Point drop = tree.PointToScreen(new System.Drawing.Point(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2));
+                Invoke(designer, "tvMenu_DragDrop", tree, new DragEventArgs(null, 0, drop.X, drop.Y, DragDropEffects.Move, DragDropEffects.Move));
+                Until(() => pages() == "Transactions,Reports,Andrology,Administration");
+                Assert.Contains("Reports|4666|2", Tabs(database));
+
+                tree.SelectedNode = tree.Nodes[1];
+                answers.Enqueue(DialogResult.Yes);
+                Field<ToolStripMenuItem>(designer, "miDelete").PerformClick();
+                Until(() => pages() == "Transactions,Andrology,Administration");
+                Assert.DoesNotContain(Tabs(database), t => t.StartsWith("Reports|"));
+            }
+        }
+
+        [Fact]
+        public void System_settings_shows_each_group_on_its_tab_and_saves_an_edit_to_the_settings_row()
+        {
+            SeededDatabase();
+            SystemSettings settings = Show<SystemSettings>();
+            DataGridView grid = Get<DataGridView>(settings, "dgvMain");
+            Func<List<string>> properties = () => grid.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells["Property"].Value)).ToList();
+            Until(() => properties().Contains("CertificateNumberPattern"));
+            Assert.DoesNotContain("InvoiceNumberPattern", properties());
+
+            TabControl tabs = Get<TabControl>(settings, "tcMain");
+            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(p => (string)p.Tag == "Financial");
+            Invoke(settings, "tcMain_Click", tabs, EventArgs.Empty);
+            Until(() => properties().Contains("InvoiceNumberPattern"));
+            Assert.DoesNotContain("CertificateNumberPattern", properties());
+
+            grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Property"].Value == "InvoiceNumberPattern").Cells["Value"].Value = "'INV'yyyy-SEQ";
+            Until(() =>
+            {
+                using (var db = new DatabaseContext())
+                {
+                    return db.Settings.Single(x => x.Company.CompanyID == 1).InvoiceNumberPattern == "'INV'yyyy-SEQ";
+                }
+            });
+        }
+
+        [Fact]
+        public void Delete_company_refuses_a_wrong_confirmation_code()
+        {
+            SeededDatabase();
+            Tools tools = Show<Tools>();
+            Get<TextBox>(tools, "tbToCompanyID").Text = "274";
+            string shown = Get<Label>(tools, "lblOtpCode").Text;
+            Get<TextBox>(tools, "tbOtp").Text = shown == "1000" ? "1001" : "1000";
+            Click(tools, "btnDelete");
+            Until(() => boxes.Count == 1);
+            Assert.Contains("OTP Mismatch", boxes[0]);
+            Assert.Contains("OTP validation failed", Get<TextBox>(tools, "tbOutputGeneral").Text);
+        }
+    }
+}
