@@ -51,7 +51,7 @@ namespace Brimemex.Application.Forms
                 URL = menuItem.URL,
                 Icon = menuItem.Icon,
                 Type = (Brimemex.Controls.Types)(byte)menuItem.Type,
-                Width = panMenu.ClientSize.Width - SystemInformation.VerticalScrollBarWidth,
+                Width = panMenu.ClientSize.Width - SystemInformation.VerticalScrollBarWidth - depth * 16,
                 Margin = new Padding(depth * 16, 0, 0, 0)
             };
             item.Render();
