@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Brimemex.Core.Classes;
 using Brimemex.Core.Entities;
 using Brimemex.Transactions.Classes;
+using Helpers = Brimemex.Core.Classes.Helpers;
 using Invoice = Brimemex.Core.Entities.Invoice;
 using Straw = Brimemex.Core.Entities.Straw;
 using Transaction = Brimemex.Transactions.Classes.Transaction;
@@ -142,7 +143,7 @@ namespace Brimemex.DataImport.Forms
                         // with InStorage 3 and 5 at a rate of 2.50 give 8 × 2.50 = 20.00.
                         totalStorage += billableItem.Amount * inStorageTotal;
 
-                        await Transactions.Classes.Invoice.AddItem(billableItem, inStorageTotal, "", true, batch, company.CompanyID, affiliate.AffiliateID,
+                        await Transactions.Classes.Invoice.AddItem(billableItem, inStorageTotal, "", true, null, company.CompanyID, affiliate.AffiliateID,
                             client.ClientID, invoice.InvoiceID, transactionType.TransactionTypeID,
                             Session.User.DisplayName);
 
@@ -162,11 +163,11 @@ namespace Brimemex.DataImport.Forms
         /// </summary>
         private async void btnImportStrawsBulls_Click(object sender, EventArgs e)
         {
-            await ImportFenmerioBulls_V2();
-            await ImportFenmerioStraws();
-            await ImportFenmerioStrawMovements();
-            await ImportFenmerioNotes();
-            await ImportFenmerioStrawNotes();
+            await Button6_Click(null, null);
+            await button1_Click();
+            await StrawMovementAsync();
+            await NoteImport();
+            await StrawNotesAsync();
             tbLog.Text += $"Done at " + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
         }
 
@@ -200,7 +201,7 @@ namespace Brimemex.DataImport.Forms
 
         private async void button2_Click(object sender, EventArgs e)
         {
-            await ImportFenmerioNotes();
+            await NoteImport();
         }
 
         private async void button2_Click_1(object sender, EventArgs e)
@@ -215,8 +216,8 @@ namespace Brimemex.DataImport.Forms
             await Helpers.SQLQuery(
                 "DELETE FROM Invoices WHERE IsImported = 1;"
             );
-            await ImportFenmerioInvoices();
-            await ImportFenmerioTransactions();
+            await InvoiceImport();
+            await btnTransactionsImport_Click(null, null);
             tbLog.Text += $"Invoices and Transactions done at " + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\r\n";
 
             await Helpers.SQLQuery(
@@ -231,10 +232,10 @@ namespace Brimemex.DataImport.Forms
                 "DELETE FROM Straws WHERE IsImported = 1 AND Affiliate_AffiliateID <> 6"
             );
 
-            await ImportFenmerioBulls_V2();
-            await ImportFenmerioStraws();
-            await ImportFenmerioStrawMovements();
-            await ImportFenmerioNotes();
+            await Button6_Click(null, null);
+            await button1_Click();
+            await StrawMovementAsync();
+            await NoteImport();
             tbLog.Text += $"Done at " + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
         }
 
@@ -244,7 +245,7 @@ namespace Brimemex.DataImport.Forms
 
         private async void button4_Click_1(object sender, EventArgs e)
         {
-            await ImportFenmerioStrawNotes();
+            await StrawNotesAsync();
         }
 
         private async void button5_Click_1(object sender, EventArgs e)

@@ -6,6 +6,8 @@ using System.Data.Entity;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Windows.Forms;
+using System.Threading.Tasks;
+using Invoice = Brimemex.Core.Entities.Invoice;
 
 namespace Brimemex.DataImport.Forms
 {
@@ -13,7 +15,7 @@ namespace Brimemex.DataImport.Forms
     {
 		#region Data Import
 
-		private async void Button6_Click(object sender, EventArgs e)
+		private async Task Button6_Click(object sender, EventArgs e)
         {
             DataTable dataTable;
             decimal num;
@@ -199,7 +201,7 @@ namespace Brimemex.DataImport.Forms
                             invoice.InvoiceNumber = item;
                             // Clients are looked up by key, using the legacy Klient number
                             // converted to a string.
-                            Client client = await databaseContext.Clients.FindAsync(new object[] { Convert.ToString(Convert.ToInt64(sqlDataReader["Klient"])) });
+                            Client client = await databaseContext.Clients.FindAsync(new object[] { Convert.ToInt64(sqlDataReader["Klient"]) });
                             invoice.Client = client;
                             invoice.CashInvoice = false;
                             invoice.Liquidation = false;

@@ -8,6 +8,8 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Brimemex.Core.Classes;
 using Brimemex.Core.Entities;
+using Invoice = Brimemex.Core.Entities.Invoice;
+using Affiliate = Brimemex.Core.Entities.Affiliate;
 
 namespace Brimemex.DataImport.Forms
 {

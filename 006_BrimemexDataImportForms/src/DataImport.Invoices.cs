@@ -204,8 +204,8 @@ namespace Brimemex.DataImport.Forms
 
                         // The totals step runs after the save, and its result also replaces
                         // Session.Invoice.
-                        Session.Invoice = await Transactions.Classes.Invoice.CalculateInvoiceTotals(invoice, true);
-                        await Transactions.Classes.Invoice.UpdateInvoiceMetaData(invoice.InvoiceID);
+                        Session.Invoice = await Brimemex.Transactions.Classes.Invoice.CalculateInvoiceTotals(invoice, true);
+                        await Brimemex.Transactions.Classes.Invoice.UpdateInvoiceMetaData(invoice.InvoiceID);
                     }
                     importContext = null;
                 }

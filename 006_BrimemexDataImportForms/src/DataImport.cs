@@ -543,12 +543,12 @@ namespace Brimemex.DataImport.Forms
 
         private async void btnImportHistoricInvoices_Click(object sender, EventArgs e)
         {
-            await ImportFenmerioInvoices();
+            await InvoiceImport();
         }
 
         private async void btnImportHistoricTransactions_Click(object sender, EventArgs e)
         {
-            await ImportFenmerioTransactions();
+            await btnTransactionsImport_Click(null, null);
         }
 
         #region CSV Importing
@@ -686,8 +686,8 @@ namespace Brimemex.DataImport.Forms
 
             // Invoices are imported before transactions, so the transactions can be linked to
             // invoices that already exist.
-            await ImportFenmerioInvoices();
-            await ImportFenmerioTransactions();
+            await InvoiceImport();
+            await btnTransactionsImport_Click(null, null);
 
             // The start line and this line together bracket the whole delete-and-reimport cycle in
             // the log.

@@ -128,7 +128,9 @@ namespace Brimemex.Core.Entities
         Warning_Notifications = 7,
         Veterinarian = 8,
         Incident_Notifications = 9,
-        Report_Notifications = 10
+        Report_Notifications = 10,
+        All = 11,
+        TransactReceive = 12
     }
 
     public enum CommunicationTypes : byte

@@ -156,6 +156,18 @@ namespace Brimemex.Core.Entities
         public string Custom4 { get; set; } = "";
         public string Custom5 { get; set; } = "";
 
+        /// <summary>Set by DataImport's legacy Skuld invoice import (Button4_Click); not stored.</summary>
+        [NotMapped] public bool CashInvoice { get; set; }
+        [NotMapped] public bool Liquidation { get; set; }
+        [NotMapped] public bool Mediator { get; set; }
+        [NotMapped] public bool Deceased { get; set; }
+        [NotMapped] public bool Consolidated { get; set; }
+        [NotMapped] public bool IsPaid { get; set; }
+        [NotMapped] public bool IsActive { get; set; }
+        [NotMapped] public bool IsLegacyImport { get; set; }
+        [NotMapped] public bool IsDeleted { get; set; }
+        [NotMapped] public DateTime InvoiceDate { get; set; }
+
         public Invoice() { }
     }
 }
