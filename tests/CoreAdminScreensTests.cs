@@ -19,7 +19,6 @@ namespace Brimemex.Tests
     public class CoreAdminScreensTests : IDisposable
     {
         private readonly SynchronizationContext previousContext = SynchronizationContext.Current;
-        private readonly string endPoint = ConfigurationManager.AppSettings["DBEndPoint"];
         private readonly Form host = new Form { Width = 1400, Height = 900 };
         private readonly List<string> boxes = new List<string>();
         private readonly Queue<DialogResult> answers = new Queue<DialogResult>();
@@ -36,7 +35,6 @@ namespace Brimemex.Tests
 
         public void Dispose()
         {
-            SetEndPoint(endPoint);
             boxWatcher.Dispose();
             host.Dispose();
             SynchronizationContext.SetSynchronizationContext(previousContext);
@@ -95,28 +93,15 @@ namespace Brimemex.Tests
             return (T)control.Controls.Find(name, true).Single();
         }
 
-        /// <summary>
-        /// A seeded database and the seeded admin signed in. The connection string is given without its SQLite-only
-        /// "Foreign Keys" keyword, because the jobs show the server and database through SqlConnectionStringBuilder.
-        /// </summary>
+        /// <summary>A seeded database and the seeded admin signed in.</summary>
         private static void SeededDatabase()
         {
             DatabaseTests.CreateDatabase(seed: true);
-            SetEndPoint("Data Source=|DataDirectory|brimemex.db");
             using (var db = new DatabaseContext())
             {
                 Session.User = db.Users.First(u => u.UserName == "admin");
                 Session.Company = db.Companies.Find(1L);
             }
-        }
-
-        /// <summary>DBEndPoint in the running configuration (Mono's ClientConfigurationSystem keeps it in its Configuration).</summary>
-        private static void SetEndPoint(string endPoint)
-        {
-            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            var configuration = (Configuration)system.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
-                .First(f => f.FieldType == typeof(Configuration)).GetValue(system);
-            configuration.AppSettings.Settings["DBEndPoint"].Value = endPoint;
         }
 
         private static T Field<T>(object owner, string name)

@@ -1,0 +1,205 @@
+extern alias app;
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Brimemex.Core.API;
+using Brimemex.Core.Entities;
+using Brimemex.Stubs.Api;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace Brimemex.Tests
+{
+    /// <summary>
+    /// The web API replacement (stubs/api), run in-process on a free loopback port against a fresh seeded
+    /// database, called through the client's own code.
+    /// </summary>
+    [Collection("Database")]
+    public class ApiTests : IDisposable
+    {
+        private readonly ApiServer server;
+        private readonly string databaseFile;
+
+        public ApiTests()
+        {
+            // The database tests' own builder (schema.sql + seed.sql in a new |DataDirectory|), then the host's tables.
+            DatabaseTests.CreateDatabase(seed: true);
+            databaseFile = Path.Combine((string)AppDomain.CurrentDomain.GetData("DataDirectory"), "brimemex.db");
+            var folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(folder.FullName, "stubs/api/host.sql"))) folder = folder.Parent;
+            Execute(File.ReadAllText(Path.Combine(folder.FullName, "stubs/api/host.sql")));
+
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            server = new ApiServer(port);
+            server.Start();
+
+            Session.WebAPIPath = server.BaseAddress;
+            Session.UserName = "admin";
+            Session.Password = "brimemex";
+            Session.User = new Core.Entities.User { UserID = 1, UserName = "admin" };
+        }
+
+        public void Dispose() => server.Dispose();
+
+        private void Execute(string sql)
+        {
+            using (var connection = new SQLiteConnection("Data Source=" + databaseFile))
+            using (var command = connection.CreateCommand())
+            {
+                connection.Open();
+                command.CommandText = sql;
+                command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>Runs a test body on the thread pool: its awaits never move the test runner's own thread.</summary>
+        private static void Run(Func<Task> body) => Task.Run(body).GetAwaiter().GetResult();
+
+        private static async Task<HttpResponseMessage> GetWithChallenge(string route, string password)
+        {
+            // As AuthenticationForm does: credentials are sent only after the 401 challenge.
+            var client = new HttpClient(new HttpClientHandler { Credentials = new NetworkCredential("admin", password) });
+            return await client.GetAsync(Session.WebAPIPath + "/" + route);
+        }
+
+        [Fact]
+        public void Core_clients_read_the_login_bundle_search_cache_and_menu() => Run(async () =>
+        {
+            Execute("INSERT INTO SearchCaches (UserID, SearchTerm) VALUES (1, 'Karoo'), (1, 'Boland'), (2, 'other user')");
+            var bundle = await Core.API.User.DesktopLogin();
+            Assert.Equal(1L, bundle.Setting.Company.CompanyID);
+            Assert.Equal("Clients", bundle.GUIDictionary["*|Clients|*"]);
+            Assert.Equal(new[] { "Boland", "Karoo" }, bundle.SearchCache.Select(c => c.SearchTerm));
+            Assert.Equal(2, (await Core.API.User.GetSearchCache()).Count);
+
+            using (var db = new DatabaseContext()) Session.Company = db.Companies.Find(1L);
+            List<MenuItem> menu = await Menu.RefreshDesktopMenuAsync();
+            MenuItem invoices = menu.Single(m => m.Label == "Transactions").SubMenus.Single(m => m.Label == "Invoices");
+            Assert.Equal("Brimemex.Transactions.Controls.TransactionsList", invoices.ClassName);
+            Assert.Equal(Types.Control, invoices.Type);
+            Assert.Equal("INV", invoices.Parameter);
+            Assert.Same(menu, Session.MenuItems);
+        });
+
+        /// <summary>Runs the form's messages until the task is done (its awaits resume on the form's thread).</summary>
+        private static void Pump(Task task)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!task.IsCompleted && clock.Elapsed < TimeSpan.FromSeconds(60)) System.Windows.Forms.Application.DoEvents();
+            task.GetAwaiter().GetResult();
+        }
+
+        [Fact]
+        public void Sign_in_form_fills_the_session_and_the_main_window_draws_its_menu()
+        {
+            var folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(folder.FullName, "stubs/menu.sql"))) folder = folder.Parent;
+            Execute(File.ReadAllText(Path.Combine(folder.FullName, "stubs/menu.sql")));
+            using (var form = new Brimemex.Authentication.AuthenticationForm())
+            {
+                Session.FailedLoginAttempts = 0;
+                Pump(form.ValidateUser("admin", "wrong", false));
+                Assert.Equal(1, Session.FailedLoginAttempts);
+                Assert.False(Session.User.IsAuthenticated);
+
+                Pump(form.ValidateUser("admin", "brimemex", false));
+                Assert.True(Session.User.IsAuthenticated);
+                Assert.Equal(1L, Session.Company.CompanyID);
+                Assert.Equal("0,136,204", Session.Setting.HighlightColour);
+            }
+
+            using (var main = new app::Brimemex.Application.Forms.ApplicationForm())
+            {
+                var menu = (System.Windows.Forms.Control)typeof(app::Brimemex.Application.Forms.ApplicationForm)
+                    .GetField("panMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(main);
+                var entries = menu.Controls.Cast<app::Brimemex.Controls.SubMenuItem>().ToList();
+                Func<List<MenuItem>, int> count = null;
+                count = items => items.Sum(i => 1 + count(i.SubMenus ?? new List<MenuItem>()));
+                Assert.Equal(count(Session.MenuItems), entries.Count);
+                var settings = entries.Single(e => e.Label == "System Settings");
+                Assert.Equal("Brimemex.Core.Controls.SystemSettings", settings.ClassName);
+                Assert.Equal(app::Brimemex.Controls.Types.Control, settings.Type);
+            }
+        }
+
+        [Fact]
+        public void Sign_in_code_gets_the_connection_string_through_session_and_decrypt() => Run(async () =>
+        {
+            string connection = await Brimemex.Authentication.Classes.Database.GetConnectionSession(false);
+            Assert.StartsWith("Data Source=" + databaseFile, connection);
+        });
+
+        [Fact]
+        public void Wrong_password_gets_401() => Run(async () =>
+        {
+            Assert.Equal(HttpStatusCode.Unauthorized, (await GetWithChallenge("user/info", "wrong")).StatusCode);
+
+            Session.Password = "wrong";
+            ApiException refused = await Assert.ThrowsAsync<ApiException>(() => Core.API.User.DesktopLogin());
+            Assert.Equal(HttpStatusCode.Unauthorized, refused.StatusCode);
+        });
+
+        [Fact]
+        public void Menu_designer_adds_moves_permits_and_deletes_a_page() => Run(async () =>
+        {
+            int id = await Menu.SaveTabAsync(new MenuTabSaveRequest { ParentId = 101, TabName = "Reports", Title = "Reports", KeyWords = "class:X\ntype:Form" });
+            await Menu.MoveTabAsync(new MenuMoveRequest { TabID = id, NewParentId = 104, AfterTabID = 0 });
+            int roleID = (await Menu.GetRolesAsync()).Single(r => r.RoleName == "Desktop Users").RoleID;
+            await Menu.SetPermissionsAsync(new MenuPermissionRequest { TabID = id, RoleIDs = { roleID }, UserIDs = { 1 } });
+
+            MenuTab andrology = (await Menu.GetTreeAsync()).Single(t => t.TabID == 104);
+            Assert.Equal(new[] { "Reports", "Straws" }, andrology.Children.Select(t => t.TabName));
+            Assert.Equal("X", andrology.Children[0].ClassName);
+            MenuPermissions permissions = await Menu.GetPermissionsAsync(id);
+            Assert.Equal(new[] { roleID }, permissions.RoleIDs);
+            Assert.Equal("admin", permissions.Users.Single().Username);
+            Assert.Equal("admin", (await Menu.SearchUsersAsync("adm")).Single().Username);
+
+            await Menu.DeleteTabAsync(id);
+            Assert.DoesNotContain((await Menu.GetTreeAsync()).SelectMany(t => t.Children), t => t.TabID == id);
+        });
+
+        [Fact]
+        public void Billable_items_are_looked_up_for_the_own_company_only() => Run(async () =>
+        {
+            Assert.Equal(5, (await TransactionCapture.SearchBillableItems(1, " ")).Count);
+            var found = await TransactionCapture.SearchBillableItems(1, "coli");
+            Assert.Equal("ECOLI", found.Single().Code);
+            Assert.Equal(250m, found.Single().Amount);
+
+            ApiException refused = await Assert.ThrowsAsync<ApiException>(() => TransactionCapture.SearchBillableItems(2, ""));
+            Assert.Equal(HttpStatusCode.Forbidden, refused.StatusCode);
+        });
+
+        [Fact]
+        public void Events_and_sms_are_recorded_and_uploads_go_through_the_blob_class() => Run(async () =>
+        {
+            string longBody = new string('x', 1200);
+            await Core.Classes.Pushover.Send("", "Heading", longBody);
+            // Sent as API.SMS.Send sends it, but without its System.Web.HttpUtility.UrlEncode: under Mono
+            // that swaps the process's configuration system, and the other tests would lose DBEndPoint.
+            HttpResponseMessage response = await GetWithChallenge("sms/send/+27000000000/pic2task/" + WebUtility.UrlEncode("Hello there"), "brimemex");
+            string sms = JsonConvert.DeserializeObject<string>(await response.Content.ReadAsStringAsync());
+            Assert.Equal("RECORDED", (string)((dynamic)JsonConvert.DeserializeObject(sms))[0].status.type);
+
+            using (var db = new DatabaseContext())
+            {
+                Assert.True(db.EventLogs.Any(e => e.Tag == "Error" && e.Description == longBody && e.Company.CompanyID == 1));
+                Assert.Contains("Hello there", db.EventLogs.Single(e => e.Tag == "SMS").Description);
+            }
+
+            // The route answers what Core's own uploader answers: the address, or (with no BlobEndpoint setting) its error text.
+            var payload = new Core.Classes.BLOB.FilePayload { FileName = "a.pdf", Container = "report", Folder = "f", Source = new byte[] { 1 } };
+            Assert.Equal(await Core.Classes.BLOB.UploadFromByteArrayAsync(payload), await Core.API.BLOB.BLOBUpload(payload));
+        });
+    }
+}
