@@ -309,7 +309,6 @@ namespace Brimemex.Tests
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             server = new ApiServer(port);
-            InterfaceResultRoute.Register(server);
             server.Start();
 
             Session.WebAPIPath = server.BaseAddress;
@@ -566,47 +565,6 @@ namespace Brimemex.Tests
             }
             Assert.Contains("Dam inlet |  | Turbidity = 0.45 @ 2025-03-01 11:00", output.ToString());
             Assert.True(File.Exists(file));
-        }
-    }
-
-    /// <summary>
-    /// The route the machine interface posts to (AppConfig.Api.ResultUrl), which stubs/api does not hold yet:
-    /// POST interface/results, body { CompanyID, Mode: "Add" | "Override" | "PreventDuplicates", Results: [InterfaceResult] },
-    /// answer { Saved, Skipped }. A duplicate is a stored, undeleted result of the company with the same Machine,
-    /// SampleNumber, SessionName, Code and CreatedAt: PreventDuplicates skips it, Override marks it deleted first.
-    /// </summary>
-    internal static class InterfaceResultRoute
-    {
-        private class Body
-        {
-            public long CompanyID { get; set; }
-            public string Mode { get; set; }
-            public List<InterfaceResultEntity> Results { get; set; }
-        }
-
-        public static void Register(ApiServer server) => server.Map("POST", "interface/results", Save);
-
-        private static Task<ApiResult> Save(ApiRequest request)
-        {
-            Body body = request.BodyAs<Body>();
-            int saved = 0, skipped = 0;
-            using (var db = new DatabaseContext())
-            {
-                Company company = db.Companies.Find(body.CompanyID);
-                foreach (InterfaceResultEntity r in body.Results ?? new List<InterfaceResultEntity>())
-                {
-                    var duplicates = db.InterfaceResults.Where(x => x.Company.CompanyID == body.CompanyID && !x.IsDeleted
-                        && x.Machine == r.Machine && x.SampleNumber == r.SampleNumber && x.SessionName == r.SessionName
-                        && x.Code == r.Code && x.CreatedAt == r.CreatedAt).ToList();
-                    if (duplicates.Count > 0 && body.Mode == "PreventDuplicates") { skipped++; continue; }
-                    if (body.Mode == "Override") duplicates.ForEach(d => d.IsDeleted = true);
-                    r.Company = company;
-                    db.InterfaceResults.Add(r);
-                    saved++;
-                }
-                db.SaveChanges();
-            }
-            return Task.FromResult(ApiResult.Ok(new { Saved = saved, Skipped = skipped }));
         }
     }
 }

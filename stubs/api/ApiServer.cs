@@ -77,6 +77,7 @@ namespace Brimemex.Stubs.Api
             MenuRoutes.Register(this);
             ServiceRoutes.Register(this);
             TransactionRoutes.Register(this);
+            InterfaceRoutes.Register(this);
         }
 
         /// <summary>
