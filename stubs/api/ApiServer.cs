@@ -78,6 +78,7 @@ namespace Brimemex.Stubs.Api
             ServiceRoutes.Register(this);
             TransactionRoutes.Register(this);
             InterfaceRoutes.Register(this);
+            LaboratoryRoutes.Register(this);
         }
 
         /// <summary>
