@@ -50,13 +50,14 @@ namespace Brimemex.Tests
 
         public void Dispose() => server.Dispose();
 
-        private void Execute(string sql)
+        private void Execute(string sql, params object[] values)
         {
             using (var connection = new SQLiteConnection("Data Source=" + databaseFile))
             using (var command = connection.CreateCommand())
             {
                 connection.Open();
                 command.CommandText = sql;
+                for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
                 command.ExecuteNonQuery();
             }
         }
@@ -200,6 +201,39 @@ namespace Brimemex.Tests
             // The route answers what Core's own uploader answers: the address, or (with no BlobEndpoint setting) its error text.
             var payload = new Core.Classes.BLOB.FilePayload { FileName = "a.pdf", Container = "report", Folder = "f", Source = new byte[] { 1 } };
             Assert.Equal(await Core.Classes.BLOB.UploadFromByteArrayAsync(payload), await Core.API.BLOB.BLOBUpload(payload));
+        });
+
+        [Fact]
+        public void DuplicateSimple_copies_the_template_and_Calculate_runs_on_the_copy() => Run(async () =>
+        {
+            string answer = await Core.API.Laboratory.DuplicateSimple(1, 1, new DateTime(2024, 3, 1), 1, 2);
+            Assert.True(long.TryParse(answer, out long copyID), answer);
+            using (var db = new DatabaseContext())
+            {
+                var copy = db.Invoices.Find(copyID);
+                Assert.False(copy.IsTemplate);
+                Assert.Equal(2L, copy.Client.ClientID);
+                Assert.Equal("LAB", copy.TransactionType.Code);
+                Assert.False(string.IsNullOrEmpty(copy.InvoiceNumber));
+                Assert.Equal(new[] { "PH", "EC", "ECOLI" },
+                    db.Transactions.Where(t => t.Invoice.InvoiceID == copyID).OrderBy(t => t.DisplayOrder).Select(t => t.BillableItemCode).ToArray());
+            }
+            string calculated = await Core.API.Laboratory.Calculate(copyID);
+            Assert.DoesNotContain("ERROR", calculated.ToUpper());
+            Assert.StartsWith("Error: NotFound", await Core.API.Laboratory.Calculate(999));
+        });
+
+        [Fact]
+        public void View_checks_the_token_and_answers_the_rendered_document() => Run(async () =>
+        {
+            string salt = Guid.NewGuid().ToString("N");
+            Execute("UPDATE Invoices SET Salt = @p0, Hash = @p1 WHERE InvoiceID = 2", salt, Core.Classes.Helpers.CalculateMD5Hash("inv24-00001", salt));
+            string url = await Core.API.Invoice.View("inv24-00001", "HTML", salt);
+            Assert.NotNull(url);
+            string html = File.ReadAllText(new Uri(url).LocalPath);
+            Assert.Contains("INV24-00001", html);
+            Assert.Contains("Semen evaluation", html);
+            Assert.Null(await Core.API.Invoice.View("inv24-00001", "HTML", "wrong"));
         });
     }
 }
