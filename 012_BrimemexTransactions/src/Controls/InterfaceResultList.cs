@@ -7,22 +7,11 @@ using Brimemex.Core.Entities;
 namespace Brimemex.Transactions.Controls
 {
     /// <summary>The machine interface results recorded under a lab number, in sample order.</summary>
-    public class InterfaceResultList : UserControl
+    public class InterfaceResultList : ListControl
     {
-        private readonly DataGridView dgvList = new DataGridView
-        {
-            Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false,
-            SelectionMode = DataGridViewSelectionMode.FullRowSelect, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill, BackgroundColor = System.Drawing.Color.White
-        };
         public string LabNumber { get; set; }
 
-        public InterfaceResultList()
-        {
-            Controls.Add(dgvList);
-            Load += async (s, e) => await LoadListAsync();
-        }
-
-        private async System.Threading.Tasks.Task LoadListAsync()
+        protected override async System.Threading.Tasks.Task LoadListAsync()
         {
             var db = new DatabaseContext();
             string labNumber = LabNumber ?? "";

@@ -7,22 +7,11 @@ using Brimemex.Core.Entities;
 namespace Brimemex.Transactions.Controls
 {
     /// <summary>The documents collected under a parent document (ParentInvoiceID).</summary>
-    public class InvoiceCollectionList : UserControl
+    public class InvoiceCollectionList : ListControl
     {
-        private readonly DataGridView dgvList = new DataGridView
-        {
-            Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false,
-            SelectionMode = DataGridViewSelectionMode.FullRowSelect, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill, BackgroundColor = System.Drawing.Color.White
-        };
         public long ParentInvoiceID { get; set; }
 
-        public InvoiceCollectionList()
-        {
-            Controls.Add(dgvList);
-            Load += async (s, e) => await LoadListAsync();
-        }
-
-        private async System.Threading.Tasks.Task LoadListAsync()
+        protected override async System.Threading.Tasks.Task LoadListAsync()
         {
             var db = new DatabaseContext();
             long parentID = ParentInvoiceID;

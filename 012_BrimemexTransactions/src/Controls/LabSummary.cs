@@ -7,21 +7,9 @@ using Brimemex.Core.Entities;
 namespace Brimemex.Transactions.Controls
 {
     /// <summary>The lab results of Session.Invoice: each live line's code, description, value, unit, group and calculation error, in display order.</summary>
-    public class LabSummary : UserControl
+    public class LabSummary : ListControl
     {
-        private readonly DataGridView dgvList = new DataGridView
-        {
-            Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false,
-            SelectionMode = DataGridViewSelectionMode.FullRowSelect, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill, BackgroundColor = System.Drawing.Color.White
-        };
-
-        public LabSummary()
-        {
-            Controls.Add(dgvList);
-            Load += async (s, e) => await LoadListAsync();
-        }
-
-        private async System.Threading.Tasks.Task LoadListAsync()
+        protected override async System.Threading.Tasks.Task LoadListAsync()
         {
             var db = new DatabaseContext();
             if (Session.Invoice == null) return;

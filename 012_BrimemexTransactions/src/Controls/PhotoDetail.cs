@@ -7,22 +7,11 @@ using Brimemex.Core.Entities;
 namespace Brimemex.Transactions.Controls
 {
     /// <summary>A task photo (Photo) and its snapshots.</summary>
-    public class PhotoDetail : UserControl
+    public class PhotoDetail : ListControl
     {
-        private readonly DataGridView dgvList = new DataGridView
-        {
-            Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false,
-            SelectionMode = DataGridViewSelectionMode.FullRowSelect, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill, BackgroundColor = System.Drawing.Color.White
-        };
         public Photo Photo { get; set; }
 
-        public PhotoDetail()
-        {
-            Controls.Add(dgvList);
-            Load += async (s, e) => await LoadListAsync();
-        }
-
-        private async System.Threading.Tasks.Task LoadListAsync()
+        protected override async System.Threading.Tasks.Task LoadListAsync()
         {
             var db = new DatabaseContext();
             if (Photo == null) return;

@@ -7,23 +7,12 @@ using Brimemex.Core.Entities;
 namespace Brimemex.Transactions.Controls
 {
     /// <summary>The reports stored for a client, document or photo (ReportListType and ID), newest first; double-click opens one.</summary>
-    public class ReportList : UserControl
+    public class ReportList : ListControl
     {
-        private readonly DataGridView dgvList = new DataGridView
-        {
-            Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false,
-            SelectionMode = DataGridViewSelectionMode.FullRowSelect, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill, BackgroundColor = System.Drawing.Color.White
-        };
         public Brimemex.ReportViewer.Classes.ReportListType ReportListType { get; set; }
         public long ID { get; set; }
 
-        public ReportList()
-        {
-            Controls.Add(dgvList);
-            Load += async (s, e) => await LoadListAsync();
-        }
-
-        private async System.Threading.Tasks.Task LoadListAsync()
+        protected override async System.Threading.Tasks.Task LoadListAsync()
         {
             var db = new DatabaseContext();
             long id = ID;
