@@ -21,7 +21,7 @@ namespace Brimemex.Tests
     /// database, called through the client's own code.
     /// </summary>
     [Collection("Database")]
-    public class ApiTests : IDisposable
+    public partial class ApiTests : IDisposable
     {
         private readonly ApiServer server;
         private readonly string databaseFile;
@@ -198,9 +198,11 @@ namespace Brimemex.Tests
                 Assert.Contains("Hello there", db.EventLogs.Single(e => e.Tag == "SMS").Description);
             }
 
-            // The route answers what Core's own uploader answers: the address, or (with no BlobEndpoint setting) its error text.
-            var payload = new Core.Classes.BLOB.FilePayload { FileName = "a.pdf", Container = "report", Folder = "f", Source = new byte[] { 1 } };
-            Assert.Equal(await Core.Classes.BLOB.UploadFromByteArrayAsync(payload), await Core.API.BLOB.BLOBUpload(payload));
+            // The route stores the file through Core's own uploader (Azurite here) and answers the address it is read from.
+            var payload = new Core.Classes.BLOB.FilePayload { FileName = "A.pdf", Container = "report", Folder = "f", Source = new byte[] { 1, 2 } };
+            string url = await Core.API.BLOB.BLOBUpload(payload);
+            Assert.EndsWith("/report/f/a.pdf", url);
+            Assert.Equal(payload.Source, await new HttpClient().GetByteArrayAsync(url));
         });
 
         [Fact]

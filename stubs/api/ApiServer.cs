@@ -1,6 +1,6 @@
 // Stands in for the maker's web API host (a DotNetNuke-style service behind Session.WebAPIPath):
 // an HttpListener on 127.0.0.1 with Basic authentication and a 401 challenge, handing each request
-// to the routes of UserRoutes.cs, MenuRoutes.cs, ServiceRoutes.cs and TransactionRoutes.cs. Any base path before the route (for example
+// to the routes of the *Routes.cs files. Any base path before the route (for example
 // "/desktopmodules/webapi/api") is accepted.
 using System;
 using System.Collections.Generic;
@@ -79,6 +79,7 @@ namespace Brimemex.Stubs.Api
             TransactionRoutes.Register(this);
             InterfaceRoutes.Register(this);
             LaboratoryRoutes.Register(this);
+            ReconRoutes.Register(this);
         }
 
         /// <summary>

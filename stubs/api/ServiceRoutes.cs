@@ -1,11 +1,17 @@
 // Stands in for the web API's service routes: the connection hand-out (system/session,
 // cryptography/decrypt), blob/upload (Azure Blob Storage through Core's own BLOB class),
 // event/create (event log) and sms/send (recorded in the event log; no SMS leaves this machine).
+// As the host's storage account does, it holds the containers the client uploads to (BlobEndpoint:
+// Azurite here), with their files readable by address.
 using System;
+using System.Configuration;
 using System.Net;
 using System.Threading.Tasks;
 using Brimemex.Core.Classes;
 using Brimemex.Core.Entities;
+using Microsoft.Azure.Storage;
+using Microsoft.Azure.Storage.Blob;
+using Microsoft.Azure.Storage.RetryPolicies;
 using Newtonsoft.Json;
 
 namespace Brimemex.Stubs.Api
@@ -25,6 +31,24 @@ namespace Brimemex.Stubs.Api
             server.Map("POST", "blob/upload", BlobUpload);
             server.Map("POST", "event/create", CreateEvent);
             server.Map("GET", "sms/send/{recipient}/{campaign}/{message}", SendSms);
+            CreateContainers("report", "attachment", "logos");
+        }
+
+        private static void CreateContainers(params string[] names)
+        {
+            if (!CloudStorageAccount.TryParse(ConfigurationManager.AppSettings["BlobEndpoint"], out CloudStorageAccount account)) return;
+            var options = new BlobRequestOptions { RetryPolicy = new NoRetry(), MaximumExecutionTime = TimeSpan.FromSeconds(5) };
+            try
+            {
+                foreach (string name in names)
+                {
+                    account.CreateCloudBlobClient().GetContainerReference(name).CreateIfNotExists(BlobContainerPublicAccessType.Blob, options);
+                }
+            }
+            catch (StorageException ex)
+            {
+                Console.Error.WriteLine("Blob storage: " + ex.Message);
+            }
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace Brimemex.Core.Classes
                 // and the returned address both use this form.
                 var fileName = sys.IO.Path.GetFileName(filePayload.FileName).ToLower();
                 string blobEndpoint = ConfigurationManager.AppSettings["BlobEndpoint"];
-                string baseURL = "https://storage.example/" + filePayload.Container;
+                string baseURL = (ConfigurationManager.AppSettings["BlobBaseURL"] ?? "https://storage.example") + "/" + filePayload.Container;
                          
                 CloudStorageAccount storageAccount;
                 // TryParse returns false when the BlobEndpoint setting is absent or is not a valid
@@ -71,7 +71,7 @@ namespace Brimemex.Core.Classes
             {
                 var fileName = sys.IO.Path.GetFileName(filePayload.FileName).ToLower();
                 string blobEndpoint = ConfigurationManager.AppSettings["BlobEndpoint"];
-                string baseURL = "https://storage.example/" + filePayload.Container;
+                string baseURL = (ConfigurationManager.AppSettings["BlobBaseURL"] ?? "https://storage.example") + "/" + filePayload.Container;
 
                 CloudStorageAccount storageAccount;
                 if (CloudStorageAccount.TryParse(blobEndpoint, out storageAccount))
