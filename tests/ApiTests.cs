@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using Brimemex.Core.API;
 using Brimemex.Core.Entities;
@@ -17,7 +16,7 @@ using Xunit;
 namespace Brimemex.Tests
 {
     /// <summary>
-    /// The web API replacement (stubs/api), run in-process on a free loopback port against a fresh seeded
+    /// The web API replacement (stubs/api), run in-process on its App.config port against a fresh seeded
     /// database, called through the client's own code.
     /// </summary>
     [Collection("Database")]
@@ -35,11 +34,8 @@ namespace Brimemex.Tests
             while (!File.Exists(Path.Combine(folder.FullName, "stubs/api/host.sql"))) folder = folder.Parent;
             Execute(File.ReadAllText(Path.Combine(folder.FullName, "stubs/api/host.sql")));
 
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            server = new ApiServer(port);
+            // On the port App.config names, where the settings of the services it stands in for (ConvertAPIPath) point.
+            server = new ApiServer(new Uri(System.Configuration.ConfigurationManager.AppSettings["WebAPIPath"]).Port);
             server.Start();
 
             Session.WebAPIPath = server.BaseAddress;
@@ -203,6 +199,27 @@ namespace Brimemex.Tests
             string url = await Core.API.BLOB.BLOBUpload(payload);
             Assert.EndsWith("/report/f/a.pdf", url);
             Assert.Equal(payload.Source, await new HttpClient().GetByteArrayAsync(url));
+        });
+
+        [Fact]
+        public void An_uploaded_workbook_is_converted_to_a_stored_PDF_report() => Run(async () =>
+        {
+            string xlsx = Path.Combine(Path.GetTempPath(), "rpt-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            using (var package = new OfficeOpenXml.ExcelPackage(new FileInfo(xlsx)))
+            {
+                package.Workbook.Worksheets.Add("Report").Cells["A1"].Value = "pH 7.2";
+                package.Save();
+            }
+            string url = await Core.API.BLOB.BLOBUpload(new Core.Classes.BLOB.FilePayload { FileName = xlsx, Container = "report", Folder = "1/2", Source = File.ReadAllBytes(xlsx) });
+
+            string pdf = await Core.Classes.Reporting.ConvertXLSXtoPDF(url, 2, "Admin", null, Languages.EN_GB, ReportStatus.Choice);
+            Assert.EndsWith(".pdf", pdf);
+            byte[] bytes = await new HttpClient().GetByteArrayAsync(pdf);
+            Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(bytes, 0, 4));
+            using (var db = new DatabaseContext())
+            {
+                Assert.Equal(2L, db.Reports.Single(r => r.Path == pdf).Invoice.InvoiceID);
+            }
         });
 
         [Fact]

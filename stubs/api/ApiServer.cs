@@ -23,6 +23,7 @@ namespace Brimemex.Stubs.Api
         /// <summary>The same segments as sent, still escaped.</summary>
         public string[] RawSegments { get; set; }
         public string Body { get; set; }
+        public System.Collections.Specialized.NameValueCollection Query { get; set; }
         public System.Collections.Specialized.NameValueCollection Headers { get; set; }
         /// <summary>The signed-in user.</summary>
         public Account Account { get; set; }
@@ -80,6 +81,7 @@ namespace Brimemex.Stubs.Api
             InterfaceRoutes.Register(this);
             LaboratoryRoutes.Register(this);
             ReconRoutes.Register(this);
+            ConvertRoutes.Register(this);
         }
 
         /// <summary>
@@ -177,17 +179,19 @@ namespace Brimemex.Stubs.Api
 
             Console.WriteLine($"{DateTime.Now:HH:mm:ss} {http.HttpMethod} {http.RawUrl}");
 
-            // Every route needs a signed-in user: no or wrong credentials get the Basic challenge.
+            // Every route needs a signed-in user: no or wrong credentials get the Basic challenge. The
+            // outside services stood in for under "services/" (convertapi) take their callers' own keys.
+            string[] segments = RouteSegments(http.RawUrl);
+            bool isService = segments.Length > 0 && segments[0].Equals("services", StringComparison.OrdinalIgnoreCase);
             Account account = Accounts.FromBasicHeader(http.Headers["Authorization"]);
-            if (account == null)
+            if (account == null && !isService)
             {
                 return ApiResult.Error(HttpStatusCode.Unauthorized, "Authorization has been denied for this request.");
             }
 
-            string[] segments = RouteSegments(http.RawUrl);
             // An unapproved user may only read user/info, where the client sees Membership.Approved.
             bool isInfo = segments.Length == 2 && segments[0].Equals("user", StringComparison.OrdinalIgnoreCase) && segments[1].Equals("info", StringComparison.OrdinalIgnoreCase);
-            if (!account.Approved && !isInfo)
+            if (account != null && !account.Approved && !isInfo)
             {
                 return ApiResult.Error(HttpStatusCode.Forbidden, "The user account is not approved.");
             }
@@ -203,6 +207,7 @@ namespace Brimemex.Stubs.Api
                     Segments = segments,
                     RawSegments = RawSegments(http.RawUrl),
                     Body = body,
+                    Query = http.QueryString,
                     Headers = http.Headers,
                     Account = account,
                 }).GetAwaiter().GetResult();

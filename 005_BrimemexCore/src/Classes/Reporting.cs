@@ -48,7 +48,7 @@ namespace Brimemex.Core.Classes
             var db = new DatabaseContext();
             string pdfURL = null;
 
-            var basePath = "https://v2.convertapi.com";
+            var basePath = System.Configuration.ConfigurationManager.AppSettings["ConvertAPIPath"] ?? "https://v2.convertapi.com";
 
             try
             {

@@ -1,0 +1,54 @@
+// Stands in for the convertapi.com conversion service that Core's Reporting.ConvertXLSXtoPDF calls
+// (App.config's ConvertAPIPath points it here): services/convertapi/convert/xlsx/to/pdf reads the
+// workbook at the File address and converts it on this machine through the Spire.Xls replacement,
+// answering the service's job shape (ConversionCost, Files with FileName, FileSize, FileData).
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Spire.Xls;
+
+namespace Brimemex.Stubs.Api
+{
+    public static class ConvertRoutes
+    {
+        public static void Register(ApiServer server)
+        {
+            server.Map("POST", "services/convertapi/convert/xlsx/to/pdf", XlsxToPdf);
+        }
+
+        /// <summary>Converts the workbook at File to a PDF.</summary>
+        private static async Task<ApiResult> XlsxToPdf(ApiRequest request)
+        {
+            string address = request.Query["File"];
+            if (string.IsNullOrEmpty(address))
+            {
+                return ApiResult.Error(HttpStatusCode.BadRequest, "No File to convert.");
+            }
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string name = Path.GetFileNameWithoutExtension(new Uri(address).LocalPath);
+            string xlsx = Path.Combine(folder, name + ".xlsx"), pdf = Path.Combine(folder, name + ".pdf");
+            try
+            {
+                File.WriteAllBytes(xlsx, await new HttpClient().GetByteArrayAsync(address));
+                using (var workbook = new Workbook())
+                {
+                    workbook.LoadFromFile(xlsx);
+                    workbook.SaveToFile(pdf, FileFormat.PDF);
+                }
+                byte[] bytes = File.ReadAllBytes(pdf);
+                return ApiResult.Ok(new
+                {
+                    ConversionCost = 1,
+                    Files = new[] { new { FileName = name + ".pdf", FileSize = bytes.Length, FileData = Convert.ToBase64String(bytes) } },
+                });
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
