@@ -154,6 +154,26 @@ namespace Brimemex.Tests
         }
 
         [Fact]
+        public void Affiliate_picker_lists_name_and_company_and_sets_the_picked_affiliate()
+        {
+            SeededDatabase();
+            string shown = null;
+            var picker = new System.Windows.Forms.Timer { Interval = 100 };
+            picker.Tick += (s, e) =>
+            {
+                var search = Application.OpenForms.OfType<Brimemex.Core.Forms.Search>().FirstOrDefault();
+                if (search == null) return;
+                picker.Stop();
+                shown = Convert.ToString(Get<DataGridView>(search, "dgvResults").Rows[0].Cells["SearchDisplay"].Value);
+                Get<Button>(search, "btnOK").PerformClick();
+            };
+            picker.Start();
+            Assert.True(Brimemex.Core.Classes.Affiliate.SelectAffiliate(), string.Join(" | ", boxes));
+            Assert.Equal("Head Office - Brimemex Demo Laboratory", shown);
+            Assert.Equal(1L, Session.Affiliate.AffiliateID);
+        }
+
+        [Fact]
         public void Dropdown_dictionary_turns_each_column_into_a_json_dropdown()
         {
             Tools tools = Show<Tools>();

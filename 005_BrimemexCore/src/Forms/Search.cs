@@ -179,7 +179,10 @@ namespace Brimemex.Core.Forms
         private DbCommand CreateCommand(DbConnection connection, string text)
         {
             DbCommand command = connection.CreateCommand();
-            string sql = $"SELECT {this.PrimaryKey} AS {KeyColumn}, {this.DisplayText} AS {TextColumn} FROM {this.TableName} WHERE 1 = 1";
+            // The callers' display SQL is SQL Server's; SQLite writes IsNull as IFNULL and joins text with ||.
+            string display = !connection.GetType().Name.StartsWith("SQLite") ? this.DisplayText
+                : System.Text.RegularExpressions.Regex.Replace(this.DisplayText, @"\bIsNull\(", "IFNULL(", System.Text.RegularExpressions.RegexOptions.IgnoreCase).Replace(" + ", " || ");
+            string sql = $"SELECT {this.PrimaryKey} AS {KeyColumn}, {display} AS {TextColumn} FROM {this.TableName} WHERE 1 = 1";
 
             if (!string.IsNullOrWhiteSpace(this.WhereClause))
                 sql += $" AND ({this.WhereClause})";
