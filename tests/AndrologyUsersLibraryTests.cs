@@ -204,6 +204,8 @@ namespace Brimemex.Tests
                 }
                 Assert.True(Field<TabControl>(detail, "tcContacts").TabPages.Count >= 1);
                 Assert.Equal(1, Field<TabControl>(detail, "tcAddresses").TabPages.Count);
+                // The address buttons lie on their tab page, where a user can click them.
+                Assert.True(Field<Button>(detail, "btnAddAddress").Bottom <= Field<TabPage>(detail, "tpAddresses").Height);
             }
         }
 

@@ -248,7 +248,7 @@ namespace Brimemex.UserManager.Controls
             // btnDeleteAddress
             // 
             this.btnDeleteAddress.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.btnDeleteAddress.Location = new System.Drawing.Point(154, 507);
+            this.btnDeleteAddress.Location = new System.Drawing.Point(154, 468);
             this.btnDeleteAddress.Name = "btnDeleteAddress";
             this.btnDeleteAddress.Size = new System.Drawing.Size(136, 30);
             this.btnDeleteAddress.TabIndex = 7;
@@ -265,14 +265,14 @@ namespace Brimemex.UserManager.Controls
             this.tcAddresses.Location = new System.Drawing.Point(4, 3);
             this.tcAddresses.Name = "tcAddresses";
             this.tcAddresses.SelectedIndex = 0;
-            this.tcAddresses.Size = new System.Drawing.Size(1096, 499);
+            this.tcAddresses.Size = new System.Drawing.Size(1096, 459);
             this.tcAddresses.TabIndex = 1;
             this.tcAddresses.SelectedIndexChanged += new System.EventHandler(this.tcAddresses_SelectedIndexChanged);
             // 
             // btnAddAddress
             // 
             this.btnAddAddress.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.btnAddAddress.Location = new System.Drawing.Point(12, 507);
+            this.btnAddAddress.Location = new System.Drawing.Point(12, 468);
             this.btnAddAddress.Name = "btnAddAddress";
             this.btnAddAddress.Size = new System.Drawing.Size(136, 30);
             this.btnAddAddress.TabIndex = 6;
