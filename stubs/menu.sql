@@ -26,7 +26,7 @@ VALUES
   (140, 4666, 6, 1, 'Affiliates', 'Affiliates', 'icon:Handshake'),
   (141, 140, 1, 2, 'Affiliate', 'Affiliate', 'icon:Eye' || char(10) || 'class:Brimemex.UserManager.Controls.AffiliateDetail' || char(10) || 'assembly:Brimemex.UserManager' || char(10) || 'type:Control' || char(10) || 'parameter:VIEW'),
   (142, 140, 2, 2, 'New Affiliate', 'New Affiliate', 'icon:Plus' || char(10) || 'class:Brimemex.UserManager.Controls.AffiliateDetail' || char(10) || 'assembly:Brimemex.UserManager' || char(10) || 'type:Control' || char(10) || 'parameter:NEW'),
-  (143, 140, 3, 2, 'Document Index', 'Document Index', 'icon:Book' || char(10) || 'class:Brimemex.DocumentControl.Controls.DocumentIndexDetail' || char(10) || 'assembly:Brimemex.DocumentControl' || char(10) || 'type:Control'),
+  (143, 140, 3, 2, 'Document Index', 'Document Index', 'icon:Book' || char(10) || 'class:Brimemex.DocumentControl.Controls.DocumentIndexDetail' || char(10) || 'assembly:Brimemex.DocumentControl' || char(10) || 'type:Control' || char(10) || 'parameter:1'),
   (144, 106, 3, 2, 'Tools', 'Tools', 'icon:Wrench' || char(10) || 'class:Brimemex.Core.Controls.Tools' || char(10) || 'assembly:Brimemex.Core' || char(10) || 'type:Control'),
   (145, 106, 4, 2, 'System Settings', 'System Settings', 'icon:Cogs' || char(10) || 'class:Brimemex.Core.Controls.SystemSettings' || char(10) || 'assembly:Brimemex.Core' || char(10) || 'type:Control'),
   (146, 106, 5, 2, 'Data Import', 'Data Import', 'icon:Database' || char(10) || 'class:Brimemex.DataImport.Forms.DataImport' || char(10) || 'assembly:Brimemex.DataImport' || char(10) || 'type:Form');

@@ -156,4 +156,7 @@ VALUES
   ('0.25 ml', 'DUK-2024-01', 'Blue', 'White', 150, 150, 'Tank 1', 'Canister 4', 'Goblet B', 'C', -1, '2024-01-12 08:00:00', 'seed', 1, 3, 1, 2),
   ('0.5 ml', 'NDL-2024-01', 'Green', 'Black', 100, 95, 'Tank 2', 'Canister 1', 'Goblet A', 'T', -1, '2024-01-15 08:00:00', 'seed', 1, 3, 1, 3);
 
+INSERT INTO DocumentIndexes (DocumentIndexID, ParagraphNumber, Paragraph, Comments, Recurrence, RecurEvery, StartDate, EndDate, IsIncludedInSchedule, CreatedAt, CreatedBy, IsActive, Affiliate_AffiliateID, Company_CompanyID)
+VALUES (1, '4.2', 'Calibration of the flame photometer', '', 'Monthly', 1, '2024-01-01 00:00:00', '2024-12-31 00:00:00', 1, '2024-01-01 08:00:00', 'seed', 1, 1, 1);
+
 COMMIT;
