@@ -80,8 +80,12 @@ namespace Brimemex.Stubs.Api
             TransactionRoutes.Register(this);
             InterfaceRoutes.Register(this);
             LaboratoryRoutes.Register(this);
+            IndexRoutes.Register(this);
+            PhotoRoutes.Register(this);
             ReconRoutes.Register(this);
             ConvertRoutes.Register(this);
+            StatementRoutes.Register(this);
+            ReportRoutes.Register(this);
         }
 
         /// <summary>
@@ -180,11 +184,13 @@ namespace Brimemex.Stubs.Api
             Console.WriteLine($"{DateTime.Now:HH:mm:ss} {http.HttpMethod} {http.RawUrl}");
 
             // Every route needs a signed-in user: no or wrong credentials get the Basic challenge. The
-            // outside services stood in for under "services/" (convertapi) take their callers' own keys.
+            // outside services stood in for under "services/" (convertapi) take their callers' own keys;
+            // user/register (it redeems an invitation code) and report/word are called without credentials.
             string[] segments = RouteSegments(http.RawUrl);
-            bool isService = segments.Length > 0 && segments[0].Equals("services", StringComparison.OrdinalIgnoreCase);
+            string path = string.Join("/", segments).ToLowerInvariant();
+            bool isOpen = path.StartsWith("services/") || path == "user/register" || path == "report/word";
             Account account = Accounts.FromBasicHeader(http.Headers["Authorization"]);
-            if (account == null && !isService)
+            if (account == null && !isOpen)
             {
                 return ApiResult.Error(HttpStatusCode.Unauthorized, "Authorization has been denied for this request.");
             }

@@ -34,6 +34,10 @@ namespace Brimemex.Stubs.Api
             CreateContainers("report", "attachment", "logos");
         }
 
+        /// <summary>Stores a file the replacement made with Core's own uploader; answers its address or the uploader's "Error: …" text.</summary>
+        internal static Task<string> Store(string container, string folder, string path) =>
+            BLOB.UploadFromByteArrayAsync(new BLOB.FilePayload { Container = container, Folder = folder, FileName = path, Source = System.IO.File.ReadAllBytes(path) });
+
         private static void CreateContainers(params string[] names)
         {
             if (!CloudStorageAccount.TryParse(ConfigurationManager.AppSettings["BlobEndpoint"], out CloudStorageAccount account)) return;
