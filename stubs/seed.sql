@@ -159,4 +159,11 @@ VALUES
 INSERT INTO DocumentIndexes (DocumentIndexID, ParagraphNumber, Paragraph, Comments, Recurrence, RecurEvery, StartDate, EndDate, IsIncludedInSchedule, CreatedAt, CreatedBy, IsActive, Affiliate_AffiliateID, Company_CompanyID)
 VALUES (1, '4.2', 'Calibration of the flame photometer', '', 'Monthly', 1, '2024-01-01 00:00:00', '2024-12-31 00:00:00', 1, '2024-01-01 08:00:00', 'seed', 1, 1, 1);
 
+-- The client search index as the host's index/clients builds it (002's client picker lists it).
+INSERT INTO SearchIndexes (TableName, TableID, SearchText, DisplayText, IsActive, Company_CompanyID)
+VALUES
+  ('Clients', 1, 'C0001 Highveld Farms Highveld Farms Pieter Botha', 'Highveld Farms (C0001)', 1, 1),
+  ('Clients', 2, 'C0002 Karoo Water Board Karoo Water Thandi Nkosi', 'Karoo Water Board (C0002)', 1, 1),
+  ('Clients', 3, 'C0003 Boland Stud Boland Stud Anna de Villiers', 'Boland Stud (C0003)', 1, 1);
+
 COMMIT;
