@@ -223,6 +223,37 @@ namespace Brimemex.Tests
         });
 
         [Fact]
+        public void Rendering_an_HTML_template_posts_its_map_token_to_the_geospatial_stand_in()
+        {
+            var previous = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
+            string shown = null;
+            var closer = new System.Windows.Forms.Timer { Interval = 100 };
+            closer.Tick += (s, e) =>
+            {
+                var notepad = System.Windows.Forms.Application.OpenForms.OfType<Core.Forms.Notepad>().FirstOrDefault();
+                if (notepad == null) return;
+                shown = string.Join(" ", notepad.Controls.Cast<System.Windows.Forms.Control>().Select(c => c.Text));
+                notepad.Close();
+            };
+            closer.Start();
+            try
+            {
+                using (var label = new System.Windows.Forms.Label())
+                    Pump(Transactions.Classes.Transaction.RenderReport("c0a80101-0000-4000-8000-0000000000a1", label, new List<long> { 2 }, false, false));
+            }
+            finally
+            {
+                closer.Dispose();
+                System.Threading.SynchronizationContext.SetSynchronizationContext(previous);
+            }
+            string token;
+            using (var db = new DatabaseContext()) token = db.EventLogs.Single(e => e.Tag == "Geospatial Token").Description;
+            Assert.Contains("\"name\":\"Proximity Map\"", token);
+            Assert.Contains("map?session=" + (string)((dynamic)JsonConvert.DeserializeObject(token)).identifier, shown);
+        }
+
+        [Fact]
         public void DuplicateSimple_copies_the_template_and_Calculate_runs_on_the_copy() => Run(async () =>
         {
             string answer = await Core.API.Laboratory.DuplicateSimple(1, 1, new DateTime(2024, 3, 1), 1, 2);

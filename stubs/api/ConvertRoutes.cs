@@ -1,12 +1,15 @@
-// Stands in for the convertapi.com conversion service that Core's Reporting.ConvertXLSXtoPDF calls
-// (App.config's ConvertAPIPath points it here): services/convertapi/convert/xlsx/to/pdf reads the
-// workbook at the File address and converts it on this machine through the Spire.Xls replacement,
-// answering the service's job shape (ConversionCost, Files with FileName, FileSize, FileData).
+// Stands in for the outside services the client calls beside the web API. convertapi.com, which Core's
+// Reporting.ConvertXLSXtoPDF calls (App.config's ConvertAPIPath points it here):
+// services/convertapi/convert/xlsx/to/pdf reads the workbook at the File address and converts it on this
+// machine through the Spire.Xls replacement, answering the service's job shape (ConversionCost, Files
+// with FileName, FileSize, FileData). The geospatial token service of 012's report rendering
+// (GeospatialAPIPath): services/geospatial/token records the posted map token in the event log.
 using System;
 using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
+using Brimemex.Core.Entities;
 using Spire.Xls;
 
 namespace Brimemex.Stubs.Api
@@ -16,6 +19,18 @@ namespace Brimemex.Stubs.Api
         public static void Register(ApiServer server)
         {
             server.Map("POST", "services/convertapi/convert/xlsx/to/pdf", XlsxToPdf);
+            server.Map("POST", "services/geospatial/token", Token);
+        }
+
+        /// <summary>Records the map token (its name, session identifier and markers) as an event and answers it.</summary>
+        private static Task<ApiResult> Token(ApiRequest request)
+        {
+            using (DatabaseContext db = ServerDatabase.Open())
+            {
+                db.EventLogs.Add(new EventLog { Tag = "Geospatial Token", Description = request.Body ?? "", CreatedAt = DateTime.Now, CreatedBy = "geospatial" });
+                db.SaveChanges();
+            }
+            return Task.FromResult(ApiResult.Ok(request.BodyAs<object>()));
         }
 
         /// <summary>Converts the workbook at File to a PDF.</summary>

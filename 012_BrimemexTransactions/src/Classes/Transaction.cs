@@ -783,7 +783,7 @@ namespace Brimemex.Transactions.Classes
                     // the session query value in the map link.
                     token.Identifier = Guid.NewGuid().ToString("N");
 
-                    var _apiBaseUrl = "https://geospatial-service.example/v1";
+                    var _apiBaseUrl = System.Configuration.ConfigurationManager.AppSettings["GeospatialAPIPath"] ?? "https://geospatial-service.example/v1";
 
 
 
