@@ -75,8 +75,8 @@ namespace Spire.Xls
 
         public void Dispose() => _package?.Dispose();
 
-        // One TrueType face for every family name: the first one found on this machine.
-        private class PlainFontResolver : IFontResolver
+        // One TrueType face for every family name: the first one found on this machine (the API replacement's statements use it too).
+        public class PlainFontResolver : IFontResolver
         {
             private static readonly string FontFile = new[]
             {

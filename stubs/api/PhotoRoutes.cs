@@ -109,17 +109,7 @@ namespace Brimemex.Stubs.Api
         /// </summary>
         private static async Task<ApiResult> Logo(ApiRequest request)
         {
-            string token = request.Headers["Token"];
-            bool valid;
-            try
-            {
-                valid = !string.IsNullOrEmpty(token) && BCrypt.Net.BCrypt.Verify(request.Account.User.UserID.ToString(), token);
-            }
-            catch (BCrypt.Net.SaltParseException)
-            {
-                valid = false;
-            }
-            if (!valid) return ApiResult.Error(HttpStatusCode.Forbidden, "The token does not belong to this user.");
+            if (!ServiceRoutes.HasSessionToken(request)) return ApiResult.Error(HttpStatusCode.Forbidden, "The token does not belong to this user.");
 
             BLOB.FilePayload payload = request.BodyAs<BLOB.FilePayload>();
             if (payload == null || payload.Source == null || string.IsNullOrWhiteSpace(payload.FileName))

@@ -62,20 +62,25 @@ namespace Brimemex.Stubs.Api
         private static Task<ApiResult> Session(ApiRequest request)
         {
             string token = request.Headers["Token"];
-            bool valid;
-            try
-            {
-                valid = !string.IsNullOrEmpty(token) && BCrypt.Net.BCrypt.Verify(request.Account.User.UserID.ToString(), token);
-            }
-            catch (BCrypt.Net.SaltParseException)
-            {
-                valid = false;
-            }
-            if (!valid)
+            if (!HasSessionToken(request))
             {
                 return Task.FromResult(ApiResult.Error(HttpStatusCode.Forbidden, "The session token does not belong to this user."));
             }
             return Task.FromResult(ApiResult.Ok(Cryptography.Encrypt(ServerDatabase.ConnectionString, token)));
+        }
+
+        /// <summary>Whether the Token header is a BCrypt hash of the signed-in user's id.</summary>
+        internal static bool HasSessionToken(ApiRequest request)
+        {
+            string token = request.Headers["Token"];
+            try
+            {
+                return !string.IsNullOrEmpty(token) && BCrypt.Net.BCrypt.Verify(request.Account.User.UserID.ToString(), token);
+            }
+            catch (BCrypt.Net.SaltParseException)
+            {
+                return false;
+            }
         }
 
         private static Task<ApiResult> Decrypt(ApiRequest request)

@@ -204,7 +204,7 @@ namespace Brimemex.Stubs.Api
         /// <summary>An A4 PDF: heading lines, then a table of six columns (money right-aligned), then the ageing table.</summary>
         private static void WritePdf(string path, string[] heading, List<string[]> rows, string[][] ageing)
         {
-            if (GlobalFontSettings.FontResolver == null) GlobalFontSettings.FontResolver = new PlainFontResolver();
+            if (GlobalFontSettings.FontResolver == null) GlobalFontSettings.FontResolver = new Spire.Xls.Workbook.PlainFontResolver();
             var font = new XFont("Plain", 9);
             double[] left = { 40, 105, 175, 330, 400, 470 };
             double[] width = { 60, 65, 150, 65, 65, 85 };
@@ -242,20 +242,6 @@ namespace Brimemex.Stubs.Api
                 gfx.Dispose();
                 pdf.Save(path);
             }
-        }
-
-        // One TrueType face for every family name: the first one found on this machine.
-        private class PlainFontResolver : IFontResolver
-        {
-            private static readonly string FontFile = new[]
-            {
-                "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf",
-                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Fonts), "arial.ttf")
-            }.Concat(Directory.Exists("/usr/share/fonts") ? Directory.GetFiles("/usr/share/fonts", "*.ttf", SearchOption.AllDirectories) : new string[0])
-             .First(File.Exists);
-
-            public FontResolverInfo ResolveTypeface(string familyName, bool isBold, bool isItalic) => new FontResolverInfo("Plain");
-            public byte[] GetFont(string faceName) => File.ReadAllBytes(FontFile);
         }
     }
 }
