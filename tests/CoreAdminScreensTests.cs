@@ -192,8 +192,8 @@ namespace Brimemex.Tests
             Assert.Equal("VOL\tVolume of the Sample\r\nMOT\tMotility\r\nPH\tPh and Colour", Get<TextBox>(tools, "tbFormBuilderOutput").Text);
         }
 
-        [Fact]
-        public void Copy_billable_items_copies_the_items_into_the_other_company()
+        /// <summary>Copies from the seeded company into a new one with the Tools button, confirmed; answers the new company.</summary>
+        private long CopyFromTheSeededCompany(string button)
         {
             SeededDatabase();
             long toCompanyID = NewCompany("Second Laboratory");
@@ -201,8 +201,15 @@ namespace Brimemex.Tests
             Get<TextBox>(tools, "tbFromCompanyID").Text = "1";
             Get<TextBox>(tools, "tbToCompanyID").Text = toCompanyID.ToString();
             answers.Enqueue(DialogResult.Yes);
-            Click(tools, "btnCopyBillableItems");
+            Click(tools, button);
             Until(() => boxes.Any(b => b.Contains("Copy completed")));
+            return toCompanyID;
+        }
+
+        [Fact]
+        public void Copy_billable_items_copies_the_items_into_the_other_company()
+        {
+            long toCompanyID = CopyFromTheSeededCompany("btnCopyBillableItems");
 
             using (var db = new DatabaseContext())
             {
@@ -216,14 +223,7 @@ namespace Brimemex.Tests
         [Fact]
         public void Copy_reports_copies_the_active_report_templates_with_new_guids()
         {
-            SeededDatabase();
-            long toCompanyID = NewCompany("Second Laboratory");
-            Tools tools = Show<Tools>();
-            Get<TextBox>(tools, "tbFromCompanyID").Text = "1";
-            Get<TextBox>(tools, "tbToCompanyID").Text = toCompanyID.ToString();
-            answers.Enqueue(DialogResult.Yes);
-            Click(tools, "btnCopyReports");
-            Until(() => boxes.Any(b => b.Contains("Copy completed")));
+            long toCompanyID = CopyFromTheSeededCompany("btnCopyReports");
 
             using (var db = new DatabaseContext())
             {
