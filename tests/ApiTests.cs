@@ -271,6 +271,8 @@ namespace Brimemex.Tests
             string calculated = await Core.API.Laboratory.Calculate(copyID);
             Assert.DoesNotContain("ERROR", calculated.ToUpper());
             Assert.StartsWith("Error: NotFound", await Core.API.Laboratory.Calculate(999));
+            // The editor's Recalculate calls it for every kind of document: an invoice has no formulas.
+            Assert.StartsWith("OK", await Core.API.Laboratory.Calculate(2));
         });
 
         [Fact]

@@ -66,17 +66,7 @@ namespace Brimemex.Tests
             {
                 var doc = await db.Invoices.FindAsync(invoice.InvoiceID);
                 var setting = await db.Settings.FirstAsync(s => s.Company.CompanyID == 1);
-                long before = setting.InvoiceNumber;
-                InvoiceClass.AssignNextInvoiceNumber(setting, doc, "INV");
-                Assert.Equal(before + 1, doc.InvoiceNumberNumeric);
-                await db.SaveChangesAsync();
-                doc.InvoiceNumber = await Core.Classes.Invoice.AssignPattern(doc, null);
-                await db.SaveChangesAsync();
-            }
-            await InvoiceClass.UpdateInvoiceMetaData(invoice.InvoiceID);
-            using (var db = new DatabaseContext())
-            {
-                var doc = await db.Invoices.FindAsync(invoice.InvoiceID);
+                Assert.Equal(setting.InvoiceNumber, doc.InvoiceNumberNumeric);
                 Assert.False(string.IsNullOrEmpty(doc.InvoiceNumber));
                 Assert.Equal(Helpers.CalculateMD5Hash(doc.InvoiceNumber.ToLower().Trim(), doc.Salt), doc.Hash);
                 Assert.Equal(2, doc.Client.ClientID);
@@ -265,11 +255,11 @@ namespace Brimemex.Tests
         }
 
         [Fact]
-        public void The_document_editor_shows_the_seeded_invoice_its_line_and_totals()
+        public async Task The_document_editor_shows_a_new_documents_lines_as_they_are_added()
         {
             // The editor lazy-loads the session's document, so its context stays open, as the menu's does.
             var db = new DatabaseContext();
-            Session.Invoice = db.Invoices.Find(2L);
+            Session.Invoice = db.Invoices.Find((await NewDocument("INV")).InvoiceID);
             Session.Client = Session.Invoice.Client;
             Session.TransactionType = Session.Invoice.TransactionType;
             Session.Developer = Newtonsoft.Json.JsonConvert.DeserializeObject(Session.Setting.Developer);
@@ -279,11 +269,12 @@ namespace Brimemex.Tests
                 form.Controls.Add(detail);
                 form.Show();
                 var grid = (DataGridView)detail.Controls.Find("dgvTransactions", true).Single();
-                DateTime until = DateTime.Now.AddSeconds(30);
-                while (grid.Rows.Count == 0 && DateTime.Now < until) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
-                Assert.Equal("SEMEN", grid.Rows[0].Cells["BillableItemCode"].Value);
-                var labels = detail.Controls.Find("lblTransactionType", true);
-                Assert.Contains("Invoice", labels.Single().Text);
+                var label = detail.Controls.Find("lblTransactionType", true).Single();
+                WaitFor(() => label.Text.Contains("Invoice") && grid.DataSource is BindingSource source && !(source.DataSource is Type));
+                // The first list was empty; a reload binds EF's proxies, and each column still shows its own property.
+                await Add(Session.Invoice, "EC", 1);
+                await detail.LoadTransactions(false, false);
+                Assert.Equal("EC", grid.Rows[0].Cells["BillableItemCode"].Value);
             }
         }
 

@@ -77,9 +77,8 @@ namespace Brimemex.Stubs.Api
             {
                 var result = await TransactionsLaboratory.Calculations(invoiceID, null);
                 if (result == null) return ApiResult.Ok("OK: templates are not calculated");
-                return result.IsCalculationSuccessful
-                    ? ApiResult.Ok("OK")
-                    : ApiResult.Error(HttpStatusCode.BadRequest, "The document is not a lab report.");
+                // Only lab reports and forms have formulas; the editor recalculates every kind of document.
+                return ApiResult.Ok(result.IsCalculationSuccessful ? "OK" : "OK: only lab reports and forms are calculated");
             }
             catch (Exception ex)
             {

@@ -155,7 +155,7 @@ namespace Brimemex.Stubs.Api
         /// <summary>
         /// Captures the payment as the transaction screen does: a numbered PAY document for the client
         /// with one line of the company's payment item at minus the amount (012's CreateNewInvoice,
-        /// AssignNextInvoiceNumber, AddItem, CalculateInvoiceTotals, UpdateInvoiceMetaData), the line
+        /// AddItem, CalculateInvoiceTotals, UpdateInvoiceMetaData), the line
         /// allocated to a new Payment row (EFT) of the amount. Answers the document.
         /// </summary>
         private static async Task<ApiResult> ImportPayment(ApiRequest request)
@@ -180,18 +180,6 @@ namespace Brimemex.Stubs.Api
 
             Invoice created = await TransactionsInvoice.CreateNewInvoice(body.Description, false, null, body.Date, DateTime.Now,
                 companyID, body.AffiliateID, payTypeID, body.ClientID, user);
-            using (var db = new DatabaseContext())
-            {
-                Invoice document = db.Invoices.Find(created.InvoiceID);
-                Setting setting = db.Settings.FirstOrDefault(s => s.Company.CompanyID == companyID);
-                if (setting != null)
-                {
-                    TransactionsInvoice.AssignNextInvoiceNumber(setting, document, "PAY");
-                    await db.SaveChangesAsync();
-                    document.InvoiceNumber = await Core.Classes.Invoice.AssignPattern(document, null);
-                    await db.SaveChangesAsync();
-                }
-            }
 
             // As TransactionDetail adds "PAY <amount>": one line of minus the amount, quantity 1.
             item.Amount = -1 * body.Amount;

@@ -18,7 +18,7 @@ namespace Brimemex.Transactions.Classes
     /// </summary>
     public class Invoice
     {
-        /// <summary>Creates and saves a new document for the client and makes it Session.Invoice.</summary>
+        /// <summary>Creates, numbers and saves a new document for the client and makes it Session.Invoice.</summary>
         public static async Task<InvoiceEntity> CreateNewInvoice(string description, bool isAutoCreated, Batch batch, DateTime? transactionDate, DateTime? createdAt,
             long companyID, long? affiliateID, long transactionTypeID, long clientID, string user)
         {
@@ -43,9 +43,16 @@ namespace Brimemex.Transactions.Classes
             if (setting != null)
             {
                 invoice.TaxRate = setting.TaxRate;
+                AssignNextInvoiceNumber(setting, invoice, invoice.TransactionType.Code);
             }
             db.Invoices.Add(invoice);
             await db.SaveChangesAsync();
+            if (setting != null)
+            {
+                invoice.InvoiceNumber = await Core.Classes.Invoice.AssignPattern(invoice, null);
+                invoice.Hash = Core.Classes.Helpers.CalculateMD5Hash(invoice.InvoiceNumber.ToLower().Trim(), invoice.Salt);
+                await db.SaveChangesAsync();
+            }
             Session.Invoice = invoice;
             return invoice;
         }

@@ -65,6 +65,9 @@ namespace Brimemex.Transactions.Controls
             dgvTransactions.AutoGenerateColumns = false;
             dgvBillableItems.AutoGenerateColumns = false;
             dgvTransactions.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells;
+            // Under Mono the grid keeps the column-to-property map of the list it was bound to before, and EF's
+            // proxies list their properties in another order; each caller binds bs again after giving it a list.
+            bs.DataSourceChanged += (s, e) => dgvTransactions.DataSource = null;
             Helpers.LocaliseControl2(this);
             BackColor = lblClient.BackColor;
             this.dgvFinancialSummary.CellClick += new DataGridViewCellEventHandler(dgvFinancialSummary_CellClick);
