@@ -124,6 +124,12 @@ VALUES
   (1, 'INVOICEBUTTON', '<a href="*|INVOICELINK|*">*|INVOICELINKTEXT|*</a>', 0, 1, 0, 13, 1),
   (1, 'INVOICELINKTEXT', 'View invoice', 0, 1, 0, 14, 1),
   (1, 'STATEMENTLINKTEXT', 'View statement', 0, 1, 0, 15, 1),
+  (1, 'INV_EMAIL_SUBJECT', 'Invoice from Brimemex Demo Laboratory', 0, 1, 0, 16, 1),
+  (1, 'INV_EMAIL_TEMPLATE', '<p>Dear client,</p><p>Please find your invoice attached.</p>', 0, 1, 0, 17, 1),
+  (1, 'EST_EMAIL_SUBJECT', 'Estimate from Brimemex Demo Laboratory', 0, 1, 0, 18, 1),
+  (1, 'EST_EMAIL_TEMPLATE', '<p>Dear client,</p><p>Please find your estimate attached.</p>', 0, 1, 0, 19, 1),
+  (1, 'LAB_EMAIL_SUBJECT', 'Laboratory report from Brimemex Demo Laboratory', 0, 1, 0, 20, 1),
+  (1, 'LAB_EMAIL_TEMPLATE', '<p>Dear client,</p><p>Please find your laboratory report attached.</p>', 0, 1, 0, 21, 1),
   (0, 'Clients', 'Kliënte', 1, 0, 0, 1, 1),
   (0, 'INVOICELINKTEXT', 'Sien faktuur', 0, 1, 0, 14, 1);
 

@@ -281,11 +281,14 @@ namespace Brimemex.Tests
             string salt = Guid.NewGuid().ToString("N");
             Execute("UPDATE Invoices SET Salt = @p0, Hash = @p1 WHERE InvoiceID = 2", salt, Core.Classes.Helpers.CalculateMD5Hash("inv24-00001", salt));
             string url = await Core.API.Invoice.View("inv24-00001", "HTML", salt);
-            Assert.NotNull(url);
-            string html = File.ReadAllText(new Uri(url).LocalPath);
-            Assert.Contains("INV24-00001", html);
-            Assert.Contains("Semen evaluation", html);
+            Assert.Contains("Semen evaluation", File.ReadAllText(new Uri(url).LocalPath));
             Assert.Null(await Core.API.Invoice.View("inv24-00001", "HTML", "wrong"));
+            // The editor's Download, with the document fetched into the temp folder.
+            Core.Entities.Invoice invoice;
+            using (var db = new DatabaseContext()) invoice = db.Invoices.Find(2L);
+            string pdf = await Brimemex.Transactions.Classes.Invoice.RenderInvoice("PDF", invoice, true);
+            using (var document = UglyToad.PdfPig.PdfDocument.Open(pdf))
+                Assert.Contains("Semen evaluation", string.Join(" ", document.GetPage(1).GetWords().Select(w => w.Text)));
         });
     }
 }

@@ -328,7 +328,7 @@ namespace Brimemex.Stubs.Api
         /// <summary>
         /// Checks the token: it must be the stored Salt, and the stored Hash must be
         /// CalculateMD5Hash(number lower-cased and trimmed, Salt). Writes the document's live lines as a
-        /// plain HTML file and answers its file:// address.
+        /// PDF (format PDF) or a plain HTML file and answers its file:// address.
         /// </summary>
         private static Task<ApiResult> View(ApiRequest request)
         {
@@ -349,6 +349,20 @@ namespace Brimemex.Stubs.Api
                 long invoiceID = invoice.InvoiceID;
                 List<Transaction> lines = db.Transactions.Where(t => t.Invoice.InvoiceID == invoiceID && !t.IsDeleted)
                     .OrderBy(t => t.DisplayOrder).ToList();
+                string dataDirectory = AppDomain.CurrentDomain.GetData("DataDirectory") as string;
+                if (string.IsNullOrEmpty(dataDirectory)) dataDirectory = AppDomain.CurrentDomain.BaseDirectory;
+                string folder = Path.Combine(dataDirectory, "documents");
+                Directory.CreateDirectory(folder);
+                string path = Path.Combine(folder, invoiceID + "-" + format.ToLower() + (format == "PDF" ? ".pdf" : ".html"));
+                if (format == "PDF")
+                {
+                    StatementRoutes.WritePdf(path, invoice.TransactionType.Description + " " + invoice.InvoiceNumber,
+                        new[] { invoice.Description ?? "", invoice.TransactionDate.ToString("yyyy-MM-dd"), invoice.Client?.CompanyName ?? "" },
+                        new[] { new[] { "Code", "Description", "Value", "Unit", "Quantity", "Total" } }.Concat(lines.Select(t =>
+                            new[] { t.BillableItemCode ?? "", t.Description ?? "", t.Value ?? "", t.UnitOfMeasure ?? "", t.Quantity.ToString(), t.TotalIncTax.ToString() })).ToList(),
+                        new[] { new[] { "Subtotal " + invoice.Subtotal, "Tax " + invoice.Tax, "Total " + invoice.Total } });
+                    return Task.FromResult(ApiResult.Ok(new Uri(path).AbsoluteUri));
+                }
                 Func<string, string> enc = WebUtility.HtmlEncode;
                 var html = new StringBuilder();
                 html.Append("<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>").Append(enc(invoice.InvoiceNumber)).Append("</title></head><body>");
@@ -366,11 +380,6 @@ namespace Brimemex.Stubs.Api
                 if (format == "PRINT") html.Append("<script>window.print();</script>");
                 html.Append("</body></html>");
 
-                string dataDirectory = AppDomain.CurrentDomain.GetData("DataDirectory") as string;
-                if (string.IsNullOrEmpty(dataDirectory)) dataDirectory = AppDomain.CurrentDomain.BaseDirectory;
-                string folder = Path.Combine(dataDirectory, "documents");
-                Directory.CreateDirectory(folder);
-                string path = Path.Combine(folder, invoiceID + "-" + format.ToLower() + ".html");
                 File.WriteAllText(path, html.ToString(), Encoding.UTF8);
                 return Task.FromResult(ApiResult.Ok(new Uri(path).AbsoluteUri));
             }

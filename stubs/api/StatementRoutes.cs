@@ -91,7 +91,11 @@ namespace Brimemex.Stubs.Api
                     .OrderBy(i => i.TransactionDate).ThenBy(i => i.InvoiceID).ToList();
 
                 decimal balance = documents.Where(i => i.TransactionDate < from).Sum(Amount);
-                var rows = new List<string[]> { new[] { from.ToString("yyyy-MM-dd"), "", "Balance brought forward", "", "", Money(balance) } };
+                var rows = new List<string[]>
+                {
+                    new[] { "Date", "Number", "Description", "Debit", "Credit", "Balance" },
+                    new[] { from.ToString("yyyy-MM-dd"), "", "Balance brought forward", "", "", Money(balance) },
+                };
                 foreach (Invoice document in documents.Where(i => i.TransactionDate >= from))
                 {
                     decimal amount = Amount(document);
@@ -103,7 +107,7 @@ namespace Brimemex.Stubs.Api
                 decimal[] aged = Age(documents, DateTime.Today);
 
                 string path = Path.Combine(Path.GetTempPath(), "statement-" + clientID + "-" + affiliateID + "-" + from.ToString("yyyyMMdd") + ".pdf");
-                WritePdf(path, new[]
+                WritePdf(path, "Statement", new[]
                 {
                     company?.DisplayName ?? "", affiliate?.Name ?? "",
                     client.CompanyName + " (" + client.ClientNumber + ")",
@@ -201,8 +205,8 @@ namespace Brimemex.Stubs.Api
 
         private static string Money(decimal value) => value.ToString("#,##0.00", CultureInfo.InvariantCulture);
 
-        /// <summary>An A4 PDF: heading lines, then a table of six columns (money right-aligned), then the ageing table.</summary>
-        private static void WritePdf(string path, string[] heading, List<string[]> rows, string[][] ageing)
+        /// <summary>An A4 PDF: title and heading lines, then a table of six columns (its first row the column names) (the last three right-aligned), then the ageing table.</summary>
+        internal static void WritePdf(string path, string title, string[] heading, List<string[]> rows, string[][] ageing)
         {
             if (GlobalFontSettings.FontResolver == null) GlobalFontSettings.FontResolver = new Spire.Xls.Workbook.PlainFontResolver();
             var font = new XFont("Plain", 9);
@@ -212,7 +216,7 @@ namespace Brimemex.Stubs.Api
             {
                 PdfPage page = pdf.AddPage();
                 XGraphics gfx = XGraphics.FromPdfPage(page);
-                gfx.DrawString("Statement", new XFont("Plain", 16), XBrushes.Black, 40, 50);
+                gfx.DrawString(title, new XFont("Plain", 16), XBrushes.Black, 40, 50);
                 double y = 70;
                 foreach (string line in heading)
                 {
@@ -233,7 +237,6 @@ namespace Brimemex.Stubs.Api
                     y += 14;
                 };
                 y += 10;
-                row(new[] { "Date", "Number", "Description", "Debit", "Credit", "Balance" });
                 rows.ForEach(row);
                 y += 14;
                 left = new double[] { 40, 125, 210, 295, 380, 470 };
