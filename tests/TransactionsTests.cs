@@ -70,6 +70,10 @@ namespace Brimemex.Tests
                 Assert.False(string.IsNullOrEmpty(doc.InvoiceNumber));
                 Assert.Equal(Helpers.CalculateMD5Hash(doc.InvoiceNumber.ToLower().Trim(), doc.Salt), doc.Hash);
                 Assert.Equal(2, doc.Client.ClientID);
+                // The lab case registration gives its copy the contact, then saves that copy.
+                InvoiceClass.AssignContactToInvoice(doc);
+                await db.SaveChangesAsync();
+                Assert.Equal("thandi@karoowater.example", doc.RecipientEmail);
             }
         }
 

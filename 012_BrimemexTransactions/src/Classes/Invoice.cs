@@ -197,7 +197,8 @@ namespace Brimemex.Transactions.Classes
             invoice.Contact = contact;
             invoice.RecipientEmail = contact.NotificationProfiles?.FirstOrDefault(n => n.CommunicationType == CommunicationTypes.Email)?.NumberOrAddress ?? invoice.RecipientEmail;
             db.SaveChanges();
-            source.Contact = contact;
+            // The caller's copy takes the address only: the contact belongs to this context, and the
+            // callers save their copy on their own context afterwards.
             source.RecipientEmail = invoice.RecipientEmail;
         }
 
