@@ -5,6 +5,7 @@ INSERT INTO ApiTabs (TabID, ParentId, TabOrder, Level, TabName, Title, KeyWords)
 VALUES
   (109, 101, 3, 2, 'New Document', 'New Document', 'icon:Plus' || char(10) || 'class:Brimemex.Transactions.Controls.NewTransaction' || char(10) || 'assembly:Brimemex.Transactions' || char(10) || 'type:Control'),
   (110, 101, 4, 2, 'Lab Case Registration', 'Lab Case Registration', 'icon:Vial' || char(10) || 'class:Brimemex.Transactions.Controls.NewTransaction' || char(10) || 'assembly:Brimemex.Transactions' || char(10) || 'type:Control' || char(10) || 'parameter:GUI'),
+  (127, 101, 4, 2, 'New from Template', 'New from Template', 'icon:Copy' || char(10) || 'class:Brimemex.Transactions.Controls.NewTransaction' || char(10) || 'assembly:Brimemex.Transactions' || char(10) || 'type:Control' || char(10) || 'parameter:TEMPLATE-SESSION'),
   (111, 101, 5, 2, 'Templates', 'Templates', 'icon:Copy' || char(10) || 'class:Brimemex.Transactions.Controls.TransactionsExplorer' || char(10) || 'assembly:Brimemex.Transactions' || char(10) || 'type:Control' || char(10) || 'parameter:TEM'),
   (112, 101, 6, 2, 'Statements', 'Statements', 'icon:FileAlt' || char(10) || 'class:Brimemex.Transactions.Controls.Statement' || char(10) || 'assembly:Brimemex.Transactions' || char(10) || 'type:Control'),
   (113, 101, 7, 2, 'Billable Items', 'Billable Items', 'icon:Tags' || char(10) || 'class:Brimemex.Transactions.Controls.BillableItems' || char(10) || 'assembly:Brimemex.Transactions' || char(10) || 'type:Control'),
