@@ -79,6 +79,36 @@ namespace Brimemex.Tests
         });
 
         [Fact]
+        public void New_document_from_a_template_becomes_the_clients_numbered_lab_report()
+        {
+            using (var db = new DatabaseContext())
+            {
+                Session.Company = db.Companies.Find(1L);
+                Session.Setting = db.Settings.First();
+            }
+            Session.Developer = null;
+            Session.ControlParameter = "TEMPLATE:1,2,1";
+            using (var form = new System.Windows.Forms.Form())
+            {
+                var launcher = new NewTransaction();
+                form.Controls.Add(launcher);
+                form.Show();
+                // The menu's TEMPLATE: parameter hands these ids to LaunchTemplate.
+                launcher.SuppressAutoLoad();
+                Pump(launcher.LaunchTemplate(1, 2, 1, 0, null, null, "KAROO", "Dam inlet"));
+            }
+            using (var db = new DatabaseContext())
+            {
+                Core.Entities.Invoice copy = db.Invoices.Find(Session.Invoice.InvoiceID);
+                Assert.False(copy.IsTemplate);
+                Assert.Equal(2L, copy.Client.ClientID);
+                Assert.Equal("Dam inlet", copy.Custom3);
+                Assert.StartsWith("LAB", copy.InvoiceNumber);
+                Assert.Equal(3, db.Transactions.Count(t => t.Invoice.InvoiceID == copy.InvoiceID));
+            }
+        }
+
+        [Fact]
         public void Group_statuses_are_counted_and_their_clients_listed_for_the_own_company() => Run(async () =>
         {
             Execute("INSERT INTO TransactionGroups (Description, Status, IsDeleted, Client_ClientID, Company_CompanyID, Invoice_InvoiceID) VALUES " +
