@@ -21,11 +21,11 @@ VALUES (1, 'Head Office', 'Brimemex Demo Laboratory', 'HO', 'HO', 0, '''INV''yy-
 
 INSERT INTO Laboratories (LaboratoryID, IsAgronomical, IsHorticultural) VALUES (1, 1, 1);
 
-INSERT INTO Clients (ClientID, ClientNumber, CompanyName, TradingAs, TaxNumber, TaxDescription, IsTaxApplicable, Language, IsActive, Currency, ShowPricesOnReport, CreatedAt, CreatedBy, LegacyID, DeprecatedID, Company_CompanyID, Laboratory_LaboratoryID)
+INSERT INTO Clients (ClientID, ClientNumber, CompanyName, TradingAs, TaxNumber, TaxDescription, IsTaxApplicable, Language, IsActive, Currency, ShowPricesOnReport, CreatedAt, CreatedBy, LegacyID, DeprecatedID, Company_CompanyID, Laboratory_LaboratoryID, Tags)
 VALUES
-  (1, 'C0001', 'Highveld Farms', 'Highveld Farms', '4000000001', 'VAT', 1, 1, 1, 'ZAR', 1, '2024-01-02 09:00:00', 'admin', -1, -1, 1, 1),
-  (2, 'C0002', 'Karoo Water Board', 'Karoo Water', '4000000002', 'VAT', 1, 1, 1, 'ZAR', 1, '2024-01-03 09:00:00', 'admin', -1, -1, 1, 1),
-  (3, 'C0003', 'Boland Stud', 'Boland Stud', '4000000003', 'VAT', 1, 0, 1, 'ZAR', 1, '2024-01-04 09:00:00', 'admin', -1, -1, 1, NULL);
+  (1, 'C0001', 'Highveld Farms', 'Highveld Farms', '4000000001', 'VAT', 1, 1, 1, 'ZAR', 1, '2024-01-02 09:00:00', 'admin', -1, -1, 1, 1, 'Client'),
+  (2, 'C0002', 'Karoo Water Board', 'Karoo Water', '4000000002', 'VAT', 1, 1, 1, 'ZAR', 1, '2024-01-03 09:00:00', 'admin', -1, -1, 1, 1, 'Client'),
+  (3, 'C0003', 'Boland Stud', 'Boland Stud', '4000000003', 'VAT', 1, 0, 1, 'ZAR', 1, '2024-01-04 09:00:00', 'admin', -1, -1, 1, NULL, 'Client');
 
 INSERT INTO Addresses (Description, Line1, Line2, Area, AreaCode, Country, Province, IsPrimary, Latitude, Longitude, LegacyID, Company_CompanyID, Client_ClientID)
 VALUES
@@ -49,7 +49,7 @@ VALUES
   (0, 'lab@brimemex.example', 1, 1, 4);
 
 INSERT INTO Users (UserID, UserName, FirstName, LastName, DisplayName, Email, MobileNumber, CompanyCode, IsPublic, IsEnterprise, IsDesktopUser, AssignedRoles, VisibleGroups, IsActive, IsAuthenticated, IsBillableItemsVisible, DNNUserID, CreatedAt, CreatedBy, Company_CompanyID)
-VALUES (1, 'admin', 'Demo', 'Administrator', 'Demo Administrator', 'admin@brimemex.example', '+27000000000', 1, 0, 1, 1, 'Administrators,Desktop Users', '', 1, 1, 1, 1, '2024-01-01 08:00:00', 'seed', 1);
+VALUES (1, 'admin', 'Demo', 'Administrator', 'Demo Administrator', 'admin@brimemex.example', '+27000000000', 1, 0, 1, 1, 'Administrators,Desktop Users,System Administrators', '', 1, 1, 1, 1, '2024-01-01 08:00:00', 'seed', 1);
 
 -- Password "brimemex".
 INSERT INTO ApiPasswords (UserName, PasswordHash) VALUES ('admin', '$2a$10$LrWBfzGAjP6OEUcIu8EF6utjE7fgkyJ7tMQgos47g3KMhpk/RDyO6');
@@ -118,6 +118,7 @@ VALUES
   (1, 'Clients', 'Clients', 1, 0, 0, 1, 1),
   (1, 'Transactions', 'Transactions', 1, 0, 0, 2, 1),
   (1, 'Laboratory', 'Laboratory', 1, 0, 0, 3, 1),
+  (1, 'Client', 'Client', 0, 0, 1, 4, 1),
   (1, 'EMAILSUBJECT', 'Documents from Brimemex Demo Laboratory', 0, 1, 0, 10, 1),
   (1, 'EMAILBODY', '<p>Dear client,</p><p>*|BODY|*</p>', 0, 1, 0, 11, 1),
   (1, 'EMAILCUSTOMBODY', '', 0, 1, 0, 12, 1),

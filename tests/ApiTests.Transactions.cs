@@ -96,6 +96,8 @@ namespace Brimemex.Tests
                 // The menu's TEMPLATE: parameter hands these ids to LaunchTemplate.
                 launcher.SuppressAutoLoad();
                 Pump(launcher.LaunchTemplate(1, 2, 1, 0, null, null, "KAROO", "Dam inlet"));
+                // The editor it opens loads the copy; let it finish before the form goes.
+                Pump(Task.Delay(5000));
             }
             using (var db = new DatabaseContext())
             {
