@@ -155,8 +155,8 @@ namespace Brimemex.Stubs.Api
 
         /// <summary>
         /// Copies the document's live lines onto a new document of the type for the affiliate (0: none) and
-        /// client (012's CreateNewInvoice, AssignNextInvoiceNumber, CalculateInvoiceTotals,
-        /// UpdateInvoiceMetaData); adjust may set fields, and a number it sets is kept. Answers the new InvoiceID.
+        /// client (012's CreateNewInvoice, AssignPattern, CalculateInvoiceTotals, UpdateInvoiceMetaData);
+        /// adjust may set fields, and a number it sets is kept. Answers the new InvoiceID.
         /// </summary>
         private static async Task<long> CopyDocument(Invoice source, long transactionTypeID, DateTime transactionDate, long companyID, long affiliateID,
             long clientID, ApiRequest request, Action<Invoice> adjust)
@@ -172,6 +172,7 @@ namespace Brimemex.Stubs.Api
                 copy.TaxDescription = source.TaxDescription;
                 copy.IsTaxApplicable = source.IsTaxApplicable;
                 copy.TaxRate = source.TaxRate;
+                string number = copy.InvoiceNumber;
                 adjust?.Invoke(copy);
 
                 List<Transaction> lines = db.Transactions.Include(t => t.Company)
@@ -194,11 +195,10 @@ namespace Brimemex.Stubs.Api
                     db.Transactions.Add(t);
                 }
 
-                Setting setting = string.IsNullOrEmpty(copy.InvoiceNumber) ? db.Settings.FirstOrDefault(s => s.Company.CompanyID == companyID) : null;
-                if (setting != null)
-                    TransactionsInvoice.AssignNextInvoiceNumber(setting, copy, copy.TransactionType.Code);
                 await db.SaveChangesAsync();
-                if (setting != null)
+                // CreateNewInvoice numbered the document before its report name, shift and version were
+                // copied; the pattern is applied again with them, unless adjust set a number.
+                if (!string.IsNullOrEmpty(number) && copy.InvoiceNumber == number)
                 {
                     copy.InvoiceNumber = await Core.Classes.Invoice.AssignPattern(copy, null);
                     await db.SaveChangesAsync();

@@ -205,7 +205,7 @@ namespace Brimemex.Stubs.Api
 
         private static string Money(decimal value) => value.ToString("#,##0.00", CultureInfo.InvariantCulture);
 
-        /// <summary>An A4 PDF: title and heading lines, then a table of six columns (its first row the column names) (the last three right-aligned), then the ageing table.</summary>
+        /// <summary>An A4 PDF: title and heading lines, then a table of six columns whose first row names them (the last three right-aligned), then the ageing table.</summary>
         internal static void WritePdf(string path, string title, string[] heading, List<string[]> rows, string[][] ageing)
         {
             if (GlobalFontSettings.FontResolver == null) GlobalFontSettings.FontResolver = new Spire.Xls.Workbook.PlainFontResolver();
