@@ -120,7 +120,7 @@ VALUES
   (1, 'Laboratory', 'Laboratory', 1, 0, 0, 3, 1),
   (1, 'Client', 'Client', 0, 0, 1, 4, 1),
   (1, 'EMAILSUBJECT', 'Documents from Brimemex Demo Laboratory', 0, 1, 0, 10, 1),
-  (1, 'EMAILBODY', '<p>Dear client,</p><p>*|BODY|*</p>', 0, 1, 0, 11, 1),
+  (1, 'EMAILBODY', '<p>Dear client,</p><p>*|BODY|*</p><p><a href="*|STATEMENTLINK|*">*|STATEMENTLINKTEXT|*</a> (R *|TOTALOWING|*)</p>', 0, 1, 0, 11, 1),
   (1, 'EMAILCUSTOMBODY', '', 0, 1, 0, 12, 1),
   (1, 'INVOICEBUTTON', '<a href="*|INVOICELINK|*">*|INVOICELINKTEXT|*</a>', 0, 1, 0, 13, 1),
   (1, 'INVOICELINKTEXT', 'View invoice', 0, 1, 0, 14, 1),
@@ -133,6 +133,10 @@ VALUES
   (1, 'LAB_EMAIL_TEMPLATE', '<p>Dear client,</p><p>Please find your laboratory report attached.</p>', 0, 1, 0, 21, 1),
   (0, 'Clients', 'Kliënte', 1, 0, 0, 1, 1),
   (0, 'INVOICELINKTEXT', 'Sien faktuur', 0, 1, 0, 14, 1);
+
+-- The statement run's cover letter for English clients not in collections (Category 26, NoCollectionsAction).
+INSERT INTO CoverLetters (Language, Category, HTML, Affiliate_AffiliateID, Company_CompanyID)
+VALUES (1, 26, 'Your statement for this month is ready.', 1, 1);
 
 -- Sites tree of the transactions explorer (root level: ParentKey 7c6c0c4e-...).
 INSERT INTO Dropdowns (Description, Value, [Group], [Key], ParentKey, RootKey, IsMobile, CreatedAt, CreatedBy, DisplayOrder, Company_CompanyID)

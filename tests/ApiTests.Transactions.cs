@@ -87,6 +87,7 @@ namespace Brimemex.Tests
                 Session.Setting = db.Settings.First();
             }
             Session.Developer = null;
+            long labNumber = Session.Setting.LabNumber;
             Session.ControlParameter = "TEMPLATE:1,2,1";
             using (var form = new System.Windows.Forms.Form())
             {
@@ -105,7 +106,9 @@ namespace Brimemex.Tests
                 Assert.False(copy.IsTemplate);
                 Assert.Equal(2L, copy.Client.ClientID);
                 Assert.Equal("Dam inlet", copy.Custom3);
-                Assert.StartsWith("LAB", copy.InvoiceNumber);
+                Assert.Equal("LAB" + DateTime.Now.ToString("yy") + "-" + (labNumber + 1).ToString("D5"), copy.InvoiceNumber);
+                // One number is taken for the new report.
+                Assert.Equal((labNumber + 1, labNumber + 1), (copy.InvoiceNumberNumeric, db.Settings.First().LabNumber));
                 Assert.Equal(3, db.Transactions.Count(t => t.Invoice.InvoiceID == copy.InvoiceID));
             }
         }

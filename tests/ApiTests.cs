@@ -74,7 +74,7 @@ namespace Brimemex.Tests
             Execute("INSERT INTO SearchCaches (UserID, SearchTerm) VALUES (1, 'Karoo'), (1, 'Boland'), (2, 'other user')");
             var bundle = await Core.API.User.DesktopLogin();
             Assert.Equal(1L, bundle.Setting.Company.CompanyID);
-            Assert.Equal("Clients", bundle.GUIDictionary["*|Clients|*"]);
+            Assert.Equal("Clients", bundle.GUIDictionary["Clients"]);
             Assert.Equal(new[] { "Boland", "Karoo" }, bundle.SearchCache.Select(c => c.SearchTerm));
             Assert.Equal(2, (await Core.API.User.GetSearchCache()).Count);
 
@@ -264,7 +264,8 @@ namespace Brimemex.Tests
                 Assert.False(copy.IsTemplate);
                 Assert.Equal(2L, copy.Client.ClientID);
                 Assert.Equal("LAB", copy.TransactionType.Code);
-                Assert.False(string.IsNullOrEmpty(copy.InvoiceNumber));
+                // Its callers number it.
+                Assert.Equal("", copy.InvoiceNumber);
                 Assert.Equal(new[] { "PH", "EC", "ECOLI" },
                     db.Transactions.Where(t => t.Invoice.InvoiceID == copyID).OrderBy(t => t.DisplayOrder).Select(t => t.BillableItemCode).ToArray());
             }

@@ -265,6 +265,7 @@ namespace Brimemex.Tests
                 Assert.Equal(db.Invoices.Count(i => i.Company.CompanyID == 1), db.Invoices.Count(i => i.Company.CompanyID == toCompanyID));
                 Assert.Equal(db.Straws.Count(i => i.Company.CompanyID == 1), db.Straws.Count(i => i.Company.CompanyID == toCompanyID));
                 Assert.Equal(db.Affiliates.Count(a => a.Company.CompanyID == 1), db.Affiliates.Count(a => a.Company.CompanyID == toCompanyID));
+                Assert.Equal(db.Localizations.Count(l => l.Company.CompanyID == 1), db.Localizations.Count(l => l.Company.CompanyID == toCompanyID));
             }
 
             Click(tools, "btnVerifyToCompany");

@@ -15,7 +15,7 @@ namespace Brimemex.Tests
         [Fact]
         public void Translate_replaces_known_tokens_and_keeps_unknown_ones()
         {
-            var dictionary = new Dictionary<string, string> { ["*|Client|*"] = "Klient", ["*|Date|*"] = "Datum" };
+            var dictionary = new Dictionary<string, string> { ["Client"] = "Klient", ["Date"] = "Datum" };
 
             Assert.Equal("Klient op Datum *|Farm|*", Helpers.Translate("*|Client|* op *|Date|* *|Farm|*", dictionary));
             Assert.Equal("", Helpers.Translate(null, dictionary));

@@ -102,11 +102,15 @@ namespace Brimemex.Tests
         }
 
         [Fact]
-        public async Task Saved_file_replaces_the_template_as_the_next_version()
+        public async Task Edit_writes_the_copy_and_Save_makes_the_edited_file_the_next_version()
         {
-            // Edit's copy in Report.ScratchFolder (a C:\ path) cannot be written and opened under Mono 6.8, so
-            // the edited file is written by the test; Save reads it back as BtnSave_Click does.
-            string edited = Path.Combine(Path.GetTempPath(), "LaboratoryReport-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            // Edit writes its copy into the program's fixed scratch folder; the desktop's opener may fail here.
+            DateTime start = DateTime.Now.AddSeconds(-1);
+            string edited = null;
+            await IgnoringShellOpen(async () => edited = await Report.EditTemplate(1));
+            edited = edited ?? Directory.GetFiles(Report.ScratchFolder, "LaboratoryReport-*.xlsx").Where(f => File.GetLastWriteTime(f) >= start).Single();
+            Assert.Equal(Workbook, File.ReadAllBytes(edited));
+
             File.WriteAllBytes(edited, new byte[] { 0x50, 0x4B, 9, 9 });
             Assert.True(await Report.SaveTemplateFromFile(1, edited));
             Assert.False(await Report.SaveTemplateFromFile(1, edited + ".missing"));

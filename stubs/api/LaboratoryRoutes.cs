@@ -101,9 +101,8 @@ namespace Brimemex.Stubs.Api
         }
 
         /// <summary>
-        /// Copies the document's live lines onto a new document of the same kind for the affiliate and
-        /// client (012's CreateNewInvoice, AssignNextInvoiceNumber, CalculateInvoiceTotals,
-        /// UpdateInvoiceMetaData); answers the new InvoiceID.
+        /// Copies the document's live lines onto a new, unnumbered document of the same kind for the
+        /// affiliate and client (its callers number it); answers the new InvoiceID.
         /// </summary>
         private static async Task<ApiResult> DuplicateSimple(ApiRequest request)
         {
@@ -120,7 +119,7 @@ namespace Brimemex.Stubs.Api
                 if (db.Clients.Find(body.ClientID) == null) return ApiResult.Error(HttpStatusCode.BadRequest, "No client " + body.ClientID + ".");
                 transactionTypeID = source.TransactionType.TransactionTypeID;
             }
-            long copyID = await CopyDocument(source, transactionTypeID, body.TransactionDate, body.CompanyID, body.AffiliateID, body.ClientID, request, null);
+            long copyID = await CopyDocument(source, transactionTypeID, body.TransactionDate, body.CompanyID, body.AffiliateID, body.ClientID, request, null, false);
             return ApiResult.Ok(copyID.ToString());
         }
 
@@ -156,14 +155,15 @@ namespace Brimemex.Stubs.Api
         /// <summary>
         /// Copies the document's live lines onto a new document of the type for the affiliate (0: none) and
         /// client (012's CreateNewInvoice, AssignPattern, CalculateInvoiceTotals, UpdateInvoiceMetaData);
-        /// adjust may set fields, and a number it sets is kept. Answers the new InvoiceID.
+        /// adjust may set fields, and a number it sets is kept; numbered unless assignNumber is false.
+        /// Answers the new InvoiceID.
         /// </summary>
         private static async Task<long> CopyDocument(Invoice source, long transactionTypeID, DateTime transactionDate, long companyID, long affiliateID,
-            long clientID, ApiRequest request, Action<Invoice> adjust)
+            long clientID, ApiRequest request, Action<Invoice> adjust, bool assignNumber = true)
         {
             long sourceID = source.InvoiceID;
             Invoice created = await TransactionsInvoice.CreateNewInvoice(source.Description, false, null, transactionDate, DateTime.Now,
-                companyID, affiliateID == 0 ? (long?)null : affiliateID, transactionTypeID, clientID, request.Account.User.UserName);
+                companyID, affiliateID == 0 ? (long?)null : affiliateID, transactionTypeID, clientID, request.Account.User.UserName, assignNumber);
 
             using (var db = new DatabaseContext())
             {

@@ -151,7 +151,7 @@ namespace Brimemex.Core.Classes
         }
 
         /// <summary>
-        /// The company's localised phrases keyed by token ("*|Token|*"), for the language and the
+        /// The company's localised phrases keyed by their bare token, for the language and the
         /// uses asked for (GUI, report, app/actions).
         /// </summary>
         public static Dictionary<string, string> CreateDictionary(byte language, long companyID, bool isGUI = false, bool isReport = false, bool showAction = false)
@@ -165,7 +165,7 @@ namespace Brimemex.Core.Classes
                         && ((isGUI && l.IsGUIEnabled) || (isReport && l.IsReportEnabled) || (showAction && l.IsAppEnabled)))
                     .OrderBy(l => l.Position).ToList();
                 foreach (var row in rows)
-                    dictionary["*|" + row.Token + "|*"] = row.Phrase;
+                    dictionary[row.Token] = row.Phrase;
             }
             return dictionary;
         }
@@ -182,7 +182,7 @@ namespace Brimemex.Core.Classes
         {
             if (string.IsNullOrEmpty(text) || dictionary == null)
                 return text ?? "";
-            return Regex.Replace(text, @"\*\|.+?\|\*", m => dictionary.TryGetValue(m.Value, out var phrase) ? phrase : m.Value);
+            return Regex.Replace(text, @"\*\|(.+?)\|\*", m => dictionary.TryGetValue(m.Groups[1].Value, out var phrase) ? phrase : m.Value);
         }
 
         /// <summary>
@@ -190,7 +190,7 @@ namespace Brimemex.Core.Classes
         /// </summary>
         public static string LocaliseText(string text)
         {
-            return text != null && Session.GUIDictionary.TryGetValue("*|" + text + "|*", out var phrase) ? phrase : text;
+            return text != null && Session.GUIDictionary.TryGetValue(text, out var phrase) ? phrase : text;
         }
 
         public static Control LocaliseControl2(Control control)

@@ -30,7 +30,7 @@ namespace Brimemex.Core.Classes
 
             if (invoice != null && setting != null)
             {
-                long sequence = invoice.InvoiceNumberNumeric;
+                long sequence = _invoice.InvoiceNumberNumeric;
                 string invoicePattern = FormatNull(setting.InvoiceNumberPattern);
                 int padding = setting.InvoiceNumberPadding;
                 

@@ -207,14 +207,12 @@ namespace Brimemex.Core.Controls
                 // undone by this rollback.
                 if (_cloneCancelled) { CloneLog("Cancelled."); SafeRollback(transaction); return; }
 
-                // ---- 2. Localizations (no Company reference) ----
+                // ---- 2. Localizations ----
                 BeginCloneSection("Localizations");
-                // Localizations are copied without a company filter and with their keys kept,
-                // because the key is composite and has no generated ID. No map is kept because
-                // later sections look localizations up by key.
-                await CloneEntitiesAsync(continueOnError, assignNew: false, // composite key (no DB PK) — must preserve for upsert
-                    (src, dst) => { },
-                    () => db.Localizations.AsNoTracking().ToListAsync(),
+                // The company's phrases become the target company's; no later section refers to them.
+                await CloneEntitiesAsync(continueOnError, assignNew: false,
+                    (src, dst) => { dst.Company = toCompany; },
+                    () => db.Localizations.AsNoTracking().Where(l => l.Company.CompanyID == fromCompanyID).ToListAsync(),
                     null);
 
                 // ---- 3. Species ----

@@ -18,9 +18,9 @@ namespace Brimemex.Transactions.Classes
     /// </summary>
     public class Invoice
     {
-        /// <summary>Creates, numbers and saves a new document for the client and makes it Session.Invoice.</summary>
+        /// <summary>Creates, numbers (unless the caller numbers it) and saves a new document for the client and makes it Session.Invoice.</summary>
         public static async Task<InvoiceEntity> CreateNewInvoice(string description, bool isAutoCreated, Batch batch, DateTime? transactionDate, DateTime? createdAt,
-            long companyID, long? affiliateID, long transactionTypeID, long clientID, string user)
+            long companyID, long? affiliateID, long transactionTypeID, long clientID, string user, bool assignNumber = true)
         {
             DatabaseContext db = new DatabaseContext();
             InvoiceEntity invoice = new InvoiceEntity
@@ -41,13 +41,14 @@ namespace Brimemex.Transactions.Classes
             };
             var setting = await db.Settings.FirstOrDefaultAsync(s => s.Company.CompanyID == companyID);
             if (setting != null)
-            {
                 invoice.TaxRate = setting.TaxRate;
+            if (setting != null && assignNumber)
+            {
                 AssignNextInvoiceNumber(setting, invoice, invoice.TransactionType.Code);
             }
             db.Invoices.Add(invoice);
             await db.SaveChangesAsync();
-            if (setting != null)
+            if (setting != null && assignNumber)
             {
                 invoice.InvoiceNumber = await Core.Classes.Invoice.AssignPattern(invoice, null);
                 invoice.Hash = Core.Classes.Helpers.CalculateMD5Hash(invoice.InvoiceNumber.ToLower().Trim(), invoice.Salt);

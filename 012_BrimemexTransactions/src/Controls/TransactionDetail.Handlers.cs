@@ -162,7 +162,7 @@ namespace Brimemex.Transactions.Controls
             if (MessageBox.Show("Duplicate document " + Session.Invoice.InvoiceNumber + "?", "Duplicate", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) != DialogResult.Yes) return;
             var db = new DatabaseContext();
             Invoice source = await db.Invoices.FindAsync(Session.Invoice.InvoiceID);
-            string reply = await Core.API.Laboratory.DuplicateSimple(source.InvoiceID, source.Affiliate.AffiliateID, DateTime.Now, Session.Company.CompanyID, source.Client.ClientID);
+            string reply = await Core.API.Laboratory.Duplicate(source.InvoiceID, source.Affiliate.AffiliateID, source.Shift, DateTime.Now, Session.Company.CompanyID, source.TransactionType.Code, source.Version);
             if (!long.TryParse(reply, out long newInvoiceID))
             {
                 MessageBox.Show("Unable to duplicate the document: " + reply);
