@@ -62,6 +62,7 @@ namespace Brimemex.Stubs.Api
         };
 
         private readonly HttpListener listener = new HttpListener();
+        private SqlServer.TdsServer sqlServer;
         private readonly List<Tuple<string, string[], RouteHandler>> routes = new List<Tuple<string, string[], RouteHandler>>();
 
         public int Port { get; private set; }
@@ -99,6 +100,7 @@ namespace Brimemex.Stubs.Api
 
         public void Start()
         {
+            sqlServer = StartSqlServer(ServerDatabase.ConnectionString);
             listener.Start();
             // Blocking calls on threads of our own: under Mono, completions of asynchronous listener
             // and stream calls may run in another AppDomain (as under a test runner), where the
@@ -109,6 +111,22 @@ namespace Brimemex.Stubs.Api
         public void Dispose()
         {
             try { listener.Stop(); listener.Close(); } catch (ObjectDisposedException) { }
+            sqlServer?.Dispose();
+        }
+
+        /// <summary>
+        /// The SQL Server stand-in for the program's own SqlClient code, on the port that the connection
+        /// string's Server names (127.0.0.1,port), serving the folder of its SQLite file; none when it names no port.
+        /// </summary>
+        private static SqlServer.TdsServer StartSqlServer(string connectionString)
+        {
+            string server = new System.Data.SqlClient.SqlConnectionStringBuilder(connectionString).DataSource;
+            int comma = server.LastIndexOf(',');
+            if (comma < 0) return null;
+            string file = new System.Data.SQLite.SQLiteConnectionStringBuilder(connectionString).DataSource;
+            var tds = new SqlServer.TdsServer(int.Parse(server.Substring(comma + 1)), Path.GetDirectoryName(Path.GetFullPath(file)));
+            tds.Start();
+            return tds;
         }
 
         private void AcceptLoop()
