@@ -43,7 +43,7 @@ VALUES
   ((SELECT DesktopTabEntry FROM Companies WHERE CompanyID = 1), -1, 1, 0, 'Desktop', 'Desktop', ''),
   (101, (SELECT DesktopTabEntry FROM Companies WHERE CompanyID = 1), 1, 1, 'Transactions', 'Transactions', 'icon:FileInvoice'),
   (102, 101, 1, 2, 'Invoices', 'Invoices', 'icon:List' || char(10) || 'class:Brimemex.Transactions.Controls.TransactionsList' || char(10) || 'assembly:Brimemex.Transactions' || char(10) || 'type:Control' || char(10) || 'parameter:INV'),
-  (103, 101, 2, 2, 'Explorer', 'Explorer', 'icon:Sitemap' || char(10) || 'class:Brimemex.Transactions.Controls.TransactionsExplorer' || char(10) || 'assembly:Brimemex.Transactions' || char(10) || 'type:Control'),
+  (103, 101, 2, 2, 'Explorer', 'Explorer', 'icon:Sitemap' || char(10) || 'class:Brimemex.Transactions.Controls.TransactionsExplorer' || char(10) || 'assembly:Brimemex.Transactions' || char(10) || 'type:Control' || char(10) || 'parameter:LAB'),
   (104, (SELECT DesktopTabEntry FROM Companies WHERE CompanyID = 1), 2, 1, 'Andrology', 'Andrology', 'icon:Vial'),
   (105, 104, 1, 2, 'Straws', 'Straws', 'icon:Snowflake' || char(10) || 'class:Brimemex.Andrology.Controls.Straws' || char(10) || 'assembly:Brimemex.Andrology' || char(10) || 'type:Control'),
   (106, (SELECT DesktopTabEntry FROM Companies WHERE CompanyID = 1), 3, 1, 'Administration', 'Administration', 'icon:Cogs'),
