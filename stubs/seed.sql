@@ -54,6 +54,7 @@ VALUES (1, 'admin', 'Demo', 'Administrator', 'Demo Administrator', 'admin@brimem
 -- Password "brimemex".
 INSERT INTO ApiPasswords (UserName, PasswordHash) VALUES ('admin', '$2a$10$LrWBfzGAjP6OEUcIu8EF6utjE7fgkyJ7tMQgos47g3KMhpk/RDyO6');
 
+-- Developer: the client and affiliate of lab reports made from interface results, whose values sync by lab number.
 INSERT INTO Settings (SettingID, MapCenterLatitude, MapCenterLongitude, MapZoom, LandingPage, DateFormat, DecimalPrecision, HighlightColour, TransactionColumns,
   InvoiceNumber, InvoiceNumberPattern, InvoiceNumberPadding, LabNumber, LabNumberPattern, LabNumberPadding, ClientNumber, ClientNumberPattern,
   InvoiceTemplate, LabTemplate, DefaultTemplate, TaxDescription, TaxRate, StatementThreshold, FinancialYearEnd, FromEmailAddress, EmailSubject,
@@ -64,7 +65,7 @@ VALUES (1, -25.7461, 28.1881, 8, '', 'yyyy/MM/dd', 2, '0,136,204',
   1, '''INV''yy-SEQ', 5, 1, '''LAB''yy-SEQ', 5, 3, '''C''SEQ',
   'Invoice', 'Laboratory Report', 'Invoice', 'VAT', 15, 0, 2, 'lab@brimemex.example', 'Your documents from Brimemex Demo Laboratory',
   1, 1, 1, 1, 1, 1, 1,
-  'RANDOM', 3, 50, 40, '{"DefaultClientID":2,"DefaultAffiliateID":1}', 1, 1);
+  'RANDOM', 3, 50, 40, '{"DefaultClientID":2,"DefaultAffiliateID":1,"InterfaceSync":"LabNumber"}', 1, 1);
 
 -- Transaction types are shared by all companies; the code looks them up by Code, and by ID 7 (INV), 4-7 (statement
 -- types) and 15 (LAB).
@@ -111,6 +112,9 @@ VALUES
   (1, 'Electrical conductivity', 'EC', 'VAT', 1, 120, 120, 138, '', 'mS/m', 'Chemistry', 'Water', 'Numeric', 1, 1, 2, 0, 170, '2024-02-01 08:00:00', 'admin', -1, 1, 2, 2, 1, 1, 15),
   (1, 'E. coli', 'ECOLI', 'VAT', 1, 250, 250, 287.5, 'Not detected', 'count/100 mL', 'Microbiology', 'Water', 'Text', 1, 1, 3, 0, 0, '2024-02-01 08:00:00', 'admin', -1, 1, 3, 2, 1, 1, 15),
   (1, 'Semen evaluation', 'SEMEN', 'VAT', 1, 850, 850, 977.5, '', '', 'Andrology', 'Andrology', 'Text', 1, 1, 1, 0, 0, '2024-02-05 08:00:00', 'admin', -1, 1, 4, 3, 1, 2, 7);
+-- The template's instrument tests: the code a machine result carries for each (Interface Results matches templates by it).
+UPDATE Transactions SET InterfaceCode = 'pH' WHERE Invoice_InvoiceID = 1 AND BillableItemCode = 'PH';
+UPDATE Transactions SET InterfaceCode = 'EC' WHERE Invoice_InvoiceID = 1 AND BillableItemCode = 'EC';
 
 -- GUI phrases (IsGUIEnabled) and the report dictionary (IsReportEnabled) in English (Language 1).
 INSERT INTO Localizations (Language, Token, Phrase, IsGUIEnabled, IsReportEnabled, IsAppEnabled, Position, Company_CompanyID)
