@@ -144,6 +144,9 @@ namespace Brimemex.Stubs.SqlServer
             {
                 db = new SQLiteConnection("Data Source=" + file + ";Default Timeout=30;FailIfMissing=True");
                 db.Open();
+                // SQL Server enforces the schema's foreign keys (a delete of a row still referenced
+                // fails, and the caller's transaction rolls back); SQLite only when asked.
+                Run("PRAGMA foreign_keys = ON");
                 rewriter = new SqlRewriter(db);
             }
             catch (Exception e)
