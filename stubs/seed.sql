@@ -152,7 +152,7 @@ INSERT INTO Species (SpecieID, Description, Code, Company_CompanyID) VALUES (1, 
 INSERT INTO Breeds (BreedID, Description, Code, StorageCost, LegacyID, Company_CompanyID, Specie_SpecieID) VALUES (1, 'Bonsmara', 'BON', 1.50, -1, 1, 1), (2, 'Nguni', 'NGU', 1.50, -1, 1, 1);
 INSERT INTO Genders (GenderID, Description, Code, Company_CompanyID) VALUES (1, 'Bull', 'M', 1), (2, 'Cow', 'F', 1);
 INSERT INTO Groups (GroupID, Description, CreatedAt, CreatedBy, IsVisible, IsActive, Company_CompanyID) VALUES (1, 'Stud bulls', '2024-01-06 08:00:00', 'seed', 1, 1, 1);
-INSERT INTO StorageCodes (Code, Description, Company_CompanyID) VALUES ('B', 'Billable', 1), ('T', 'Temporary', 1), ('C', 'Client', 1);
+INSERT INTO StorageCodes (Code, Description, Company_CompanyID) VALUES ('B', 'Billable', 1), ('T', 'Temporary', 1), ('K', 'Client', 1);
 
 INSERT INTO Subjects (SubjectID, Name, IDNumber, Age, DOB, CreatedAt, CreatedBy, LegacyID, IsVisible, IsActive, Breed_BreedID, Client_ClientID, Company_CompanyID, Gender_GenderID, Group_GroupID, Specie_SpecieID)
 VALUES
@@ -164,8 +164,11 @@ INSERT INTO Straws (Type, Number, Colour, CapColour, Total, InStorage, StorageLo
   Affiliate_AffiliateID, Client_ClientID, Company_CompanyID, Subject_SubjectID)
 VALUES
   ('0.25 ml', 'KAI-2024-01', 'Red', 'White', 200, 180, 'Tank 1', 'Canister 3', 'Goblet A', 'B', -1, '2024-01-10 08:00:00', 'seed', 1, 3, 1, 1),
-  ('0.25 ml', 'DUK-2024-01', 'Blue', 'White', 150, 150, 'Tank 1', 'Canister 4', 'Goblet B', 'C', -1, '2024-01-12 08:00:00', 'seed', 1, 3, 1, 2),
+  ('0.25 ml', 'DUK-2024-01', 'Blue', 'White', 150, 150, 'Tank 1', 'Canister 4', 'Goblet B', 'K', -1, '2024-01-12 08:00:00', 'seed', 1, 3, 1, 2),
   ('0.5 ml', 'NDL-2024-01', 'Green', 'Black', 100, 95, 'Tank 2', 'Canister 1', 'Goblet A', 'T', -1, '2024-01-15 08:00:00', 'seed', 1, 3, 1, 3);
+-- Five of Ndlovu's straws went to the farm (the Straws screen's Movement tab).
+INSERT INTO StrawMovements (TotalUnitsMoved, TotalUnitsLeft, StrawNumber, Notes, CreatedAt, CreatedBy, RequestedBy, Client_ClientID, Company_CompanyID, Straw_StrawID)
+VALUES (5, 95, 'NDL-2024-01', 'Collected for the farm', '2024-02-01 10:00:00', 'admin', 'Anna de Villiers', 3, 1, 3);
 
 INSERT INTO DocumentIndexes (DocumentIndexID, ParagraphNumber, Paragraph, Comments, Recurrence, RecurEvery, StartDate, EndDate, IsIncludedInSchedule, CreatedAt, CreatedBy, IsActive, Affiliate_AffiliateID, Company_CompanyID)
 VALUES (1, '4.2', 'Calibration of the flame photometer', '', 'Monthly', 1, '2024-01-01 00:00:00', '2024-12-31 00:00:00', 1, '2024-01-01 08:00:00', 'seed', 1, 1, 1);
