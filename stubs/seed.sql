@@ -15,9 +15,16 @@ CREATE TABLE IF NOT EXISTS [ApiPasswords] (
 
 INSERT INTO Companies (CompanyID, RoleGroupID, RoleID, DisplayName, RegisteredName, SubscriptionStartDate, SubscriptionEndDate, LogoPath, SplashPath, DesktopTabEntry, WebTabEntry, GUID, AppVersion)
 VALUES (1, 1, 1, 'Brimemex Demo Laboratory', 'Brimemex Demo Laboratory (Pty) Ltd', '2024-01-01 00:00:00', '2099-12-31 00:00:00', '', '', 4666, 2, 'c0a80101-0000-4000-8000-000000000001', '1.0.0');
+-- A branch cloned from the demo laboratory and since closed: the target that Tools' Delete Invoices, Delete Company and
+-- Remove Cloned Company name by default (To CompanyID 274, To AffiliateID 511).
+INSERT INTO Companies (CompanyID, RoleGroupID, RoleID, DisplayName, RegisteredName, SubscriptionStartDate, SubscriptionEndDate, LogoPath, SplashPath, DesktopTabEntry, WebTabEntry, GUID, AppVersion)
+VALUES (274, 1, 1, 'Retired Branch Laboratory', 'Retired Branch Laboratory (Pty) Ltd', '2024-01-01 00:00:00', '2024-12-31 00:00:00', '', '', 0, 0, 'c0a80101-0000-4000-8000-000000000112', '1.0.0');
 
 INSERT INTO Affiliates (AffiliateID, Name, CompanyName, Initials, InvoicePrefix, InvoiceNumber, InvoiceNumberPattern, InvoiceNumberPadding, LabNumberPattern, LabNumberPadding, IsInvoiceDeleteAllowed, IsInvoiceMetaChangesAllowed, IsActive, LinkedUserName, CreatedAt, CreatedBy, LegacyID, DeprecatedID, Company_CompanyID)
 VALUES (1, 'Head Office', 'Brimemex Demo Laboratory', 'HO', 'HO', 0, '''INV''yy-SEQ', 5, '''LAB''yy-SEQ', 5, 1, 1, 1, 'admin', '2024-01-01 08:00:00', 'admin', -1, -1, 1);
+-- The branch's affiliate, cloned from Head Office (LegacyID 1).
+INSERT INTO Affiliates (AffiliateID, Name, CompanyName, Initials, InvoicePrefix, InvoiceNumber, InvoiceNumberPattern, InvoiceNumberPadding, LabNumberPattern, LabNumberPadding, IsInvoiceDeleteAllowed, IsInvoiceMetaChangesAllowed, IsActive, LinkedUserName, CreatedAt, CreatedBy, LegacyID, DeprecatedID, Company_CompanyID)
+VALUES (511, 'Retired Branch', 'Retired Branch Laboratory', 'RB', 'RB', 0, '''INV''yy-SEQ', 5, '''LAB''yy-SEQ', 5, 1, 1, 1, '', '2024-01-01 08:00:00', 'admin', 1, -1, 274);
 
 INSERT INTO Laboratories (LaboratoryID, IsAgronomical, IsHorticultural) VALUES (1, 1, 1);
 
@@ -25,13 +32,15 @@ INSERT INTO Clients (ClientID, ClientNumber, CompanyName, TradingAs, TaxNumber, 
 VALUES
   (1, 'C0001', 'Highveld Farms', 'Highveld Farms', '4000000001', 'VAT', 1, 1, 1, 'ZAR', 1, '2024-01-02 09:00:00', 'admin', -1, -1, 1, 1, 'Client'),
   (2, 'C0002', 'Karoo Water Board', 'Karoo Water', '4000000002', 'VAT', 1, 1, 1, 'ZAR', 1, '2024-01-03 09:00:00', 'admin', -1, -1, 1, 1, 'Client'),
-  (3, 'C0003', 'Boland Stud', 'Boland Stud', '4000000003', 'VAT', 1, 0, 1, 'ZAR', 1, '2024-01-04 09:00:00', 'admin', -1, -1, 1, NULL, 'Client');
+  (3, 'C0003', 'Boland Stud', 'Boland Stud', '4000000003', 'VAT', 1, 0, 1, 'ZAR', 1, '2024-01-04 09:00:00', 'admin', -1, -1, 1, NULL, 'Client'),
+  (4, 'C0001', 'Highveld Farms', 'Highveld Farms', '4000000001', 'VAT', 1, 1, 1, 'ZAR', 1, '2024-01-02 09:00:00', 'admin', 1, -1, 274, 1, 'Client');
 
 INSERT INTO Addresses (Description, Line1, Line2, Area, AreaCode, Country, Province, IsPrimary, Latitude, Longitude, LegacyID, Company_CompanyID, Client_ClientID)
 VALUES
   ('Physical', '12 Main Road', 'Bronkhorstspruit', 'Gauteng', '1020', 'South Africa', 'Gauteng', 1, -25.81, 28.74, -1, 1, 1),
   ('Physical', '1 Dam Street', 'Beaufort West', 'Karoo', '6970', 'South Africa', 'Western Cape', 1, -32.35, 22.58, -1, 1, 2),
-  ('Physical', 'Farm Rustig', 'Paarl', 'Boland', '7646', 'South Africa', 'Western Cape', 1, -33.73, 18.96, -1, 1, 3);
+  ('Physical', 'Farm Rustig', 'Paarl', 'Boland', '7646', 'South Africa', 'Western Cape', 1, -33.73, 18.96, -1, 1, 3),
+  ('Physical', '12 Main Road', 'Bronkhorstspruit', 'Gauteng', '1020', 'South Africa', 'Gauteng', 1, -25.81, 28.74, 1, 274, 4);
 
 INSERT INTO Contacts (ContactID, Description, FirstName, Surname, Title, Role, IsActive, LegacyID, Rank, UserID, Company_CompanyID, Client_ClientID, Affiliate_AffiliateID)
 VALUES
@@ -102,6 +111,17 @@ VALUES
   (2, '2024-02-05 00:00:00', 'INV24-00001', '2024-02-05 08:00:00', 'VAT', 1, 15, 'admin', '2024-02-05 08:00:00',
    'Semen evaluation', '', 0, 1, -1, -1, -1, 1, 1, 3, 1, 7);
 UPDATE Invoices SET Subtotal = 850, Tax = 127.5, Total = 977.5 WHERE InvoiceID = 2;
+-- The branch's documents: two laboratory reports (LAB) and an invoice.
+INSERT INTO Invoices (InvoiceID, TransactionDate, InvoiceNumber, InvoiceCreatedAt, TaxDescription, IsTaxApplicable, TaxRate, CreatedBy, CreatedAt,
+  Description, ReportName, IsTemplate, IsVisible, LegacyTransactionID, LegacyID, LegacyAgeAnalysisID, InvoiceNumberNumeric,
+  Affiliate_AffiliateID, Client_ClientID, Company_CompanyID, TransactionType_TransactionTypeID)
+VALUES
+  (3, '2024-03-01 00:00:00', 'LAB24-00001', '2024-03-01 08:00:00', 'VAT', 1, 15, 'admin', '2024-03-01 08:00:00',
+   'Borehole water', 'Water Analysis', 0, 1, -1, -1, -1, 1, 511, 4, 274, 15),
+  (4, '2024-03-08 00:00:00', 'LAB24-00002', '2024-03-08 08:00:00', 'VAT', 1, 15, 'admin', '2024-03-08 08:00:00',
+   'Dam water', 'Water Analysis', 0, 1, -1, -1, -1, 2, 511, 4, 274, 15),
+  (5, '2024-03-31 00:00:00', 'INV24-00001', '2024-03-31 08:00:00', 'VAT', 1, 15, 'admin', '2024-03-31 08:00:00',
+   'Water analyses, March', '', 0, 1, -1, -1, -1, 1, 511, 4, 274, 7);
 
 INSERT INTO Transactions (Quantity, Description, BillableItemCode, TaxDescription, IsTaxApplicable, UnitPrice, Total, TotalIncTax, Value, UnitOfMeasure,
   [Group], Department, InputType, ShowOnReport, IsManualEntryAllowed, DisplayOrder, LowerLimitReference, UpperLimitReference, CreatedAt, CreatedBy, LegacyTransactionID,
@@ -110,7 +130,10 @@ VALUES
   (1, 'pH', 'PH', 'VAT', 1, 120, 120, 138, '', 'pH units', 'Chemistry', 'Water', 'Numeric', 1, 1, 1, 6.5, 8.5, '2024-02-01 08:00:00', 'admin', -1, 1, 1, 2, 1, 1, 15),
   (1, 'Electrical conductivity', 'EC', 'VAT', 1, 120, 120, 138, '', 'mS/m', 'Chemistry', 'Water', 'Numeric', 1, 1, 2, 0, 170, '2024-02-01 08:00:00', 'admin', -1, 1, 2, 2, 1, 1, 15),
   (1, 'E. coli', 'ECOLI', 'VAT', 1, 250, 250, 287.5, 'Not detected', 'count/100 mL', 'Microbiology', 'Water', 'Text', 1, 1, 3, 0, 0, '2024-02-01 08:00:00', 'admin', -1, 1, 3, 2, 1, 1, 15),
-  (1, 'Semen evaluation', 'SEMEN', 'VAT', 1, 850, 850, 977.5, '', '', 'Andrology', 'Andrology', 'Text', 1, 1, 1, 0, 0, '2024-02-05 08:00:00', 'admin', -1, 1, 4, 3, 1, 2, 7);
+  (1, 'Semen evaluation', 'SEMEN', 'VAT', 1, 850, 850, 977.5, '', '', 'Andrology', 'Andrology', 'Text', 1, 1, 1, 0, 0, '2024-02-05 08:00:00', 'admin', -1, 1, 4, 3, 1, 2, 7),
+  (1, 'pH', 'PH', 'VAT', 1, 120, 120, 138, '7.2', 'pH units', 'Chemistry', 'Water', 'Numeric', 1, 1, 1, 6.5, 8.5, '2024-03-01 08:00:00', 'admin', -1, 511, NULL, 4, 274, 3, 15),
+  (1, 'pH', 'PH', 'VAT', 1, 120, 120, 138, '6.9', 'pH units', 'Chemistry', 'Water', 'Numeric', 1, 1, 1, 6.5, 8.5, '2024-03-08 08:00:00', 'admin', -1, 511, NULL, 4, 274, 4, 15),
+  (2, 'pH', 'PH', 'VAT', 1, 120, 240, 276, '', 'pH units', 'Chemistry', 'Water', 'Numeric', 1, 1, 1, 0, 0, '2024-03-31 08:00:00', 'admin', -1, 511, NULL, 4, 274, 5, 7);
 
 -- GUI phrases (IsGUIEnabled) and the report dictionary (IsReportEnabled) in English (Language 1).
 INSERT INTO Localizations (Language, Token, Phrase, IsGUIEnabled, IsReportEnabled, IsAppEnabled, Position, Company_CompanyID)
