@@ -57,8 +57,9 @@ VALUES
   (0, 'anna@bolandstud.example', 1, 1, 3),
   (0, 'lab@brimemex.example', 1, 1, 4);
 
+-- The maker's developer account (its address opens System Settings' JSON and Company tabs).
 INSERT INTO Users (UserID, UserName, FirstName, LastName, DisplayName, Email, MobileNumber, CompanyCode, IsPublic, IsEnterprise, IsDesktopUser, AssignedRoles, VisibleGroups, IsActive, IsAuthenticated, IsBillableItemsVisible, DNNUserID, CreatedAt, CreatedBy, Company_CompanyID)
-VALUES (1, 'admin', 'Demo', 'Administrator', 'Demo Administrator', 'admin@brimemex.example', '+27000000000', 1, 0, 1, 1, 'Administrators,Desktop Users,System Administrators', '', 1, 1, 1, 1, '2024-01-01 08:00:00', 'seed', 1);
+VALUES (1, 'admin', 'Demo', 'Administrator', 'Demo Administrator', 'devadmin@devteam.example', '+27000000000', 1, 0, 1, 1, 'Administrators,Desktop Users,System Administrators', '', 1, 1, 1, 1, '2024-01-01 08:00:00', 'seed', 1);
 
 -- Password "brimemex".
 INSERT INTO ApiPasswords (UserName, PasswordHash) VALUES ('admin', '$2a$10$LrWBfzGAjP6OEUcIu8EF6utjE7fgkyJ7tMQgos47g3KMhpk/RDyO6');

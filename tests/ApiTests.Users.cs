@@ -99,7 +99,7 @@ namespace Brimemex.Tests
         public void Tasks_and_the_desktop_page_list_the_photos_of_the_users_affiliates() => Run(async () =>
         {
             // The seeded admin becomes a contact e-mail of Head Office (affiliate 1).
-            Execute("INSERT INTO NotificationProfiles (CommunicationType, NumberOrAddress, IsActive, Company_CompanyID, Contact_ContactID) VALUES (0, 'admin@brimemex.example', 1, 1, 4)");
+            Execute("INSERT INTO NotificationProfiles (CommunicationType, NumberOrAddress, IsActive, Company_CompanyID, Contact_ContactID) VALUES (0, 'devadmin@devteam.example', 1, 1, 4)");
             Execute(@"INSERT INTO Photos (PhotoID, UID, Description, AssignmentType, IsActive, CreatedAt, AssignedAt, LeadTimeWarning, CreatedByUserID, Location, AssignedAffiliate_AffiliateID, Company_CompanyID)
                 VALUES (1, 'P1', 'Leaking valve', 1, 1, '2024-01-01 08:00:00', '2024-01-01 08:00:00', 24, 5, 'POINT (28.1 -25.7)', 1, 1),
                        (2, 'P2', 'Broken fence', 2, 1, '2024-02-01 08:00:00', '2024-02-01 08:00:00', 0, 5, NULL, 1, 1),
