@@ -552,7 +552,7 @@ namespace Brimemex.Andrology.Controls
             if (Session.Client != null)
             {
                 DatabaseContext db = new DatabaseContext();
-                var q = db.StrawMovements.Where(s => s.Company.CompanyID == Session.Company.CompanyID && s.Client.ClientID == Session.Client.ClientID && (s.StrawNumber.Contains(searchTerm) || s.Notes.Contains(searchTerm))).OrderBy(s => s.CreatedAt);
+                var q = db.StrawMovements.Where(s => s.Company.CompanyID == Session.Company.CompanyID && s.Client.ClientID == Session.Client.ClientID && (searchTerm == "" || s.StrawNumber.Contains(searchTerm) || s.Notes.Contains(searchTerm))).OrderBy(s => s.CreatedAt);
                 strawMovementBindingSource.DataSource = await q.ToListAsync();
                 dgvStrawMovement.DataSource = strawMovementBindingSource;
                 dgvStrawMovement.ClearSelection();
