@@ -343,8 +343,27 @@ namespace Brimemex.Andrology.Controls
             await Search(tbSearch.Text.Trim());
         }
 
-        private void btnExport_Click(object sender, EventArgs e)
+        /// <summary>
+        /// On the Withdrawal List tab: the listed straws in Core's withdrawal list workbook. Elsewhere:
+        /// the straw grid as CSV.
+        /// </summary>
+        private async void btnExport_Click(object sender, EventArgs e)
         {
+            if (tcMain.SelectedTab == tpList)
+            {
+                if (!(dgvStrawWithdrawal.DataSource is DataTable list) || list.Rows.Count == 0)
+                {
+                    MessageBox.Show("The withdrawal list is empty.");
+                    return;
+                }
+                DatabaseContext db = new DatabaseContext();
+                var straws = new List<Straw>();
+                foreach (DataRow row in list.Rows)
+                    straws.Add(await db.Straws.FindAsync(Convert.ToInt64(row["StrawID"])));
+                string file = await ExcelInterop.CreateOOXMLDocumentStrawWithdrawalList(straws, true);
+                lblLoading.Text = file.StartsWith("Error") ? file : $"Exported {straws.Count} bundle(s) to {file}";
+                return;
+            }
             if (!(dgvStraws.DataSource is DataTable table))
                 return;
             SaveFileDialog saveFileDialog = new SaveFileDialog() { Filter = "CSV files (*.csv)|*.csv", FileName = "Straws.csv" };
