@@ -15,9 +15,16 @@ CREATE TABLE IF NOT EXISTS [ApiPasswords] (
 
 INSERT INTO Companies (CompanyID, RoleGroupID, RoleID, DisplayName, RegisteredName, SubscriptionStartDate, SubscriptionEndDate, LogoPath, SplashPath, DesktopTabEntry, WebTabEntry, GUID, AppVersion)
 VALUES (1, 1, 1, 'Brimemex Demo Laboratory', 'Brimemex Demo Laboratory (Pty) Ltd', '2024-01-01 00:00:00', '2099-12-31 00:00:00', '', '', 4666, 2, 'c0a80101-0000-4000-8000-000000000001', '1.0.0');
+-- A branch cloned from the demo laboratory and since closed: the target that Tools' Delete Invoices, Delete Company and
+-- Remove Cloned Company name by default (To CompanyID 274, To AffiliateID 511).
+INSERT INTO Companies (CompanyID, RoleGroupID, RoleID, DisplayName, RegisteredName, SubscriptionStartDate, SubscriptionEndDate, LogoPath, SplashPath, DesktopTabEntry, WebTabEntry, GUID, AppVersion)
+VALUES (274, 1, 1, 'Retired Branch Laboratory', 'Retired Branch Laboratory (Pty) Ltd', '2024-01-01 00:00:00', '2024-12-31 00:00:00', '', '', 0, 0, 'c0a80101-0000-4000-8000-000000000112', '1.0.0');
 
 INSERT INTO Affiliates (AffiliateID, Name, CompanyName, Initials, InvoicePrefix, InvoiceNumber, InvoiceNumberPattern, InvoiceNumberPadding, LabNumberPattern, LabNumberPadding, IsInvoiceDeleteAllowed, IsInvoiceMetaChangesAllowed, IsActive, LinkedUserName, CreatedAt, CreatedBy, LegacyID, DeprecatedID, Company_CompanyID)
 VALUES (1, 'Head Office', 'Brimemex Demo Laboratory', 'HO', 'HO', 0, '''INV''yy-SEQ', 5, '''LAB''yy-SEQ', 5, 1, 1, 1, 'admin', '2024-01-01 08:00:00', 'admin', -1, -1, 1);
+-- The branch's affiliate, cloned from Head Office (LegacyID 1).
+INSERT INTO Affiliates (AffiliateID, Name, CompanyName, Initials, InvoicePrefix, InvoiceNumber, InvoiceNumberPattern, InvoiceNumberPadding, LabNumberPattern, LabNumberPadding, IsInvoiceDeleteAllowed, IsInvoiceMetaChangesAllowed, IsActive, LinkedUserName, CreatedAt, CreatedBy, LegacyID, DeprecatedID, Company_CompanyID)
+VALUES (511, 'Retired Branch', 'Retired Branch Laboratory', 'RB', 'RB', 0, '''INV''yy-SEQ', 5, '''LAB''yy-SEQ', 5, 1, 1, 1, '', '2024-01-01 08:00:00', 'admin', 1, -1, 274);
 
 INSERT INTO Laboratories (LaboratoryID, IsAgronomical, IsHorticultural) VALUES (1, 1, 1);
 
@@ -25,13 +32,15 @@ INSERT INTO Clients (ClientID, ClientNumber, CompanyName, TradingAs, TaxNumber, 
 VALUES
   (1, 'C0001', 'Highveld Farms', 'Highveld Farms', '4000000001', 'VAT', 1, 1, 1, 'ZAR', 1, '2024-01-02 09:00:00', 'admin', -1, -1, 1, 1, 'Client'),
   (2, 'C0002', 'Karoo Water Board', 'Karoo Water', '4000000002', 'VAT', 1, 1, 1, 'ZAR', 1, '2024-01-03 09:00:00', 'admin', -1, -1, 1, 1, 'Client'),
-  (3, 'C0003', 'Boland Stud', 'Boland Stud', '4000000003', 'VAT', 1, 0, 1, 'ZAR', 1, '2024-01-04 09:00:00', 'admin', -1, -1, 1, NULL, 'Client');
+  (3, 'C0003', 'Boland Stud', 'Boland Stud', '4000000003', 'VAT', 1, 0, 1, 'ZAR', 1, '2024-01-04 09:00:00', 'admin', -1, -1, 1, NULL, 'Client'),
+  (4, 'C0001', 'Highveld Farms', 'Highveld Farms', '4000000001', 'VAT', 1, 1, 1, 'ZAR', 1, '2024-01-02 09:00:00', 'admin', 1, -1, 274, 1, 'Client');
 
 INSERT INTO Addresses (Description, Line1, Line2, Area, AreaCode, Country, Province, IsPrimary, Latitude, Longitude, LegacyID, Company_CompanyID, Client_ClientID)
 VALUES
   ('Physical', '12 Main Road', 'Bronkhorstspruit', 'Gauteng', '1020', 'South Africa', 'Gauteng', 1, -25.81, 28.74, -1, 1, 1),
   ('Physical', '1 Dam Street', 'Beaufort West', 'Karoo', '6970', 'South Africa', 'Western Cape', 1, -32.35, 22.58, -1, 1, 2),
-  ('Physical', 'Farm Rustig', 'Paarl', 'Boland', '7646', 'South Africa', 'Western Cape', 1, -33.73, 18.96, -1, 1, 3);
+  ('Physical', 'Farm Rustig', 'Paarl', 'Boland', '7646', 'South Africa', 'Western Cape', 1, -33.73, 18.96, -1, 1, 3),
+  ('Physical', '12 Main Road', 'Bronkhorstspruit', 'Gauteng', '1020', 'South Africa', 'Gauteng', 1, -25.81, 28.74, 1, 274, 4);
 
 INSERT INTO Contacts (ContactID, Description, FirstName, Surname, Title, Role, IsActive, LegacyID, Rank, UserID, Company_CompanyID, Client_ClientID, Affiliate_AffiliateID)
 VALUES
@@ -48,8 +57,9 @@ VALUES
   (0, 'anna@bolandstud.example', 1, 1, 3),
   (0, 'lab@brimemex.example', 1, 1, 4);
 
+-- The maker's developer account (its address opens System Settings' JSON and Company tabs).
 INSERT INTO Users (UserID, UserName, FirstName, LastName, DisplayName, Email, MobileNumber, CompanyCode, IsPublic, IsEnterprise, IsDesktopUser, AssignedRoles, VisibleGroups, IsActive, IsAuthenticated, IsBillableItemsVisible, DNNUserID, CreatedAt, CreatedBy, Company_CompanyID)
-VALUES (1, 'admin', 'Demo', 'Administrator', 'Demo Administrator', 'admin@brimemex.example', '+27000000000', 1, 0, 1, 1, 'Administrators,Desktop Users,System Administrators', '', 1, 1, 1, 1, '2024-01-01 08:00:00', 'seed', 1);
+VALUES (1, 'admin', 'Demo', 'Administrator', 'Demo Administrator', 'devadmin@devteam.example', '+27000000000', 1, 0, 1, 1, 'Administrators,Desktop Users,System Administrators', '', 1, 1, 1, 1, '2024-01-01 08:00:00', 'seed', 1);
 
 -- Password "brimemex".
 INSERT INTO ApiPasswords (UserName, PasswordHash) VALUES ('admin', '$2a$10$LrWBfzGAjP6OEUcIu8EF6utjE7fgkyJ7tMQgos47g3KMhpk/RDyO6');
@@ -103,6 +113,17 @@ VALUES
   (2, '2024-02-05 00:00:00', 'INV24-00001', '2024-02-05 08:00:00', 'VAT', 1, 15, 'admin', '2024-02-05 08:00:00',
    'Semen evaluation', '', 0, 1, -1, -1, -1, 1, 1, 3, 1, 7);
 UPDATE Invoices SET Subtotal = 850, Tax = 127.5, Total = 977.5 WHERE InvoiceID = 2;
+-- The branch's documents: two laboratory reports (LAB) and an invoice.
+INSERT INTO Invoices (InvoiceID, TransactionDate, InvoiceNumber, InvoiceCreatedAt, TaxDescription, IsTaxApplicable, TaxRate, CreatedBy, CreatedAt,
+  Description, ReportName, IsTemplate, IsVisible, LegacyTransactionID, LegacyID, LegacyAgeAnalysisID, InvoiceNumberNumeric,
+  Affiliate_AffiliateID, Client_ClientID, Company_CompanyID, TransactionType_TransactionTypeID)
+VALUES
+  (3, '2024-03-01 00:00:00', 'LAB24-00001', '2024-03-01 08:00:00', 'VAT', 1, 15, 'admin', '2024-03-01 08:00:00',
+   'Borehole water', 'Water Analysis', 0, 1, -1, -1, -1, 1, 511, 4, 274, 15),
+  (4, '2024-03-08 00:00:00', 'LAB24-00002', '2024-03-08 08:00:00', 'VAT', 1, 15, 'admin', '2024-03-08 08:00:00',
+   'Dam water', 'Water Analysis', 0, 1, -1, -1, -1, 2, 511, 4, 274, 15),
+  (5, '2024-03-31 00:00:00', 'INV24-00001', '2024-03-31 08:00:00', 'VAT', 1, 15, 'admin', '2024-03-31 08:00:00',
+   'Water analyses, March', '', 0, 1, -1, -1, -1, 1, 511, 4, 274, 7);
 
 INSERT INTO Transactions (Quantity, Description, BillableItemCode, TaxDescription, IsTaxApplicable, UnitPrice, Total, TotalIncTax, Value, UnitOfMeasure,
   [Group], Department, InputType, ShowOnReport, IsManualEntryAllowed, DisplayOrder, LowerLimitReference, UpperLimitReference, CreatedAt, CreatedBy, LegacyTransactionID,
@@ -111,7 +132,10 @@ VALUES
   (1, 'pH', 'PH', 'VAT', 1, 120, 120, 138, '', 'pH units', 'Chemistry', 'Water', 'Numeric', 1, 1, 1, 6.5, 8.5, '2024-02-01 08:00:00', 'admin', -1, 1, 1, 2, 1, 1, 15),
   (1, 'Electrical conductivity', 'EC', 'VAT', 1, 120, 120, 138, '', 'mS/m', 'Chemistry', 'Water', 'Numeric', 1, 1, 2, 0, 170, '2024-02-01 08:00:00', 'admin', -1, 1, 2, 2, 1, 1, 15),
   (1, 'E. coli', 'ECOLI', 'VAT', 1, 250, 250, 287.5, 'Not detected', 'count/100 mL', 'Microbiology', 'Water', 'Text', 1, 1, 3, 0, 0, '2024-02-01 08:00:00', 'admin', -1, 1, 3, 2, 1, 1, 15),
-  (1, 'Semen evaluation', 'SEMEN', 'VAT', 1, 850, 850, 977.5, '', '', 'Andrology', 'Andrology', 'Text', 1, 1, 1, 0, 0, '2024-02-05 08:00:00', 'admin', -1, 1, 4, 3, 1, 2, 7);
+  (1, 'Semen evaluation', 'SEMEN', 'VAT', 1, 850, 850, 977.5, '', '', 'Andrology', 'Andrology', 'Text', 1, 1, 1, 0, 0, '2024-02-05 08:00:00', 'admin', -1, 1, 4, 3, 1, 2, 7),
+  (1, 'pH', 'PH', 'VAT', 1, 120, 120, 138, '7.2', 'pH units', 'Chemistry', 'Water', 'Numeric', 1, 1, 1, 6.5, 8.5, '2024-03-01 08:00:00', 'admin', -1, 511, NULL, 4, 274, 3, 15),
+  (1, 'pH', 'PH', 'VAT', 1, 120, 120, 138, '6.9', 'pH units', 'Chemistry', 'Water', 'Numeric', 1, 1, 1, 6.5, 8.5, '2024-03-08 08:00:00', 'admin', -1, 511, NULL, 4, 274, 4, 15),
+  (2, 'pH', 'PH', 'VAT', 1, 120, 240, 276, '', 'pH units', 'Chemistry', 'Water', 'Numeric', 1, 1, 1, 0, 0, '2024-03-31 08:00:00', 'admin', -1, 511, NULL, 4, 274, 5, 7);
 -- The template's instrument tests: the code a machine result carries for each (Interface Results matches templates by it).
 UPDATE Transactions SET InterfaceCode = 'pH' WHERE Invoice_InvoiceID = 1 AND BillableItemCode = 'PH';
 UPDATE Transactions SET InterfaceCode = 'EC' WHERE Invoice_InvoiceID = 1 AND BillableItemCode = 'EC';
@@ -156,7 +180,7 @@ INSERT INTO Species (SpecieID, Description, Code, Company_CompanyID) VALUES (1, 
 INSERT INTO Breeds (BreedID, Description, Code, StorageCost, LegacyID, Company_CompanyID, Specie_SpecieID) VALUES (1, 'Bonsmara', 'BON', 1.50, -1, 1, 1), (2, 'Nguni', 'NGU', 1.50, -1, 1, 1);
 INSERT INTO Genders (GenderID, Description, Code, Company_CompanyID) VALUES (1, 'Bull', 'M', 1), (2, 'Cow', 'F', 1);
 INSERT INTO Groups (GroupID, Description, CreatedAt, CreatedBy, IsVisible, IsActive, Company_CompanyID) VALUES (1, 'Stud bulls', '2024-01-06 08:00:00', 'seed', 1, 1, 1);
-INSERT INTO StorageCodes (Code, Description, Company_CompanyID) VALUES ('B', 'Billable', 1), ('T', 'Temporary', 1), ('C', 'Client', 1);
+INSERT INTO StorageCodes (Code, Description, Company_CompanyID) VALUES ('B', 'Billable', 1), ('T', 'Temporary', 1), ('K', 'Client', 1);
 
 INSERT INTO Subjects (SubjectID, Name, IDNumber, Age, DOB, CreatedAt, CreatedBy, LegacyID, IsVisible, IsActive, Breed_BreedID, Client_ClientID, Company_CompanyID, Gender_GenderID, Group_GroupID, Specie_SpecieID)
 VALUES
@@ -168,8 +192,11 @@ INSERT INTO Straws (Type, Number, Colour, CapColour, Total, InStorage, StorageLo
   Affiliate_AffiliateID, Client_ClientID, Company_CompanyID, Subject_SubjectID)
 VALUES
   ('0.25 ml', 'KAI-2024-01', 'Red', 'White', 200, 180, 'Tank 1', 'Canister 3', 'Goblet A', 'B', -1, '2024-01-10 08:00:00', 'seed', 1, 3, 1, 1),
-  ('0.25 ml', 'DUK-2024-01', 'Blue', 'White', 150, 150, 'Tank 1', 'Canister 4', 'Goblet B', 'C', -1, '2024-01-12 08:00:00', 'seed', 1, 3, 1, 2),
+  ('0.25 ml', 'DUK-2024-01', 'Blue', 'White', 150, 150, 'Tank 1', 'Canister 4', 'Goblet B', 'K', -1, '2024-01-12 08:00:00', 'seed', 1, 3, 1, 2),
   ('0.5 ml', 'NDL-2024-01', 'Green', 'Black', 100, 95, 'Tank 2', 'Canister 1', 'Goblet A', 'T', -1, '2024-01-15 08:00:00', 'seed', 1, 3, 1, 3);
+-- Five of Ndlovu's straws went to the farm (the Straws screen's Movement tab).
+INSERT INTO StrawMovements (TotalUnitsMoved, TotalUnitsLeft, StrawNumber, Notes, CreatedAt, CreatedBy, RequestedBy, Client_ClientID, Company_CompanyID, Straw_StrawID)
+VALUES (5, 95, 'NDL-2024-01', 'Collected for the farm', '2024-02-01 10:00:00', 'admin', 'Anna de Villiers', 3, 1, 3);
 
 INSERT INTO DocumentIndexes (DocumentIndexID, ParagraphNumber, Paragraph, Comments, Recurrence, RecurEvery, StartDate, EndDate, IsIncludedInSchedule, CreatedAt, CreatedBy, IsActive, Affiliate_AffiliateID, Company_CompanyID)
 VALUES (1, '4.2', 'Calibration of the flame photometer', '', 'Monthly', 1, '2024-01-01 00:00:00', '2024-12-31 00:00:00', 1, '2024-01-01 08:00:00', 'seed', 1, 1, 1);

@@ -343,8 +343,27 @@ namespace Brimemex.Andrology.Controls
             await Search(tbSearch.Text.Trim());
         }
 
-        private void btnExport_Click(object sender, EventArgs e)
+        /// <summary>
+        /// On the Withdrawal List tab: the listed straws in Core's withdrawal list workbook. Elsewhere:
+        /// the straw grid as CSV.
+        /// </summary>
+        private async void btnExport_Click(object sender, EventArgs e)
         {
+            if (tcMain.SelectedTab == tpList)
+            {
+                if (!(dgvStrawWithdrawal.DataSource is DataTable list) || list.Rows.Count == 0)
+                {
+                    MessageBox.Show("The withdrawal list is empty.");
+                    return;
+                }
+                DatabaseContext db = new DatabaseContext();
+                var straws = new List<Straw>();
+                foreach (DataRow row in list.Rows)
+                    straws.Add(await db.Straws.FindAsync(Convert.ToInt64(row["StrawID"])));
+                string file = await ExcelInterop.CreateOOXMLDocumentStrawWithdrawalList(straws, true);
+                lblLoading.Text = file.StartsWith("Error") ? file : $"Exported {straws.Count} bundle(s) to {file}";
+                return;
+            }
             if (!(dgvStraws.DataSource is DataTable table))
                 return;
             SaveFileDialog saveFileDialog = new SaveFileDialog() { Filter = "CSV files (*.csv)|*.csv", FileName = "Straws.csv" };
@@ -552,7 +571,7 @@ namespace Brimemex.Andrology.Controls
             if (Session.Client != null)
             {
                 DatabaseContext db = new DatabaseContext();
-                var q = db.StrawMovements.Where(s => s.Company.CompanyID == Session.Company.CompanyID && s.Client.ClientID == Session.Client.ClientID && (s.StrawNumber.Contains(searchTerm) || s.Notes.Contains(searchTerm))).OrderBy(s => s.CreatedAt);
+                var q = db.StrawMovements.Where(s => s.Company.CompanyID == Session.Company.CompanyID && s.Client.ClientID == Session.Client.ClientID && (searchTerm == "" || s.StrawNumber.Contains(searchTerm) || s.Notes.Contains(searchTerm))).OrderBy(s => s.CreatedAt);
                 strawMovementBindingSource.DataSource = await q.ToListAsync();
                 dgvStrawMovement.DataSource = strawMovementBindingSource;
                 dgvStrawMovement.ClearSelection();
