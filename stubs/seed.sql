@@ -54,6 +54,7 @@ VALUES (1, 'admin', 'Demo', 'Administrator', 'Demo Administrator', 'admin@brimem
 -- Password "brimemex".
 INSERT INTO ApiPasswords (UserName, PasswordHash) VALUES ('admin', '$2a$10$LrWBfzGAjP6OEUcIu8EF6utjE7fgkyJ7tMQgos47g3KMhpk/RDyO6');
 
+-- Developer settings (JSON): PopulateLabResultFactList makes a lab report's Resync also fill rpt.LabResultFact.
 INSERT INTO Settings (SettingID, MapCenterLatitude, MapCenterLongitude, MapZoom, LandingPage, DateFormat, DecimalPrecision, HighlightColour, TransactionColumns,
   InvoiceNumber, InvoiceNumberPattern, InvoiceNumberPadding, LabNumber, LabNumberPattern, LabNumberPadding, ClientNumber, ClientNumberPattern,
   InvoiceTemplate, LabTemplate, DefaultTemplate, TaxDescription, TaxRate, StatementThreshold, FinancialYearEnd, FromEmailAddress, EmailSubject,
@@ -64,7 +65,7 @@ VALUES (1, -25.7461, 28.1881, 8, '', 'yyyy/MM/dd', 2, '0,136,204',
   1, '''INV''yy-SEQ', 5, 1, '''LAB''yy-SEQ', 5, 3, '''C''SEQ',
   'Invoice', 'Laboratory Report', 'Invoice', 'VAT', 15, 0, 2, 'lab@brimemex.example', 'Your documents from Brimemex Demo Laboratory',
   1, 1, 1, 1, 1, 1, 1,
-  'RANDOM', 3, 50, 40, '{"DefaultClientID":2,"DefaultAffiliateID":1}', 1, 1);
+  'RANDOM', 3, 50, 40, '{"DefaultClientID":2,"DefaultAffiliateID":1,"PopulateLabResultFactList":true}', 1, 1);
 
 -- Transaction types are shared by all companies; the code looks them up by Code, and by ID 7 (INV), 4-7 (statement
 -- types) and 15 (LAB).
@@ -89,10 +90,27 @@ VALUES
   (4, 'SEMEN', 'Semen evaluation', 1, 850.00, 'ANDRO', 0, 'Text', '', '', 'Andrology', 'Andrology', 'VAT', 1, 1, 1, 1, 0, 0, '', 1),
   (5, 'STORAGE', 'Straw storage per month', 1, 1.50, 'ANDRO', 0, 'Numeric', 'straw', '', 'Andrology', 'Andrology', 'VAT', 1, 1, 1, 1, 0, 0, '', 1);
 
+-- Sperm morphology: the Morphology tally counts the Morfologie lines of a document, one key (InterfaceCode D1-D5) per
+-- line; the MORF profile adds all five.
+INSERT INTO BillableItems (BillableItemID, Code, Description, Language, Amount, GroupCode, IsLab, IsProfile, InputType, UnitOfMeasure, DefaultValue, [Group], Department,
+  TaxDescription, IsTaxApplicable, IsBillable, IsManualEntryAllowed, ShowOnReport, LowerLimitReference, UpperLimitReference, TestMethod, InterfaceCode, Company_CompanyID)
+VALUES
+  (21, 'MORF', 'Sperm morphology', 1, 0, 'ANDRO', 0, 1, 'Text', '', '', 'Andrology', 'Andrology', 'VAT', 1, 1, 1, 0, 0, 0, '', '', 1),
+  (22, 'MORF-N', 'Normal sperm', 1, 0, 'ANDRO', 0, 0, 'Numeric', 'count', '0', 'Morfologie', 'Andrology', 'VAT', 1, 1, 1, 1, 0, 0, '', 'D1', 1),
+  (23, 'MORF-H', 'Head defects', 1, 0, 'ANDRO', 0, 0, 'Numeric', 'count', '0', 'Morfologie', 'Andrology', 'VAT', 1, 1, 1, 1, 0, 0, '', 'D2', 1),
+  (24, 'MORF-M', 'Midpiece defects', 1, 0, 'ANDRO', 0, 0, 'Numeric', 'count', '0', 'Morfologie', 'Andrology', 'VAT', 1, 1, 1, 1, 0, 0, '', 'D3', 1),
+  (25, 'MORF-T', 'Tail defects', 1, 0, 'ANDRO', 0, 0, 'Numeric', 'count', '0', 'Morfologie', 'Andrology', 'VAT', 1, 1, 1, 1, 0, 0, '', 'D4', 1),
+  (26, 'MORF-D', 'Cytoplasmic droplets', 1, 0, 'ANDRO', 0, 0, 'Numeric', 'count', '0', 'Morfologie', 'Andrology', 'VAT', 1, 1, 1, 1, 0, 0, '', 'D5', 1);
+INSERT INTO ProfileItems (ChildItemReferenceID, DisplayOrder, Quantity, Description, CreatedBy, BillableItem_BillableItemID)
+VALUES (22, 1, 1, 'Normal sperm', 'seed', 21), (23, 2, 1, 'Head defects', 'seed', 21), (24, 3, 1, 'Midpiece defects', 'seed', 21),
+  (25, 4, 1, 'Tail defects', 'seed', 21), (26, 5, 1, 'Cytoplasmic droplets', 'seed', 21);
+
 INSERT INTO ReportTemplates (ReportTemplateID, Description, Extension, Language, GUID, Path, FormName, TokenRow, DataRow, IsActive, Version, CreatedAt, CreatedBy, UpdatedAt, UpdatedBy, Company_CompanyID)
 VALUES (1, 'Laboratory Report', 0, 1, 'c0a80101-0000-4000-8000-0000000000a1', 'templates/laboratory-report.xlsx', 'Water Analysis', 1, 2, 1, 1, '2024-01-01 08:00:00', 'seed', '2024-01-01 08:00:00', 'seed', 1);
 
--- The laboratory template: a LAB (type 15) invoice marked IsTemplate with one line per test.
+-- The laboratory template: a LAB (type 15) invoice marked IsTemplate with one line per test; an invoice; two lab
+-- reports with results (the explorer's LAB list), an estimate (EST, pro forma), a hidden invoice (HID) and an invoice
+-- template (TEM).
 INSERT INTO Invoices (InvoiceID, TransactionDate, InvoiceNumber, InvoiceCreatedAt, TaxDescription, IsTaxApplicable, TaxRate, CreatedBy, CreatedAt,
   Description, ReportName, IsTemplate, IsVisible, LegacyTransactionID, LegacyID, LegacyAgeAnalysisID, InvoiceNumberNumeric,
   Affiliate_AffiliateID, Client_ClientID, Company_CompanyID, TransactionType_TransactionTypeID)
@@ -100,8 +118,22 @@ VALUES
   (1, '2024-02-01 00:00:00', 'LAB-TEMPLATE', '2024-02-01 08:00:00', 'VAT', 1, 15, 'admin', '2024-02-01 08:00:00',
    'Water analysis template', 'Water Analysis', 1, 1, -1, -1, -1, 0, 1, 2, 1, 15),
   (2, '2024-02-05 00:00:00', 'INV24-00001', '2024-02-05 08:00:00', 'VAT', 1, 15, 'admin', '2024-02-05 08:00:00',
-   'Semen evaluation', '', 0, 1, -1, -1, -1, 1, 1, 3, 1, 7);
+   'Semen evaluation', '', 0, 1, -1, -1, -1, 1, 1, 3, 1, 7),
+  (3, '2024-03-04 00:00:00', 'LAB24-00001', '2024-03-04 08:00:00', 'VAT', 1, 15, 'admin', '2024-03-04 08:00:00',
+   'Dam inlet water sample', 'Water Analysis', 0, 1, -1, -1, -1, 1, 1, 2, 1, 15),
+  (4, '2024-03-11 00:00:00', 'LAB24-00002', '2024-03-11 08:00:00', 'VAT', 1, 15, 'admin', '2024-03-11 08:00:00',
+   'Reservoir water sample', 'Water Analysis', 0, 1, -1, -1, -1, 2, 1, 2, 1, 15),
+  (5, '2024-02-20 00:00:00', 'EST24-00001', '2024-02-20 08:00:00', 'VAT', 1, 15, 'admin', '2024-02-20 08:00:00',
+   'Straw storage estimate', '', 0, 1, -1, -1, -1, 1, 1, 1, 1, 1),
+  (6, '2024-01-15 00:00:00', 'INV24-00000', '2024-01-15 08:00:00', 'VAT', 1, 15, 'admin', '2024-01-15 08:00:00',
+   'Straw storage, cancelled', '', 0, 0, -1, -1, -1, 0, 1, 3, 1, 7),
+  (7, '2024-01-10 00:00:00', 'INV-TEMPLATE', '2024-01-10 08:00:00', 'VAT', 1, 15, 'admin', '2024-01-10 08:00:00',
+   'Straw storage template', '', 1, 1, -1, -1, -1, 0, 1, 3, 1, 7);
 UPDATE Invoices SET Subtotal = 850, Tax = 127.5, Total = 977.5 WHERE InvoiceID = 2;
+UPDATE Invoices SET Subtotal = 490, Tax = 73.5, Total = 563.5 WHERE InvoiceID IN (3, 4);
+UPDATE Invoices SET Subtotal = 150, Tax = 22.5, Total = 172.5, IsProforma = 1 WHERE InvoiceID = 5;
+UPDATE Invoices SET Subtotal = 300, Tax = 45, Total = 345 WHERE InvoiceID = 6;
+UPDATE Invoices SET Subtotal = 1.5, Tax = 0.23, Total = 1.73 WHERE InvoiceID = 7;
 
 INSERT INTO Transactions (Quantity, Description, BillableItemCode, TaxDescription, IsTaxApplicable, UnitPrice, Total, TotalIncTax, Value, UnitOfMeasure,
   [Group], Department, InputType, ShowOnReport, IsManualEntryAllowed, DisplayOrder, LowerLimitReference, UpperLimitReference, CreatedAt, CreatedBy, LegacyTransactionID,
@@ -110,7 +142,16 @@ VALUES
   (1, 'pH', 'PH', 'VAT', 1, 120, 120, 138, '', 'pH units', 'Chemistry', 'Water', 'Numeric', 1, 1, 1, 6.5, 8.5, '2024-02-01 08:00:00', 'admin', -1, 1, 1, 2, 1, 1, 15),
   (1, 'Electrical conductivity', 'EC', 'VAT', 1, 120, 120, 138, '', 'mS/m', 'Chemistry', 'Water', 'Numeric', 1, 1, 2, 0, 170, '2024-02-01 08:00:00', 'admin', -1, 1, 2, 2, 1, 1, 15),
   (1, 'E. coli', 'ECOLI', 'VAT', 1, 250, 250, 287.5, 'Not detected', 'count/100 mL', 'Microbiology', 'Water', 'Text', 1, 1, 3, 0, 0, '2024-02-01 08:00:00', 'admin', -1, 1, 3, 2, 1, 1, 15),
-  (1, 'Semen evaluation', 'SEMEN', 'VAT', 1, 850, 850, 977.5, '', '', 'Andrology', 'Andrology', 'Text', 1, 1, 1, 0, 0, '2024-02-05 08:00:00', 'admin', -1, 1, 4, 3, 1, 2, 7);
+  (1, 'Semen evaluation', 'SEMEN', 'VAT', 1, 850, 850, 977.5, '', '', 'Andrology', 'Andrology', 'Text', 1, 1, 1, 0, 0, '2024-02-05 08:00:00', 'admin', -1, 1, 4, 3, 1, 2, 7),
+  (1, 'pH', 'PH', 'VAT', 1, 120, 120, 138, '7.2', 'pH units', 'Chemistry', 'Water', 'Numeric', 1, 1, 1, 6.5, 8.5, '2024-03-04 08:00:00', 'admin', -1, 1, 1, 2, 1, 3, 15),
+  (1, 'Electrical conductivity', 'EC', 'VAT', 1, 120, 120, 138, '45', 'mS/m', 'Chemistry', 'Water', 'Numeric', 1, 1, 2, 0, 170, '2024-03-04 08:00:00', 'admin', -1, 1, 2, 2, 1, 3, 15),
+  (1, 'E. coli', 'ECOLI', 'VAT', 1, 250, 250, 287.5, '0', 'count/100 mL', 'Microbiology', 'Water', 'Text', 1, 1, 3, 0, 0, '2024-03-04 08:00:00', 'admin', -1, 1, 3, 2, 1, 3, 15),
+  (1, 'pH', 'PH', 'VAT', 1, 120, 120, 138, '6.9', 'pH units', 'Chemistry', 'Water', 'Numeric', 1, 1, 1, 6.5, 8.5, '2024-03-11 08:00:00', 'admin', -1, 1, 1, 2, 1, 4, 15),
+  (1, 'Electrical conductivity', 'EC', 'VAT', 1, 120, 120, 138, '<0.5', 'mS/m', 'Chemistry', 'Water', 'Numeric', 1, 1, 2, 0, 170, '2024-03-11 08:00:00', 'admin', -1, 1, 2, 2, 1, 4, 15),
+  (1, 'E. coli', 'ECOLI', 'VAT', 1, 250, 250, 287.5, '12', 'count/100 mL', 'Microbiology', 'Water', 'Text', 1, 1, 3, 0, 0, '2024-03-11 08:00:00', 'admin', -1, 1, 3, 2, 1, 4, 15),
+  (100, 'Straw storage per month', 'STORAGE', 'VAT', 1, 1.5, 150, 172.5, '', 'straw', 'Andrology', 'Andrology', 'Numeric', 1, 1, 1, 0, 0, '2024-02-20 08:00:00', 'admin', -1, 1, 5, 1, 1, 5, 1),
+  (200, 'Straw storage per month', 'STORAGE', 'VAT', 1, 1.5, 300, 345, '', 'straw', 'Andrology', 'Andrology', 'Numeric', 1, 1, 1, 0, 0, '2024-01-15 08:00:00', 'admin', -1, 1, 5, 3, 1, 6, 7),
+  (1, 'Straw storage per month', 'STORAGE', 'VAT', 1, 1.5, 1.5, 1.73, '', 'straw', 'Andrology', 'Andrology', 'Numeric', 1, 1, 1, 0, 0, '2024-01-10 08:00:00', 'admin', -1, 1, 5, 3, 1, 7, 7);
 
 -- GUI phrases (IsGUIEnabled) and the report dictionary (IsReportEnabled) in English (Language 1).
 INSERT INTO Localizations (Language, Token, Phrase, IsGUIEnabled, IsReportEnabled, IsAppEnabled, Position, Company_CompanyID)

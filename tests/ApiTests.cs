@@ -168,7 +168,7 @@ namespace Brimemex.Tests
         [Fact]
         public void Billable_items_are_looked_up_for_the_own_company_only() => Run(async () =>
         {
-            Assert.Equal(5, (await TransactionCapture.SearchBillableItems(1, " ")).Count);
+            Assert.Equal(11, (await TransactionCapture.SearchBillableItems(1, " ")).Count);
             var found = await TransactionCapture.SearchBillableItems(1, "coli");
             Assert.Equal("ECOLI", found.Single().Code);
             Assert.Equal(250m, found.Single().Amount);

@@ -254,7 +254,7 @@ namespace Brimemex.Tests
                 var grid = list.Controls.OfType<DataGridView>().Single();
                 DateTime until = DateTime.Now.AddSeconds(20);
                 while (grid.Rows.Count == 0 && DateTime.Now < until) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
-                Assert.Equal(5, grid.Rows.Count);
+                Assert.Equal(11, grid.Rows.Count);
             }
         }
 
