@@ -2148,7 +2148,12 @@ SELECT i.InvoiceID, i.Company_CompanyID, i.TransactionType_TransactionTypeID, t.
        i.Custom1, i.Custom2, i.Custom3, i.Custom4, i.Custom5,
        i.IsLocked, i.IsTemplate, i.IsVisible, i.IsProforma, i.IsImported, i.IsAutoCreated, i.IsExternallyCreated,
        i.InvoiceCreatedAt, i.CreatedAt, i.CreatedBy, i.UpdatedAt, i.ApprovedAt, i.ApprovedBy, i.CompletedAt,
-       p.LocationMarker, p.Description AS PhotoDescription
+       p.LocationMarker, p.Description AS PhotoDescription,
+       -- The explorer's search menu terms Year, Month, Week and YearMonth ("year:2017,month:05"): the document
+       -- date's year, two-digit month, week of the year as SQL Server's DATEPART(week) counts it, and yyyyMM.
+       strftime('%Y', i.TransactionDate) AS [Year], strftime('%m', i.TransactionDate) AS [Month],
+       CAST((CAST(strftime('%j', i.TransactionDate) AS INTEGER) + CAST(strftime('%w', date(i.TransactionDate, 'start of year')) AS INTEGER) - 1) / 7 + 1 AS TEXT) AS [Week],
+       strftime('%Y%m', i.TransactionDate) AS [YearMonth]
 FROM Invoices i
 LEFT JOIN TransactionTypes t ON t.TransactionTypeID = i.TransactionType_TransactionTypeID
 LEFT JOIN Clients c ON c.ClientID = i.Client_ClientID
