@@ -310,7 +310,7 @@ namespace Brimemex.Tests
             using (var db = new DatabaseContext())
             {
                 string lab = prefix + "-S2001";
-                Invoice report = db.Invoices.Single(i => !i.IsTemplate && i.TransactionType.TransactionTypeID == 15 && i.Company.CompanyID == 1);
+                Invoice report = db.Invoices.Single(i => i.InvoiceNumber == lab);
                 Assert.Equal((lab, 2L, 1L, "Water analysis template"), (report.InvoiceNumber, report.Client.ClientID, report.Affiliate.AffiliateID, report.Description));
                 Assert.Equal(new[] { "PH|6.50000", "EC|", "ECOLI|Not detected" }, db.Transactions.Where(t => t.Invoice.InvoiceID == report.InvoiceID)
                     .OrderBy(t => t.DisplayOrder).ToList().Select(t => t.BillableItemCode + "|" + t.Value));

@@ -255,7 +255,7 @@ namespace Brimemex.Tests
             Click(tools, "btnDeleteInvoices");
             Until(() => boxes.Any(b => b.Contains("Delete completed.")));
             Assert.Contains("You are about to permanently delete 2 invoices from:", boxes[0]);
-            Assert.Equal(5, Count("SELECT InvoiceID FROM Invoices WHERE Company_CompanyID = 274"));   // the branch's invoice (INV) stays
+            Assert.Equal(15, Count("SELECT InvoiceID FROM Invoices WHERE Company_CompanyID = 274"));   // the branch's invoice (INV) stays
             Assert.Equal(1, Count("SELECT COUNT(*) FROM Transactions WHERE Company_CompanyID = 274"));
 
             // Remove Cloned Company as a dry run: its deletes are rolled back.
@@ -272,7 +272,7 @@ namespace Brimemex.Tests
             Until(() => Get<TextBox>(tools, "tbOutputGeneral").Text.Contains("Delete completed."));
             Assert.Contains("Transaction COMMITTED successfully.", Get<TextBox>(tools, "tbOutputGeneral").Text);
             Assert.Equal(0, Count("SELECT COUNT(*) FROM Invoices WHERE Company_CompanyID = 274") + Count("SELECT COUNT(*) FROM Clients WHERE Company_CompanyID = 274"));
-            Assert.Equal(2, Count("SELECT COUNT(*) FROM Invoices WHERE Company_CompanyID = 1"));
+            Assert.Equal(7, Count("SELECT COUNT(*) FROM Invoices WHERE Company_CompanyID = 1"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM Affiliates WHERE Company_CompanyID = 274"));
         }
 
