@@ -177,27 +177,8 @@ namespace Brimemex.Tests
                 Tuple.Create(50, 690, "Reservoir"), Tuple.Create(200, 690, "Nitrate 4.1, Ammonia 0.5"),
                 Tuple.Create(50, 670, "Dam inlet"), Tuple.Create(200, 670, "Chloride 22"),
             };
-            string content = string.Concat(lines.Select(l => "BT /F1 10 Tf " + l.Item1 + " " + l.Item2 + " Td (" + l.Item3 + ") Tj ET\n"));
-            var objects = new[]
-            {
-                "<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
-                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R >>",
-                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>",
-                "<< /Length " + content.Length + " >>\nstream\n" + content + "endstream",
-            };
-            var pdf = new StringBuilder("%PDF-1.4\n");
-            var offsets = new List<int>();
-            for (int i = 0; i < objects.Length; i++)
-            {
-                offsets.Add(pdf.Length);
-                pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
-            }
-            int xref = pdf.Length;
-            pdf.Append("xref\n0 ").Append(objects.Length + 1).Append("\n0000000000 65535 f \n");
-            foreach (int offset in offsets) pdf.Append(offset.ToString("D10")).Append(" 00000 n \n");
-            pdf.Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllBytes(path, Encoding.ASCII.GetBytes(pdf.ToString()));
+            MachineInterfaceTests.WritePdf(path, lines);
             return path;
         }
 

@@ -108,6 +108,14 @@ namespace Brimemex.Tests
                 Tuple.Create(200, 670, "Ammonia 0.5"),
                 Tuple.Create(50, 650, "Dam inlet"), Tuple.Create(200, 650, "Chloride 22"),
             };
+            string path = Path.Combine(config.Incoming.FolderPath, "Gallery_20250301.pdf");
+            WritePdf(path, lines);
+            return path;
+        }
+
+        /// <summary>A one-page PDF in Helvetica with each text at its position (x, y, text).</summary>
+        internal static void WritePdf(string path, Tuple<int, int, string>[] lines)
+        {
             string content = string.Concat(lines.Select(l => "BT /F1 10 Tf " + l.Item1 + " " + l.Item2 + " Td (" + l.Item3 + ") Tj ET\n"));
             var objects = new[]
             {
@@ -128,9 +136,7 @@ namespace Brimemex.Tests
             pdf.Append("xref\n0 ").Append(objects.Length + 1).Append("\n0000000000 65535 f \n");
             foreach (int offset in offsets) pdf.Append(offset.ToString("D10")).Append(" 00000 n \n");
             pdf.Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
-            string path = Path.Combine(config.Incoming.FolderPath, "Gallery_20250301.pdf");
             File.WriteAllBytes(path, Encoding.ASCII.GetBytes(pdf.ToString()));
-            return path;
         }
 
         private string Workbook(string name, params Tuple<string, object[][]>[] sheets)
