@@ -88,6 +88,7 @@ namespace Brimemex.Stubs.SqlServer
                 Functions(t);
                 Casts(t);
                 NoLock(t);
+                CaseInsensitive(t);
                 Top(t);
                 OffsetFetch(t);
                 Concatenation(t, stringParameters);
@@ -293,6 +294,21 @@ namespace Brimemex.Stubs.SqlServer
         }
 
         /// <summary>WITH (NOLOCK) and other locking table hints → removed.</summary>
+        /// <summary>
+        /// SQL Server compares text without regard to case (the CI collation it reports); SQLite's = does not:
+        /// WHERE x = 'text' → WHERE x = 'text' COLLATE NOCASE (Hash Invoices matches lowercased invoice numbers).
+        /// </summary>
+        private static void CaseInsensitive(List<Token> t)
+        {
+            bool where = false;
+            for (int i = 0; i < t.Count; i++)
+            {
+                if (t[i].Is("WHERE")) where = true;
+                if (!where || t[i].Kind != Kind.String || At(t, Prev(t, i)).Text != "=" || At(t, Next(t, i)).Text == "+") continue;
+                t.Insert(i + 1, new Token(Kind.Raw, " COLLATE NOCASE"));
+            }
+        }
+
         private static void NoLock(List<Token> t)
         {
             var hints = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "NOLOCK", "READUNCOMMITTED", "ROWLOCK", "UPDLOCK", "HOLDLOCK", "READPAST", "," };
