@@ -16,8 +16,8 @@ CREATE TABLE IF NOT EXISTS [ApiPasswords] (
 INSERT INTO Companies (CompanyID, RoleGroupID, RoleID, DisplayName, RegisteredName, SubscriptionStartDate, SubscriptionEndDate, LogoPath, SplashPath, DesktopTabEntry, WebTabEntry, GUID, AppVersion)
 VALUES (1, 1, 1, 'Brimemex Demo Laboratory', 'Brimemex Demo Laboratory (Pty) Ltd', '2024-01-01 00:00:00', '2099-12-31 00:00:00', '', '', 4666, 2, 'c0a80101-0000-4000-8000-000000000001', '1.0.0');
 
-INSERT INTO Affiliates (AffiliateID, Name, CompanyName, Initials, InvoicePrefix, InvoiceNumber, InvoiceNumberPattern, InvoiceNumberPadding, LabNumberPattern, LabNumberPadding, IsInvoiceDeleteAllowed, IsInvoiceMetaChangesAllowed, IsActive, LinkedUserName, CreatedAt, CreatedBy, LegacyID, DeprecatedID, Company_CompanyID)
-VALUES (1, 'Head Office', 'Brimemex Demo Laboratory', 'HO', 'HO', 0, '''INV''yy-SEQ', 5, '''LAB''yy-SEQ', 5, 1, 1, 1, 'admin', '2024-01-01 08:00:00', 'admin', -1, -1, 1);
+INSERT INTO Affiliates (AffiliateID, Name, CompanyName, Initials, InvoicePrefix, InvoiceNumber, InvoiceNumberPattern, InvoiceNumberPadding, LabNumberPattern, LabNumberPadding, IsInvoiceDeleteAllowed, IsInvoiceMetaChangesAllowed, IsActive, LinkedUserName, CreatedAt, CreatedBy, LegacyID, LegacyName, DeprecatedID, Company_CompanyID)
+VALUES (1, 'Head Office', 'Brimemex Demo Laboratory', 'HO', 'HO', 0, '''INV''yy-SEQ', 5, '''LAB''yy-SEQ', 5, 1, 1, 1, 'admin', '2024-01-01 08:00:00', 'admin', -1, 'Hugo', -1, 1);
 
 INSERT INTO Laboratories (LaboratoryID, IsAgronomical, IsHorticultural) VALUES (1, 1, 1);
 
@@ -65,6 +65,9 @@ VALUES (1, -25.7461, 28.1881, 8, '', 'yyyy/MM/dd', 2, '0,136,204',
   'Invoice', 'Laboratory Report', 'Invoice', 'VAT', 15, 0, 2, 'lab@brimemex.example', 'Your documents from Brimemex Demo Laboratory',
   1, 1, 1, 1, 1, 1, 1,
   'RANDOM', 3, 50, 40, '{"DefaultClientID":2,"DefaultAffiliateID":1}', 1, 1);
+-- Data Import's Skuld import reads its source from the 'DataConnection' key: the older system's database on the SQL
+-- Server stand-in (stubs/legacy/skuld.sql; the port is DBEndPoint's).
+UPDATE Settings SET userKey = 'DataConnection', userVal = 'Server=127.0.0.1,14330;Database=Skuld' WHERE SettingID = 1;
 
 -- Transaction types are shared by all companies; the code looks them up by Code, and by ID 7 (INV), 4-7 (statement
 -- types) and 15 (LAB).
@@ -103,6 +106,17 @@ VALUES
    'Semen evaluation', '', 0, 1, -1, -1, -1, 1, 1, 3, 1, 7);
 UPDATE Invoices SET Subtotal = 850, Tax = 127.5, Total = 977.5 WHERE InvoiceID = 2;
 
+-- A storage run's batch (Data Import's Delete Storage Invoices removes batch 196's auto-created invoices) with its
+-- invoice; its line is with the transactions below.
+INSERT INTO Batches (BatchID, IsInvoice, Description, CreatedAt, CreatedBy, BatchReference, Affiliate_AffiliateID, Company_CompanyID)
+VALUES (196, 1, 'Automated Storage added for Head Office', '2024-03-01 08:00:00', 'admin', 'B2A4C6E8-0000-4000-8000-000000000196', 1, 1);
+INSERT INTO Invoices (InvoiceID, TransactionDate, InvoiceNumber, InvoiceCreatedAt, TaxDescription, IsTaxApplicable, TaxRate, CreatedBy, CreatedAt,
+  Description, ReportName, IsTemplate, IsVisible, IsAutoCreated, LegacyTransactionID, LegacyID, LegacyAgeAnalysisID, InvoiceNumberNumeric,
+  Affiliate_AffiliateID, Batch_BatchID, Client_ClientID, Company_CompanyID, TransactionType_TransactionTypeID)
+VALUES (3, '2024-03-01 00:00:00', 'INV24-00002', '2024-03-01 08:00:00', 'VAT', 1, 15, 'admin', '2024-03-01 08:00:00',
+  'Straw storage', '', 0, 1, 1, -1, -1, -1, 2, 1, 196, 3, 1, 7);
+UPDATE Invoices SET Subtotal = 270, Tax = 40.5, Total = 310.5 WHERE InvoiceID = 3;
+
 INSERT INTO Transactions (Quantity, Description, BillableItemCode, TaxDescription, IsTaxApplicable, UnitPrice, Total, TotalIncTax, Value, UnitOfMeasure,
   [Group], Department, InputType, ShowOnReport, IsManualEntryAllowed, DisplayOrder, LowerLimitReference, UpperLimitReference, CreatedAt, CreatedBy, LegacyTransactionID,
   Affiliate_AffiliateID, BillableItem_BillableItemID, Client_ClientID, Company_CompanyID, Invoice_InvoiceID, TransactionType_TransactionTypeID)
@@ -111,6 +125,11 @@ VALUES
   (1, 'Electrical conductivity', 'EC', 'VAT', 1, 120, 120, 138, '', 'mS/m', 'Chemistry', 'Water', 'Numeric', 1, 1, 2, 0, 170, '2024-02-01 08:00:00', 'admin', -1, 1, 2, 2, 1, 1, 15),
   (1, 'E. coli', 'ECOLI', 'VAT', 1, 250, 250, 287.5, 'Not detected', 'count/100 mL', 'Microbiology', 'Water', 'Text', 1, 1, 3, 0, 0, '2024-02-01 08:00:00', 'admin', -1, 1, 3, 2, 1, 1, 15),
   (1, 'Semen evaluation', 'SEMEN', 'VAT', 1, 850, 850, 977.5, '', '', 'Andrology', 'Andrology', 'Text', 1, 1, 1, 0, 0, '2024-02-05 08:00:00', 'admin', -1, 1, 4, 3, 1, 2, 7);
+INSERT INTO Transactions (Quantity, Description, BillableItemCode, TaxDescription, IsTaxApplicable, UnitPrice, Total, TotalIncTax, Value, UnitOfMeasure,
+  [Group], Department, InputType, ShowOnReport, IsManualEntryAllowed, DisplayOrder, LowerLimitReference, UpperLimitReference, CreatedAt, CreatedBy, LegacyTransactionID,
+  IsAutoCreated, Affiliate_AffiliateID, Batch_BatchID, BillableItem_BillableItemID, Client_ClientID, Company_CompanyID, Invoice_InvoiceID, TransactionType_TransactionTypeID)
+VALUES
+  (180, 'Straw storage per month', 'STORAGE', 'VAT', 1, 1.5, 270, 310.5, '', 'straw', 'Andrology', 'Andrology', 'Numeric', 1, 1, 1, 0, 0, '2024-03-01 08:00:00', 'admin', -1, 1, 1, 196, 5, 3, 1, 3, 7);
 
 -- GUI phrases (IsGUIEnabled) and the report dictionary (IsReportEnabled) in English (Language 1).
 INSERT INTO Localizations (Language, Token, Phrase, IsGUIEnabled, IsReportEnabled, IsAppEnabled, Position, Company_CompanyID)

@@ -2097,6 +2097,11 @@ CREATE TABLE [Versions] (
 CREATE INDEX [IX_Versions_Company_CompanyID] ON [Versions] ([Company_CompanyID]);
 CREATE INDEX [IX_Versions_Document_DocumentID] ON [Versions] ([Document_DocumentID]);
 
+-- Settings as a key/value table: Data Import's Skuld import (DataImport.3.cs) reads the legacy source's connection
+-- string from the row whose userKey is 'DataConnection'. Not mapped by the entity; EF6 leaves them alone.
+ALTER TABLE [Settings] ADD COLUMN [userKey] TEXT;
+ALTER TABLE [Settings] ADD COLUMN [userVal] TEXT;
+
 -- cfg.JsonDocuments: named JSON documents of a company (Classes/JsonDocument.cs).
 CREATE TABLE [cfg.JsonDocuments] (
   [JsonDocumentID] INTEGER PRIMARY KEY AUTOINCREMENT,

@@ -61,14 +61,18 @@ namespace Brimemex.Core.Classes
             return (GetConnectionString(DB.Brimemex) ?? "").IndexOf("Dev", StringComparison.OrdinalIgnoreCase) >= 0;
         }
 
+        // The SQL calls below continue on any thread (ConfigureAwait(false)): SqlClient completes them on the
+        // thread pool, and callers that wait on them from the UI thread (GetDataTable) must not deadlock.
         public static async Task<int> SQLQuery(string sql, DB db = DB.Brimemex)
         {
+            // An empty batch runs nothing, as on the server; SqlClient refuses to send one.
+            if (string.IsNullOrWhiteSpace(sql)) return 0;
             using (var connection = CreateConnection(db))
             using (var command = connection.CreateCommand())
             {
                 command.CommandText = sql;
-                await connection.OpenAsync();
-                return await command.ExecuteNonQueryAsync();
+                await connection.OpenAsync().ConfigureAwait(false);
+                return await command.ExecuteNonQueryAsync().ConfigureAwait(false);
             }
         }
 
@@ -81,9 +85,9 @@ namespace Brimemex.Core.Classes
             using (var command = connection.CreateCommand())
             {
                 command.CommandText = sql;
-                await connection.OpenAsync();
-                using (var reader = await command.ExecuteReaderAsync())
-                    return await reader.ReadAsync() ? FormatNull(reader[column]) : "";
+                await connection.OpenAsync().ConfigureAwait(false);
+                using (var reader = await command.ExecuteReaderAsync().ConfigureAwait(false))
+                    return await reader.ReadAsync().ConfigureAwait(false) ? FormatNull(reader[column]) : "";
             }
         }
 
@@ -98,9 +102,9 @@ namespace Brimemex.Core.Classes
             using (var command = connection.CreateCommand())
             {
                 command.CommandText = sql;
-                await connection.OpenAsync();
+                await connection.OpenAsync().ConfigureAwait(false);
                 var table = new DataTable();
-                using (var reader = await command.ExecuteReaderAsync())
+                using (var reader = await command.ExecuteReaderAsync().ConfigureAwait(false))
                     table.Load(reader);
                 return table;
             }
