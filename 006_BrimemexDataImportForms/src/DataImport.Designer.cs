@@ -14,6 +14,21 @@ namespace Brimemex.DataImport.Forms
             this.tpFenmerio = new System.Windows.Forms.TabPage();
             this.tpGeneral = new System.Windows.Forms.TabPage();
             this.tpLog = new System.Windows.Forms.TabPage();
+            this.tpDataCleaning = new System.Windows.Forms.TabPage();
+            this.btnImportSkuld = new System.Windows.Forms.Button();
+            this.btnImportBullOwners = new System.Windows.Forms.Button();
+            this.btnImportEienaar = new System.Windows.Forms.Button();
+            this.btnDeleteImportedTransactions = new System.Windows.Forms.Button();
+            this.btnDeleteImportedInvoices = new System.Windows.Forms.Button();
+            this.btnDeleteAgeAnalysis = new System.Windows.Forms.Button();
+            this.btnDeleteSubjects = new System.Windows.Forms.Button();
+            this.btnDeleteStraws = new System.Windows.Forms.Button();
+            this.btnDeleteBreeds = new System.Windows.Forms.Button();
+            this.btnDeleteStrawMovements = new System.Windows.Forms.Button();
+            this.btnDeleteNotes = new System.Windows.Forms.Button();
+            this.btnDeleteSubjectMovements = new System.Windows.Forms.Button();
+            this.btnResetBatchGUID = new System.Windows.Forms.Button();
+            this.btnIndex = new System.Windows.Forms.Button();
             this.btnFenmerioCycle = new System.Windows.Forms.Button();
             this.btnImportStrawsBulls = new System.Windows.Forms.Button();
             this.button2 = new System.Windows.Forms.Button();
@@ -41,6 +56,7 @@ namespace Brimemex.DataImport.Forms
             this.tabControl1.SuspendLayout();
             this.tpFenmerio.SuspendLayout();
             this.tpGeneral.SuspendLayout();
+            this.tpDataCleaning.SuspendLayout();
             this.tpLog.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -55,6 +71,7 @@ namespace Brimemex.DataImport.Forms
             // 
             this.tabControl1.Controls.Add(this.tpFenmerio);
             this.tabControl1.Controls.Add(this.tpGeneral);
+            this.tabControl1.Controls.Add(this.tpDataCleaning);
             this.tabControl1.Controls.Add(this.tpLog);
             this.tabControl1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabControl1.Name = "tabControl1";
@@ -71,6 +88,9 @@ namespace Brimemex.DataImport.Forms
             this.tpFenmerio.Controls.Add(this.btnCreateTransactionGroups);
             this.tpFenmerio.Controls.Add(this.btnCreateTransactionGroupsArchive);
             this.tpFenmerio.Controls.Add(this.button5);
+            this.tpFenmerio.Controls.Add(this.btnImportSkuld);
+            this.tpFenmerio.Controls.Add(this.btnImportBullOwners);
+            this.tpFenmerio.Controls.Add(this.btnImportEienaar);
             this.tpFenmerio.Controls.Add(this.lblFenmerioFeedback);
             this.tpFenmerio.Controls.Add(this.label1);
             this.tpFenmerio.Controls.Add(this.tbTriggerCode);
@@ -91,6 +111,23 @@ namespace Brimemex.DataImport.Forms
             this.tpGeneral.Name = "tpGeneral";
             this.tpGeneral.Padding = new System.Windows.Forms.Padding(3);
             this.tpGeneral.Text = "General";
+            // 
+            // tpDataCleaning
+            // 
+            this.tpDataCleaning.Controls.Add(this.btnDeleteImportedTransactions);
+            this.tpDataCleaning.Controls.Add(this.btnDeleteImportedInvoices);
+            this.tpDataCleaning.Controls.Add(this.btnDeleteAgeAnalysis);
+            this.tpDataCleaning.Controls.Add(this.btnDeleteSubjects);
+            this.tpDataCleaning.Controls.Add(this.btnDeleteStraws);
+            this.tpDataCleaning.Controls.Add(this.btnDeleteBreeds);
+            this.tpDataCleaning.Controls.Add(this.btnDeleteStrawMovements);
+            this.tpDataCleaning.Controls.Add(this.btnDeleteNotes);
+            this.tpDataCleaning.Controls.Add(this.btnDeleteSubjectMovements);
+            this.tpDataCleaning.Controls.Add(this.btnResetBatchGUID);
+            this.tpDataCleaning.Controls.Add(this.btnIndex);
+            this.tpDataCleaning.Name = "tpDataCleaning";
+            this.tpDataCleaning.Padding = new System.Windows.Forms.Padding(3);
+            this.tpDataCleaning.Text = "Data Cleaning";
             // 
             // tpLog
             // 
@@ -178,6 +215,118 @@ namespace Brimemex.DataImport.Forms
             this.button5.Size = new System.Drawing.Size(210, 30);
             this.button5.Text = "Import Travel Fees";
             this.button5.Click += new System.EventHandler(this.button5_Click_1);
+            // 
+            // btnImportSkuld
+            // 
+            this.btnImportSkuld.Location = new System.Drawing.Point(240, 192);
+            this.btnImportSkuld.Name = "btnImportSkuld";
+            this.btnImportSkuld.Size = new System.Drawing.Size(210, 30);
+            this.btnImportSkuld.Text = "Import Skuld Invoices";
+            this.btnImportSkuld.Click += new System.EventHandler(this.Button4_Click);
+            // 
+            // btnImportBullOwners
+            // 
+            this.btnImportBullOwners.Location = new System.Drawing.Point(240, 228);
+            this.btnImportBullOwners.Name = "btnImportBullOwners";
+            this.btnImportBullOwners.Size = new System.Drawing.Size(210, 30);
+            this.btnImportBullOwners.Text = "Import Bulls from Owners";
+            this.btnImportBullOwners.Click += new System.EventHandler(this.Button5_Click);
+            // 
+            // btnImportEienaar
+            // 
+            this.btnImportEienaar.Location = new System.Drawing.Point(240, 264);
+            this.btnImportEienaar.Name = "btnImportEienaar";
+            this.btnImportEienaar.Size = new System.Drawing.Size(210, 30);
+            this.btnImportEienaar.Text = "Import Owners as Movements";
+            this.btnImportEienaar.Click += new System.EventHandler(this.btnImportEienaar_Click);
+            // 
+            // btnDeleteImportedTransactions
+            // 
+            this.btnDeleteImportedTransactions.Location = new System.Drawing.Point(12, 12);
+            this.btnDeleteImportedTransactions.Name = "btnDeleteImportedTransactions";
+            this.btnDeleteImportedTransactions.Size = new System.Drawing.Size(210, 30);
+            this.btnDeleteImportedTransactions.Text = "Delete Imported Transactions";
+            this.btnDeleteImportedTransactions.Click += new System.EventHandler(this.btnDeleteImportedTransactions_Click);
+            // 
+            // btnDeleteImportedInvoices
+            // 
+            this.btnDeleteImportedInvoices.Location = new System.Drawing.Point(12, 48);
+            this.btnDeleteImportedInvoices.Name = "btnDeleteImportedInvoices";
+            this.btnDeleteImportedInvoices.Size = new System.Drawing.Size(210, 30);
+            this.btnDeleteImportedInvoices.Text = "Delete Imported Invoices";
+            this.btnDeleteImportedInvoices.Click += new System.EventHandler(this.btnDeleteImportedInvoices_Click);
+            // 
+            // btnDeleteAgeAnalysis
+            // 
+            this.btnDeleteAgeAnalysis.Location = new System.Drawing.Point(12, 84);
+            this.btnDeleteAgeAnalysis.Name = "btnDeleteAgeAnalysis";
+            this.btnDeleteAgeAnalysis.Size = new System.Drawing.Size(210, 30);
+            this.btnDeleteAgeAnalysis.Text = "Delete Age Analysis";
+            this.btnDeleteAgeAnalysis.Click += new System.EventHandler(this.btnDeleteAgeAnalysis_Click);
+            // 
+            // btnDeleteSubjects
+            // 
+            this.btnDeleteSubjects.Location = new System.Drawing.Point(12, 120);
+            this.btnDeleteSubjects.Name = "btnDeleteSubjects";
+            this.btnDeleteSubjects.Size = new System.Drawing.Size(210, 30);
+            this.btnDeleteSubjects.Text = "Delete Subjects";
+            this.btnDeleteSubjects.Click += new System.EventHandler(this.btnDeleteSubjects_Click);
+            // 
+            // btnDeleteStraws
+            // 
+            this.btnDeleteStraws.Location = new System.Drawing.Point(12, 156);
+            this.btnDeleteStraws.Name = "btnDeleteStraws";
+            this.btnDeleteStraws.Size = new System.Drawing.Size(210, 30);
+            this.btnDeleteStraws.Text = "Delete Straws";
+            this.btnDeleteStraws.Click += new System.EventHandler(this.btnDeleteStraws_Click);
+            // 
+            // btnDeleteBreeds
+            // 
+            this.btnDeleteBreeds.Location = new System.Drawing.Point(12, 192);
+            this.btnDeleteBreeds.Name = "btnDeleteBreeds";
+            this.btnDeleteBreeds.Size = new System.Drawing.Size(210, 30);
+            this.btnDeleteBreeds.Text = "Delete Breeds";
+            this.btnDeleteBreeds.Click += new System.EventHandler(this.btnDeleteBreeds_Click);
+            // 
+            // btnDeleteStrawMovements
+            // 
+            this.btnDeleteStrawMovements.Location = new System.Drawing.Point(240, 12);
+            this.btnDeleteStrawMovements.Name = "btnDeleteStrawMovements";
+            this.btnDeleteStrawMovements.Size = new System.Drawing.Size(210, 30);
+            this.btnDeleteStrawMovements.Text = "Delete Straw Movements";
+            this.btnDeleteStrawMovements.Click += new System.EventHandler(this.btnDeleteStrawMovements_Click);
+            // 
+            // btnDeleteNotes
+            // 
+            this.btnDeleteNotes.Location = new System.Drawing.Point(240, 48);
+            this.btnDeleteNotes.Name = "btnDeleteNotes";
+            this.btnDeleteNotes.Size = new System.Drawing.Size(210, 30);
+            this.btnDeleteNotes.Text = "Delete Notes";
+            this.btnDeleteNotes.Click += new System.EventHandler(this.btnDeleteNotes_Click);
+            // 
+            // btnDeleteSubjectMovements
+            // 
+            this.btnDeleteSubjectMovements.Location = new System.Drawing.Point(240, 84);
+            this.btnDeleteSubjectMovements.Name = "btnDeleteSubjectMovements";
+            this.btnDeleteSubjectMovements.Size = new System.Drawing.Size(210, 30);
+            this.btnDeleteSubjectMovements.Text = "Delete Subject Movements";
+            this.btnDeleteSubjectMovements.Click += new System.EventHandler(this.button6_Click_1);
+            // 
+            // btnResetBatchGUID
+            // 
+            this.btnResetBatchGUID.Location = new System.Drawing.Point(240, 120);
+            this.btnResetBatchGUID.Name = "btnResetBatchGUID";
+            this.btnResetBatchGUID.Size = new System.Drawing.Size(210, 30);
+            this.btnResetBatchGUID.Text = "Reset Fenmerio Batch GUIDs";
+            this.btnResetBatchGUID.Click += new System.EventHandler(this.btnResetBatchGUID_Click);
+            // 
+            // btnIndex
+            // 
+            this.btnIndex.Location = new System.Drawing.Point(240, 156);
+            this.btnIndex.Name = "btnIndex";
+            this.btnIndex.Size = new System.Drawing.Size(210, 30);
+            this.btnIndex.Text = "Index All Tables";
+            this.btnIndex.Click += new System.EventHandler(this.btnIndex_Click);
             // 
             // btnImportCSV
             // 
@@ -271,7 +420,7 @@ namespace Brimemex.DataImport.Forms
             // 
             // DataImport
             // 
-            this.ClientSize = new System.Drawing.Size(500, 340);
+            this.ClientSize = new System.Drawing.Size(500, 380);
             this.Controls.Add(this.gbMain);
             this.Name = "DataImport";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
@@ -281,11 +430,28 @@ namespace Brimemex.DataImport.Forms
             this.tpFenmerio.PerformLayout();
             this.tpGeneral.ResumeLayout(false);
             this.tpGeneral.PerformLayout();
+            this.tpDataCleaning.ResumeLayout(false);
             this.tpLog.ResumeLayout(false);
             this.tpLog.PerformLayout();
             this.tabControl1.ResumeLayout(false);
             this.gbMain.ResumeLayout(false);
             this.ResumeLayout(false);
         }
+
+        private System.Windows.Forms.TabPage tpDataCleaning;
+        private System.Windows.Forms.Button btnImportSkuld;
+        private System.Windows.Forms.Button btnImportBullOwners;
+        private System.Windows.Forms.Button btnImportEienaar;
+        private System.Windows.Forms.Button btnDeleteImportedTransactions;
+        private System.Windows.Forms.Button btnDeleteImportedInvoices;
+        private System.Windows.Forms.Button btnDeleteAgeAnalysis;
+        private System.Windows.Forms.Button btnDeleteSubjects;
+        private System.Windows.Forms.Button btnDeleteStraws;
+        private System.Windows.Forms.Button btnDeleteBreeds;
+        private System.Windows.Forms.Button btnDeleteStrawMovements;
+        private System.Windows.Forms.Button btnDeleteNotes;
+        private System.Windows.Forms.Button btnDeleteSubjectMovements;
+        private System.Windows.Forms.Button btnResetBatchGUID;
+        private System.Windows.Forms.Button btnIndex;
     }
 }
