@@ -106,17 +106,6 @@ VALUES
    'Semen evaluation', '', 0, 1, -1, -1, -1, 1, 1, 3, 1, 7);
 UPDATE Invoices SET Subtotal = 850, Tax = 127.5, Total = 977.5 WHERE InvoiceID = 2;
 
--- A storage run's batch (Data Import's Delete Storage Invoices removes batch 196's auto-created invoices) with its
--- invoice; its line is with the transactions below.
-INSERT INTO Batches (BatchID, IsInvoice, Description, CreatedAt, CreatedBy, BatchReference, Affiliate_AffiliateID, Company_CompanyID)
-VALUES (196, 1, 'Automated Storage added for Head Office', '2024-03-01 08:00:00', 'admin', 'B2A4C6E8-0000-4000-8000-000000000196', 1, 1);
-INSERT INTO Invoices (InvoiceID, TransactionDate, InvoiceNumber, InvoiceCreatedAt, TaxDescription, IsTaxApplicable, TaxRate, CreatedBy, CreatedAt,
-  Description, ReportName, IsTemplate, IsVisible, IsAutoCreated, LegacyTransactionID, LegacyID, LegacyAgeAnalysisID, InvoiceNumberNumeric,
-  Affiliate_AffiliateID, Batch_BatchID, Client_ClientID, Company_CompanyID, TransactionType_TransactionTypeID)
-VALUES (3, '2024-03-01 00:00:00', 'INV24-00002', '2024-03-01 08:00:00', 'VAT', 1, 15, 'admin', '2024-03-01 08:00:00',
-  'Straw storage', '', 0, 1, 1, -1, -1, -1, 2, 1, 196, 3, 1, 7);
-UPDATE Invoices SET Subtotal = 270, Tax = 40.5, Total = 310.5 WHERE InvoiceID = 3;
-
 INSERT INTO Transactions (Quantity, Description, BillableItemCode, TaxDescription, IsTaxApplicable, UnitPrice, Total, TotalIncTax, Value, UnitOfMeasure,
   [Group], Department, InputType, ShowOnReport, IsManualEntryAllowed, DisplayOrder, LowerLimitReference, UpperLimitReference, CreatedAt, CreatedBy, LegacyTransactionID,
   Affiliate_AffiliateID, BillableItem_BillableItemID, Client_ClientID, Company_CompanyID, Invoice_InvoiceID, TransactionType_TransactionTypeID)
@@ -125,11 +114,6 @@ VALUES
   (1, 'Electrical conductivity', 'EC', 'VAT', 1, 120, 120, 138, '', 'mS/m', 'Chemistry', 'Water', 'Numeric', 1, 1, 2, 0, 170, '2024-02-01 08:00:00', 'admin', -1, 1, 2, 2, 1, 1, 15),
   (1, 'E. coli', 'ECOLI', 'VAT', 1, 250, 250, 287.5, 'Not detected', 'count/100 mL', 'Microbiology', 'Water', 'Text', 1, 1, 3, 0, 0, '2024-02-01 08:00:00', 'admin', -1, 1, 3, 2, 1, 1, 15),
   (1, 'Semen evaluation', 'SEMEN', 'VAT', 1, 850, 850, 977.5, '', '', 'Andrology', 'Andrology', 'Text', 1, 1, 1, 0, 0, '2024-02-05 08:00:00', 'admin', -1, 1, 4, 3, 1, 2, 7);
-INSERT INTO Transactions (Quantity, Description, BillableItemCode, TaxDescription, IsTaxApplicable, UnitPrice, Total, TotalIncTax, Value, UnitOfMeasure,
-  [Group], Department, InputType, ShowOnReport, IsManualEntryAllowed, DisplayOrder, LowerLimitReference, UpperLimitReference, CreatedAt, CreatedBy, LegacyTransactionID,
-  IsAutoCreated, Affiliate_AffiliateID, Batch_BatchID, BillableItem_BillableItemID, Client_ClientID, Company_CompanyID, Invoice_InvoiceID, TransactionType_TransactionTypeID)
-VALUES
-  (180, 'Straw storage per month', 'STORAGE', 'VAT', 1, 1.5, 270, 310.5, '', 'straw', 'Andrology', 'Andrology', 'Numeric', 1, 1, 1, 0, 0, '2024-03-01 08:00:00', 'admin', -1, 1, 1, 196, 5, 3, 1, 3, 7);
 
 -- GUI phrases (IsGUIEnabled) and the report dictionary (IsReportEnabled) in English (Language 1).
 INSERT INTO Localizations (Language, Token, Phrase, IsGUIEnabled, IsReportEnabled, IsAppEnabled, Position, Company_CompanyID)
