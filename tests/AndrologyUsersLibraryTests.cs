@@ -179,7 +179,8 @@ namespace Brimemex.Tests
                 db.SaveChanges();
                 userID = user.UserID;
             }
-            Run(UserManager.Controls.UserList.RemoveLink(userID));
+            using (DatabaseTests.StartSqlServer())
+                Run(UserManager.Controls.UserList.RemoveLink(userID));
             using (var db = new DatabaseContext())
                 Assert.Null(db.Users.Include("LinkedClient").Single(u => u.UserID == userID).LinkedClient);
         }

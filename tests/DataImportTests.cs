@@ -16,7 +16,7 @@ namespace Brimemex.Tests
 {
     /// <summary>The Data Import form (006): its designer and the jobs that run on the seeded database.</summary>
     [Collection("Database")]
-    public class DataImportTests
+    public partial class DataImportTests
     {
         /// <summary>
         /// Runs one of the form's handlers with the form shown, answering every dialog it opens (message boxes with
@@ -24,7 +24,15 @@ namespace Brimemex.Tests
         /// </summary>
         private static List<string> Run(DataImportForm form, string handler, string answer, Func<bool> done)
         {
-            var seen = new List<string>();
+            return Drive(form, handler, answer, done, () =>
+                typeof(DataImportForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object), typeof(EventArgs) }, null)
+                    .Invoke(form, new object[] { null, EventArgs.Empty }));
+        }
+
+        /// <summary>Starts a job (start), answering its dialogs as Run does, until done holds.</summary>
+        private static List<string> Drive(DataImportForm form, string handler, string answer, Func<bool> done, Action start, List<string> seen = null)
+        {
+            seen = seen ?? new List<string>();
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
@@ -46,8 +54,7 @@ namespace Brimemex.Tests
                 }
             };
             timer.Start();
-            typeof(DataImportForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object), typeof(EventArgs) }, null)
-                .Invoke(form, new object[] { null, EventArgs.Empty });
+            start();
             var watch = Stopwatch.StartNew();
             while (!done() && watch.Elapsed < TimeSpan.FromSeconds(60))
             {
@@ -70,7 +77,6 @@ namespace Brimemex.Tests
 
         private static DataImportForm OpenForm()
         {
-            DatabaseTests.CreateDatabase(seed: true);
             using (var db = new DatabaseContext())
             {
                 Session.Company = db.Companies.Find(1L);
@@ -92,7 +98,7 @@ namespace Brimemex.Tests
                 Application.DoEvents();
                 Assert.Equal("*** Warning! Live Database ***", form.Text);
                 var tabs = form.Controls.Find("tabControl1", true).OfType<TabControl>().Single();
-                Assert.Equal(new[] { "Fenmerio", "General", "Log" }, tabs.TabPages.Cast<TabPage>().Select(t => t.Text).ToArray());
+                Assert.Equal(new[] { "Fenmerio", "General", "Data Cleaning", "Log" }, tabs.TabPages.Cast<TabPage>().Select(t => t.Text).ToArray());
                 form.Close();
             }
         }
@@ -100,7 +106,6 @@ namespace Brimemex.Tests
         [Fact]
         public async Task ImportTravelFeesSetsClientsTravelFeeFromTheTriggerItem()
         {
-            DatabaseTests.CreateDatabase(seed: true);
             using (var db = new DatabaseContext()) Session.Company = db.Companies.Find(1L);
             using (var form = new DataImportForm())
             {

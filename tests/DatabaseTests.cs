@@ -46,6 +46,31 @@ namespace Brimemex.Tests
             }
         }
 
+        /// <summary>
+        /// The SQL Server stand-in on DBEndPoint's port for the current database's folder, as the web API replacement
+        /// starts it: Helpers' SQL goes there (App.config's Brimemex connection is SqlClient's).
+        /// </summary>
+        internal static IDisposable StartSqlServer()
+        {
+            string server = new System.Data.SqlClient.SqlConnectionStringBuilder(System.Configuration.ConfigurationManager.AppSettings["DBEndPoint"]).DataSource;
+            var tds = new Stubs.SqlServer.TdsServer(int.Parse(server.Substring(server.LastIndexOf(',') + 1)), (string)AppDomain.CurrentDomain.GetData("DataDirectory"));
+            tds.Start();
+            System.Data.SqlClient.SqlConnection.ClearAllPools();
+            return new Stopper(tds);
+        }
+
+        /// <summary>Stops the stand-in and drops the pooled connections to it, so none is handed to the next test.</summary>
+        private sealed class Stopper : IDisposable
+        {
+            private readonly IDisposable server;
+            public Stopper(IDisposable server) { this.server = server; }
+            public void Dispose()
+            {
+                server.Dispose();
+                System.Data.SqlClient.SqlConnection.ClearAllPools();
+            }
+        }
+
         private static string RepositoryFile(string relativePath)
         {
             for (var folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); folder != null; folder = folder.Parent)
@@ -161,15 +186,18 @@ namespace Brimemex.Tests
                 Assert.True(await db.Invoices.AnyAsync(i => i.IsTemplate && i.TransactionType.TransactionTypeID == 15));
             }
 
-            string hash = await Helpers.SQLCommandStringReader("SELECT PasswordHash FROM ApiPasswords WHERE UserName = 'admin'", "PasswordHash");
-            Assert.True(BCrypt.Net.BCrypt.Verify("brimemex", hash));
+            using (StartSqlServer())
+            {
+                string hash = await Helpers.SQLCommandStringReader("SELECT PasswordHash FROM ApiPasswords WHERE UserName = 'admin'", "PasswordHash");
+                Assert.True(BCrypt.Net.BCrypt.Verify("brimemex", hash));
 
-            DataTable invoices = await Helpers.GetDataTableAsync("SELECT * FROM InvoiceGrid WHERE Code = 'LAB' AND IsTemplate = 1");
-            Assert.Equal("C0002", invoices.Rows[0]["ClientNumber"]);
-            DataTable straws = await Helpers.GetDataTableAsync("SELECT * FROM StrawGrid ORDER BY StrawNumber");
-            Assert.Equal(3, straws.Rows.Count);
-            Assert.Equal("0", await Helpers.SQLCommandStringReader("SELECT COUNT(*) AS N FROM [cfg.JsonDocuments]", "N"));
-            Assert.Equal(0, (await Helpers.GetDataTableAsync("SELECT * FROM [rpt.LabResultFact]")).Rows.Count);
+                DataTable invoices = await Helpers.GetDataTableAsync("SELECT * FROM InvoiceGrid WHERE Code = 'LAB' AND IsTemplate = 1");
+                Assert.Equal("C0002", invoices.Rows[0]["ClientNumber"]);
+                DataTable straws = await Helpers.GetDataTableAsync("SELECT * FROM StrawGrid ORDER BY StrawNumber");
+                Assert.Equal(3, straws.Rows.Count);
+                Assert.Equal("0", await Helpers.SQLCommandStringReader("SELECT COUNT(*) AS N FROM [cfg.JsonDocuments]", "N"));
+                Assert.Equal(0, (await Helpers.GetDataTableAsync("SELECT * FROM [rpt.LabResultFact]")).Rows.Count);
+            }
         }
     }
 }

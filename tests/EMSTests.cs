@@ -62,8 +62,11 @@ namespace Brimemex.Tests
             Assert.Equal("sign/Pending.png", (string)markers[0]["icon"]);
             Assert.Equal("Soil", (string)markers[1]["category"]);
 
-            JArray old = JArray.Parse(await Maps.MarkersOldSQL(1, AssignmentTypes.Pending));
-            Assert.Equal(2, old.Count);
+            using (DatabaseTests.StartSqlServer())
+            {
+                JArray old = JArray.Parse(await Maps.MarkersOldSQL(1, AssignmentTypes.Pending));
+                Assert.Equal(2, old.Count);
+            }
         }
     }
 }

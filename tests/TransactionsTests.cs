@@ -166,17 +166,20 @@ namespace Brimemex.Tests
         [Fact]
         public async Task The_explorer_search_sql_finds_documents_by_a_test_value_and_a_description()
         {
-            string byValue = InvoiceClass.GetInvoiceIDsSQLFromTestValue("ECOLI", "Not detected", 1, "=");
-            DataTable found = await Helpers.GetDataTableAsync("SELECT * FROM InvoiceGrid WHERE InvoiceID IN (" + byValue + ")");
-            Assert.Equal(1L, Convert.ToInt64(found.Rows.Cast<DataRow>().Single()["InvoiceID"]));
+            using (DatabaseTests.StartSqlServer())
+            {
+                string byValue = InvoiceClass.GetInvoiceIDsSQLFromTestValue("ECOLI", "Not detected", 1, "=");
+                DataTable found = await Helpers.GetDataTableAsync("SELECT * FROM InvoiceGrid WHERE InvoiceID IN (" + byValue + ")");
+                Assert.Equal(1L, Convert.ToInt64(found.Rows.Cast<DataRow>().Single()["InvoiceID"]));
 
-            string byDescription = InvoiceClass.GetInvoiceIDsSQLFromTransactionDescription("semen", 1, "LIKE");
-            found = await Helpers.GetDataTableAsync("SELECT * FROM InvoiceGrid WHERE InvoiceID IN (" + byDescription + ")");
-            Assert.Equal(2L, Convert.ToInt64(found.Rows.Cast<DataRow>().Single()["InvoiceID"]));
+                string byDescription = InvoiceClass.GetInvoiceIDsSQLFromTransactionDescription("semen", 1, "LIKE");
+                found = await Helpers.GetDataTableAsync("SELECT * FROM InvoiceGrid WHERE InvoiceID IN (" + byDescription + ")");
+                Assert.Equal(2L, Convert.ToInt64(found.Rows.Cast<DataRow>().Single()["InvoiceID"]));
 
-            // A quote in the value stays inside the SQL literal.
-            string quoted = InvoiceClass.GetInvoiceIDsSQLFromTestValue("PH", "x' OR '1'='1", 1, "=");
-            Assert.Equal(0, (await Helpers.GetDataTableAsync("SELECT * FROM InvoiceGrid WHERE InvoiceID IN (" + quoted + ")")).Rows.Count);
+                // A quote in the value stays inside the SQL literal.
+                string quoted = InvoiceClass.GetInvoiceIDsSQLFromTestValue("PH", "x' OR '1'='1", 1, "=");
+                Assert.Equal(0, (await Helpers.GetDataTableAsync("SELECT * FROM InvoiceGrid WHERE InvoiceID IN (" + quoted + ")")).Rows.Count);
+            }
         }
 
         [Fact]
