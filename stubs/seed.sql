@@ -20,11 +20,11 @@ VALUES (1, 1, 1, 'Brimemex Demo Laboratory', 'Brimemex Demo Laboratory (Pty) Ltd
 INSERT INTO Companies (CompanyID, RoleGroupID, RoleID, DisplayName, RegisteredName, SubscriptionStartDate, SubscriptionEndDate, LogoPath, SplashPath, DesktopTabEntry, WebTabEntry, GUID, AppVersion)
 VALUES (274, 1, 1, 'Retired Branch Laboratory', 'Retired Branch Laboratory (Pty) Ltd', '2024-01-01 00:00:00', '2024-12-31 00:00:00', '', '', 0, 0, 'c0a80101-0000-4000-8000-000000000112', '1.0.0');
 
-INSERT INTO Affiliates (AffiliateID, Name, CompanyName, Initials, InvoicePrefix, InvoiceNumber, InvoiceNumberPattern, InvoiceNumberPadding, LabNumberPattern, LabNumberPadding, IsInvoiceDeleteAllowed, IsInvoiceMetaChangesAllowed, IsActive, LinkedUserName, CreatedAt, CreatedBy, LegacyID, DeprecatedID, Company_CompanyID)
-VALUES (1, 'Head Office', 'Brimemex Demo Laboratory', 'HO', 'HO', 0, '''INV''yy-SEQ', 5, '''LAB''yy-SEQ', 5, 1, 1, 1, 'admin', '2024-01-01 08:00:00', 'admin', -1, -1, 1);
+INSERT INTO Affiliates (AffiliateID, Name, CompanyName, Initials, InvoicePrefix, InvoiceNumber, InvoiceNumberPattern, InvoiceNumberPadding, LabNumberPattern, LabNumberPadding, IsInvoiceDeleteAllowed, IsInvoiceMetaChangesAllowed, IsActive, LinkedUserName, CreatedAt, CreatedBy, LegacyID, LegacyName, DeprecatedID, Company_CompanyID)
+VALUES (1, 'Head Office', 'Brimemex Demo Laboratory', 'HO', 'HO', 0, '''INV''yy-SEQ', 5, '''LAB''yy-SEQ', 5, 1, 1, 1, 'admin', '2024-01-01 08:00:00', 'admin', -1, 'Hugo', -1, 1);
 -- The branch's affiliate, cloned from Head Office (LegacyID 1).
-INSERT INTO Affiliates (AffiliateID, Name, CompanyName, Initials, InvoicePrefix, InvoiceNumber, InvoiceNumberPattern, InvoiceNumberPadding, LabNumberPattern, LabNumberPadding, IsInvoiceDeleteAllowed, IsInvoiceMetaChangesAllowed, IsActive, LinkedUserName, CreatedAt, CreatedBy, LegacyID, DeprecatedID, Company_CompanyID)
-VALUES (511, 'Retired Branch', 'Retired Branch Laboratory', 'RB', 'RB', 0, '''INV''yy-SEQ', 5, '''LAB''yy-SEQ', 5, 1, 1, 1, '', '2024-01-01 08:00:00', 'admin', 1, -1, 274);
+INSERT INTO Affiliates (AffiliateID, Name, CompanyName, Initials, InvoicePrefix, InvoiceNumber, InvoiceNumberPattern, InvoiceNumberPadding, LabNumberPattern, LabNumberPadding, IsInvoiceDeleteAllowed, IsInvoiceMetaChangesAllowed, IsActive, LinkedUserName, CreatedAt, CreatedBy, LegacyID, LegacyName, DeprecatedID, Company_CompanyID)
+VALUES (511, 'Retired Branch', 'Retired Branch Laboratory', 'RB', 'RB', 0, '''INV''yy-SEQ', 5, '''LAB''yy-SEQ', 5, 1, 1, 1, '', '2024-01-01 08:00:00', 'admin', 1, '', -1, 274);
 
 INSERT INTO Laboratories (LaboratoryID, IsAgronomical, IsHorticultural) VALUES (1, 1, 1);
 
@@ -77,6 +77,9 @@ VALUES (1, -25.7461, 28.1881, 8, '', 'yyyy/MM/dd', 2, '0,136,204',
   'Invoice', 'Laboratory Report', 'Invoice', 'VAT', 15, 0, 2, 'lab@brimemex.example', 'Your documents from Brimemex Demo Laboratory',
   1, 1, 1, 1, 1, 1, 1,
   'RANDOM', 3, 50, 40, '{"DefaultClientID":2,"DefaultAffiliateID":1,"InterfaceSync":"LabNumber","PopulateLabResultFactList":true}', 1, 1);
+-- Data Import's Skuld import reads its source from the 'DataConnection' key: the older system's database on the SQL
+-- Server stand-in (stubs/legacy/skuld.sql; the port is DBEndPoint's).
+UPDATE Settings SET userKey = 'DataConnection', userVal = 'Server=127.0.0.1,14330;Database=Skuld' WHERE SettingID = 1;
 
 -- Transaction types are shared by all companies; the code looks them up by Code, and by ID 7 (INV), 4-7 (statement
 -- types) and 15 (LAB).
