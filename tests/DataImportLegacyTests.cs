@@ -217,11 +217,14 @@ namespace Brimemex.Tests
         {
             using (var form = OpenForm())
             {
-                Press(form, "button3", "OK", () => form.Controls.Find("button3", true).Single().Text == "2");
+                int count;
+                using (var db = new DatabaseContext()) count = db.Invoices.Count();
+                Press(form, "button3", "OK", () => form.Controls.Find("button3", true).Single().Text == count.ToString());
                 using (var db = new DatabaseContext())
                 {
                     var invoices = db.Invoices.ToList();
-                    Assert.Equal(2, invoices.Select(i => i.Salt).Distinct().Count());
+                    // Each number gets one salt; the update is by number, so a number two companies share shares it.
+                    Assert.Equal(invoices.Select(i => i.InvoiceNumber).Distinct().Count(), invoices.Select(i => i.Salt).Distinct().Count());
                     Assert.All(invoices, i => Assert.Equal(Helpers.CalculateMD5Hash(i.InvoiceNumber.ToLower().Trim(), i.Salt), i.Hash));
                 }
                 form.Close();
@@ -233,18 +236,20 @@ namespace Brimemex.Tests
         {
             // A storage run's batch with its auto-created invoice and line, beside the seed's invoices.
             Execute("brimemex", "INSERT INTO Batches (BatchID, IsInvoice, Description, Company_CompanyID) VALUES (196, 1, 'Automated Storage added for Head Office', 1);" +
-                                "INSERT INTO Invoices (InvoiceID, InvoiceNumber, IsAutoCreated, Batch_BatchID, Client_ClientID, Company_CompanyID) VALUES (3, 'INV24-00002', 1, 196, 3, 1);" +
+                                "INSERT INTO Invoices (InvoiceID, InvoiceNumber, IsAutoCreated, Batch_BatchID, Client_ClientID, Company_CompanyID) VALUES (16, 'INV24-00016', 1, 196, 3, 1);" +
                                 "INSERT INTO Transactions (Quantity, Description, BillableItemCode, IsAutoCreated, Batch_BatchID, Client_ClientID, Company_CompanyID, Invoice_InvoiceID) " +
-                                "VALUES (180, 'Straw storage per month', 'STORAGE', 1, 196, 3, 1, 3);");
+                                "VALUES (180, 'Straw storage per month', 'STORAGE', 1, 196, 3, 1, 16);");
+            int invoices, transactions;
+            using (var db = new DatabaseContext()) (invoices, transactions) = (db.Invoices.Count(), db.Transactions.Count());
             using (var form = OpenForm())
             {
                 var seen = new System.Collections.Generic.List<string>();
                 Press(form, "btnDeleteStorage", "OK", () => seen.Count == 1, seen); // its "Done" box, answered
                 using (var db = new DatabaseContext())
                 {
-                    Assert.Equal(new long[] { 1, 2 }, db.Invoices.Select(i => i.InvoiceID).OrderBy(i => i).ToArray());
-                    Assert.False(db.Transactions.Any(t => t.Invoice.InvoiceID == 3));
-                    Assert.Equal(4, db.Transactions.Count());
+                    Assert.False(db.Invoices.Any(i => i.InvoiceID == 16));
+                    Assert.Equal(invoices - 1, db.Invoices.Count());
+                    Assert.Equal(transactions - 1, db.Transactions.Count());
                 }
                 form.Close();
             }
@@ -256,13 +261,15 @@ namespace Brimemex.Tests
             Execute("brimemex", "UPDATE Transactions SET IsImported = 1 WHERE Invoice_InvoiceID = 2; UPDATE Invoices SET IsImported = 1 WHERE InvoiceID = 2;" +
                                 "INSERT INTO AgeAnalysis (Company_CompanyID, Client_ClientID) VALUES (1, 3);" +
                                 "INSERT INTO Notes (Notes, Company_CompanyID) VALUES ('Old note', 1);" +
-                                "INSERT INTO SubjectMovements (Company_CompanyID, Subject_SubjectID) VALUES (1, 1);");
+                                "INSERT INTO SubjectMovements (Company_CompanyID, Subject_SubjectID) VALUES (1, 1);" +
+                                // Breeds go once no subject names one (a foreign key, on the server as here).
+                                "UPDATE Subjects SET Breed_BreedID = NULL;");
             using (var form = OpenForm())
             {
                 var jobs = new[]
                 {
-                    ("btnDeleteImportedTransactions", "Before: 4", "After: 3"),
-                    ("btnDeleteImportedInvoices", "Before: 2", "After: 1"),
+                    ("btnDeleteImportedTransactions", "Before: 16", "After: 15"),
+                    ("btnDeleteImportedInvoices", "Before: 10", "After: 9"),
                     ("btnDeleteAgeAnalysis", "Before: 1", "After: 0"),
                     ("btnDeleteSubjects", "Before: 3", "After: 3"),
                     ("btnDeleteBreeds", "Before: 2", "After: 0"),

@@ -123,6 +123,8 @@ namespace Brimemex.Tests
         [Fact]
         public void DeleteStrawsAsksFirstAndDeletesOnlyWhenConfirmed()
         {
+            // The seeded movement holds its straw (a foreign key), on the server as here.
+            Execute("brimemex", "DELETE FROM StrawMovements");
             using (var form = OpenForm())
             {
                 var log = form.Controls.Find("tbLog", true).Single();

@@ -171,32 +171,32 @@ namespace Brimemex.Tests
         }
 
         [Fact]
-        public async Task Seed_gives_a_company_its_user_and_the_views_the_given_sql_reads()
+        public void Seed_gives_a_company_its_user_and_the_views_the_given_sql_reads()
         {
             CreateDatabase(seed: true);
 
             using (var db = new DatabaseContext())
             {
-                User user = await db.Users.Include(u => u.Company).SingleAsync(u => u.UserName == "admin");
-                Setting setting = await db.Settings.SingleAsync(s => s.Company.CompanyID == user.Company.CompanyID);
+                User user = db.Users.Include(u => u.Company).SingleAsync(u => u.UserName == "admin").Result;
+                Setting setting = db.Settings.SingleAsync(s => s.Company.CompanyID == user.Company.CompanyID).Result;
                 dynamic developer = Newtonsoft.Json.JsonConvert.DeserializeObject(setting.Developer);
                 long clientID = developer.DefaultClientID;
-                Assert.NotNull(await db.Clients.FirstOrDefaultAsync(c => c.ClientID == clientID && c.Company.CompanyID == user.Company.CompanyID));
-                Assert.Equal("LAB", (await db.TransactionTypes.FindAsync(15L)).Code);
-                Assert.True(await db.Invoices.AnyAsync(i => i.IsTemplate && i.TransactionType.TransactionTypeID == 15));
+                Assert.NotNull(db.Clients.FirstOrDefaultAsync(c => c.ClientID == clientID && c.Company.CompanyID == user.Company.CompanyID).Result);
+                Assert.Equal("LAB", db.TransactionTypes.FindAsync(15L).Result.Code);
+                Assert.True(db.Invoices.AnyAsync(i => i.IsTemplate && i.TransactionType.TransactionTypeID == 15).Result);
             }
 
             using (StartSqlServer())
             {
-                string hash = await Helpers.SQLCommandStringReader("SELECT PasswordHash FROM ApiPasswords WHERE UserName = 'admin'", "PasswordHash");
+                string hash = Helpers.SQLCommandStringReader("SELECT PasswordHash FROM ApiPasswords WHERE UserName = 'admin'", "PasswordHash").Result;
                 Assert.True(BCrypt.Net.BCrypt.Verify("brimemex", hash));
 
-                DataTable invoices = await Helpers.GetDataTableAsync("SELECT * FROM InvoiceGrid WHERE Code = 'LAB' AND IsTemplate = 1");
+                DataTable invoices = Helpers.GetDataTableAsync("SELECT * FROM InvoiceGrid WHERE Code = 'LAB' AND IsTemplate = 1").Result;
                 Assert.Equal("C0002", invoices.Rows[0]["ClientNumber"]);
-                DataTable straws = await Helpers.GetDataTableAsync("SELECT * FROM StrawGrid ORDER BY StrawNumber");
+                DataTable straws = Helpers.GetDataTableAsync("SELECT * FROM StrawGrid ORDER BY StrawNumber").Result;
                 Assert.Equal(3, straws.Rows.Count);
-                Assert.Equal("0", await Helpers.SQLCommandStringReader("SELECT COUNT(*) AS N FROM [cfg.JsonDocuments]", "N"));
-                Assert.Equal(0, (await Helpers.GetDataTableAsync("SELECT * FROM [rpt.LabResultFact]")).Rows.Count);
+                Assert.Equal("0", Helpers.SQLCommandStringReader("SELECT COUNT(*) AS N FROM [cfg.JsonDocuments]", "N").Result);
+                Assert.Equal(0, Helpers.GetDataTableAsync("SELECT * FROM [rpt.LabResultFact]").Result.Rows.Count);
             }
         }
     }

@@ -53,9 +53,9 @@ namespace Brimemex.Tests
         }
 
         [Fact]
-        public async Task Markers_lists_the_company_photos_of_an_assignment_type()
+        public void Markers_lists_the_company_photos_of_an_assignment_type()
         {
-            JArray markers = JArray.Parse(await Maps.Markers(1, 10, AssignmentTypes.Pending));
+            JArray markers = JArray.Parse(Maps.Markers(1, 10, AssignmentTypes.Pending).Result);
             Assert.Equal(2, markers.Count);
             Assert.Equal(1, (int)markers[0]["id"]);
             Assert.Equal(-25.7461, (double)markers[0]["position"]["lat"]);
@@ -64,7 +64,7 @@ namespace Brimemex.Tests
 
             using (DatabaseTests.StartSqlServer())
             {
-                JArray old = JArray.Parse(await Maps.MarkersOldSQL(1, AssignmentTypes.Pending));
+                JArray old = JArray.Parse(Maps.MarkersOldSQL(1, AssignmentTypes.Pending).Result);
                 Assert.Equal(2, old.Count);
             }
         }

@@ -164,21 +164,21 @@ namespace Brimemex.Tests
         }
 
         [Fact]
-        public async Task The_explorer_search_sql_finds_documents_by_a_test_value_and_a_description()
+        public void The_explorer_search_sql_finds_documents_by_a_test_value_and_a_description()
         {
             using (DatabaseTests.StartSqlServer())
             {
                 string byValue = InvoiceClass.GetInvoiceIDsSQLFromTestValue("ECOLI", "Not detected", 1, "=");
-                DataTable found = await Helpers.GetDataTableAsync("SELECT * FROM InvoiceGrid WHERE InvoiceID IN (" + byValue + ")");
+                DataTable found = Helpers.GetDataTableAsync("SELECT * FROM InvoiceGrid WHERE InvoiceID IN (" + byValue + ")").Result;
                 Assert.Equal(1L, Convert.ToInt64(found.Rows.Cast<DataRow>().Single()["InvoiceID"]));
 
                 string byDescription = InvoiceClass.GetInvoiceIDsSQLFromTransactionDescription("semen", 1, "LIKE");
-                found = await Helpers.GetDataTableAsync("SELECT * FROM InvoiceGrid WHERE InvoiceID IN (" + byDescription + ")");
+                found = Helpers.GetDataTableAsync("SELECT * FROM InvoiceGrid WHERE InvoiceID IN (" + byDescription + ")").Result;
                 Assert.Equal(2L, Convert.ToInt64(found.Rows.Cast<DataRow>().Single()["InvoiceID"]));
 
                 // A quote in the value stays inside the SQL literal.
                 string quoted = InvoiceClass.GetInvoiceIDsSQLFromTestValue("PH", "x' OR '1'='1", 1, "=");
-                Assert.Equal(0, (await Helpers.GetDataTableAsync("SELECT * FROM InvoiceGrid WHERE InvoiceID IN (" + quoted + ")")).Rows.Count);
+                Assert.Equal(0, Helpers.GetDataTableAsync("SELECT * FROM InvoiceGrid WHERE InvoiceID IN (" + quoted + ")").Result.Rows.Count);
             }
         }
 
