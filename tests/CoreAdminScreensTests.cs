@@ -16,81 +16,11 @@ namespace Brimemex.Tests
     /// control, on the seeded SQLite database, with the message boxes answered as a user would.
     /// </summary>
     [Collection("Database")]
-    public class CoreAdminScreensTests : IDisposable
+    public class CoreAdminScreensTests : ScreenTests
     {
-        private readonly SynchronizationContext previousContext = SynchronizationContext.Current;
-        private readonly Form host = new Form { Width = 1400, Height = 900 };
-        private readonly List<string> boxes = new List<string>();
-        private readonly Queue<DialogResult> answers = new Queue<DialogResult>();
-        private readonly System.Windows.Forms.Timer boxWatcher = new System.Windows.Forms.Timer { Interval = 100 };
-
         public CoreAdminScreensTests()
         {
-            // The handlers are async void: their awaits come back through the WinForms message loop.
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            boxWatcher.Tick += (s, e) => AnswerMessageBox();
             Application.ThreadException += (s, e) => boxes.Add("unhandled: " + e.Exception);
-            boxWatcher.Start();
-        }
-
-        public void Dispose()
-        {
-            boxWatcher.Dispose();
-            host.Dispose();
-            SynchronizationContext.SetSynchronizationContext(previousContext);
-        }
-
-        /// <summary>Records the text of an open message box and answers it (the next queued answer, else OK/Yes).</summary>
-        private void AnswerMessageBox()
-        {
-            Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-            if (box == null) return;
-            string text = string.Join(" ", box.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
-                .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)));
-            boxes.Add(box.Text + ": " + text);
-            DialogResult answer = answers.Count > 0 ? answers.Dequeue() : DialogResult.OK;
-            Button button = box.Controls.OfType<Button>().FirstOrDefault(b => b.DialogResult == answer)
-                ?? box.Controls.OfType<Button>().FirstOrDefault(b => b.DialogResult == DialogResult.Yes || b.DialogResult == DialogResult.OK);
-            if (button != null) button.PerformClick(); else box.DialogResult = answer;
-        }
-
-        private void Until(Func<bool> done, int seconds = 30)
-        {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!done())
-            {
-                Assert.True(DateTime.Now < end, "timed out; message boxes: " + string.Join(" | ", boxes)
-                    + "; open forms: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + " '" + f.Text + "'"))
-                    + "; output: " + string.Join(" | ", host.Controls.Find("tbOutputGeneral", true).Select(c => c.Text)));
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-        }
-
-        private T Show<T>() where T : Control, new()
-        {
-            var control = new T { Dock = DockStyle.Fill };
-            host.Controls.Add(control);
-            host.Show();
-            Application.DoEvents();
-            return control;
-        }
-
-        /// <summary>Brings the button's tab to the front, as a user would, and clicks it.</summary>
-        private static void Click(Control control, string name)
-        {
-            Button button = Get<Button>(control, name);
-            for (Control c = button; c != null; c = c.Parent)
-            {
-                if (c is TabPage page) ((TabControl)page.Parent).SelectedTab = page;
-            }
-            Application.DoEvents();
-            button.PerformClick();
-        }
-
-        private static T Get<T>(Control control, string name) where T : Control
-        {
-            return (T)control.Controls.Find(name, true).Single();
         }
 
         /// <summary>A seeded database and the seeded admin signed in.</summary>
@@ -104,25 +34,9 @@ namespace Brimemex.Tests
             }
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         private static void Invoke(object owner, string method, params object[] arguments)
         {
             owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, arguments);
-        }
-
-        private static void Execute(string database, string sql)
-        {
-            using (var connection = new System.Data.SQLite.SQLiteConnection("Data Source=" + database))
-            using (var command = connection.CreateCommand())
-            {
-                connection.Open();
-                command.CommandText = sql;
-                command.ExecuteNonQuery();
-            }
         }
 
         /// <summary>The host's live pages as "TabName|ParentId|TabOrder".</summary>

@@ -25,12 +25,8 @@ namespace Brimemex.Tests
     /// (as the program runs them), and their results are read back from the database.
     /// </summary>
     [Collection("Database")]
-    public class MachineInterfaceScreensTests : IDisposable
+    public class MachineInterfaceScreensTests : ScreenTests
     {
-        private readonly SynchronizationContext previousContext = SynchronizationContext.Current;
-        private readonly Form host = new Form { Width = 1400, Height = 900 };
-        private readonly List<string> boxes = new List<string>();
-        private readonly System.Windows.Forms.Timer watcher = new System.Windows.Forms.Timer { Interval = 100 };
         private readonly List<Func<Form, bool>> dialogs = new List<Func<Form, bool>>();
         private readonly string folder = Path.Combine(Path.GetTempPath(), "brimemex-mi-screens-" + Guid.NewGuid().ToString("N"));
         private readonly string incoming, processed, failed, database;
@@ -38,12 +34,11 @@ namespace Brimemex.Tests
 
         public MachineInterfaceScreensTests()
         {
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             DatabaseTests.CreateDatabase(seed: true);
             database = Path.Combine((string)AppDomain.CurrentDomain.GetData("DataDirectory"), "brimemex.db");
             var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(root.FullName, "stubs/api/host.sql"))) root = root.Parent;
-            Execute(File.ReadAllText(Path.Combine(root.FullName, "stubs/api/host.sql")));
+            Execute(database, File.ReadAllText(Path.Combine(root.FullName, "stubs/api/host.sql")));
 
             // The API replacement on its App.config port; it starts the SQL Server stand-in on DBEndPoint's.
             System.Data.SqlClient.SqlConnection.ClearAllPools();
@@ -80,75 +75,35 @@ namespace Brimemex.Tests
                 server.Dispose();   // no Dispose follows a failed constructor; the port is left free for the next tests
                 throw;
             }
-
-            watcher.Tick += (s, e) => Answer();
-            watcher.Start();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            watcher.Dispose();
-            host.Dispose();
+            base.Dispose();
             server.Dispose();
             Session.ControlParameter = "";
-            SynchronizationContext.SetSynchronizationContext(previousContext);
             try { Directory.Delete(folder, true); } catch (IOException) { }
         }
 
-        private void Execute(string sql)
-        {
-            using (var connection = new SQLiteConnection("Data Source=" + database))
-            using (var command = connection.CreateCommand())
-            {
-                connection.Open();
-                command.CommandText = sql;
-                command.ExecuteNonQuery();
-            }
-        }
-
-        /// <summary>Answers the first open dialog a queued answer takes, else records and confirms a message box.</summary>
-        private void Answer()
+        /// <summary>Answers the first open dialog a queued answer takes, else a message box as the base does.</summary>
+        protected override void Answer()
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
                 Func<Form, bool> answer = dialogs.FirstOrDefault(d => d(form));
-                if (answer != null)
-                {
-                    dialogs.Remove(answer);
-                    return;
-                }
-                if (form.GetType().Name != "MessageBoxForm") continue;
-                boxes.Add(string.Join(" ", form.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(form))));
-                form.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Yes" || b.Text == "OK").PerformClick();
+                if (answer == null) continue;
+                dialogs.Remove(answer);
                 return;
             }
-        }
-
-        private void Until(Func<bool> done, int seconds = 60)
-        {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!done())
-            {
-                Assert.True(DateTime.Now < end, "timed out; message boxes: " + string.Join(" | ", boxes)
-                    + "; log: " + string.Join(" | ", host.Controls.Find("tbLog", true).Concat(host.Controls.Find("lblStatus", true)).Select(c => c.Text)));
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            base.Answer();
         }
 
         /// <summary>Opens the screen as the menu entry does: its Parameter in Session.ControlParameter, then the control.</summary>
         private T Open<T>(string parameter) where T : Control, new()
         {
             Session.ControlParameter = parameter;
-            var control = new T { Dock = DockStyle.Fill };
-            host.Controls.Add(control);
-            host.Show();
-            Application.DoEvents();
-            return control;
+            return Show<T>();
         }
-
-        private static T Get<T>(Control control, string name) where T : Control => (T)control.Controls.Find(name, true).Single();
 
         private static List<Core.Entities.Interface.InterfaceResult> Stored()
         {
@@ -271,7 +226,7 @@ namespace Brimemex.Tests
             // This morning's results of two samples (pH, which the seeded water template reads, and cadmium, which no
             // template reads) and of a QC standard, whose lab number is no sample's.
             string day = DateTime.Today.ToString("yyyy-MM-dd"), prefix = DateTime.Today.ToString("yyMMdd");
-            Execute("INSERT INTO InterfaceResults (Machine, LabNumber, Code, Value, SampleNumber, SessionName, Note, CreatedAt, CreatedBy, Company_CompanyID) VALUES " +
+            Execute(database, "INSERT INTO InterfaceResults (Machine, LabNumber, Code, Value, SampleNumber, SessionName, Note, CreatedAt, CreatedBy, Company_CompanyID) VALUES " +
                     $"('Soil', '{prefix}-S2001', 'pH', '6.5', '{prefix}-S2001', '{prefix}-S2001', 'Temp 21.3', '{day} 09:00:00', 'admin', 1), " +
                     $"('ICP', '{prefix}-S1001', 'Cd', '0.012', '{prefix}-S1001', '{prefix}-S1001', 'Pass', '{day} 10:00:00', 'admin', 1), " +
                     $"('ICP', 'QC-STD1', 'Cd', '0.1', 'QC-STD1', 'QC-STD1', 'Pass', '{day} 10:05:00', 'admin', 1)");

@@ -21,15 +21,10 @@ namespace Brimemex.Tests
     /// message boxes answered as a user would.
     /// </summary>
     [Collection("Database")]
-    public class SqlServerAndrologyCoreTests : IDisposable
+    public class SqlServerAndrologyCoreTests : ScreenTests
     {
         private readonly ApiServer server;
         private readonly string database;
-        private readonly SynchronizationContext previousContext = SynchronizationContext.Current;
-        private readonly Form host = new Form { Width = 1400, Height = 900 };
-        private readonly List<string> boxes = new List<string>();
-        private readonly Queue<DialogResult> answers = new Queue<DialogResult>();
-        private readonly System.Windows.Forms.Timer watcher = new System.Windows.Forms.Timer { Interval = 100 };
 
         public SqlServerAndrologyCoreTests()
         {
@@ -44,72 +39,13 @@ namespace Brimemex.Tests
                 Session.Company = db.Companies.Find(1L);
                 Session.Client = null;
             }
-            // The handlers are async void: their awaits come back through the WinForms message loop.
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            watcher.Tick += (s, e) => Answer();
-            watcher.Start();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            watcher.Dispose();
-            host.Dispose();
-            SynchronizationContext.SetSynchronizationContext(previousContext);
+            base.Dispose();
             System.Data.SqlClient.SqlConnection.ClearAllPools();
             server.Dispose();
-        }
-
-        /// <summary>Answers an open message box (the next queued answer, else Yes, which closes an OK box too) and records its text.</summary>
-        private void Answer()
-        {
-            Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
-            if (box == null) return;
-            boxes.Add(box.Text + ": " + string.Join(" ", box.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
-                .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box))));
-            box.DialogResult = answers.Count > 0 ? answers.Dequeue() : DialogResult.Yes;
-        }
-
-        private void Until(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (!done())
-            {
-                Assert.True(DateTime.Now < end, "timed out; message boxes: " + string.Join(" | ", boxes)
-                    + "; output: " + string.Join(" | ", host.Controls.Find("tbOutputGeneral", true).Select(c => c.Text)));
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-        }
-
-        private T Show<T>() where T : Control, new()
-        {
-            var control = new T { Dock = DockStyle.Fill };
-            host.Controls.Add(control);
-            host.Show();
-            return control;
-        }
-
-        private static T Get<T>(object owner, string name) =>
-            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-
-        /// <summary>Brings the button's tab to the front, as a user would, and clicks it.</summary>
-        private static void Click(Control control, string name)
-        {
-            var button = (Button)control.Controls.Find(name, true).Single();
-            for (Control c = button; c != null; c = c.Parent)
-                if (c is TabPage page) ((TabControl)page.Parent).SelectedTab = page;
-            Application.DoEvents();
-            button.PerformClick();
-        }
-
-        private void Execute(string sql)
-        {
-            using (var connection = new SQLiteConnection("Data Source=" + database))
-            using (var command = new SQLiteCommand(sql, connection))
-            {
-                connection.Open();
-                command.ExecuteNonQuery();
-            }
         }
 
         private long Count(string sql)
@@ -142,45 +78,45 @@ namespace Brimemex.Tests
             };
             picker.Start();
             var straws = Show<Andrology.Controls.Straws>();
-            DataGridView grid = Get<DataGridView>(straws, "dgvStraws"), summary = Get<DataGridView>(straws, "dgvSummary");
-            Until(() => Get<Label>(straws, "lblHeading").Text == "Done.");
+            DataGridView grid = Field<DataGridView>(straws, "dgvStraws"), summary = Field<DataGridView>(straws, "dgvSummary");
+            Until(() => Field<Label>(straws, "lblHeading").Text == "Done.");
             picker.Dispose();
-            Assert.Equal("C0003 Boland Stud", Get<Label>(straws, "lblColumnName").Text);
+            Assert.Equal("C0003 Boland Stud", Field<Label>(straws, "lblColumnName").Text);
             Assert.Equal(new[] { "DUK-2024-01", "KAI-2024-01", "NDL-2024-01" }, Column(grid, "StrawNumber"));
             // Totals per storage code: billable (B), temporary (T), the client's own (K).
             Assert.Equal(new[] { "3", "425", "180", "95", "0", "0", "0", "150" }, Enumerable.Range(0, 8).Select(r => Convert.ToString(summary[1, r].Value)));
             Assert.Equal("637.50", summary[2, 1].Value);
 
-            Get<Core.Forms.MyTextBox>(straws, "tbSearch").Text = "Kaiser";
+            Field<Core.Forms.MyTextBox>(straws, "tbSearch").Text = "Kaiser";
             Until(() => grid.Rows.Count == 1);
             Assert.Equal("KAI-2024-01", grid.Rows[0].Cells["StrawNumber"].Value);
-            Get<Core.Forms.MyTextBox>(straws, "tbSearch").Text = "";
+            Field<Core.Forms.MyTextBox>(straws, "tbSearch").Text = "";
             Until(() => grid.Rows.Count == 3);
-            Get<Core.Forms.MyTextBox>(straws, "tbLocation").Text = "tank 2";
+            Field<Core.Forms.MyTextBox>(straws, "tbLocation").Text = "tank 2";
             Until(() => grid.Rows.Count == 1);
             Assert.Equal("NDL-2024-01", grid.Rows[0].Cells["StrawNumber"].Value);
-            Assert.Equal("Displaying 1 bundle(s) in location 'TANK2*'", Get<Label>(straws, "lblLoading").Text);
+            Assert.Equal("Displaying 1 bundle(s) in location 'TANK2*'", Field<Label>(straws, "lblLoading").Text);
             Assert.Equal("95", summary[1, 3].Value);
 
             // The Movement tab lists the client's movements; an empty search holds them all.
-            TabControl tabs = Get<TabControl>(straws, "tcMain");
-            tabs.SelectedTab = Get<TabPage>(straws, "tpMovement");
-            DataGridView movements = Get<DataGridView>(straws, "dgvStrawMovement");
+            TabControl tabs = Field<TabControl>(straws, "tcMain");
+            tabs.SelectedTab = Field<TabPage>(straws, "tpMovement");
+            DataGridView movements = Field<DataGridView>(straws, "dgvStrawMovement");
             Until(() => movements.Rows.Count == 1);
             Assert.Equal("NDL-2024-01", movements.Rows[0].Cells["MovementStrawNumber"].Value);
 
             // Two bundles onto the withdrawal list, then its workbook.
-            Get<Core.Forms.MyTextBox>(straws, "tbLocation").Text = "";
-            tabs.SelectedTab = Get<TabPage>(straws, "tpStraws");
+            Field<Core.Forms.MyTextBox>(straws, "tbLocation").Text = "";
+            tabs.SelectedTab = Field<TabPage>(straws, "tpStraws");
             Until(() => grid.Rows.Count == 3);
             grid.Rows[1].Selected = grid.Rows[2].Selected = true;
-            Get<ToolStripMenuItem>(straws, "addStrawToListToolStripMenuItem").PerformClick();
-            Until(() => Get<TabPage>(straws, "tpList").Text == "Withdrawal List (2)");
-            Assert.Equal(new[] { "KAI-2024-01", "NDL-2024-01" }, Column(Get<DataGridView>(straws, "dgvStrawWithdrawal"), "dataGridViewTextBoxColumn30"));
-            tabs.SelectedTab = Get<TabPage>(straws, "tpList");
+            Field<ToolStripMenuItem>(straws, "addStrawToListToolStripMenuItem").PerformClick();
+            Until(() => Field<TabPage>(straws, "tpList").Text == "Withdrawal List (2)");
+            Assert.Equal(new[] { "KAI-2024-01", "NDL-2024-01" }, Column(Field<DataGridView>(straws, "dgvStrawWithdrawal"), "dataGridViewTextBoxColumn30"));
+            tabs.SelectedTab = Field<TabPage>(straws, "tpList");
             Click(straws, "btnExport");
-            Until(() => Get<Label>(straws, "lblLoading").Text.StartsWith("Exported"));
-            string workbook = Get<Label>(straws, "lblLoading").Text.Substring("Exported 2 bundle(s) to ".Length);
+            Until(() => Field<Label>(straws, "lblLoading").Text.StartsWith("Exported"));
+            string workbook = Field<Label>(straws, "lblLoading").Text.Substring("Exported 2 bundle(s) to ".Length);
             using (var package = new OfficeOpenXml.ExcelPackage(new FileInfo(workbook)))
             {
                 var sheet = package.Workbook.Worksheets.First();
@@ -208,10 +144,10 @@ namespace Brimemex.Tests
         {
             // The seeded administrator is the developer account the JSON tab loads for.
             var settings = Show<SystemSettings>();
-            TabControl tabs = Get<TabControl>(settings, "tcMain");
-            tabs.SelectedTab = Get<TabPage>(settings, "tpJSON");
+            TabControl tabs = Field<TabControl>(settings, "tcMain");
+            tabs.SelectedTab = Field<TabPage>(settings, "tpJSON");
             settings.GetType().GetMethod("tcMain_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(settings, new object[] { tabs, EventArgs.Empty });
-            Label status = Get<Label>(settings, "lblJsonStatus");
+            Label status = Field<Label>(settings, "lblJsonStatus");
             Until(() => status.Text == "0 document(s) for Brimemex Demo Laboratory." || status.Text == "No document selected.");
 
             var name = new System.Windows.Forms.Timer { Interval = 100 };
@@ -225,8 +161,8 @@ namespace Brimemex.Tests
             };
             name.Start();
             Click(settings, "btnJsonNew");
-            ListView list = Get<ListView>(settings, "lvJsonDocs");
-            TextBox editor = Get<TextBox>(settings, "tbJsonEditor");
+            ListView list = Field<ListView>(settings, "lvJsonDocs");
+            TextBox editor = Field<TextBox>(settings, "tbJsonEditor");
             Until(() => list.Items.Count == 1 && editor.Text == "{}");
             name.Dispose();
 
@@ -250,8 +186,8 @@ namespace Brimemex.Tests
         public void Tools_delete_the_branch_invoices_preview_its_removal_and_delete_the_company()
         {
             var tools = Show<Tools>();
-            Get<TextBox>(tools, "tbToCompanyID").Text = "274";
-            Get<TextBox>(tools, "tbToAffiliateID").Text = "511";
+            Field<TextBox>(tools, "tbToCompanyID").Text = "274";
+            Field<TextBox>(tools, "tbToAffiliateID").Text = "511";
             Click(tools, "btnDeleteInvoices");
             Until(() => boxes.Any(b => b.Contains("Delete completed.")));
             Assert.Contains("You are about to permanently delete 2 invoices from:", boxes[0]);
@@ -259,18 +195,18 @@ namespace Brimemex.Tests
             Assert.Equal(1, Count("SELECT COUNT(*) FROM Transactions WHERE Company_CompanyID = 274"));
 
             // Remove Cloned Company as a dry run: its deletes are rolled back.
-            Get<TextBox>(tools, "tbCloneToCompanyID").Text = "274";
-            Get<CheckBox>(tools, "cbDryRun").Checked = true;
+            Field<TextBox>(tools, "tbCloneToCompanyID").Text = "274";
+            Field<CheckBox>(tools, "cbDryRun").Checked = true;
             Click(tools, "btnRemoveClone");
             Until(() => boxes.Any(b => b.Contains("DRY RUN complete")));
             Assert.Contains("10 rows would be removed", boxes.Last());
             Assert.Equal(1, Count("SELECT COUNT(*) FROM Invoices WHERE Company_CompanyID = 274"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM Clients WHERE Company_CompanyID = 274"));
 
-            Get<TextBox>(tools, "tbOtp").Text = Get<Label>(tools, "lblOtpCode").Text;
+            Field<TextBox>(tools, "tbOtp").Text = Field<Label>(tools, "lblOtpCode").Text;
             Click(tools, "btnDelete");
-            Until(() => Get<TextBox>(tools, "tbOutputGeneral").Text.Contains("Delete completed."));
-            Assert.Contains("Transaction COMMITTED successfully.", Get<TextBox>(tools, "tbOutputGeneral").Text);
+            Until(() => Field<TextBox>(tools, "tbOutputGeneral").Text.Contains("Delete completed."));
+            Assert.Contains("Transaction COMMITTED successfully.", Field<TextBox>(tools, "tbOutputGeneral").Text);
             Assert.Equal(0, Count("SELECT COUNT(*) FROM Invoices WHERE Company_CompanyID = 274") + Count("SELECT COUNT(*) FROM Clients WHERE Company_CompanyID = 274"));
             Assert.Equal(7, Count("SELECT COUNT(*) FROM Invoices WHERE Company_CompanyID = 1"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM Affiliates WHERE Company_CompanyID = 274"));
@@ -280,14 +216,14 @@ namespace Brimemex.Tests
         public void Delete_company_is_rolled_back_when_a_row_it_deletes_is_still_referenced()
         {
             // A profile of another table still names the branch's billable item: SQL Server refuses its delete.
-            Execute("INSERT INTO BillableItems (BillableItemID, Code, Description, Language, Amount, Company_CompanyID) VALUES (90, 'WATER', 'Water profile', 1, 300, 274);" +
+            Execute(database, "INSERT INTO BillableItems (BillableItemID, Code, Description, Language, Amount, Company_CompanyID) VALUES (90, 'WATER', 'Water profile', 1, 300, 274);" +
                     "INSERT INTO ProfileItems (Description, BillableItem_BillableItemID) VALUES ('pH', 90);");
             var tools = Show<Tools>();
-            Get<TextBox>(tools, "tbToCompanyID").Text = "274";
-            Get<TextBox>(tools, "tbOtp").Text = Get<Label>(tools, "lblOtpCode").Text;
+            Field<TextBox>(tools, "tbToCompanyID").Text = "274";
+            Field<TextBox>(tools, "tbOtp").Text = Field<Label>(tools, "lblOtpCode").Text;
             Click(tools, "btnDelete");
             Until(() => boxes.Any(b => b.Contains("Delete failed and was rolled back.")));
-            Assert.Contains("BillableItems... ERROR: constraint failed", Get<TextBox>(tools, "tbOutputGeneral").Text);
+            Assert.Contains("BillableItems... ERROR: constraint failed", Field<TextBox>(tools, "tbOutputGeneral").Text);
             Assert.Equal(3, Count("SELECT COUNT(*) FROM Invoices WHERE Company_CompanyID = 274"));
             Assert.Equal(4, Count("SELECT COUNT(*) FROM Transactions WHERE Company_CompanyID = 274") + Count("SELECT COUNT(*) FROM Clients WHERE Company_CompanyID = 274"));
             Assert.Equal(4, Count("SELECT Client_ClientID FROM Addresses WHERE Company_CompanyID = 274"));
