@@ -293,7 +293,6 @@ namespace Brimemex.Stubs.SqlServer
             }
         }
 
-        /// <summary>WITH (NOLOCK) and other locking table hints → removed.</summary>
         /// <summary>
         /// SQL Server compares text without regard to case (the CI collation it reports); SQLite's = does not:
         /// WHERE x = 'text' → WHERE x = 'text' COLLATE NOCASE (Hash Invoices matches lowercased invoice numbers).
@@ -309,6 +308,7 @@ namespace Brimemex.Stubs.SqlServer
             }
         }
 
+        /// <summary>WITH (NOLOCK) and other locking table hints → removed.</summary>
         private static void NoLock(List<Token> t)
         {
             var hints = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "NOLOCK", "READUNCOMMITTED", "ROWLOCK", "UPDLOCK", "HOLDLOCK", "READPAST", "," };
