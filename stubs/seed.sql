@@ -66,17 +66,18 @@ INSERT INTO ApiPasswords (UserName, PasswordHash) VALUES ('admin', '$2a$10$LrWBf
 
 -- Developer: the client and affiliate of lab reports made from interface results, whose values sync by lab number;
 -- PopulateLabResultFactList makes a lab report's Resync also fill rpt.LabResultFact.
+-- TransactionCapture: the company and document that Transaction Capture adds its lines to.
 INSERT INTO Settings (SettingID, MapCenterLatitude, MapCenterLongitude, MapZoom, LandingPage, DateFormat, DecimalPrecision, HighlightColour, TransactionColumns,
   InvoiceNumber, InvoiceNumberPattern, InvoiceNumberPadding, LabNumber, LabNumberPattern, LabNumberPadding, ClientNumber, ClientNumberPattern,
-  InvoiceTemplate, LabTemplate, DefaultTemplate, TaxDescription, TaxRate, StatementThreshold, FinancialYearEnd, FromEmailAddress, EmailSubject,
+  InvoiceTemplate, LabTemplate, DefaultTemplate, TaxDescription, TaxRate, StatementThreshold, FinancialYearEnd, FromEmailAddress, InvoiceEmailFrom, EmailSubject,
   IsQuantityColumnVisible, IsBillableItemsVisible, IsLaboratoryServicesVisible, IsSubjectsVisible, IsStrawsVisible, IsInvoicesVisibleOnClientProfile, IsStatementVisibleOnClientProfile,
   UIDPattern, UIDPatternPadding, MaximumOpenTasks, OpenTaskThreshold, Developer, Company_CompanyID, DefaultAffiliate_AffiliateID)
 VALUES (1, -25.7461, 28.1881, 8, '', 'yyyy/MM/dd', 2, '0,136,204',
   '[{"TransactionCode":"INV","ColumnDefinitions":[],"SortColumn":"TransactionDate","SortDirection":"DESC"}]',
   1, '''INV''yy-SEQ', 5, 1, '''LAB''yy-SEQ', 5, 3, '''C''SEQ',
-  'Invoice', 'Laboratory Report', 'Invoice', 'VAT', 15, 0, 2, 'lab@brimemex.example', 'Your documents from Brimemex Demo Laboratory',
+  'Invoice', 'Laboratory Report', 'Invoice', 'VAT', 15, 0, 2, 'lab@brimemex.example', 'lab@brimemex.example', 'Your documents from Brimemex Demo Laboratory',
   1, 1, 1, 1, 1, 1, 1,
-  'RANDOM', 3, 50, 40, '{"DefaultClientID":2,"DefaultAffiliateID":1,"InterfaceSync":"LabNumber","PopulateLabResultFactList":true}', 1, 1);
+  'RANDOM', 3, 50, 40, '{"DefaultClientID":2,"DefaultAffiliateID":1,"InterfaceSync":"LabNumber","PopulateLabResultFactList":true,"TransactionCapture":{"CompanyID":1,"InvoiceID":2}}', 1, 1);
 -- Data Import's Skuld import reads its source from the 'DataConnection' key: the older system's database on the SQL
 -- Server stand-in (stubs/legacy/skuld.sql; the port is DBEndPoint's).
 UPDATE Settings SET userKey = 'DataConnection', userVal = 'Server=127.0.0.1,14330;Database=Skuld' WHERE SettingID = 1;
@@ -102,7 +103,7 @@ VALUES
   (2, 'EC', 'Electrical conductivity', 1, 120.00, 'WATER', 1, 'Numeric', 'mS/m', '', 'Chemistry', 'Water', 'VAT', 1, 1, 1, 1, 0, 170, 'SANS 7888', 1),
   (3, 'ECOLI', 'E. coli', 1, 250.00, 'WATER', 1, 'Text', 'count/100 mL', 'Not detected', 'Microbiology', 'Water', 'VAT', 1, 1, 1, 1, 0, 0, 'SANS 9308', 1),
   (4, 'SEMEN', 'Semen evaluation', 1, 850.00, 'ANDRO', 0, 'Text', '', '', 'Andrology', 'Andrology', 'VAT', 1, 1, 1, 1, 0, 0, '', 1),
-  (5, 'STORAGE', 'Straw storage per month', 1, 1.50, 'ANDRO', 0, 'Numeric', 'straw', '', 'Andrology', 'Andrology', 'VAT', 1, 1, 1, 1, 0, 0, '', 1);
+  (5, 'E1', 'Straw storage per month', 1, 1.50, 'ANDRO', 0, 'Numeric', 'straw', '', 'Andrology', 'Andrology', 'VAT', 1, 1, 1, 1, 0, 0, '', 1);
 
 -- Sperm morphology: the Morphology tally counts the Morfologie lines of a document, one key (InterfaceCode D1-D5) per
 -- line; the MORF profile adds all five.
@@ -174,9 +175,9 @@ VALUES
   (1, 'pH', 'PH', 'VAT', 1, 120, 120, 138, '6.9', 'pH units', 'Chemistry', 'Water', 'Numeric', 1, 1, 1, 6.5, 8.5, '2024-03-11 08:00:00', 'admin', -1, 1, 1, 2, 1, 4, 15),
   (1, 'Electrical conductivity', 'EC', 'VAT', 1, 120, 120, 138, '<0.5', 'mS/m', 'Chemistry', 'Water', 'Numeric', 1, 1, 2, 0, 170, '2024-03-11 08:00:00', 'admin', -1, 1, 2, 2, 1, 4, 15),
   (1, 'E. coli', 'ECOLI', 'VAT', 1, 250, 250, 287.5, '12', 'count/100 mL', 'Microbiology', 'Water', 'Text', 1, 1, 3, 0, 0, '2024-03-11 08:00:00', 'admin', -1, 1, 3, 2, 1, 4, 15),
-  (100, 'Straw storage per month', 'STORAGE', 'VAT', 1, 1.5, 150, 172.5, '', 'straw', 'Andrology', 'Andrology', 'Numeric', 1, 1, 1, 0, 0, '2024-02-20 08:00:00', 'admin', -1, 1, 5, 1, 1, 5, 1),
-  (200, 'Straw storage per month', 'STORAGE', 'VAT', 1, 1.5, 300, 345, '', 'straw', 'Andrology', 'Andrology', 'Numeric', 1, 1, 1, 0, 0, '2024-01-15 08:00:00', 'admin', -1, 1, 5, 3, 1, 6, 7),
-  (1, 'Straw storage per month', 'STORAGE', 'VAT', 1, 1.5, 1.5, 1.73, '', 'straw', 'Andrology', 'Andrology', 'Numeric', 1, 1, 1, 0, 0, '2024-01-10 08:00:00', 'admin', -1, 1, 5, 3, 1, 7, 7),
+  (100, 'Straw storage per month', 'E1', 'VAT', 1, 1.5, 150, 172.5, '', 'straw', 'Andrology', 'Andrology', 'Numeric', 1, 1, 1, 0, 0, '2024-02-20 08:00:00', 'admin', -1, 1, 5, 1, 1, 5, 1),
+  (200, 'Straw storage per month', 'E1', 'VAT', 1, 1.5, 300, 345, '', 'straw', 'Andrology', 'Andrology', 'Numeric', 1, 1, 1, 0, 0, '2024-01-15 08:00:00', 'admin', -1, 1, 5, 3, 1, 6, 7),
+  (1, 'Straw storage per month', 'E1', 'VAT', 1, 1.5, 1.5, 1.73, '', 'straw', 'Andrology', 'Andrology', 'Numeric', 1, 1, 1, 0, 0, '2024-01-10 08:00:00', 'admin', -1, 1, 5, 3, 1, 7, 7),
   (1, 'pH', 'PH', 'VAT', 1, 120, 120, 138, '7.2', 'pH units', 'Chemistry', 'Water', 'Numeric', 1, 1, 1, 6.5, 8.5, '2024-03-01 08:00:00', 'admin', -1, 511, NULL, 4, 274, 13, 15),
   (1, 'pH', 'PH', 'VAT', 1, 120, 120, 138, '6.9', 'pH units', 'Chemistry', 'Water', 'Numeric', 1, 1, 1, 6.5, 8.5, '2024-03-08 08:00:00', 'admin', -1, 511, NULL, 4, 274, 14, 15),
   (2, 'pH', 'PH', 'VAT', 1, 120, 240, 276, '', 'pH units', 'Chemistry', 'Water', 'Numeric', 1, 1, 1, 0, 0, '2024-03-31 08:00:00', 'admin', -1, 511, NULL, 4, 274, 15, 7);
@@ -220,7 +221,7 @@ VALUES
   ('Sample type', 'Soil', 'SampleTypes', 'sample-soil', 'sample-types', 'sample-types', 0, '2024-01-05 08:00:00', 'seed', 2, 1);
 
 -- Andrology: species, breeds, genders, a group, animals and their straws.
-INSERT INTO Species (SpecieID, Description, Code, Company_CompanyID) VALUES (1, 'Bovine', 'BOV', 1);
+INSERT INTO Species (SpecieID, Description, Code, StorageCost, Company_CompanyID) VALUES (1, 'Bovine', 'BOV', 1.50, 1);
 INSERT INTO Breeds (BreedID, Description, Code, StorageCost, LegacyID, Company_CompanyID, Specie_SpecieID) VALUES (1, 'Bonsmara', 'BON', 1.50, -1, 1, 1), (2, 'Nguni', 'NGU', 1.50, -1, 1, 1);
 INSERT INTO Genders (GenderID, Description, Code, Company_CompanyID) VALUES (1, 'Bull', 'M', 1), (2, 'Cow', 'F', 1);
 INSERT INTO Groups (GroupID, Description, CreatedAt, CreatedBy, IsVisible, IsActive, Company_CompanyID) VALUES (1, 'Stud bulls', '2024-01-06 08:00:00', 'seed', 1, 1, 1);

@@ -185,6 +185,40 @@ namespace Brimemex.Tests
             Click(tools, "btnVerifyToCompany");
             Until(() => boxes.Any(b => b.Contains("Verify Company")));
             Assert.Contains("=== Verify Company: Clone Target", Get<TextBox>(tools, "tbOutputGeneral").Text);
+
+            // Each copy carries its source's key in LegacyID: Remove Cloned Company takes it for a clone without Force.
+            // Its deletes go through SqlClient, to the SQL Server stand-in that the API replacement starts.
+            System.Data.SqlClient.SqlConnection.ClearAllPools();
+            using (var server = new Brimemex.Stubs.Api.ApiServer(new Uri(ConfigurationManager.AppSettings["WebAPIPath"]).Port))
+            {
+                server.Start();
+                Get<CheckBox>(tools, "cbDryRun").Checked = true;
+                Click(tools, "btnRemoveClone");
+                Until(() => boxes.Any(b => b.Contains("DRY RUN complete")));
+                Assert.False(Get<CheckBox>(tools, "cbForceRemove").Visible);
+            }
+            System.Data.SqlClient.SqlConnection.ClearAllPools();
+
+            // A new invoice of the source in the look-back window: Copy Missing Invoices copies it alone, and only once.
+            long invoiceID;
+            using (var db = new DatabaseContext())
+            {
+                var invoice = new Invoice { TransactionDate = DateTime.Today, InvoiceNumber = "INV26-00001", Company = db.Companies.Find(1L), Affiliate = db.Affiliates.Find(1L), Client = db.Clients.Find(3L), TransactionType = db.TransactionTypes.Find(7L) };
+                db.Invoices.Add(invoice);
+                db.SaveChanges();
+                invoiceID = invoice.InvoiceID;
+            }
+            Get<TextBox>(tools, "tbAffiliateIds").Text = "1";
+            Click(tools, "btnCopyMissingInvoices");
+            Until(() => boxes.Any(b => b.Contains("Copied 1 invoice(s)")));
+            using (var db = new DatabaseContext())
+            {
+                // The copy goes to the clone's copies of the source's affiliate and client.
+                Assert.Equal(1, db.Invoices.Count(i => i.Company.CompanyID == toCompanyID && i.LegacyID == invoiceID
+                    && i.Affiliate.LegacyID == 1 && i.Affiliate.Company.CompanyID == toCompanyID && i.Client.LegacyID == 3 && i.Client.Company.CompanyID == toCompanyID));
+            }
+            Click(tools, "btnCopyMissingInvoices");
+            Until(() => boxes.Any(b => b.Contains("No missing invoices found")));
         }
 
         [Fact]

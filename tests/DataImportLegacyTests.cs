@@ -207,7 +207,12 @@ namespace Brimemex.Tests
                     Assert.Equal(new[] { "INV0000123", "INV0000124" }, invoices.Select(i => i.InvoiceNumber));
                     Assert.Equal(new[] { 1L, 3L }, invoices.Select(i => i.Client.ClientID));
                     Assert.Equal(new DateTime(2017, 8, 1), invoices[0].CreatedAt);
+                    // Dated by the legacy Datum and marked imported, so Delete Imported Invoices finds them.
+                    Assert.Equal(new DateTime(2017, 8, 1), invoices[0].TransactionDate);
+                    Assert.All(invoices, i => Assert.True(i.IsImported));
                 }
+                Press(form, "btnDeleteImportedInvoices", "Yes", () => Log(form).Contains("After:"));
+                using (var db = new DatabaseContext()) Assert.False(db.Invoices.Any(i => i.CreatedBy == "Imported"));
                 form.Close();
             }
         }

@@ -184,7 +184,6 @@ namespace Brimemex.Tests
         {
             using (var form = OpenForm())
             {
-                Helpers.SQLQuery("INSERT INTO BillableItems (Code, Description, Language, Amount, IsBillable, Company_CompanyID) VALUES ('E1', 'Storage', 1, 2.50, 1, 1)").Wait();
                 int before;
                 using (var db = new DatabaseContext()) before = db.Invoices.Count();
                 Run(form, "btnAddStorage_Click", "Yes", () => form.Controls.Find("tbLog", true).Single().Text.Contains("StrawID") && !string.IsNullOrEmpty(form.Controls.Find("gbMain", true).Single().Text) && Session.Invoice != null && Session.Invoice.Client?.ClientID == 3);

@@ -64,23 +64,29 @@ namespace Brimemex.Tests
         [Fact]
         public void Straws_of_the_picked_client_searched_totalled_moved_and_listed_into_the_withdrawal_workbook()
         {
-            // No client yet: the screen asks for one; the user picks Boland Stud.
-            var picker = new System.Windows.Forms.Timer { Interval = 100 };
-            picker.Tick += (s, e) =>
+            // The client pick dialog, answered with the named client when it opens.
+            System.Windows.Forms.Timer Pick(string client)
             {
-                var search = Application.OpenForms.OfType<Core.Forms.Search>().FirstOrDefault();
-                if (search == null) return;
-                picker.Stop();
-                var results = (DataGridView)search.Controls.Find("dgvResults", true).Single();
-                DataGridViewRow boland = results.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells["SearchDisplay"].Value) == "Boland Stud (C0003)");
-                results.CurrentCell = boland.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
-                ((Button)search.Controls.Find("btnOK", true).Single()).PerformClick();
-            };
-            picker.Start();
+                var picker = new System.Windows.Forms.Timer { Interval = 100 };
+                picker.Tick += (s, e) =>
+                {
+                    var search = Application.OpenForms.OfType<Core.Forms.Search>().FirstOrDefault();
+                    if (search == null) return;
+                    picker.Stop();
+                    var results = (DataGridView)search.Controls.Find("dgvResults", true).Single();
+                    DataGridViewRow row = results.Rows.Cast<DataGridViewRow>().First(r => Convert.ToString(r.Cells["SearchDisplay"].Value) == client);
+                    results.CurrentCell = row.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                    ((Button)search.Controls.Find("btnOK", true).Single()).PerformClick();
+                };
+                picker.Start();
+                return picker;
+            }
+            // No client yet: the screen asks for one; the user picks Boland Stud.
+            var picked = Pick("Boland Stud (C0003)");
             var straws = Show<Andrology.Controls.Straws>();
             DataGridView grid = Field<DataGridView>(straws, "dgvStraws"), summary = Field<DataGridView>(straws, "dgvSummary");
             Until(() => Field<Label>(straws, "lblHeading").Text == "Done.");
-            picker.Dispose();
+            picked.Dispose();
             Assert.Equal("C0003 Boland Stud", Field<Label>(straws, "lblColumnName").Text);
             Assert.Equal(new[] { "DUK-2024-01", "KAI-2024-01", "NDL-2024-01" }, Column(grid, "StrawNumber"));
             // Totals per storage code: billable (B), temporary (T), the client's own (K).
@@ -125,6 +131,17 @@ namespace Brimemex.Tests
                 Assert.Equal(new[] { "NGU-0001", "Nguni", "95", "Tank 2" }, new[] { "A5", "B5", "H5", "I5" }.Select(c => sheet.Cells[c].Text));
             }
             File.Delete(workbook);
+
+            // Another client on the same tab: its own (empty) list, and nothing to export; back to Boland Stud, its list.
+            picked = Pick("Highveld Farms (C0001)");
+            Click(straws, "btnClientSummary");
+            Until(() => Field<TabPage>(straws, "tpList").Text == "Withdrawal List (0)");
+            tabs.SelectedTab = Field<TabPage>(straws, "tpList");
+            Click(straws, "btnExport");
+            Until(() => boxes.Any(b => b.Contains("The withdrawal list is empty.")));
+            picked = Pick("Boland Stud (C0003)");
+            Click(straws, "btnClientSummary");
+            Until(() => Field<TabPage>(straws, "tpList").Text == "Withdrawal List (2)");
         }
 
         [Fact]

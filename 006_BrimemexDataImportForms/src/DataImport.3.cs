@@ -210,13 +210,13 @@ namespace Brimemex.DataImport.Forms
                             invoice.Consolidated = Convert.ToBoolean(sqlDataReader["Saamvoeg_Ind"]);
                             invoice.IsPaid = false;
                             invoice.IsActive = true;
-                            invoice.IsLegacyImport = true;
+                            invoice.IsImported = true;
                             invoice.IsDeleted = false;
                             // CreatedAt keeps the legacy invoice date rather than the time of
                             // import.
                             invoice.CreatedAt = new DateTime?(Convert.ToDateTime(sqlDataReader["Datum"]));
                             invoice.CreatedBy = "Imported";
-                            invoice.InvoiceDate = Convert.ToDateTime(sqlDataReader["Datum"]);
+                            invoice.TransactionDate = Convert.ToDateTime(sqlDataReader["Datum"]);
                             try
                             {
                                 try

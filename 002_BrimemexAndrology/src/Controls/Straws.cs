@@ -227,8 +227,7 @@ namespace Brimemex.Andrology.Controls
         }
 
         /// <summary>
-        /// Shows the session's client and loads its straws and movements; the withdrawal list loads
-        /// when its tab is opened.
+        /// Shows the session's client and loads its straws, movements and withdrawal list.
         /// </summary>
         private async Task ShowClient()
         {
@@ -238,6 +237,7 @@ namespace Brimemex.Andrology.Controls
                 return;
             await Search(tbSearch.Text.Trim());
             await GetStrawMovement(tbSearch.Text.Trim());
+            await GetStrawWithdrawal();
         }
 
         /// <summary>

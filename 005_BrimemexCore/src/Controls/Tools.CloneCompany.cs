@@ -517,6 +517,7 @@ namespace Brimemex.Core.Controls
             {
                 var key = ((IObjectContextAdapter)db).ObjectContext.CreateObjectSet<T>().EntitySet.ElementType.KeyMembers[0].Name;
                 var keyProperty = typeof(T).GetProperty(key);
+                var legacyProperty = typeof(T).GetProperty("LegacyID");
                 List<T> sources = await load();
                 foreach (T source in sources)
                 {
@@ -527,6 +528,8 @@ namespace Brimemex.Core.Controls
                         T copy = source.DeepCopy();
                         // A new key is left for the database to assign; otherwise the source key stays on the copy.
                         if (assignNew) keyProperty.SetValue(copy, Convert.ChangeType(0, keyProperty.PropertyType));
+                        // A copy that holds a LegacyID carries its source row's key there, as the client clone sets it.
+                        legacyProperty?.SetValue(copy, id);
                         map(source, copy);
                         db.Set<T>().Add(copy);
                         if (ids != null) ids[id] = copy;

@@ -164,9 +164,7 @@ namespace Brimemex.Core.Entities
         [NotMapped] public bool Consolidated { get; set; }
         [NotMapped] public bool IsPaid { get; set; }
         [NotMapped] public bool IsActive { get; set; }
-        [NotMapped] public bool IsLegacyImport { get; set; }
         [NotMapped] public bool IsDeleted { get; set; }
-        [NotMapped] public DateTime InvoiceDate { get; set; }
 
         public Invoice() { }
     }
