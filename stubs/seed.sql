@@ -32,7 +32,7 @@ INSERT INTO Clients (ClientID, ClientNumber, CompanyName, TradingAs, TaxNumber, 
 VALUES
   (1, 'C0001', 'Highveld Farms', 'Highveld Farms', '4000000001', 'VAT', 1, 1, 1, 'ZAR', 1, '2024-01-02 09:00:00', 'admin', -1, -1, 1, 1, 'Client'),
   (2, 'C0002', 'Karoo Water Board', 'Karoo Water', '4000000002', 'VAT', 1, 1, 1, 'ZAR', 1, '2024-01-03 09:00:00', 'admin', -1, -1, 1, 1, 'Client'),
-  (3, 'C0003', 'Boland Stud', 'Boland Stud', '4000000003', 'VAT', 1, 0, 1, 'ZAR', 1, '2024-01-04 09:00:00', 'admin', -1, -1, 1, NULL, 'Client'),
+  (3, 'C0003', 'Boland Stud', 'Boland Stud', '4000000003', 'VAT', 1, 1, 1, 'ZAR', 1, '2024-01-04 09:00:00', 'admin', -1, -1, 1, NULL, 'Client'),
   (4, 'C0001', 'Highveld Farms', 'Highveld Farms', '4000000001', 'VAT', 1, 1, 1, 'ZAR', 1, '2024-01-02 09:00:00', 'admin', 1, -1, 274, 1, 'Client');
 
 INSERT INTO Addresses (Description, Line1, Line2, Area, AreaCode, Country, Province, IsPrimary, Latitude, Longitude, LegacyID, Company_CompanyID, Client_ClientID)
@@ -210,6 +210,14 @@ VALUES
 -- The statement run's cover letter for English clients not in collections (Category 26, NoCollectionsAction).
 INSERT INTO CoverLetters (Language, Category, HTML, Affiliate_AffiliateID, Company_CompanyID)
 VALUES (1, 26, 'Your statement for this month is ready.', 1, 1);
+
+-- What the web API's statement calculation (statement/calculate/1/1/1/Admin User/2024-06-30/30) leaves for
+-- affiliate 1: its batch and Boland Stud's aged balance, the invoice of 977.50 over 120 days old.
+INSERT INTO Batches (BatchID, IsStatement, Description, CreatedAt, CreatedBy, BatchReference, Affiliate_AffiliateID, Company_CompanyID)
+VALUES (1, 1, 'Statements 2024-06-30', '2024-06-30 08:00:00', 'Admin User', '1/1/1/Admin User/2024-06-30/30', 1, 1);
+INSERT INTO AgeAnalysis (OneTwentyPlus, TotalAmount, DateUpdated, CreatedBy, LastPaymentDate, BalanceCarried, IsStatementRequired, Language, StatementDate,
+  DisplayOneTwentyPlus, CreatedByUserID, LastTransactionDate, Affiliate_AffiliateID, Batch_BatchID, Client_ClientID, Company_CompanyID)
+VALUES (977.5, 977.5, '2024-06-30 08:00:00', 'Admin User', '0001-01-01 00:00:00', 977.5, 1, 1, '2024-06-30 00:00:00', 977.5, 1, '2024-02-05 00:00:00', 1, 1, 3, 1);
 
 -- Sites tree of the transactions explorer (root level: ParentKey 7c6c0c4e-...).
 INSERT INTO Dropdowns (Description, Value, [Group], [Key], ParentKey, RootKey, IsMobile, CreatedAt, CreatedBy, DisplayOrder, Company_CompanyID)

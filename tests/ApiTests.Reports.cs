@@ -61,51 +61,6 @@ namespace Brimemex.Tests
             Assert.StartsWith("Method: GET", await Statement.View(3, 2, 1, "PDF", DateTime.Today));
         });
 
-        [Fact]
-        public void Send_statements_queues_each_owing_client_a_payload_with_its_statement_and_cover_letter()
-        {
-            // Boland Stud, in English, owes the seed's invoice of 977.50; the age analysis comes from statement/calculate.
-            Execute("UPDATE Clients SET Language = 1 WHERE ClientID = 3");
-            using (var db = new DatabaseContext())
-            {
-                Session.Company = db.Companies.Find(1L);
-                Session.Affiliate = db.Affiliates.Find(1L);
-                Session.Setting = db.Settings.First();
-            }
-            Session.User.DisplayName = "Admin User";
-            Assert.StartsWith("Done: 1 clients", Task.Run(() => Statement.Calculate(1, 1, "Admin User", DateTime.Today, 30)).Result);
-
-            using (var form = new System.Windows.Forms.Form())
-            {
-                var statement = new Brimemex.Transactions.Controls.Statement();
-                form.Controls.Add(statement);
-                form.Show();
-                // The confirmation's default is No; the user answers Yes.
-                var answer = new System.Windows.Forms.Timer { Interval = 100 };
-                answer.Tick += (s, e) =>
-                {
-                    var box = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-                    if (box != null) box.DialogResult = System.Windows.Forms.DialogResult.Yes;
-                };
-                answer.Start();
-                ((System.Windows.Forms.Button)typeof(Brimemex.Transactions.Controls.Statement).GetField("btnSendStatements", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(statement)).PerformClick();
-                Pump(Task.Run(async () =>
-                {
-                    for (int i = 0; i < 300 && !new DatabaseContext().NotificationPayloads.Any(); i++) await Task.Delay(100);
-                    await Task.Delay(500);
-                }));
-                answer.Dispose();
-            }
-            using (var db = new DatabaseContext())
-            {
-                NotificationPayload payload = db.NotificationPayloads.Single();
-                Assert.Equal((3L, "Documents from Brimemex Demo Laboratory"), (payload.Client.ClientID, payload.Subject));
-                Assert.StartsWith("http", payload.URLLink1);
-                Assert.Contains("Your statement for this month is ready.", payload.HTMLBody);
-                Assert.Contains(">View statement</a>", payload.HTMLBody);
-            }
-        }
-
         /// <summary>The page count of the stored PDF at the address.</summary>
         private static async Task<int> Pages(string url) =>
             PdfSharp.Pdf.IO.PdfReader.Open(new MemoryStream(await new HttpClient().GetByteArrayAsync(url)), PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import).PageCount;

@@ -264,7 +264,6 @@ namespace Brimemex.Tests
         public void Data_cleaning_buttons_delete_after_confirmation_and_log_the_counts()
         {
             Execute("brimemex", "UPDATE Transactions SET IsImported = 1 WHERE Invoice_InvoiceID = 2; UPDATE Invoices SET IsImported = 1 WHERE InvoiceID = 2;" +
-                                "INSERT INTO AgeAnalysis (Company_CompanyID, Client_ClientID) VALUES (1, 3);" +
                                 "INSERT INTO Notes (Notes, Company_CompanyID) VALUES ('Old note', 1);" +
                                 "INSERT INTO SubjectMovements (Company_CompanyID, Subject_SubjectID) VALUES (1, 1);" +
                                 // Breeds go once no subject names one (a foreign key, on the server as here).

@@ -21,6 +21,8 @@ namespace Brimemex.Tests
         protected readonly List<string> boxes = new List<string>();
         /// <summary>The answers to give the next message boxes; once empty, OK (or Yes).</summary>
         protected readonly Queue<DialogResult> answers = new Queue<DialogResult>();
+        /// <summary>The rows to pick in the next search dialogs, by the start of their text; null cancels.</summary>
+        protected readonly Queue<string> picks = new Queue<string>();
 
         protected ScreenTests()
         {
@@ -39,6 +41,19 @@ namespace Brimemex.Tests
         /// <summary>Records the text of an open message box and answers it: the next queued answer, else its Yes or OK button.</summary>
         protected virtual void Answer()
         {
+            var search = Application.OpenForms.OfType<Brimemex.Core.Forms.Search>().FirstOrDefault(f => f.Visible);
+            if (search != null && picks.Count > 0)
+            {
+                DataGridView grid = Get<DataGridView>(search, "dgvResults");
+                DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => picks.Peek() != null && Convert.ToString(r.Cells["SearchDisplay"].Value).StartsWith(picks.Peek()));
+                if (picks.Peek() != null && row == null) return;
+                if (picks.Dequeue() == null) Get<Button>(search, "btnCancel").PerformClick();
+                else
+                {
+                    grid.CurrentCell = row.Cells["SearchDisplay"];
+                    Get<Button>(search, "btnOK").PerformClick();
+                }
+            }
             Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
             if (box == null) return;
             string text = string.Join(" ", box.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)

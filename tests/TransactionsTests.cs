@@ -185,18 +185,14 @@ namespace Brimemex.Tests
         [Fact]
         public async Task The_statement_run_reads_the_affiliates_aged_balances()
         {
-            using (var db = new DatabaseContext())
-            {
-                db.AgeAnalysiss.Add(new AgeAnalysis { Client = db.Clients.Find(3L), Affiliate = db.Affiliates.Find(1L), OneTwentyPlus = 600, TotalAmount = 1500, IsStatementRequired = true });
-                db.SaveChanges();
-            }
+            // The seed's age analysis: Boland Stud owes 977.50, over 120 days old.
             using (var statement = new Statement())
             {
                 DataTable data = await statement.GetDataAsync("", true);
                 DataRow row = data.Rows.Cast<DataRow>().Single();
                 Assert.Equal(db3ClientNumber(), row["ClientNumber"]);
-                Assert.Equal(1500m, row["TotalAmount"]);
-                Assert.Equal(600m, row["OneTwentyPlus"]);
+                Assert.Equal(977.5m, row["TotalAmount"]);
+                Assert.Equal(977.5m, row["OneTwentyPlus"]);
             }
 
             string db3ClientNumber() { using (var db = new DatabaseContext()) return db.Clients.Find(3L).ClientNumber; }
@@ -323,6 +319,54 @@ namespace Brimemex.Tests
                 WaitFor(() => tree.GetNodeCount(true) > 0);
                 var texts = tree.Nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(n.Nodes.Cast<TreeNode>())).Select(n => n.Text).ToList();
                 Assert.Contains(texts, t => t.Contains("Dam inlet"));
+            }
+        }
+    }
+
+    /// <summary>012 Transactions' Statements screen from a session with no affiliate, as sign-in leaves it.</summary>
+    [Collection("Database")]
+    public class StatementScreenTests : ScreenTests
+    {
+        [Fact]
+        public void Send_statements_asks_for_the_affiliate_and_queues_the_owing_clients_statement()
+        {
+            DatabaseTests.CreateDatabase(seed: true);
+            var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(root.FullName, "stubs/api/host.sql"))) root = root.Parent;
+            Execute(Path.Combine((string)AppDomain.CurrentDomain.GetData("DataDirectory"), "brimemex.db"), File.ReadAllText(Path.Combine(root.FullName, "stubs/api/host.sql")));
+            using (var db = new DatabaseContext())
+            {
+                Session.User = db.Users.Single(u => u.UserName == "admin");
+                Session.Company = db.Companies.Find(1L);
+                Session.Setting = db.Settings.First(s => s.Company.CompanyID == 1);
+            }
+            Session.Affiliate = null;
+            using (var server = new Brimemex.Stubs.Api.ApiServer(new Uri(System.Configuration.ConfigurationManager.AppSettings["WebAPIPath"]).Port))
+            {
+                server.Start();
+                Session.WebAPIPath = server.BaseAddress;
+                Session.UserName = "admin";
+                Session.Password = "brimemex";
+                Statement statement = Show<Statement>();
+
+                // Cancelled in the affiliate search: nothing is listed or sent.
+                picks.Enqueue(null);
+                Field<Button>(statement, "btnSendStatements").PerformClick();
+                Until(() => boxes.Any(b => b.Contains("No affiliate was chosen.")));
+                Assert.Null(Session.Affiliate);
+
+                picks.Enqueue("Head Office");
+                Field<Button>(statement, "btnSendStatements").PerformClick();
+                Until(() => new DatabaseContext().NotificationPayloads.Any() && !Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "ActivityIndicator"));
+            }
+            Assert.Contains(boxes, b => b.Contains("send 1 statements on behalf of Head Office"));
+            using (var db = new DatabaseContext())
+            {
+                NotificationPayload payload = db.NotificationPayloads.Single();
+                Assert.Equal((3L, "Documents from Brimemex Demo Laboratory", "lab@brimemex.example"), (payload.Client.ClientID, payload.Subject, payload.FromAddress));
+                Assert.StartsWith("http", payload.URLLink1);
+                Assert.Contains("Your statement for this month is ready.", payload.HTMLBody);
+                Assert.Contains(">View statement</a>", payload.HTMLBody);
             }
         }
     }

@@ -16,14 +16,20 @@ namespace Brimemex.Transactions.Controls
         }
 
         /// <summary>
-        /// The signed-in affiliate's aged balances, one row per client (ClientNumber and the
+        /// The session affiliate's aged balances, one row per client (ClientNumber and the
         /// buckets), optionally only those marked as needing a statement and narrowed by a client
-        /// number or name. Null on failure, with the reason in lblLoading.
+        /// number or name. Null on failure, with the reason in lblLoading. With no affiliate in the
+        /// session, the user picks one first.
         /// </summary>
         public async Task<DataTable> GetDataAsync(string searchTerm, bool statementRequiredOnly)
         {
             try
             {
+                if (Session.Affiliate == null && (!await Core.Classes.Affiliate.SelectAffiliate(false) || Session.Affiliate == null))
+                {
+                    lblLoading.Text = "No affiliate was chosen.";
+                    return null;
+                }
                 lblLoading.Text = "Loading...";
                 long affiliateID = Session.Affiliate.AffiliateID;
                 string term = searchTerm ?? "";
