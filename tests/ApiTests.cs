@@ -30,9 +30,7 @@ namespace Brimemex.Tests
             // The database tests' own builder (schema.sql + seed.sql in a new |DataDirectory|), then the host's tables.
             DatabaseTests.CreateDatabase(seed: true);
             databaseFile = Path.Combine((string)AppDomain.CurrentDomain.GetData("DataDirectory"), "brimemex.db");
-            var folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(folder.FullName, "stubs/api/host.sql"))) folder = folder.Parent;
-            Execute(File.ReadAllText(Path.Combine(folder.FullName, "stubs/api/host.sql")));
+            Execute(File.ReadAllText(DatabaseTests.RepositoryFile("stubs/api/host.sql")));
 
             // On the port App.config names, where the settings of the services it stands in for (ConvertAPIPath) point.
             server = new ApiServer(new Uri(System.Configuration.ConfigurationManager.AppSettings["WebAPIPath"]).Port);
@@ -98,9 +96,7 @@ namespace Brimemex.Tests
         [Fact]
         public void Sign_in_form_fills_the_session_and_the_main_window_draws_its_menu()
         {
-            var folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(folder.FullName, "stubs/menu.sql"))) folder = folder.Parent;
-            Execute(File.ReadAllText(Path.Combine(folder.FullName, "stubs/menu.sql")));
+            Execute(File.ReadAllText(DatabaseTests.RepositoryFile("stubs/menu.sql")));
             using (var form = new Brimemex.Authentication.AuthenticationForm())
             {
                 Session.FailedLoginAttempts = 0;

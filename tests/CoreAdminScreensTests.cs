@@ -276,8 +276,7 @@ namespace Brimemex.Tests
             // The designer works beneath tab 4666 (Core.API.Menu.RootTabId): the company's desktop menu is rooted there.
             string database = System.IO.Path.Combine((string)AppDomain.CurrentDomain.GetData("DataDirectory"), "brimemex.db");
             Execute(database, "UPDATE Companies SET DesktopTabEntry = 4666 WHERE CompanyID = 1;");
-            Execute(database, System.IO.File.ReadAllText(typeof(DatabaseTests).GetMethod("RepositoryFile", BindingFlags.NonPublic | BindingFlags.Static)
-                .Invoke(null, new object[] { "stubs/api/host.sql" }).ToString()));
+            Execute(database, System.IO.File.ReadAllText(DatabaseTests.RepositoryFile("stubs/api/host.sql")));
             var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
             probe.Start();
             int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;

@@ -71,7 +71,8 @@ namespace Brimemex.Tests
             }
         }
 
-        private static string RepositoryFile(string relativePath)
+        /// <summary>The file's path in the repository, found upwards from the test binaries.</summary>
+        internal static string RepositoryFile(string relativePath)
         {
             for (var folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); folder != null; folder = folder.Parent)
             {

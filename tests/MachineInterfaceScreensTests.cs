@@ -36,9 +36,7 @@ namespace Brimemex.Tests
         {
             DatabaseTests.CreateDatabase(seed: true);
             database = Path.Combine((string)AppDomain.CurrentDomain.GetData("DataDirectory"), "brimemex.db");
-            var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(root.FullName, "stubs/api/host.sql"))) root = root.Parent;
-            Execute(database, File.ReadAllText(Path.Combine(root.FullName, "stubs/api/host.sql")));
+            Execute(database, File.ReadAllText(DatabaseTests.RepositoryFile("stubs/api/host.sql")));
 
             // The API replacement on its App.config port; it starts the SQL Server stand-in on DBEndPoint's.
             System.Data.SqlClient.SqlConnection.ClearAllPools();

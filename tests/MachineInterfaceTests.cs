@@ -306,7 +306,7 @@ namespace Brimemex.Tests
             using (var command = connection.CreateCommand())
             {
                 connection.Open();
-                command.CommandText = File.ReadAllText(Path.Combine(RepositoryRoot(), "stubs/api/host.sql"));
+                command.CommandText = File.ReadAllText(DatabaseTests.RepositoryFile("stubs/api/host.sql"));
                 command.ExecuteNonQuery();
             }
 
@@ -322,13 +322,6 @@ namespace Brimemex.Tests
             Session.Password = "brimemex";
             Session.User = new User { UserID = 1, UserName = "admin" };
             config.Api.ResultUrl = server.BaseAddress + "/interface/results";
-        }
-
-        private static string RepositoryRoot()
-        {
-            for (var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
-                if (File.Exists(Path.Combine(dir.FullName, "stubs/seed.sql"))) return dir.FullName;
-            throw new DirectoryNotFoundException("repository root");
         }
 
         private static List<InterfaceResultEntity> Stored()

@@ -44,12 +44,17 @@ namespace Brimemex.Tests
             var search = Application.OpenForms.OfType<Brimemex.Core.Forms.Search>().FirstOrDefault(f => f.Visible);
             if (search != null && picks.Count > 0)
             {
+                string pick = picks.Peek();
                 DataGridView grid = Get<DataGridView>(search, "dgvResults");
-                DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => picks.Peek() != null && Convert.ToString(r.Cells["SearchDisplay"].Value).StartsWith(picks.Peek()));
-                if (picks.Peek() != null && row == null) return;
-                if (picks.Dequeue() == null) Get<Button>(search, "btnCancel").PerformClick();
-                else
+                DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => pick != null && Convert.ToString(r.Cells["SearchDisplay"].Value).StartsWith(pick));
+                if (pick == null)
                 {
+                    picks.Dequeue();
+                    Get<Button>(search, "btnCancel").PerformClick();
+                }
+                else if (row != null)
+                {
+                    picks.Dequeue();
                     grid.CurrentCell = row.Cells["SearchDisplay"];
                     Get<Button>(search, "btnOK").PerformClick();
                 }

@@ -38,10 +38,8 @@ namespace Brimemex.Tests
         {
             DatabaseTests.CreateDatabase(seed: true);
             databaseFile = Path.Combine((string)AppDomain.CurrentDomain.GetData("DataDirectory"), "brimemex.db");
-            var folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(folder.FullName, "stubs/menu.sql"))) folder = folder.Parent;
-            Execute(File.ReadAllText(Path.Combine(folder.FullName, "stubs/api/host.sql")));
-            Execute(File.ReadAllText(Path.Combine(folder.FullName, "stubs/menu.sql")));
+            Execute(File.ReadAllText(DatabaseTests.RepositoryFile("stubs/api/host.sql")));
+            Execute(File.ReadAllText(DatabaseTests.RepositoryFile("stubs/menu.sql")));
             server = new ApiServer(new Uri(System.Configuration.ConfigurationManager.AppSettings["WebAPIPath"]).Port);
             server.Start();
             // Pooled connections from an earlier test's stand-in are gone with it.

@@ -331,9 +331,7 @@ namespace Brimemex.Tests
         public void Send_statements_asks_for_the_affiliate_and_queues_the_owing_clients_statement()
         {
             DatabaseTests.CreateDatabase(seed: true);
-            var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(root.FullName, "stubs/api/host.sql"))) root = root.Parent;
-            Execute(Path.Combine((string)AppDomain.CurrentDomain.GetData("DataDirectory"), "brimemex.db"), File.ReadAllText(Path.Combine(root.FullName, "stubs/api/host.sql")));
+            Execute(Path.Combine((string)AppDomain.CurrentDomain.GetData("DataDirectory"), "brimemex.db"), File.ReadAllText(DatabaseTests.RepositoryFile("stubs/api/host.sql")));
             using (var db = new DatabaseContext())
             {
                 Session.User = db.Users.Single(u => u.UserName == "admin");
