@@ -130,14 +130,16 @@ namespace Brimemex.Application.Forms
                             if (Session.Developer.TrainingSplash != "")
                             {
                                 var tSplash = new Uri(Session.Developer.TrainingSplash.ToString());
-                                // Writes over fileAddress, so the training picture replaces the
+                                // Downloads to a temp file, so the training picture replaces the
                                 // company splash.
+                                fileAddress = $"{path}{guid}.png";
                                 webClient.DownloadFile(tSplash, fileAddress);
                             }
                         }
                         else
                         {
                             var sad = new Uri("http://www.splash-assets.example/assets/images/companies/splash-background-grey.png");
+                            fileAddress = $"{path}{guid}.png";
                             webClient.DownloadFile(sad, fileAddress);
                         }
                     }
