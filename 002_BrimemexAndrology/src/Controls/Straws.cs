@@ -813,6 +813,9 @@ namespace Brimemex.Andrology.Controls
                         }
                     }
 
+                    // The grid is written on the thread that owns it, once it has a window.
+                    MethodInvoker fill = () =>
+                    {
                     dgvSummary[0, 0].Value = "Total Straw Bundles";
                     dgvSummary[1, 0].Value = totalStraws.ToString();
                     dgvSummary[2, 0].Value = "";
@@ -844,6 +847,8 @@ namespace Brimemex.Andrology.Controls
                     dgvSummary[0, 7].Value = "Total Client";
                     dgvSummary[1, 7].Value = totalClient.ToString();
                     dgvSummary[2, 7].Value = totalClientCost.ToString("#0.00");
+                    };
+                    if (InvokeRequired) Invoke(fill); else fill();
                 });
             }
         }
