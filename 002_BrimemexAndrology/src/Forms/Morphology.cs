@@ -98,7 +98,7 @@ namespace Brimemex.Andrology.Forms
             }
         }
 
-        private async void Morphology_FormClosing(object sender, FormClosingEventArgs e)
+        private void Morphology_FormClosing(object sender, FormClosingEventArgs e)
         {
             DatabaseContext db = new DatabaseContext();
 
@@ -107,7 +107,7 @@ namespace Brimemex.Andrology.Forms
                 Transaction item = (Transaction)row.Tag;
                 if (item != null)
                 {
-                    var transaction = await db.Transactions.FindAsync(item.TransactionID);
+                    var transaction = db.Transactions.Find(item.TransactionID);
 
                     int nr = 0;
                     // A non-numeric cell is stored as "0".
@@ -115,7 +115,7 @@ namespace Brimemex.Andrology.Forms
                     transaction.Value = nr.ToString();
                 }
             }
-            await db.SaveChangesAsync();
+            db.SaveChanges();
         }
 
         private void dgvMorphology_CellContentClick(object sender, DataGridViewCellEventArgs e)
