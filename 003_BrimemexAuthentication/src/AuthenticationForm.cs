@@ -263,8 +263,14 @@ namespace Brimemex.Authentication
 
                                     Session.Company = await GetCompany(Session.UserName, password);
                                     // Leaves the role loop at once, so later roles are not
-                                    // examined; Session.User keeps the values set above.
-                                    if (Session.Company == null) break;
+                                    // examined; Session.User keeps the values set above but is
+                                    // marked as not authenticated.
+                                    if (Session.Company == null)
+                                    {
+                                        if (Session.User != null) Session.User.IsAuthenticated = false;
+                                        lblMessage.Text = "No company information found for user";
+                                        break;
+                                    }
 
                                     UpdateProgressBar(6, 12);
                                     lblMessage.Text = "Loading search cache ...";
@@ -357,14 +363,14 @@ namespace Brimemex.Authentication
                                         Session.GUIDictionary = loginBundle?.GUIDictionary
                                             ?? Helpers.CreateDictionary(1, Session.Company.CompanyID, true);
 
-                                        if (Session.Setting.TransactionColumns != null)
+                                        if (Session.Setting?.TransactionColumns != null)
                                         {
                                             var columns =
                                                 JsonConvert.DeserializeObject<List<GridColumns>>(Session.Setting.TransactionColumns);
                                             if (columns != null) Session.TransactionGrids = columns;
                                         }
 
-                                        if (Session.Setting.Developer != null)
+                                        if (Session.Setting?.Developer != null)
                                         {
                                             // Any failure here, including a null Email, is
                                             // swallowed, and Session.Developer keeps whatever was
@@ -432,6 +438,11 @@ namespace Brimemex.Authentication
                     ShowError(msg, t);
                 }
                 else ShowError(t.Message, t);
+            }
+            catch (TaskCanceledException t)
+            {
+                lblMessage.Text = welcomeMessage;
+                ShowError("The connection to the Cloud Service timed out.", t);
             }
 
             // The clock stops after the first attempt, whether it succeeded or failed.
