@@ -53,6 +53,9 @@ namespace Brimemex.Authentication.Classes
                     PassPhrase = hashedToken
                 });
 
+                if (connection == null)
+                    return "Error";
+
                 // Only an exact match of this host text is swapped for the VPN address; other
                 // strings pass through unchanged.
                 if (isVPN)
