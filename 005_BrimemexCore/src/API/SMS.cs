@@ -69,8 +69,8 @@ namespace Brimemex.Core.API
             httpWebRequest.Method = "POST";
 
             string requestdata = JsonConvert.SerializeObject(sms, Formatting.None);
-            // ASCII encoding turns any non-ASCII character in the message into '?' before sending.
-            byte[] requestbytes = new ASCIIEncoding().GetBytes(requestdata);
+            // UTF-8 encoding keeps any non-ASCII character in the message intact when sending.
+            byte[] requestbytes = new UTF8Encoding(false).GetBytes(requestdata);
 
             Stream requestStream = httpWebRequest.GetRequestStream();
             requestStream.Write(requestbytes, 0, requestbytes.Length);
