@@ -35,9 +35,9 @@ namespace Brimemex.Core.API
                 var restClient = new RestClient(options);
                 var request = new RestRequest($"photo/{action}", Method.Get);
                 var response = await restClient.ExecuteAsync(request);
-                // A null or unparseable body makes this null or throw; the throw lands in the
-                // catch and returns the empty list.
-                photos = JsonConvert.DeserializeObject<List<Photo>>(response.Content);
+                // A null body gives an empty list; an unparseable body throws, the throw lands in
+                // the catch and returns the empty list.
+                photos = JsonConvert.DeserializeObject<List<Photo>>(response.Content) ?? new List<Photo>();
 
             }
             catch (Exception)
