@@ -57,12 +57,15 @@ namespace Brimemex.Core.Classes
             if (Session.Developer?.AffiliateFilters != null)
             {
                 // Round-tripping through JSON turns whatever shape AffiliateFilters has into typed
-                // AffiliateFilter items. Only the first item is read, so an empty list throws
-                // here.
+                // AffiliateFilter items. Only the first item is read, and only when the list has
+                // one.
                 string json = JsonConvert.SerializeObject(Session.Developer?.AffiliateFilters);
                 List<AffiliateFilter> list = JsonConvert.DeserializeObject<List<AffiliateFilter>>(json);
-                long affiliateID = list[0].AffiliateID;
-                List<long> userIDs = list[0].UserIDs;
+                if (list.Count > 0)
+                {
+                    long affiliateID = list[0].AffiliateID;
+                    List<long> userIDs = list[0].UserIDs;
+                }
             }
 
             var context = new DatabaseContext();
