@@ -305,15 +305,15 @@ namespace Brimemex.Core.Classes
                                             {
                                                 // "END OF THE REPORT" stays only on the last
                                                 // worksheet, and "TEST REPORT" stays only on the
-                                                // sheet at index totalCoverPages + 2. With one cover
-                                                // page, that is sheet 3. The match is exact, so any
+                                                // sheet at index totalCoverPages + 1. With one cover
+                                                // page, that is sheet 2. The match is exact, so any
                                                 // other casing or extra text is kept.
                                                 if (i != p.Workbook.Worksheets.Count && cellValue == "END OF THE REPORT")
                                                 {
                                                     // show only last page
                                                     Translation.Cells[row, col].Value = "";
                                                 }
-                                                else if (i != totalCoverPages + 2 && cellValue == "TEST REPORT")
+                                                else if (i != totalCoverPages + 1 && cellValue == "TEST REPORT")
                                                 {
                                                     // show only 1st page
                                                     Translation.Cells[row, col].Value = "";
