@@ -500,6 +500,7 @@ namespace Brimemex.Core.Classes
                                                 if (keyArray.Length == 2)
                                                 {
                                                     key = keyArray[0];
+                                                    field = keyArray[1];
 
                                                     if (keyArray[1].ToUpper() == "QC")
                                                     {
@@ -597,7 +598,10 @@ namespace Brimemex.Core.Classes
                                                 {
                                                     if (invoice != null && invoice.Photo != null)
                                                     {
-                                                        ws.Cells[currentRow, rowNumber].Value = FormatNull(invoice.Photo.AssignedAffiliate.Name);
+                                                        if (invoice.Photo.AssignedAffiliate != null)
+                                                        {
+                                                            ws.Cells[currentRow, rowNumber].Value = FormatNull(invoice.Photo.AssignedAffiliate.Name);
+                                                        }
                                                     }
                                                 }
                                                 else if (key == "CLIENT#")
@@ -718,14 +722,14 @@ namespace Brimemex.Core.Classes
                                                             {
                                                                 if (setValue != "")
                                                                 {
-                                                                    if (transaction.InputType.ToUpper() == "PHOTO")
+                                                                    if (ParseNull(transaction.InputType).ToUpper() == "PHOTO")
                                                                     {
                                                                         Photo parentPhoto = transaction.Invoice.Photo;
                                                                         long billableItemID = transaction.BillableItem.BillableItemID;
                                                                         // The first snapshot for this photo and billable
                                                                         // item is used, without filtering by IsActive or
                                                                         // IsDeleted.
-                                                                        Snapshot snap = db.Snapshots.FirstOrDefault(s => s.Photo.PhotoID == parentPhoto.PhotoID && s.BillableItem.BillableItemID == billableItemID);
+                                                                        Snapshot snap = parentPhoto == null ? null : db.Snapshots.FirstOrDefault(s => s.Photo.PhotoID == parentPhoto.PhotoID && s.BillableItem.BillableItemID == billableItemID);
 
                                                                         if (snap != null)
                                                                         {
@@ -805,7 +809,7 @@ namespace Brimemex.Core.Classes
                                                         }
 
                                                         //Photo row, getting image file path from the original photo file that was uploaded
-                                                        if (transaction.InputType.ToUpper() == "PHOTO")
+                                                        if (ParseNull(transaction.InputType).ToUpper() == "PHOTO")
                                                         {
                                                             if (key.Contains("IMAGE"))
                                                             {
