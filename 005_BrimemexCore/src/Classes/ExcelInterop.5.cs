@@ -120,7 +120,7 @@ namespace Brimemex.Core.Classes
             {
                 // ExcelCell may be "B5", which targets the first worksheet, or "2:B5", which
                 // targets worksheet 2, cell B5.
-                string cellID = transaction.ExcelCell.ToString().Trim();
+                string cellID = ParseNull(transaction.ExcelCell).Trim();
                 
                 if (cellID != "")
                 {
@@ -443,7 +443,7 @@ namespace Brimemex.Core.Classes
                                 // Leading-zero values are kept as text, as in the cell-mapped
                                 // version. The QC branch here also writes QualityControl raw,
                                 // without parsing it.
-                                if (transaction.Value.IndexOf("0") == 0)
+                                if (ParseNull(transaction.Value).IndexOf("0") == 0)
                                 {
                                     if (!isQC)
                                     {
@@ -465,9 +465,9 @@ namespace Brimemex.Core.Classes
                                             ws.Cells[row, col].Value = outNumber;
                                             cellValueFound = true;
                                         }
-                                        else if (transaction.Value != "")
+                                        else if (!string.IsNullOrEmpty(transaction.Value))
                                         {
-                                            if (transaction.InputType.ToUpper() == "PHOTO")
+                                            if (ParseNull(transaction.InputType).ToUpper() == "PHOTO")
                                             {
                                                 Photo photo = transaction.Invoice.Photo;
                                                 long billableItemID = transaction.BillableItem.BillableItemID;
