@@ -235,8 +235,8 @@ namespace Brimemex.Core.Classes
             var transactionDictionary =
                 await CreateTransactionDictionary(invoiceID, reportTemplate.Language, group); //Pass in group here
 
-            var colStart = origin.Column;
-            var colEnd = end.Column;
+            var colStart = end.Column;
+            var colEnd = origin.Column;
             var rowInitial = origin.Row;
             var rowLength = end.Row;
             if (sampleCol != null)
@@ -252,9 +252,8 @@ namespace Brimemex.Core.Classes
             for (var row = rowInitial; row <= rowLength; row++)
             {
                 // The column counts down from sampleCol to column 1, so cells to the left are
-                // filled in right-to-left order. When sampleCol is null, colEnd is the sheet's
-                // last column, and the loop only runs if that is not greater than the first
-                // column.
+                // filled in right-to-left order. When sampleCol is null, the loop counts down
+                // from the sheet's last column to its first column.
                 for (var col = colStart; colEnd <= col;col--)
                 {
                     var v = ws.Cells[row, col].Text;
