@@ -277,7 +277,7 @@ namespace Brimemex.Core.Classes
                                 cell.DataType = CellValues.String;
                                 }
 
-                            cell.CellValue = new CellValue(dsrow[col].ToString() ?? string.Empty);
+                            cell.CellValue = new CellValue(isDec ? outval.ToString(System.Globalization.CultureInfo.InvariantCulture) : (dsrow[col].ToString() ?? string.Empty));
                             newRow.AppendChild(cell);
                             }
 
