@@ -57,7 +57,8 @@ namespace Brimemex.Core.Classes
                 newPhoto.Company = company;
                 newPhoto.CreatedBy = Session.User.UserName;
                 newPhoto.CreatedByUserID = Session.User.UserID;
-                newPhoto.ImagePath = "https://files.example/uploads/photos/" + uploadFileName;
+                url = "https://files.example/uploads/photos/" + uploadFileName;
+                newPhoto.ImagePath = url;
 
                 db.Photos.Add(newPhoto);
                 await db.SaveChangesAsync();
