@@ -249,7 +249,7 @@ namespace Brimemex.Core.Classes
 
 
             // Create the url start section
-            string url = "center=" + lat.ToString() + "," + lng.ToString();
+            string url = "center=" + lat.ToString(CultureInfo.InvariantCulture) + "," + lng.ToString(CultureInfo.InvariantCulture);
 
             // add zoom
             url = url + string.Format("&zoom={0}", zoom);
@@ -301,8 +301,8 @@ namespace Brimemex.Core.Classes
                     double lngF = lngRad1 * 180 / pi;
 
                     // convert to string
-                    string latS = latF.ToString();
-                    string lngS = lngF.ToString();
+                    string latS = latF.ToString(CultureInfo.InvariantCulture);
+                    string lngS = lngF.ToString(CultureInfo.InvariantCulture);
 
                     // append to url string
                     url = url + "|" + latS + "," + lngS;
@@ -671,7 +671,7 @@ namespace Brimemex.Core.Classes
                 string description = Helpers.GetString(node_string, "<SimpleData name=\"FPA_Name\">", "</SimpleData>").Trim();
                 // The ID is cut out of the description HTML by an exact text match, line breaks
                 // included. If it is not found, LegacyID stays 0.
-                string id = Helpers.GetString(node_string, "<td>ET_ID</td>\n\n<td>", "</SimpleData>").Trim();
+                string id = Helpers.GetString(node_string, "<td>ET_ID</td>\n\n<td>", "</td>").Trim();
 
                 if (description.Trim() != "0" && description.Trim() != "")
                 {
