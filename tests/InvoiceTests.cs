@@ -44,6 +44,8 @@ namespace Brimemex.Tests
         [Fact]
         public async Task AssignPattern_takes_the_affiliate_lab_pattern_and_a_manual_pattern_over_it()
         {
+            Assert.Equal("LAB0042", await Brimemex.Core.Classes.Invoice.AssignPattern(SaveInvoice("LAB", null), null));
+
             var affiliate = new Affiliate { Name = "Pretoria", InvoicePrefix = "PTA", IsLabNamingConventionEnabled = true, LabNumberPattern = "AFF'-'SEQ", LabNumberPadding = 3 };
             var invoice = SaveInvoice("LAB", affiliate);
 

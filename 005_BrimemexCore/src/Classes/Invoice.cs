@@ -56,11 +56,10 @@ namespace Brimemex.Core.Classes
                 }
                 else
                 {
-                    // Affiliate is used with no null check in this branch, unlike the non-lab
-                    // branch below.
+                    // A lab invoice with no affiliate takes the company lab pattern.
                     if (invoice.TransactionType.Code == "LAB")
                     {
-                        if (invoice.Affiliate.IsLabNamingConventionEnabled)
+                        if (invoice.Affiliate != null && invoice.Affiliate.IsLabNamingConventionEnabled)
                         {
                             // A null affiliate pattern keeps the pattern chosen earlier, but the
                             // affiliate's padding still applies.
