@@ -99,11 +99,12 @@ namespace Brimemex.Core.Classes
                 if (process == null)
                     throw new InvalidOperationException("Failed to start PowerShell process.");
 
+                var errorTask = process.StandardError.ReadToEndAsync();
                 await Task.Run(() => process.WaitForExit(), ct);
 
                 if (process.ExitCode != 0)
                 {
-                    var error = process.StandardError.ReadToEnd();
+                    var error = await errorTask;
                     throw new InvalidOperationException($"Add-AppxPackage failed (exit code {process.ExitCode}): {error}");
                 }
             }
