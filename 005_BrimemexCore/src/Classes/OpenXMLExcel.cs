@@ -109,11 +109,12 @@ namespace Brimemex.Core.Classes
             var sampleNumberCode = FormatNull(reportTemplate.SampleNumberCode);
             var invoiceCounter = 0;
 
-            // Every invoice reopens the same template file and saves to the same savePath. The
-            // cover sheet is always filled from the first invoice.
+            // Every invoice reopens the same template file and saves to its own savePath. The
+            // cover sheet is filled from that invoice.
             foreach (var invoiceID in invoiceIDs)
             {
                 invoiceCounter++;
+                savePath = temp_folder + reportName + '_' + unique_id + (invoiceCounter > 1 ? "_" + invoiceCounter : "") + ".xlsx";
 
                 Dictionary<string, object> dictGeneral = new Dictionary<string, object>();
                 Dictionary<string, Dictionary<string, object>> samplesDict = new Dictionary<string, Dictionary<string, object>>();
@@ -176,7 +177,7 @@ namespace Brimemex.Core.Classes
                         {
                             ExcelWorksheet ws = p.Workbook.Worksheets[1];
                             ws = CleanWorksheet(ws);
-                            ws = await PopulateCellsFromInvoiceUsingTokensWithoutTransactions(p, ws, reportTemplate, firstInvoiceID, false, languageDictionary);
+                            ws = await PopulateCellsFromInvoiceUsingTokensWithoutTransactions(p, ws, reportTemplate, invoiceID, false, languageDictionary);
                             p.Save();
                         }
 
@@ -421,7 +422,7 @@ namespace Brimemex.Core.Classes
                                             ws.DeleteRow(row);
                                             p.Save();
                                         }
-                                        else if (i != totalCoverPages + 2 && text.Contains(startOfReportText))
+                                        else if (i != totalCoverPages + 1 && text.Contains(startOfReportText))
                                         {
                                             ws.DeleteRow(row);
                                             p.Save();
