@@ -108,7 +108,7 @@ namespace Brimemex.Core.Classes
             foreach (var photoID in ids)
             {
                 var photo = await db.Photos.FindAsync(photoID);
-                if (photo.ReportPath.Contains(".pdf"))
+                if (photo != null && photo.ReportPath != null && photo.ReportPath.Contains(".pdf"))
                 {
                     var url = photo.ReportPath;
                     urls.Add(url);
