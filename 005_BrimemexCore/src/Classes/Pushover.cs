@@ -51,7 +51,7 @@ namespace Brimemex.Core.Classes
             if (recipient == "")
                 recipient = "YOUR_PUSHOVER_USER_KEY";
 
-            var result = await client1.PushAsync(heading, body, "YOUR_PUSHOVER_USER_KEY");
+            var result = await client1.PushAsync(heading, body, recipient);
 
             return result.Status.ToString();
         }
