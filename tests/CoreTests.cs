@@ -22,6 +22,14 @@ namespace Brimemex.Tests
         }
 
         [Fact]
+        public void Count_matches_a_raw_regex_keyword_as_written_whatever_its_case()
+        {
+            var values = new Dictionary<string, object> { ["PH"] = "7", ["EC"] = "45", ["ECOLI"] = "Not detected" };
+
+            Assert.Equal("2", new Core.Classes.Transactions(null, values).Count("*", false, "regex:^\\d*$", "VALUE"));
+        }
+
+        [Fact]
         public void CalculateMD5Hash_hashes_the_salted_text()
         {
             Assert.Equal("900150983CD24FB0D6963F7D28E17F72", Helpers.CalculateMD5Hash("a", "bc"));

@@ -77,9 +77,9 @@ namespace Brimemex.Core.Classes
                             // and is taken literally.
                             if (keywordToCount.Contains('*') || keywordToCount.Contains('?'))
                             {
-                                if (Regex.IsMatch(gr.Key.ToString().ToUpper(), WildCardToRegular(partialTestCode.ToUpper())))
+                                if (Regex.IsMatch(gr.Key.ToString(), WildCardToRegular(partialTestCode), RegexOptions.IgnoreCase))
                                 {
-                                    if (Regex.IsMatch(gr.Value.ToString().ToUpper(), WildCardToRegular(keywordToCount.ToUpper())))
+                                    if (Regex.IsMatch(gr.Value.ToString(), WildCardToRegular(keywordToCount), RegexOptions.IgnoreCase))
                                     {
                                         cnt++;
                                     }
