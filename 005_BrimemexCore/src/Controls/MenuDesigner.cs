@@ -613,6 +613,8 @@ namespace Brimemex.Core.Controls
             try
             {
                 var p = await Menu.GetPermissionsAsync(tabId);
+                // Ignore results for a page that is no longer selected.
+                if (SelectedTab?.TabID != tabId) return;
                 // A null list is treated as empty. This replaces the role set and the granted
                 // users, so unsaved permission edits for the previous page are dropped.
                 SetRoleSelection(p.RoleIDs ?? new List<int>());
@@ -806,7 +808,7 @@ namespace Brimemex.Core.Controls
                     {
                         TabID = child.TabID,
                         RoleIDs = roleIds,
-                        UserIDs = existing.Users.Select(u => u.UserID).ToList()
+                        UserIDs = existing.Users?.Select(u => u.UserID).ToList() ?? new List<int>()
                     });
                 }
                 MessageBox.Show($"Roles copied to {children.Count} sub-menu item(s).");
