@@ -135,8 +135,9 @@ namespace Brimemex.Core.Controls
 
             if (isJsonTab)
             {
-                // For other users the JSON panel is shown but not loaded.
-                if (IsDeveloperUser())
+                // For other users the JSON panel is shown but not loaded. Unsaved edits are kept
+                // in the editor rather than reloaded.
+                if (IsDeveloperUser() && !JsonEditorIsDirty())
                 {
                     await LoadJsonDocuments();
                 }
@@ -380,6 +381,10 @@ namespace Brimemex.Core.Controls
 
         private async void btnJsonNew_Click(object sender, EventArgs e)
         {
+            if (!IsDeveloperUser())
+            {
+                return;
+            }
             string name = PromptForDocumentName();
             // Cancel, empty and whitespace-only names create nothing.
             if (string.IsNullOrWhiteSpace(name))
