@@ -216,7 +216,7 @@ namespace Brimemex.Core.Controls
                     // Billable items are matched by Code within the target company. Deleted items
                     // and blank codes are excluded. Where codes repeat, the first one returned
                     // wins, and a transaction whose code has no match gets a null BillableItem.
-                    List<BillableItem> billableItems = await context.db.BillableItems.AsNoTracking()
+                    List<BillableItem> billableItems = await context.db.BillableItems
                         .Where(b => b.Company.CompanyID == context.options.toCompanyID && !b.IsDeleted && b.Code != null && b.Code != "")
                         .ToListAsync();
                     Dictionary<string, BillableItem> billableByCode = billableItems
