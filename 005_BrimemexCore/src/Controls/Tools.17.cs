@@ -112,9 +112,8 @@ namespace Brimemex.Core.Controls
                     int showN = idx + 1;
                     try
                     {
-                        // A fresh connection per invoice keeps each delete batch separate; with no
-                        // transaction, a failure partway through can leave that invoice with some
-                        // child rows already removed.
+                        // A fresh connection per invoice keeps each delete batch separate; the batch
+                        // runs in a transaction, so a failure partway through rolls back that invoice.
                         using (var conn2 = Db.NewConnection(connectionString, @"C:\Code\Brimemex\Brimemex\Core\Controls\Tools.cs", "btnDeleteInvoices_Click"))
                         {
                             // Child rows go first so that no statement deletes a row still
@@ -131,7 +130,12 @@ namespace Brimemex.Core.Controls
                             cmd.Parameters.AddWithValue("@ID", inv.InvoiceID);
                             cmd.CommandTimeout = 200;
                             conn2.Open();
-                            cmd.ExecuteNonQuery();
+                            using (var tx = conn2.BeginTransaction())
+                            {
+                                cmd.Transaction = tx;
+                                cmd.ExecuteNonQuery();
+                                tx.Commit();
+                            }
                         }
                         deleted++;
                         tbOutputGeneral.AppendText(string.Format("  ({0}/{1}) InvoiceID {2} deleted.\r\n", showN, n, inv.InvoiceID));
