@@ -188,6 +188,7 @@ namespace Brimemex.Core.Controls
             var activityIndicator = new ActivityIndicator();
             activityIndicator.SetText("Deleting company...");
             activityIndicator.Show();
+            bool allGood = true;
 
             try
             {
@@ -452,7 +453,7 @@ namespace Brimemex.Core.Controls
                         writer.WriteLine($"{"Table",-35} {"OtherBefore",12} {"OtherAfter",12} {"Status",8}");
                         writer.WriteLine(new string('-', 70));
 
-                        bool allGood = true;
+                        allGood = true;
                         foreach (var (table, _) in tables)
                         {
                             // Other-company rows are total minus target rows. For example, if the
@@ -483,7 +484,9 @@ namespace Brimemex.Core.Controls
                     }
                 }
 
-                tbOutputGeneral.AppendText($"\r\nVERIFICATION PASSED\r\n");
+                tbOutputGeneral.AppendText(allGood
+                    ? "\r\nVERIFICATION PASSED\r\n"
+                    : "\r\nVERIFICATION WARNING: Some non-target counts changed — review above.\r\n");
                 tbOutputGeneral.AppendText($"Log saved to: {logFile}\r\n");
 
                 tbOutputGeneral.AppendText("\r\nDelete completed.\r\n");
