@@ -32,12 +32,16 @@ namespace Brimemex.Core.Controls
 			bool importSubjects = this.cbIncludeSubjects.Checked;
 			bool importStraws = this.cbIncludeStraws.Checked;
 
-			// Int64.Parse throws on empty or non-numeric input before any database work starts.
-			// The event handler has no catch for it.
-			long companyID = Int64.Parse(this.tbFromCompanyID.Text);
-			long toCompanyID = Int64.Parse(this.tbToCompanyID.Text);
-			long fromAffiliateID = Int64.Parse(this.tbFromAffiliateID.Text);
-			long toAffiliateID = Int64.Parse(this.tbToAffiliateID.Text);
+			// Each ID field is parsed before any database work starts.
+			// An empty or non-numeric field shows a message and stops here.
+			if (!Int64.TryParse(this.tbFromCompanyID.Text, out long companyID) ||
+				!Int64.TryParse(this.tbToCompanyID.Text, out long toCompanyID) ||
+				!Int64.TryParse(this.tbFromAffiliateID.Text, out long fromAffiliateID) ||
+				!Int64.TryParse(this.tbToAffiliateID.Text, out long toAffiliateID))
+			{
+				MessageBox.Show("Please enter valid numeric Company and Affiliate IDs.");
+				return;
+			}
 
 			using (var db = new DatabaseContext())
 			{
