@@ -596,9 +596,13 @@ namespace Brimemex.Core.Controls
             {
                 using (var db = new DatabaseContext())
                 {
-                    // long.Parse throws on non-numeric input; the finally still closes the
+                    // Non-numeric input is reported and returns; the finally still closes the
                     // activity window.
-                    long companyID = long.Parse(tbFromCompanyID.Text);
+                    if (!long.TryParse(tbFromCompanyID.Text, out long companyID))
+                    {
+                        MessageBox.Show("Please enter a valid numeric 'From' Company ID.");
+                        return;
+                    }
                     var company = await db.Companies.FindAsync(companyID);
                     if (company == null)
                     {
@@ -606,7 +610,11 @@ namespace Brimemex.Core.Controls
                         return;
                     }
 
-                    long toCompanyID = long.Parse(tbToCompanyID.Text);
+                    if (!long.TryParse(tbToCompanyID.Text, out long toCompanyID))
+                    {
+                        MessageBox.Show("Please enter a valid numeric 'To' Company ID.");
+                        return;
+                    }
                     var toCompany = await db.Companies.FindAsync(toCompanyID);
                     if (toCompany == null)
                     {
