@@ -98,11 +98,13 @@ namespace Brimemex.Tests
         }
 
         [Fact]
-        public void Form_builder_transform_lists_value_and_title_cased_caption_pairs()
+        public void Form_builder_transform_and_create_list_value_and_title_cased_caption_pairs()
         {
             Tools tools = Show<Tools>();
             Get<TextBox>(tools, "tbFormBuilderInput").Text = "VOL\tVOLUME OF THE SAMPLE\tY\tMOT\tMOTILITY\r\nPH\tPH AND COLOUR\tN";
             Click(tools, "btnTransformInput");
+            Assert.Equal("VOL\tVolume of the Sample\r\nMOT\tMotility\r\nPH\tPh and Colour", Get<TextBox>(tools, "tbFormBuilderOutput").Text);
+            Click(tools, "btnCreateForm");
             Assert.Equal("VOL\tVolume of the Sample\r\nMOT\tMotility\r\nPH\tPh and Colour", Get<TextBox>(tools, "tbFormBuilderOutput").Text);
         }
 

@@ -116,8 +116,8 @@ namespace Brimemex.Core.Controls
                     lblSybevan.Text = string.Format("{0}/{1}", counter++, total);
                     string id = dr["TransactionID"].ToString();
                     string calc = dr["Calculation"].ToString();
-                    // The calculation is split on dots and every segment holding "LoQ(" has each
-                    // closing bracket turned into ",4)", so "LoQ(A1)" becomes "LoQ(A1,4)". Only
+                    // The calculation is split on dots and every segment holding "LoQ(" has the
+                    // bracket closing each LoQ call turned into ",4)", so "LoQ(A1)" becomes "LoQ(A1,4)". Only
                     // rows for company 226 that are not deleted and contain "LoQ(" are touched.
                     string[] DotSplit = calc.Split('.');
 
@@ -125,7 +125,7 @@ namespace Brimemex.Core.Controls
                     {
                         if (str.Contains("LoQ("))
                         {
-                            string newSTR = str.Replace(")", ",4)");
+                            string newSTR = AppendLoQPrecision(str);
                             // calc carries the edits of earlier segments, so a calculation with
                             // two LoQ segments is written twice and the second write holds both
                             // changes.
@@ -141,6 +141,25 @@ namespace Brimemex.Core.Controls
             {
                 activity.Close();
             }
+        }
+
+        private static string AppendLoQPrecision(string str)
+        {
+            int idx = str.IndexOf("LoQ(");
+            while (idx >= 0)
+            {
+                int depth = 0;
+                int close = -1;
+                for (int k = idx + 3; k < str.Length; k++)
+                {
+                    if (str[k] == '(') { depth++; }
+                    else if (str[k] == ')') { depth--; if (depth == 0) { close = k; break; } }
+                }
+                if (close < 0) { break; }
+                str = str.Insert(close, ",4");
+                idx = str.IndexOf("LoQ(", idx + 4);
+            }
+            return str;
         }
 
         private async void btnSerialise_Click(object sender, EventArgs e)
@@ -389,19 +408,16 @@ namespace Brimemex.Core.Controls
                     bool hasSection = false;
 
                     // A section is only marked by "Y" or "YES" in column 2. If value and caption
-                    // are both filled, the line is emitted as a normal pair. Otherwise the caption
-                    // opens a section that is closed after this line's pairs.
-                    if (section == "Y" || section == "YES")
+                    // are both filled, the line is emitted as a normal pair. Otherwise a Y or YES
+                    // line's caption opens a section that is closed after this line's pairs.
+                    if (val != "" && cap != "")
                     {
-                        if (val != "" && cap != "")
-                        {
-                            format += val + "\t" + cap + "\r\n";
-                        }
-                        else
-                        {
-                            format += "SECTIONSTART\t" + cap + "\r\n";
-                            hasSection = true;
-                        }
+                        format += val + "\t" + cap + "\r\n";
+                    }
+                    else if (section == "Y" || section == "YES")
+                    {
+                        format += "SECTIONSTART\t" + cap + "\r\n";
+                        hasSection = true;
                     }
 
                     for (int i = 3; i < rows.Length; i += 2)
