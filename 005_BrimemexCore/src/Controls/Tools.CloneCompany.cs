@@ -446,8 +446,8 @@ namespace Brimemex.Core.Controls
                 else
                 {
                     transaction.Commit();
-                    // Only a committed or per-section clone sets this; dry runs and failures leave
-                    // the previous value in place.
+                    // Only a committed or per-section clone sets this; dry runs and failed
+                    // single-transaction clones leave the previous value in place.
                     _lastClonedCompanyID = toCompanyID;   // committed clone is now cleanable
                     CloneLog($"\r\nCompany Clone committed in {stopwatch.Elapsed.TotalMinutes:N1} min.");
                     await PushCloneAsync(notifyOnFinish, "Company Clone finished",
@@ -485,6 +485,7 @@ namespace Brimemex.Core.Controls
                 // Runs on every path, including the early returns after cancel, so the transaction
                 // is released and the buttons are turned back on.
                 transaction?.Dispose();
+                if (perSectionCommit) _lastClonedCompanyID = toCompanyID;   // committed sections may remain in target
 
                 // ---- persist the per-row error log and show a count ----
                 if (_cloneErrors.Count > 0)

@@ -11,7 +11,8 @@ public partial class Tools : UserControl
 
     // Company Clone state — same shape as the Copy Invoices one above. UI sets
     // _cloneCancelled; the cloner polls it inside its table loop. _lastClonedCompanyID
-    // is captured after a successful clone so a follow-up Remove targets the right row.
+    // is captured after a committed clone or a per-section run, so a follow-up Remove is
+    // checked against the right row.
     private volatile bool _cloneCancelled;
     private long? _lastClonedCompanyID;
 
