@@ -14,6 +14,7 @@ namespace Brimemex.Core.Controls
     {
         private async void btnCopyInvoices_Click(object sender, EventArgs e)
         {
+            btnCopyInvoices.Enabled = false;
             tcMain.SelectedTab = tpOutput;
             tbOutputGeneral.Text = "Copy Affiliate Invoices: button clicked, starting...\r\n";
             // DoEvents lets the output text repaint, and it also lets cancel clicks be handled
@@ -406,6 +407,7 @@ namespace Brimemex.Core.Controls
                 // The progress form is closed on every exit, including early returns before it was
                 // created, which is why the null check is needed.
                 _progressForm?.Close();
+                btnCopyInvoices.Enabled = true;
             }
         }
     }
