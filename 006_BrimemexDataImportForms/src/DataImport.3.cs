@@ -249,7 +249,14 @@ namespace Brimemex.DataImport.Forms
                                         Console.WriteLine(item);
                                         invoice.InvoiceNumber = item;
                                         databaseContext.Invoices.Add(invoice);
-                                        await databaseContext.SaveChangesAsync();
+                                        try
+                                        {
+                                            await databaseContext.SaveChangesAsync();
+                                        }
+                                        catch (Exception retryException)
+                                        {
+                                            MessageBox.Show(retryException.ToString());
+                                        }
                                     }
                                     else
                                     {
