@@ -167,9 +167,8 @@ namespace Brimemex.DataImport.Forms
                     strawNote.IsImported = true;
 
                     strawNote.Notes = FormatNull(row["Nota"]);
-                    // Datum is cast with no null check, so a null date throws and stops the
-                    // remaining notes.
-                    strawNote.CreatedAt = (DateTime)row["Datum"];
+                    // A null Datum leaves the note's date null.
+                    strawNote.CreatedAt = row["Datum"] != DBNull.Value ? (DateTime)row["Datum"] : (DateTime?)null;
                     strawNote.CreatedBy = FormatNull(row["Outeur"]);
                     strawNote.LegacyID = Convert.ToInt64((int)row["ID"]);
 
