@@ -279,6 +279,7 @@ namespace Brimemex.Tests
                     ("btnDeleteBreeds", "Before: 2", "After: 0"),
                     ("btnDeleteNotes", "Before: 1", "After: 0"),
                     ("btnDeleteSubjectMovements", "Before: 1", "After: 0"),
+                    ("btnDeleteStrawMovements", "Before: 1", "After: 0"),
                 };
                 foreach (var (button, before, after) in jobs)
                 {

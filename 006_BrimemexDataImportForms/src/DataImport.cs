@@ -445,6 +445,7 @@ namespace Brimemex.DataImport.Forms
             tbLog.Text += string.Format("Before: {0}\r\n", subjects);
 
             string sql = "";
+            sql += "DELETE FROM StrawMovements";
 
             if (Helpers.ConfirmRequest())
             {
