@@ -1204,7 +1204,8 @@ namespace Brimemex.MachineInterface.Controls {
                         // Children are deleted before the Invoice row they reference, and
                         // Attachments before NotificationPayloads because they are found through
                         // the payloads; reordering can hit foreign-key errors. Each invoice gets
-                        // its own batch.
+                        // its own batch, in its own transaction, so a failed delete keeps all of it.
+                        using (SqlTransaction tx = con.BeginTransaction())
                         using (SqlCommand cmd = new SqlCommand(
                             "DELETE FROM TransactionGroups WHERE Invoice_InvoiceID = @ID;"
                           + "DELETE FROM Transactions WHERE Invoice_InvoiceID = @ID;"
@@ -1214,10 +1215,11 @@ namespace Brimemex.MachineInterface.Controls {
                           + "DELETE FROM NotificationPayloads WHERE Invoice_InvoiceID = @ID;"
                           + "DELETE FROM InvoiceCollections WHERE ChildInvoice_InvoiceID = @ID OR ParentInvoice_InvoiceID = @ID;"
                           + "DELETE FROM rpt.LabResultFact WHERE LabReportID = @ID;"
-                          + "DELETE FROM Invoices WHERE InvoiceID = @ID", con)) {
+                          + "DELETE FROM Invoices WHERE InvoiceID = @ID", con, tx)) {
                             cmd.Parameters.AddWithValue("@ID", invoiceID);
                             cmd.CommandTimeout = 200;
                             await cmd.ExecuteNonQueryAsync();
+                            tx.Commit();
                         }
                     }
                 }
