@@ -792,7 +792,17 @@ namespace Brimemex.MachineInterface.Controls
             {
                 var token = _cts.Token;
 
-                Directory.CreateDirectory(destination);
+                try
+                {
+                    Directory.CreateDirectory(destination);
+                }
+                catch (Exception ex)
+                {
+                    lblLoading.Text = "-  Upload folder unavailable";
+                    MessageBox.Show(this, "Could not open the upload folder:\r\n\r\n" + destination + "\r\n\r\n" + ex.Message,
+                        "Upload", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
 
                 foreach (var file in paths)
                 {
