@@ -96,46 +96,56 @@ namespace Brimemex.Tests
             "[2025-03-01 08:00:00] VAL= 0.45 NTU SAMPLE#12\r\n" +
             "[2025-03-01 08:05:00] VAL= 0.61 NTU SAMPLE#13\r\n");
 
-        /// <summary>A one-page Gallery report in Helvetica: header, date and time, then sample and results columns.</summary>
+        /// <summary>
+        /// A two-page Gallery report in Helvetica: header, date and time, then sample and results
+        /// columns; the first sample's results wrap onto the top of the second page.
+        /// </summary>
         private string GallerySample()
         {
-            var lines = new[]
+            var first = new[]
             {
                 Tuple.Create(50, 750, "Gallery Report"),
                 Tuple.Create(50, 730, "Date: 01/03/2025"), Tuple.Create(200, 730, "Time: 14:35"),
                 Tuple.Create(50, 710, "Sample ID"), Tuple.Create(200, 710, "Results"),
                 Tuple.Create(50, 690, "Reservoir"), Tuple.Create(200, 690, "Nitrate 4.1, Nitrite 0.02,"),
-                Tuple.Create(200, 670, "Ammonia 0.5"),
-                Tuple.Create(50, 650, "Dam inlet"), Tuple.Create(200, 650, "Chloride 22"),
+            };
+            var second = new[]
+            {
+                Tuple.Create(50, 710, "Sample ID"), Tuple.Create(200, 710, "Results"),
+                Tuple.Create(200, 690, "Ammonia 0.5"),
+                Tuple.Create(50, 670, "Dam inlet"), Tuple.Create(200, 670, "Chloride 22"),
             };
             string path = Path.Combine(config.Incoming.FolderPath, "Gallery_20250301.pdf");
-            WritePdf(path, lines);
+            WritePdf(path, first, second);
             return path;
         }
 
-        /// <summary>A one-page PDF in Helvetica with each text at its position (x, y, text).</summary>
-        internal static void WritePdf(string path, Tuple<int, int, string>[] lines)
+        /// <summary>A PDF in Helvetica, a page for each list, with each text at its position (x, y, text).</summary>
+        internal static void WritePdf(string path, params Tuple<int, int, string>[][] pages)
         {
-            string content = string.Concat(lines.Select(l => "BT /F1 10 Tf " + l.Item1 + " " + l.Item2 + " Td (" + l.Item3 + ") Tj ET\n"));
-            var objects = new[]
+            var objects = new List<string>
             {
                 "<< /Type /Catalog /Pages 2 0 R >>",
-                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
-                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R >>",
+                "<< /Type /Pages /Kids [" + string.Join(" ", pages.Select((lines, i) => (4 + 2 * i) + " 0 R")) + "] /Count " + pages.Length + " >>",
                 "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>",
-                "<< /Length " + content.Length + " >>\nstream\n" + content + "endstream",
             };
+            foreach (var lines in pages)
+            {
+                string content = string.Concat(lines.Select(l => "BT /F1 10 Tf " + l.Item1 + " " + l.Item2 + " Td (" + l.Item3 + ") Tj ET\n"));
+                objects.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] /Resources << /Font << /F1 3 0 R >> >> /Contents " + (objects.Count + 2) + " 0 R >>");
+                objects.Add("<< /Length " + content.Length + " >>\nstream\n" + content + "endstream");
+            }
             var pdf = new StringBuilder("%PDF-1.4\n");
             var offsets = new List<int>();
-            for (int i = 0; i < objects.Length; i++)
+            for (int i = 0; i < objects.Count; i++)
             {
                 offsets.Add(pdf.Length);
                 pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
             }
             int xref = pdf.Length;
-            pdf.Append("xref\n0 ").Append(objects.Length + 1).Append("\n0000000000 65535 f \n");
+            pdf.Append("xref\n0 ").Append(objects.Count + 1).Append("\n0000000000 65535 f \n");
             foreach (int offset in offsets) pdf.Append(offset.ToString("D10")).Append(" 00000 n \n");
-            pdf.Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            pdf.Append("trailer\n<< /Size ").Append(objects.Count + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
             File.WriteAllBytes(path, Encoding.ASCII.GetBytes(pdf.ToString()));
         }
 

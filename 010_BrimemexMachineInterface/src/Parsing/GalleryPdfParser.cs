@@ -36,6 +36,10 @@ namespace Brimemex.MachineInterface.Parsing
             DateTime? fileReportDate = null;
             var pageCount = doc.GetNumberOfPages();
 
+            // Kept across pages so that wrapped rows at the top of a page stay with their sample.
+            string? currentSample = null;
+            var currentData = new StringBuilder();
+
             for (var pageNum = 1; pageNum <= pageCount; pageNum++)
             {
                 var words = PdfWordExtractor.Extract(doc.GetPage(pageNum));
@@ -73,9 +77,6 @@ namespace Brimemex.MachineInterface.Parsing
                 // Use the first large gap in each data row to find the column split.
                 var colBoundary = DetectColumnBoundary(dataLines, rule.Settings.ColumnGapThreshold);
 
-                string? currentSample = null;
-                var currentData = new StringBuilder();
-
                 foreach (var line in dataLines)
                 {
                     // Words left of the boundary are the sample id; the rest are test and value
@@ -108,8 +109,9 @@ namespace Brimemex.MachineInterface.Parsing
                     }
                 }
 
-                // Flush the last sample on this page.
+                // Flush the last sample on this page; the sample stays current for the next page.
                 Flush(results, rule, currentSample, currentData, fileReportDate, fileName, filePath);
+                currentData.Clear();
             }
 
             return results;
@@ -126,7 +128,7 @@ namespace Brimemex.MachineInterface.Parsing
             string fileName,
             string filePath)
         {
-            // Null before the first sample on a page, so nothing is emitted.
+            // Null before the first sample in the file, so nothing is emitted.
             if (currentSample == null)
             {
                 return;
