@@ -126,6 +126,8 @@ namespace Brimemex.ReportViewer.Controls
                             if (ReportTemplateID > 0)
                             {
                                 MessageBox.Show("Template duplicated and assigned to '" + company.DisplayName + "'");
+                                await SetGUI();
+                                return;
                             }
                             else
                             {
@@ -140,9 +142,9 @@ namespace Brimemex.ReportViewer.Controls
                 }
             }
 
-            // Runs for every user, after the company branch above too, and duplicates whichever
-            // template ReportTemplateID holds at this point; the panel then reloads to show the
-            // copy.
+            // Runs for every user unless the company branch above made a copy, and duplicates
+            // whichever template ReportTemplateID holds at this point; the panel then reloads to
+            // show the copy.
             ReportTemplateID = await Classes.Report.DuplicateTemplate(ReportTemplateID, null);
             await SetGUI();
         }
