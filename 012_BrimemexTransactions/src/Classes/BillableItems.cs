@@ -24,7 +24,7 @@ namespace Brimemex.Transactions.Classes
       string duplicates = "";
       int saved = 0;
       var company = await db.Companies.FindAsync(Session.Company.CompanyID);
-      var client = (Client)null;
+      var client = clientID.HasValue ? await db.Set<Client>().FindAsync(clientID.Value) : null;
 
       // ── Generic column mapping (no hardcoded columns) ──
       var propertyMap = typeof(BillableItem).GetProperties(BindingFlags.Public | BindingFlags.Instance)
@@ -35,8 +35,8 @@ namespace Brimemex.Transactions.Classes
       var skipProperties = new HashSet<string> { "IsDeleted" };
 
       var message = "";
-      // Splitting on '\n' alone leaves a trailing '\r' on Windows line endings. The header and
-      // each row are trimmed before being split on tabs.
+      // Splitting on '\n' alone leaves a trailing '\r' on Windows line endings. The header is
+      // trimmed, and each row has its trailing '\r' removed, before being split on tabs.
       var rows = csvData.Split('\n');
       if (rows.Length < 2) return "No data found. The first row must be a header row.";
       var header = rows[0].Trim();
@@ -67,9 +67,9 @@ namespace Brimemex.Transactions.Classes
         // ── Empty row check: skip, don't log as failure ──
         if (row.Trim() == "") continue;
 
-        var splitter = row.Trim().Split('\t');
-        // Rows with fewer fields than the header are reported and skipped. Trimming first also
-        // drops empty trailing fields, so a row whose last cells are blank counts as short.
+        var splitter = row.TrimEnd('\r').Split('\t');
+        // Rows with fewer fields than the header are reported and skipped. Empty leading and
+        // trailing fields are kept, so a row whose first or last cells are blank is not short.
         if (splitter.Length < totalColumns)
         {
           message += $"Row {counter} expecting {totalColumns} columns but found {splitter.Length}\r\n";
@@ -132,10 +132,11 @@ namespace Brimemex.Transactions.Classes
               if (exists == null) break;
               activity.SetText($"{counter} of {totalRows}\r\nGenerating unique code '{code}'");
               // Extends the code with the last letter of the description until it is unique, e.g.
-              // "Blood Test" gives BT, then BTT, then BTTT. If the description is blank, this
-              // indexes past the start of the string and throws.
+              // "Blood Test" gives BT, then BTT, then BTTT. If the description is blank there is
+              // nothing to extend with, so the code is kept as it is.
               var letters = description.ToUpper().Replace(" ", "");
               var len = letters.Length;
+              if (len == 0) break;
               code += letters[len - 1];
             }
             added += code + ",";
@@ -161,7 +162,7 @@ namespace Brimemex.Transactions.Classes
           // onto the entity.
           if (skipProperties.Contains(colName) || colName == "EOL" || colName == "Profiles" || colName == "BillableItemID") continue;
           // Code already handled above
-          if (colName == "Code" && !isAdd) continue;
+          if (colName == "Code") continue;
           var val = splitter[i].Trim();
           if (colName == "Description" && isTitleCase) val = textInfo.ToTitleCase(val);
           if (propertyMap.TryGetValue(colName, out PropertyInfo prop))
@@ -342,8 +343,8 @@ namespace Brimemex.Transactions.Classes
     public static string CreateCode(string description)
     {
       var code = "";
-      // Stripping digits can leave a leading or trailing space. The Trim before splitting keeps an
-      // empty word from causing an out-of-range error on i[0].
+      // Stripping digits can leave a leading or trailing space. Empty words are dropped when
+      // splitting so i[0] never runs on an empty word.
       string sAlnum = Regex.Replace(description, "[^a-zA-Z ]+", "");
       if (sAlnum != "")
       {
@@ -356,7 +357,7 @@ namespace Brimemex.Transactions.Classes
         //acronym is a multiple of words string
         if (description.Contains(" "))
         {
-          var words = description.Trim().Split(' ').ToList();
+          var words = description.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).ToList();
           words.ForEach(i =>
           {
             code += i[0].ToString().ToUpper();
