@@ -134,7 +134,7 @@ namespace Brimemex.Transactions.Classes
                                 String operation = ParseNull(transaction.Calculation);
                                 String title = ParseNull(transaction.Value);
                                 String QualityControl = ParseNull(transaction.QualityControl);
-                                String Description = ParseNull(transaction.Description.Trim());
+                                String Description = ParseNull(transaction.Description).Trim();
                                 String CalculationError = ParseNull(transaction.CalculationError);
                                 String Group = ParseNull(transaction.Group);
                                 String newValue = null;
