@@ -1024,7 +1024,7 @@ namespace Brimemex.Transactions.Classes
                                             }
                                             else if (launch == false & invoiceIDs.Count > 1)
                                             {
-                                                return path;
+                                                continue;
                                             }
                                         }
                                         else
