@@ -61,6 +61,9 @@ namespace Brimemex.Transactions.Controls
                 if (activeBillableItem.IsLab)
                     ToggleLabTab(Action.Add);
 
+                if (activeBillableItem.IsInventoryTracked)
+                    ToggleInventoryTab(Action.Add);
+
                 // Always added, whatever the flags. This tab builds its own context and query from
                 // Session.BillableItem rather than from the argument.
                 ToggleTieredPriceListTab(Action.Add);
