@@ -92,7 +92,7 @@ namespace Brimemex.Transactions.Controls
         private async Task SetGUI()
         {
             // Created Copy for Affiliate.
-            if (Session.ControlParameter.Contains("ID-"))
+            if (Session.ControlParameter.StartsWith("ID") && Session.ControlParameter.Length > 2 && char.IsDigit(Session.ControlParameter[2]))
             {
                 bool isSessionSet = false;
                 long invoiceID = -1;
