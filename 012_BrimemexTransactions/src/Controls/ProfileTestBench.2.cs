@@ -334,6 +334,8 @@ namespace Brimemex.Transactions.Controls
 
             int notFound = 0;
 
+            try
+            {
                                 foreach (string line in lines)
                                 {
                 if (string.IsNullOrWhiteSpace(line))
@@ -381,6 +383,15 @@ namespace Brimemex.Transactions.Controls
 				});
                     }
                     
+            }
+            catch (Exception ex)
+            {
+                this._suppressSelection = false;
+                ErrorMessage p = new ErrorMessage(ex.Message, ex);
+                p.ShowDialog();
+                return;
+            }
+
             // Selection is cleared and the current code is reset, so the next click on any row
             // loads it.
             this._suppressSelection = false;
@@ -466,6 +477,8 @@ namespace Brimemex.Transactions.Controls
 
 			int notFound = 0;
 
+			try
+			{
 			foreach (string line in lines)
 			{
 				if (string.IsNullOrWhiteSpace(line))
@@ -527,6 +540,15 @@ namespace Brimemex.Transactions.Controls
 					SourceInvoiceId = invoice.InvoiceID,
 					InvoiceId = 0
 				});
+			}
+
+			}
+			catch (Exception ex)
+			{
+				this._suppressSelection = false;
+				ErrorMessage p = new ErrorMessage(ex.Message, ex);
+				p.ShowDialog();
+				return;
 			}
 
 			this._suppressSelection = false;
