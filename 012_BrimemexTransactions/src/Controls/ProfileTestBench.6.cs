@@ -103,6 +103,7 @@ namespace Brimemex.Transactions.Controls
 
 			//──── mark the profile only if EVERY check passed ────
 			if (allPass) profile.Note = "PASS ALL";
+			else if (profile.Note == "PASS ALL") profile.Note = "";
 
 			dgvItems.Refresh();
 			SyncStoreFromItems(profile);       // save marks back to the profile item store
