@@ -243,6 +243,7 @@ namespace Brimemex.Transactions.Controls
                                                 {
                                                     invoice.IsSent = true;
                                                     invoice.SentAt = DateTime.Now;
+                                                    databaseContext.ChangeTracker.DetectChanges();
                                                     bool downloadLocally = false;
                                                     // Local download applies only when a developer
                                                     // profile exists and its flag is true.
