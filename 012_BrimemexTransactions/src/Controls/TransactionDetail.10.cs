@@ -88,11 +88,11 @@ namespace Brimemex.Transactions.Controls
                 string ret = await CreateReportFromTemplate();
                 // CreateReportFromTemplate returns null when no active template matches. That
                 // case, like an empty string, ends with "" and no preview. Any other string, such
-                // as a .docx path or "Error: Check log file", is passed to new Uri and must form a
-                // valid URI.
+                // as a .docx path, is passed to new Uri and must form a valid URI. The
+                // "Error: Check log file" placeholder also ends with "" and no preview.
                 if (ret != null)
                 {
-                    if (ret != "")
+                    if (ret != "" && ret != "Error: Check log file")
                     {
                         RenderPreview(new Uri(ret));
                         return ret;
@@ -186,9 +186,8 @@ namespace Brimemex.Transactions.Controls
                 long cpid = (long)dgv["TransactionID", rowIndex].Value;
                 var cp = await db.Transactions.FindAsync(cpid);
                 string calc = cp.Calculation;
-                // cp.BillableItem is read before the null check on cp2, so a transaction with no
-                // BillableItem throws here.
-                var cp2 = await db.BillableItems.FindAsync(cp.BillableItem.BillableItemID);
+                // A transaction with no BillableItem gives a null cp2 and is skipped.
+                var cp2 = cp.BillableItem == null ? null : await db.BillableItems.FindAsync(cp.BillableItem.BillableItemID);
 
                 if (cp2 != null)
                 {
