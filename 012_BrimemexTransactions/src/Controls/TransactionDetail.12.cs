@@ -536,8 +536,8 @@ namespace Brimemex.Transactions.Controls
                 if (currentTransaction != null)
                 {
                     // Billable codes become dictionary keys. If two selected rows share the same
-                    // code, Add throws.
-                    transactionValues.Add(currentTransaction.BillableItemCode, currentTransaction.Value);
+                    // code, the later row's value is kept.
+                    transactionValues[currentTransaction.BillableItemCode] = currentTransaction.Value;
 
                     dgvTransactions.Rows[selectedRowIndex].Selected = false;
                 }
