@@ -46,6 +46,8 @@ namespace Brimemex.Transactions.Controls
                 activityIndicator.SetText($"Signing report for '{rolesAllowedToSign[0]}' user '{Session.UserName}'");
                 activityIndicator.Show();
 
+                try
+                {
                 var db = new DatabaseContext();
 
                 // Entities are reloaded through this context so that the flag change made further
@@ -166,8 +168,17 @@ namespace Brimemex.Transactions.Controls
                     email.ShowDialog();
                 }
                 
+                }
+                catch (Exception ex)
+                {
+                    activityIndicator.Hide();
+                    MessageBox.Show(ex.Message);
+                }
+                finally
+                {
                 btnSignEmail.Enabled = true;
                 activityIndicator.Hide();
+                }
             }
             else
             {
