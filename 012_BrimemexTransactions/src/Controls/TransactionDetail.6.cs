@@ -46,7 +46,7 @@ namespace Brimemex.Transactions.Controls
             bool capturedShowOnReport = false;
             if (!isLabInvoice)
             {
-                // These casts throw if a cell is empty; the caller's empty catch swallows that and
+                // These casts throw if a cell is empty; the caller's catch reports that and
                 // the row is not saved.
                 capturedIsTaxApplicable = (bool)dgvTransactions["IsTaxApplicable", rowIndex].Value;
                 capturedQuantity = (decimal)dgvTransactions["Quantity", rowIndex].Value;
@@ -156,6 +156,7 @@ namespace Brimemex.Transactions.Controls
             else
             {
                 transaction.Value = capturedValue;
+                transaction.QualityControl = capturedQualityControl;
 
                 //Test for limit warning flags
                 if (transaction.IsLimitWarningEnabled)
@@ -401,8 +402,11 @@ namespace Brimemex.Transactions.Controls
                     await CalculateAndSaveRow(e.RowIndex);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                this.lblEntityStatus.Text = $"Record not saved! {ex.Message}";
+                this.lblEntityStatus.BackColor = Color.FromArgb(221, 83, 71);
+                this.lblEntityStatus.ForeColor = Color.White;
             }
         }
     }
