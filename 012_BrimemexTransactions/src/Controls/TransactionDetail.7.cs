@@ -316,7 +316,7 @@ namespace Brimemex.Transactions.Controls
                         dgvGeneral.ClearSelection();
                         // Cell [1,2] is the Document Number value. It is dimmed when the affiliate
                         // does not allow number changes.
-                        if (!Session.Affiliate.IsInvoiceNumberChangesEnabled)
+                        if (Session.Affiliate != null && !Session.Affiliate.IsInvoiceNumberChangesEnabled)
                         {
                             dgvGeneral[1, 2].Style.ForeColor = Session.HighlightDisabledDark;
                         }
