@@ -252,6 +252,10 @@ namespace Brimemex.Transactions.Controls
 
                 // 2) Prepare for view call for preview/print.
 
+                if (invoice.InvoiceNumber == null)
+                {
+                    invoice.InvoiceNumber = "NOT_SET";
+                }
                 string invoiceNumber = invoice.InvoiceNumber.ToLower().Trim();
 
                 // A salt and hash are created only when the invoice has neither. Otherwise
@@ -320,6 +324,17 @@ namespace Brimemex.Transactions.Controls
                     if (found.Length == 1)
                     {
                         ((WebView2)found[0]).Source = uri;
+                    }
+                    else if (found.Length == 0)
+                    {
+                        var control = this.Controls.Find("webView", true).FirstOrDefault() as WebView2;
+                        if (control != null)
+                        {
+                            control.Dock = DockStyle.Fill;
+                            control.Visible = true;
+                            control.Source = uri;
+                            tcTransactions.SelectedTab.Controls.Add(control);
+                        }
                     }
                 }
             }
