@@ -1418,8 +1418,8 @@ namespace Brimemex.Transactions.Controls
         }
 
         /// <summary>
-        /// Builds an entry for every code of the chosen group from the current grid, after clearing
-        /// the list. Sort settings are not copied, so cloned entries hold null sort values and
+        /// Builds an entry for every code of the chosen group from the current grid, after removing
+        /// that group's existing entries. Sort settings are not copied, so cloned entries hold null sort values and
         /// LoadColumnLayout keeps the current sort. An unknown type gives no codes.
         /// </summary>
         private async Task CloneColumnLayout(string type)
@@ -1433,7 +1433,7 @@ namespace Brimemex.Transactions.Controls
                 if (Session.ControlParameter != "")
                 {
                     if (Session.TransactionGrids == null) Session.TransactionGrids = new List<GridColumns>();
-                    Session.TransactionGrids.Clear();
+                    Session.TransactionGrids.RemoveAll(g => codes.Contains(g.TransactionCode));
                     foreach (string transactionType in codes)
                     {
                         var gridColumns = new GridColumns
@@ -1477,6 +1477,7 @@ namespace Brimemex.Transactions.Controls
 
         private async void popupTransactionsToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (invoicesDataGridView.SelectedRows.Count == 0) return;
             invoicesDataGridView["View", invoicesDataGridView.SelectedRows[0].Index].Value = "Refresh";
             await ViewInvoice(invoicesDataGridView.SelectedRows[0].Index, true, null, false);
         }
