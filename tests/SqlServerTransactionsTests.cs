@@ -201,6 +201,7 @@ namespace Brimemex.Tests
             Assert.Equal(new[] { "INV24-00001" }, Typed(invoices, "semen"));
             var totals = Get<DataGridView>(invoices, "dgvSummary");
             Assert.Equal(("977.50", "127.50"), (totals[1, 0].Value, totals[2, 0].Value));
+            Assert.Equal("977.50", totals[1, 4].Value);    // the balance: the invoice, less credits, payments and discounts
             Assert.Empty(Typed(invoices, "companyname:karoo"));
             Assert.Equal(("0.00", "0.00"), (totals[1, 0].Value, totals[2, 0].Value));
             Assert.Equal(new[] { "INV24-00001" }, Typed(invoices, "companyname:boland"));

@@ -360,8 +360,10 @@ namespace Brimemex.Transactions.Controls
                         paymentTotal = paymentTotal + Math.Abs((decimal)data.Rows[i]["Payments"]);
                         discountTotal = discountTotal + Math.Abs((decimal)data.Rows[i]["Discount"]);
                     }
-                    balance = creditSubTotal + creditVatTotal - paymentTotal - discountTotal;
+                    balance = invoiceSubTotal + invoiceVatTotal - Math.Abs(creditSubTotal + creditVatTotal) - paymentTotal - discountTotal;
 
+                    dgvSummary.Invoke((Action)(() =>
+                    {
                     if (dgvSummary.Rows.Count >= 7 && dgvSummary.Columns.Count >= 3)
                     {
                         dgvSummary[1, 0].Value = (invoiceSubTotal + invoiceVatTotal).ToString("#0.00;(#0.00)");
@@ -378,6 +380,7 @@ namespace Brimemex.Transactions.Controls
                         dgvSummary[2, 4].Value = "0.00";
 
                     }
+                    }));
                 });
             }
             else
