@@ -215,7 +215,7 @@ namespace Brimemex.Transactions.Forms
             foreach (TreeNode siteNode in _tree.Nodes)
             {
                 Dropdown siteD = (Dropdown)siteNode.Tag;
-                string skey = ReportBuilderStore.Normalize(siteD.Description);
+                string skey = ReportBuilderStore.Normalize(Canonical(siteD));
 
                 // A site node with no children is itself a selectable site —
                 // check it if it's marked as a whole site in the initial selection.
@@ -241,7 +241,7 @@ namespace Brimemex.Transactions.Forms
                 foreach (TreeNode pointNode in siteNode.Nodes)
                 {
                     Dropdown pd = (Dropdown)pointNode.Tag;
-                    string pkey = skey + "|" + ReportBuilderStore.Normalize(pd.Description);
+                    string pkey = skey + "|" + ReportBuilderStore.Normalize(Canonical(pd));
                     pointNode.Checked = checkedKeys.Contains(pkey);
                 }
             }
