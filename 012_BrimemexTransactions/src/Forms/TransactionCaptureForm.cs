@@ -322,6 +322,7 @@ namespace Brimemex.Transactions.Forms
         /// </summary>
         private void ResetEntry()
         {
+            numQuantity.Value = 1;
             txtSearch.Clear();
             txtSearch.Focus();
         }
