@@ -326,6 +326,7 @@ namespace Brimemex.UserManager.Controls
                 if (affiliate.Contacts != null)
                 {
                     var contacts = affiliate.Contacts.OrderBy(c => c.Rank).ToList();
+                    var first = true;
 
                     foreach (var contact in contacts)
                     {
@@ -355,10 +356,14 @@ namespace Brimemex.UserManager.Controls
                             cp.Dock = DockStyle.Fill;
 
                             tcContacts.TabPages.Add(tp);
-                            // After the loop, ContactTabPage and Contact refer to the last contact
+                            // After the loop, ContactTabPage and Contact refer to the first contact
                             // drawn. The delete button acts on these until another tab is
                             // selected.
-                            ContactTabPage = tp;
+                            if (first)
+                            {
+                                ContactTabPage = tp;
+                                first = false;
+                            }
 
                             var className = "Brimemex.Core.Entities.Contact";
                             var classInstance = db.Set(className);
@@ -367,7 +372,10 @@ namespace Brimemex.UserManager.Controls
 
                             cp.DB = db;
                             cp.QueryContact = sqlQuery;
-                            Contact = contact;
+                            if (ContactTabPage == tp)
+                            {
+                                Contact = contact;
+                            }
                             cp.Contact = contact;
                             await cp.DrawGrid1();
                             await cp.DrawGrid2();
@@ -416,6 +424,7 @@ namespace Brimemex.UserManager.Controls
                         ap.Dock = DockStyle.Fill;
 
                         tcAddresses.TabPages.Add(tp);
+                        AddressTabPage = tp;
 
                         var className = "Brimemex.Core.Entities.Address";
                         var classInstance = db.Set(className);
@@ -425,6 +434,7 @@ namespace Brimemex.UserManager.Controls
                         ap.DB = db;
                         ap.QueryAddress = sqlQuery;
                         ap.Address = a;
+                        Address = a;
                         await ap.DrawGrid1();
                     }
                 }
