@@ -511,12 +511,12 @@ public static partial class ExcelInterop
                                                     {
                                                         if (transactionValue != "")
                                                         {
-                                                            if (transaction.InputType.ToUpper() == "PHOTO")
+                                                            if (ParseNull(transaction.InputType).ToUpper() == "PHOTO")
                                                             {
                                                                 Photo photo = transaction.Invoice.Photo;
                                                                 long billableItemID = transaction.BillableItem.BillableItemID;
 
-                                                                Snapshot snapshot = db.Snapshots.FirstOrDefault(s => s.Photo.PhotoID == photo.PhotoID && s.BillableItem.BillableItemID == billableItemID);
+                                                                Snapshot snapshot = photo == null ? null : db.Snapshots.FirstOrDefault(s => s.Photo.PhotoID == photo.PhotoID && s.BillableItem.BillableItemID == billableItemID);
                                                                 if (snapshot != null)
                                                                 {
                                                                     // imageReturn is always empty here, so none of these

@@ -476,7 +476,7 @@ namespace Brimemex.Core.Classes
                                                 // and this billable item. Without a matching
                                                 // getMethod, nothing is written and the cell is
                                                 // later blanked.
-                                                Snapshot snapshot = db.Snapshots.FirstOrDefault(s => s.Photo.PhotoID == photo.PhotoID && s.BillableItem.BillableItemID == billableItemID);
+                                                Snapshot snapshot = photo == null ? null : db.Snapshots.FirstOrDefault(s => s.Photo.PhotoID == photo.PhotoID && s.BillableItem.BillableItemID == billableItemID);
 
                                                 if (snapshot != null)
                                                 {

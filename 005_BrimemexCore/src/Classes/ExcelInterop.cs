@@ -190,7 +190,7 @@ namespace Brimemex.Core.Classes
             {
                 // The input type comparison is case-insensitive. Photo rows produce image keys;
                 // all other rows produce value and QC keys.
-                if (transaction.InputType.ToUpper() == "PHOTO")
+                if (ParseNull(transaction.InputType).ToUpper() == "PHOTO")
                 {
                     var photo = transaction.Invoice.Photo;
 
@@ -418,7 +418,7 @@ namespace Brimemex.Core.Classes
 
             foreach (var transaction in transactions)
             {
-                if (transaction.InputType.ToUpper() == "PHOTO")
+                if (ParseNull(transaction.InputType).ToUpper() == "PHOTO")
                 {
                     var photo = transaction.Invoice.Photo;
 

@@ -749,7 +749,7 @@ namespace Brimemex.Core.Classes
 
             foreach (Transaction transaction in transactions)
             {
-                if (transaction.InputType.ToUpper() == "PHOTO")
+                if (FormatNull(transaction.InputType).ToUpper() == "PHOTO")
                 {
                     var photo = transaction.Invoice.Photo;
                     if (photo != null && transaction.BillableItem != null)
@@ -1219,7 +1219,7 @@ namespace Brimemex.Core.Classes
 
             foreach (Transaction transaction in transactions)
             {
-                if (transaction.InputType.ToUpper() == "PHOTO")
+                if (FormatNull(transaction.InputType).ToUpper() == "PHOTO")
                 {
                     var photo = transaction.Invoice.Photo;
                     if (photo != null && transaction.BillableItem != null)
