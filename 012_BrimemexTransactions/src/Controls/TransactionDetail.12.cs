@@ -49,7 +49,7 @@ namespace Brimemex.Transactions.Controls
                 return;
             }
 
-            if (downloadUrl == "")
+            if (downloadUrl == "" || downloadUrl == "Error: Check log file")
             {
                 activity.Hide();
                 this.Cursor = Cursors.Default;

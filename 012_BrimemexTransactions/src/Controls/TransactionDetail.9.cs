@@ -710,7 +710,7 @@ namespace Brimemex.Transactions.Controls
         {
             string uri = await CreateReportFromTemplate();
 
-            if (uri != null && uri != "")
+            if (uri != null && uri != "" && uri != "Error: Check log file")
             {
                 RenderPreview(new Uri(uri));
                 return uri;
