@@ -1035,6 +1035,10 @@ namespace Brimemex.Transactions.Controls
             var invoice = await context.Invoices.FindAsync(invoiceID);
 
             // The lowercased, trimmed number is both hashed and passed to the view call.
+            if (invoice.InvoiceNumber == null)
+            {
+                invoice.InvoiceNumber = "NOT_SET";
+            }
             string invoiceNumber = invoice.InvoiceNumber.ToLower().Trim();
             // The salt and hash are assigned once, only when both are null. The salt is a GUID as
             // 32 hex digits.

@@ -458,6 +458,10 @@ namespace Brimemex.Transactions.Controls
 
             var db = new DatabaseContext();
             var invoice = await db.Invoices.FindAsync(InvoiceID);
+            if (invoice.InvoiceNumber == null)
+            {
+                invoice.InvoiceNumber = "NOT_SET";
+            }
             var invoiceNumber = invoice.InvoiceNumber.ToLower().Trim();
 
             // generate random salt
