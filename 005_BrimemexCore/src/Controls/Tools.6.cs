@@ -244,6 +244,10 @@ namespace Brimemex.Core.Controls
                 }
                 System.Diagnostics.Process.Start(path);
             }
+            catch (FormatException)
+            {
+                MessageBox.Show("Please enter valid numeric IDs.");
+            }
             finally
             {
                 activity.Close();
@@ -524,6 +528,10 @@ namespace Brimemex.Core.Controls
                     lblHeading.Text = "";
                     MessageBox.Show("Unable to clone document. " + result.ToString());
                 }
+            }
+            catch (FormatException)
+            {
+                MessageBox.Show("Please enter valid numeric IDs.");
             }
             finally
             {
