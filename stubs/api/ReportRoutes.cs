@@ -87,7 +87,7 @@ namespace Brimemex.Stubs.Api
                 {
                     Photo photo = db.Photos.FirstOrDefault(p => p.PhotoID == id && p.Company.CompanyID == companyID);
                     if (photo == null) return ApiResult.Error(HttpStatusCode.NotFound, "No photo " + id + ".");
-                    if (photo.ReportPath.Contains(".pdf")) urls.Add(photo.ReportPath);
+                    if (photo.ReportPath != null && photo.ReportPath.Contains(".pdf")) urls.Add(photo.ReportPath);
                 }
             }
             return await Save(PDF.MergeFromURLs(urls), await Clients.CreateBLOBFolderNameFromCompany(companyID));

@@ -62,7 +62,7 @@ namespace Brimemex.Core.Classes
                 if (long.TryParse(reportID.Trim(), out reportIDInt))
                 {
                     var report = await db.Reports.FindAsync(reportIDInt);
-                    if (report.Path.Contains(".pdf"))
+                    if (report != null && report.Path != null && report.Path.Contains(".pdf"))
                     {
                         var url = report.Path;
                         urls.Add(url);
@@ -88,7 +88,7 @@ namespace Brimemex.Core.Classes
                 if (long.TryParse(reportID.Trim(), out reportIDInt))
                 {
                     var report = await db.Reports.FindAsync(reportIDInt);
-                    if (report.Path.Contains(".pdf"))
+                    if (report != null && report.Path != null && report.Path.Contains(".pdf"))
                     {
                         var url = report.Path;
                         urls.Add(url);
