@@ -597,9 +597,10 @@ namespace Brimemex.Transactions.Classes
                                 {
                                     using (var proc = Process.Start(psi))
                                     {
-                                        // read stdout/stderr fully
+                                        // read stdout/stderr fully, stderr alongside so neither pipe fills
+                                        var stderrTask = proc.StandardError.ReadToEndAsync();
                                         var stdout = proc.StandardOutput.ReadToEnd();
-                                        var stderr = proc.StandardError.ReadToEnd();
+                                        var stderr = stderrTask.Result;
 
                                         proc.WaitForExit();
 
