@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace Brimemex.Core.Forms
 {
     /// <summary>
-    /// Small "loading" notice. Its one user, Tools.19.cs, only imports it with using static and
+    /// Small "loading" notice. Its one user, Tools.ReactivateTemplates.cs, only imports it with using static and
     /// takes no member or nested type from it.
     /// </summary>
     public class LoadingFindMessageBox : Form
