@@ -35,7 +35,7 @@ namespace Brimemex.DataImport.Forms
 
                 tbLog.Text += string.Format("Subject (Bul) recon started at {0}. Total of {1} records to recon\r\n", DateTime.Now, rowsCount);
 
-                decimal rowID = 0;
+                decimal rowsDone = 0;
 
                 try
                 {
@@ -61,15 +61,15 @@ namespace Brimemex.DataImport.Forms
 
                         }
 
-                        rowID = rowID + 1;
-                        decimal percent = rowID / rowsCount;
+                        rowsDone = rowsDone + 1;
+                        decimal percent = rowsDone / rowsCount;
 
                         DateTime recCurrent = DateTime.Now;
 
                         // Estimated time left is the average seconds per row so far times the rows
                         // still to do, in minutes. For example, 30 s after 10 of 100 rows gives 3
                         // s × 90 = 270 s, shown as 0:4:30.
-                        TimeSpan recRemaining = TimeSpan.FromMinutes(Convert.ToDouble((decimal)recCurrent.Subtract(recStart).TotalSeconds / rowID * (rowsCount - rowID) / 60));
+                        TimeSpan recRemaining = TimeSpan.FromMinutes(Convert.ToDouble((decimal)recCurrent.Subtract(recStart).TotalSeconds / rowsDone * (rowsCount - rowsDone) / 60));
 
                         int hours = recRemaining.Hours;
                         int minutes = recRemaining.Minutes;
@@ -83,7 +83,7 @@ namespace Brimemex.DataImport.Forms
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(@"Error in ID " + rowID.ToString());
+                    MessageBox.Show(@"Error in ID " + rowsDone.ToString());
                     MessageBox.Show(ex.ToString());
 
                 }
@@ -102,7 +102,7 @@ namespace Brimemex.DataImport.Forms
             
             string invoiceNumber = "";
 
-            decimal rowID = 0;
+            decimal rowsDone = 0;
 
             try
             {
@@ -141,13 +141,13 @@ namespace Brimemex.DataImport.Forms
 
                     Transaction transaction = new Transaction();
 
-                    rowID = rowID + 1;
-                    decimal percent = rowID / rowsCount;
+                    rowsDone = rowsDone + 1;
+                    decimal percent = rowsDone / rowsCount;
 
 
                     DateTime recCurrent = DateTime.Now;
 
-                    TimeSpan recRemaining = TimeSpan.FromMinutes(Convert.ToDouble((decimal)recCurrent.Subtract(recStart).TotalSeconds / rowID * (rowsCount - rowID) / 60));
+                    TimeSpan recRemaining = TimeSpan.FromMinutes(Convert.ToDouble((decimal)recCurrent.Subtract(recStart).TotalSeconds / rowsDone * (rowsCount - rowsDone) / 60));
 
                     int hours = recRemaining.Hours;
                     int minutes = recRemaining.Minutes;
@@ -350,10 +350,10 @@ namespace Brimemex.DataImport.Forms
             }
             catch (Exception ex)
             {
-                // rowID and invoiceNumber are declared outside the try, so this message names the
+                // rowsDone and invoiceNumber are declared outside the try, so this message names the
                 // row being processed when the import stopped. Rows before it are already saved,
                 // because each row is saved on its own.
-                MessageBox.Show(@"Error in row ID: " + rowID.ToString() + "\r\nInvoice Number: " + invoiceNumber + "\r\nPress OK for more");
+                MessageBox.Show(@"Error in row ID: " + rowsDone.ToString() + "\r\nInvoice Number: " + invoiceNumber + "\r\nPress OK for more");
                 MessageBox.Show(ex.ToString());
 
             }

@@ -18,17 +18,17 @@ namespace Brimemex.DataImport.Forms
 		private async Task Button6_Click(object sender, EventArgs e)
         {
             DataTable dataTable;
-            decimal num;
-            decimal num1;
+            decimal totalRows;
+            decimal rowsDone;
             // The highest LegacyID already stored marks where the incremental run resumes. Only
             // Bul rows with a larger ID are read, so animals copied earlier are skipped.
-            long num2 = Convert.ToInt64(await Helpers.SQLCommandReader("SELECT MAX(LegacyID) AS MaxID FROM [BrimemexCore].[dbo].[Subjects]", "MaxID", Helpers.DB.Brimemex));
+            long maxLegacyID = Convert.ToInt64(await Helpers.SQLCommandReader("SELECT MAX(LegacyID) AS MaxID FROM [BrimemexCore].[dbo].[Subjects]", "MaxID", Helpers.DB.Brimemex));
             // DISTINCT folds bundle rows that repeat the same animal and client into one. Rows
             // with no Bul_No are left out, and ordering by Bul_No fixes the import order.
-            dataTable = await Helpers.GetDataTableAsync("SELECT Distinct Bul.Bul_No, Bul.Ras, Klient.Nommer AS Kliente_No, Bul.ID FROM Strooitjie_Bundel LEFT OUTER JOIN Bul ON Strooitjie_Bundel.Bul = Bul.ID LEFT OUTER JOIN Klient ON Strooitjie_Bundel.Klient = Klient.ID WHERE Bul.Bul_No IS NOT NULL AND Bul.ID > " + num2.ToString() + " ORDER BY Bul.Bul_No ", Helpers.DB.Ran);
-            num = Convert.ToDecimal(dataTable.Rows.Count);
-            this.tbLog.Text = this.tbLog.Text + string.Format("Subject (Bul) import started at {0}. Total of {1} records to import\r\n", DateTime.Now, num);
-            num1 = Convert.ToDecimal(0);
+            dataTable = await Helpers.GetDataTableAsync("SELECT Distinct Bul.Bul_No, Bul.Ras, Klient.Nommer AS Kliente_No, Bul.ID FROM Strooitjie_Bundel LEFT OUTER JOIN Bul ON Strooitjie_Bundel.Bul = Bul.ID LEFT OUTER JOIN Klient ON Strooitjie_Bundel.Klient = Klient.ID WHERE Bul.Bul_No IS NOT NULL AND Bul.ID > " + maxLegacyID.ToString() + " ORDER BY Bul.Bul_No ", Helpers.DB.Ran);
+            totalRows = Convert.ToDecimal(dataTable.Rows.Count);
+            this.tbLog.Text = this.tbLog.Text + string.Format("Subject (Bul) import started at {0}. Total of {1} records to import\r\n", DateTime.Now, totalRows);
+            rowsDone = 0m;
             try
             {
                 DateTime now = DateTime.Now;
@@ -41,32 +41,31 @@ namespace Brimemex.DataImport.Forms
                     // added subject.
                     databaseContext.Configuration.AutoDetectChangesEnabled = false;
                     databaseContext.Configuration.ValidateOnSaveEnabled = false;
-                    Company company = await databaseContext.Companies.FindAsync(new object[] { Session.Company.CompanyID });
+                    Company company = await databaseContext.Companies.FindAsync(Session.Company.CompanyID);
                     Subject subject = new Subject();
-                    decimal currentIndex = num1;
-                    num1 = currentIndex + 1;
+                    rowsDone++;
                     // The division only runs inside the loop, so an empty result never divides by
-                    // zero. At that point num1 is at least 1.
-                    decimal num3 = Convert.ToDecimal(num1 / num);
+                    // zero. At that point rowsDone is at least 1.
+                    decimal fractionDone = rowsDone / totalRows;
                     DateTime dateTime = DateTime.Now;
-                    TimeSpan timeSpan = dateTime.Subtract(now);
+                    TimeSpan elapsed = dateTime.Subtract(now);
                     // Estimated time left is the average seconds per row so far times the rows
                     // still to go, turned into minutes. For example, 120 seconds after 40 of 200
                     // rows gives 120 / 40 * 160 / 60 = 8 minutes.
-                    TimeSpan timeSpan1 = TimeSpan.FromMinutes(Convert.ToDouble((decimal)timeSpan.TotalSeconds / num1 * (num - num1) / new decimal(60)));
+                    TimeSpan timeLeft = TimeSpan.FromMinutes(Convert.ToDouble((decimal)elapsed.TotalSeconds / rowsDone * (totalRows - rowsDone) / 60m));
                     // Only the Hours component is shown, so an estimate of a day or more wraps
                     // around.
-                    int hours = timeSpan1.Hours;
-                    int minutes = timeSpan1.Minutes;
-                    int seconds = timeSpan1.Seconds;
-                    this.gbMain.Text = string.Format("{0} - {1}:{2}:{3} left", num3.ToString("0.00%"), hours, minutes, seconds);
+                    int hours = timeLeft.Hours;
+                    int minutes = timeLeft.Minutes;
+                    int seconds = timeLeft.Seconds;
+                    this.gbMain.Text = string.Format("{0} - {1}:{2}:{3} left", fractionDone.ToString("0.00%"), hours, minutes, seconds);
                     subject.Company = company;
                     subject.IDNumber = this.FormatNull(row["Bul_No"]);
                     subject.IsActive = true;
                     subject.IsVisible = true;
                     subject.IsImported = true;
                     subject.IsDeleted = false;
-                    subject.CreatedAt = new DateTime?(DateTime.Now);
+                    subject.CreatedAt = DateTime.Now;
                     subject.CreatedBy = "Imported";
                     // LegacyID keeps the Bul.ID, and the next incremental run reads its maximum
                     // back as the resume point.
@@ -74,12 +73,12 @@ namespace Brimemex.DataImport.Forms
                     string clientNumber = this.FormatNull(row["Kliente_No"]);
                     // If no client matches, Client stays null and the subject is still saved
                     // without an owner.
-                    Client client = databaseContext.Clients.FirstOrDefault<Client>((Client c) => c.ClientNumber == clientNumber);
+                    Client client = databaseContext.Clients.FirstOrDefault(c => c.ClientNumber == clientNumber);
                     subject.Client = client;
                     long breedID = Convert.ToInt64(row["Ras"]);
                     // Breeds are matched on the legacy Ras ID. If there is no match, Breed is left
                     // null.
-                    Breed breed = databaseContext.Breeds.FirstOrDefault<Breed>((Breed b) => b.LegacyID == breedID);
+                    Breed breed = databaseContext.Breeds.FirstOrDefault(b => b.LegacyID == breedID);
                     subject.Breed = breed;
                     databaseContext.Subjects.Add(subject);
                     await databaseContext.SaveChangesAsync();
@@ -88,9 +87,9 @@ namespace Brimemex.DataImport.Forms
             }
             catch (Exception exception)
             {
-                // num1 has already been incremented for the failing row, so it gives that row's
+                // rowsDone has already been incremented for the failing row, so it gives that row's
                 // 1-based position, not its Bul.ID.
-                MessageBox.Show(string.Concat("Error in ID ", num1.ToString()));
+                MessageBox.Show(string.Concat("Error in ID ", rowsDone.ToString()));
                 MessageBox.Show(exception.ToString());
             }
         }
@@ -98,14 +97,14 @@ namespace Brimemex.DataImport.Forms
         private async void Button5_Click(object sender, EventArgs e)
         {
             DataTable dataTable;
-            decimal num;
-            decimal num1;
+            decimal totalRows;
+            decimal rowsDone;
             // This is the full run. Every owner link is read, with no LegacyID cut-off, so an
             // animal with several owners gives several rows.
             dataTable = await Helpers.GetDataTableAsync("SELECT Bul.ID,  Bul.Bul_No,  Bul.Ras ,Klient.Nommer AS Kliente_No FROM Eienaar INNER JOIN Bul ON Eienaar.Bul = Bul.ID INNER JOIN Klient ON Eienaar.Klient = Klient.ID", Helpers.DB.Ran);
-            num = Convert.ToDecimal(dataTable.Rows.Count);
-            this.tbLog.Text = this.tbLog.Text + string.Format("Subject (Bul) import started at {0}. Total of {1} records to import\r\n", DateTime.Now, num);
-            num1 = Convert.ToDecimal(0);
+            totalRows = Convert.ToDecimal(dataTable.Rows.Count);
+            this.tbLog.Text = this.tbLog.Text + string.Format("Subject (Bul) import started at {0}. Total of {1} records to import\r\n", DateTime.Now, totalRows);
+            rowsDone = 0m;
             try
             {
                 DateTime now = DateTime.Now;
@@ -114,34 +113,33 @@ namespace Brimemex.DataImport.Forms
                     DatabaseContext databaseContext = new DatabaseContext();
                     databaseContext.Configuration.AutoDetectChangesEnabled = false;
                     databaseContext.Configuration.ValidateOnSaveEnabled = false;
-                    Company company = await databaseContext.Companies.FindAsync(new object[] { Session.Company.CompanyID });
+                    Company company = await databaseContext.Companies.FindAsync(Session.Company.CompanyID);
                     Subject subject = new Subject();
-                    decimal currentIndex = num1;
-                    num1 = currentIndex + 1;
-                    decimal num2 = Convert.ToDecimal(num1 / num);
+                    rowsDone++;
+                    decimal fractionDone = rowsDone / totalRows;
                     DateTime dateTime = DateTime.Now;
-                    TimeSpan timeSpan = dateTime.Subtract(now);
+                    TimeSpan elapsed = dateTime.Subtract(now);
                     // This uses the same time-left estimate as the incremental import: average
                     // seconds per row times rows remaining, over 60.
-                    TimeSpan timeSpan1 = TimeSpan.FromMinutes(Convert.ToDouble((decimal)timeSpan.TotalSeconds / num1 * (num - num1) / new decimal(60)));
-                    int hours = timeSpan1.Hours;
-                    int minutes = timeSpan1.Minutes;
-                    int seconds = timeSpan1.Seconds;
-                    this.gbMain.Text = string.Format("{0} - {1}:{2}:{3} left", num2.ToString("0.00%"), hours, minutes, seconds);
+                    TimeSpan timeLeft = TimeSpan.FromMinutes(Convert.ToDouble((decimal)elapsed.TotalSeconds / rowsDone * (totalRows - rowsDone) / 60m));
+                    int hours = timeLeft.Hours;
+                    int minutes = timeLeft.Minutes;
+                    int seconds = timeLeft.Seconds;
+                    this.gbMain.Text = string.Format("{0} - {1}:{2}:{3} left", fractionDone.ToString("0.00%"), hours, minutes, seconds);
                     subject.Company = company;
                     subject.IDNumber = this.FormatNull(row["Bul_No"]);
                     subject.IsActive = true;
                     subject.IsVisible = true;
                     subject.IsImported = true;
                     subject.IsDeleted = false;
-                    subject.CreatedAt = new DateTime?(DateTime.Now);
+                    subject.CreatedAt = DateTime.Now;
                     subject.CreatedBy = "Imported";
                     subject.LegacyID = Convert.ToInt64(row["ID"]);
                     string clientNumber = this.FormatNull(row["Kliente_No"]);
-                    Client client = databaseContext.Clients.FirstOrDefault<Client>((Client c) => c.ClientNumber == clientNumber);
+                    Client client = databaseContext.Clients.FirstOrDefault(c => c.ClientNumber == clientNumber);
                     subject.Client = client;
                     long breedID = Convert.ToInt64(row["Ras"]);
-                    Breed breed = databaseContext.Breeds.FirstOrDefault<Breed>((Breed b) => b.LegacyID == breedID);
+                    Breed breed = databaseContext.Breeds.FirstOrDefault(b => b.LegacyID == breedID);
                     subject.Breed = breed;
                     databaseContext.Subjects.Add(subject);
                     await databaseContext.SaveChangesAsync();
@@ -150,7 +148,7 @@ namespace Brimemex.DataImport.Forms
             }
             catch (Exception exception)
             {
-                MessageBox.Show(string.Concat("Error in ID ", num1.ToString()));
+                MessageBox.Show(string.Concat("Error in ID ", rowsDone.ToString()));
                 MessageBox.Show(exception.ToString());
             }
         }
@@ -161,8 +159,8 @@ namespace Brimemex.DataImport.Forms
             Setting setting = new Setting();
             // The source connection string is read from the Settings table of the target database
             // under the DataConnection key.
-            string str = await Helpers.SQLCommandReader("SELECT userVal FROM [BrimemexCore].[dbo].[Settings] WHERE [userKey] = 'DataConnection'", "userVal", Helpers.DB.Brimemex);
-            using (SqlConnection connection = new SqlConnection(str))
+            string sourceConnectionString = await Helpers.SQLCommandReader("SELECT userVal FROM [BrimemexCore].[dbo].[Settings] WHERE [userKey] = 'DataConnection'", "userVal", Helpers.DB.Brimemex);
+            using (SqlConnection connection = new SqlConnection(sourceConnectionString))
             {
                 connection.Open();
                 // Only rows whose Krediet is 'Non' are read, ordered by invoice number.
@@ -173,35 +171,34 @@ namespace Brimemex.DataImport.Forms
                         DateTime now = DateTime.Now;
                         // The total used for the percentage comes from the reader's
                         // RecordsAffected.
-                        decimal num = Convert.ToDecimal(sqlDataReader.RecordsAffected);
-                        decimal num1 = Convert.ToDecimal(0);
+                        decimal totalRows = Convert.ToDecimal(sqlDataReader.RecordsAffected);
+                        decimal rowsDone = 0m;
                         while (sqlDataReader.Read())
                         {
                             DatabaseContext databaseContext = new DatabaseContext();
                             databaseContext.Configuration.AutoDetectChangesEnabled = false;
                             databaseContext.Configuration.ValidateOnSaveEnabled = false;
-                            Company company = await databaseContext.Companies.FindAsync(new object[] { Session.Company.CompanyID });
+                            Company company = await databaseContext.Companies.FindAsync(Session.Company.CompanyID);
                             Invoice invoice = new Invoice();
-                            decimal currentIndex = num1;
-                            num1 = currentIndex + 1;
-                            decimal num2 = Convert.ToDecimal(num1 / num);
+                            rowsDone++;
+                            decimal fractionDone = rowsDone / totalRows;
                             DateTime dateTime = DateTime.Now;
-                            TimeSpan timeSpan = dateTime.Subtract(now);
-                            TimeSpan timeSpan1 = TimeSpan.FromMinutes(Convert.ToDouble((decimal)timeSpan.TotalSeconds / num1 * (num - num1) / new decimal(60)));
-                            int hours = timeSpan1.Hours;
-                            int minutes = timeSpan1.Minutes;
-                            int seconds = timeSpan1.Seconds;
-                            this.gbMain.Text = string.Format("{0} - {1}:{2}:{3} left", num2.ToString("0.00%"), hours, minutes, seconds);
+                            TimeSpan elapsed = dateTime.Subtract(now);
+                            TimeSpan timeLeft = TimeSpan.FromMinutes(Convert.ToDouble((decimal)elapsed.TotalSeconds / rowsDone * (totalRows - rowsDone) / 60m));
+                            int hours = timeLeft.Hours;
+                            int minutes = timeLeft.Minutes;
+                            int seconds = timeLeft.Seconds;
+                            this.gbMain.Text = string.Format("{0} - {1}:{2}:{3} left", fractionDone.ToString("0.00%"), hours, minutes, seconds);
                             invoice.Company = company;
                             // Invoice numbers are the company code, then "INV", then the legacy
                             // number padded to seven digits. For example, Factuur_No 123 becomes
                             // the code followed by INV0000123.
-                            string item = setting.companyCode + "INV" + Convert.ToInt64(sqlDataReader["Factuur_No"]).ToString("0000000");
-                            Console.WriteLine(item);
-                            invoice.InvoiceNumber = item;
+                            string invoiceNumber = setting.companyCode + "INV" + Convert.ToInt64(sqlDataReader["Factuur_No"]).ToString("0000000");
+                            Console.WriteLine(invoiceNumber);
+                            invoice.InvoiceNumber = invoiceNumber;
                             // Clients are looked up by key, using the legacy Klient number
                             // converted to a string.
-                            Client client = await databaseContext.Clients.FindAsync(new object[] { Convert.ToInt64(sqlDataReader["Klient"]) });
+                            Client client = await databaseContext.Clients.FindAsync(Convert.ToInt64(sqlDataReader["Klient"]));
                             invoice.Client = client;
                             invoice.CashInvoice = false;
                             invoice.Liquidation = false;
@@ -214,7 +211,7 @@ namespace Brimemex.DataImport.Forms
                             invoice.IsDeleted = false;
                             // CreatedAt keeps the legacy invoice date rather than the time of
                             // import.
-                            invoice.CreatedAt = new DateTime?(Convert.ToDateTime(sqlDataReader["Datum"]));
+                            invoice.CreatedAt = Convert.ToDateTime(sqlDataReader["Datum"]);
                             invoice.CreatedBy = "Imported";
                             invoice.TransactionDate = Convert.ToDateTime(sqlDataReader["Datum"]);
                             try
@@ -223,17 +220,17 @@ namespace Brimemex.DataImport.Forms
                                 {
                                     // If this number is already stored, a trailing "!" is added so
                                     // the second invoice is kept under a separate number.
-                                    Invoice invoice1 = await databaseContext.Invoices.FirstOrDefaultAsync<Invoice>((Invoice m) => m.InvoiceNumber == item);
-                                    if (invoice1 == null)
+                                    Invoice existingInvoice = await databaseContext.Invoices.FirstOrDefaultAsync(m => m.InvoiceNumber == invoiceNumber);
+                                    if (existingInvoice == null)
                                     {
                                         databaseContext.Invoices.Add(invoice);
                                         await databaseContext.SaveChangesAsync();
                                     }
                                     else
                                     {
-                                        item = setting.companyCode + "INV" + Convert.ToInt64(sqlDataReader["Factuur_No"]).ToString("0000000") + "!";
-                                        Console.WriteLine(item);
-                                        invoice.InvoiceNumber = item;
+                                        invoiceNumber = setting.companyCode + "INV" + Convert.ToInt64(sqlDataReader["Factuur_No"]).ToString("0000000") + "!";
+                                        Console.WriteLine(invoiceNumber);
+                                        invoice.InvoiceNumber = invoiceNumber;
                                         databaseContext.Invoices.Add(invoice);
                                         await databaseContext.SaveChangesAsync();
                                     }
@@ -245,9 +242,9 @@ namespace Brimemex.DataImport.Forms
                                     // the loop goes on with the next row.
                                     if (exception.InnerException != null)
                                     {
-                                        item = setting.companyCode + "INV" + Convert.ToInt64(sqlDataReader["Factuur_No"]).ToString("0000000") + "!";
-                                        Console.WriteLine(item);
-                                        invoice.InvoiceNumber = item;
+                                        invoiceNumber = setting.companyCode + "INV" + Convert.ToInt64(sqlDataReader["Factuur_No"]).ToString("0000000") + "!";
+                                        Console.WriteLine(invoiceNumber);
+                                        invoice.InvoiceNumber = invoiceNumber;
                                         databaseContext.Invoices.Add(invoice);
                                         try
                                         {

@@ -65,13 +65,13 @@ namespace Brimemex.DataImport.Forms
                     {
                         invoiceNumber = this.FormatNull(invoiceRdr["InvoiceNumber"]);
                         decimal dPercentage = Counter / Total;
-                        TimeSpan timeAllowed = DateTime.Now.Subtract(startTime);
+                        TimeSpan elapsed = DateTime.Now.Subtract(startTime);
                         // The time left is the average seconds per row times the rows remaining,
                         // turned into minutes. For example, 120 s after 40 of 1000 rows gives 3 s
                         // × 960 = 2880 s, which shows as 0:48:0. Whole days do not show in this
                         // display.
-                        TimeSpan timeBlockTime = TimeSpan.FromMinutes(Convert.ToDouble(((decimal)timeAllowed.TotalSeconds / Counter) * (Total - Counter) / 60));
-                        this.gbMain.Text = string.Format("{0} - {1}:{2}:{3} left", dPercentage.ToString("0.00%"), timeBlockTime.Hours, timeBlockTime.Minutes, timeBlockTime.Seconds);
+                        TimeSpan timeLeft = TimeSpan.FromMinutes(Convert.ToDouble(((decimal)elapsed.TotalSeconds / Counter) * (Total - Counter) / 60));
+                        this.gbMain.Text = string.Format("{0} - {1}:{2}:{3} left", dPercentage.ToString("0.00%"), timeLeft.Hours, timeLeft.Minutes, timeLeft.Seconds);
 
                         Invoice invoice = new Invoice();
                         invoice.Company = await importContext.Companies.FindAsync(1);
@@ -249,11 +249,11 @@ namespace Brimemex.DataImport.Forms
                     dCounter++;
                     decimal dPercentage = dCounter / rowsTotal;
                     DateTime currTime = DateTime.Now;
-                    TimeSpan spanAllowed = currTime.Subtract(startTime);
+                    TimeSpan elapsed = currTime.Subtract(startTime);
                     // This uses the same time-left formula as the invoice import. Here every row
                     // is one note, so the counter and the total always count the same thing.
-                    TimeSpan timeBlockTime = TimeSpan.FromMinutes(Convert.ToDouble((((decimal)spanAllowed.TotalSeconds / dCounter) * (rowsTotal - dCounter)) / 60));
-                    this.gbMain.Text = string.Format("{0} - {1}:{2}:{3} left", dPercentage.ToString("0.00%"), timeBlockTime.Hours, timeBlockTime.Minutes, timeBlockTime.Seconds);
+                    TimeSpan timeLeft = TimeSpan.FromMinutes(Convert.ToDouble((((decimal)elapsed.TotalSeconds / dCounter) * (rowsTotal - dCounter)) / 60));
+                    this.gbMain.Text = string.Format("{0} - {1}:{2}:{3} left", dPercentage.ToString("0.00%"), timeLeft.Hours, timeLeft.Minutes, timeLeft.Seconds);
 
                     note.Company = company;
                     note.IsVisible = true;
@@ -268,7 +268,7 @@ namespace Brimemex.DataImport.Forms
                     string clientNumber = this.FormatNull(r["ClientNumber"]);
                     // The LEFT OUTER JOIN brings back an empty client number for notes with no
                     // client, and these notes are saved without a client link.
-                    if (clientNumber.ToString() != "")
+                    if (clientNumber != "")
                     {
                         // A client number that matches no client also leaves the note unlinked,
                         // without an error.

@@ -34,7 +34,7 @@ namespace Brimemex.DataImport.Forms
 
                         var comp = await db.Companies.FindAsync(Session.Company.CompanyID);
 
-                        var member = new SubjectMovement();
+                        var subjectMovement = new SubjectMovement();
 
                         currentRow++;
                         decimal percentRow = (currentRow / totalRows);
@@ -49,21 +49,21 @@ namespace Brimemex.DataImport.Forms
                         int mm = estimate.Minutes;
                         int ss = estimate.Seconds;
 
-                        member.Company = comp;
-                        member.IsActive = true;
-                        member.IsImported = true;
-                        member.IsDeleted = false;
-                        member.CreatedAt = (DateTime)row["Begin_Datum"];
-                        member.CreatedBy = "Imported";
+                        subjectMovement.Company = comp;
+                        subjectMovement.IsActive = true;
+                        subjectMovement.IsImported = true;
+                        subjectMovement.IsDeleted = false;
+                        subjectMovement.CreatedAt = (DateTime)row["Begin_Datum"];
+                        subjectMovement.CreatedBy = "Imported";
 
                         // The casts throw on DBNull or a non-int column, landing in the catch with
                         // the current row count.
                         long legacyClientID = Convert.ToInt64((int)row["Klient"]);
                         // No match leaves Client null and the row is still saved.
-                        member.Client = db.Clients.FirstOrDefault(c => c.LegacyID == legacyClientID);
+                        subjectMovement.Client = db.Clients.FirstOrDefault(c => c.LegacyID == legacyClientID);
                         long legacyBulID = Convert.ToInt64((int)row["Bul"]);
-                        member.Subject = db.Subjects.FirstOrDefault(b => b.LegacyID == legacyBulID);
-                        db.SubjectMovements.Add(member);
+                        subjectMovement.Subject = db.Subjects.FirstOrDefault(b => b.LegacyID == legacyBulID);
+                        db.SubjectMovements.Add(subjectMovement);
                         await db.SaveChangesAsync();
                     }
                     this.tbLog.Text += String.Format("Ended at: {0}\r\n", DateTime.Now);

@@ -399,12 +399,12 @@ namespace Brimemex.DataImport.Forms
                         // Check if business phone is present and not empty
                         if (businessPhone.Trim() != "")
                         {
-                            var bus = new NotificationProfile();
-                            bus.CommunicationType = CommunicationTypes.SMSLandline;
-                            bus.NumberOrAddress = businessPhone;
-                            bus.IsActive = true;
-                            bus.Company = company;
-                            contact.NotificationProfiles.Add(bus);
+                            var businessProfile = new NotificationProfile();
+                            businessProfile.CommunicationType = CommunicationTypes.SMSLandline;
+                            businessProfile.NumberOrAddress = businessPhone;
+                            businessProfile.IsActive = true;
+                            businessProfile.Company = company;
+                            contact.NotificationProfiles.Add(businessProfile);
                             profileCounter++;
 
                         }
@@ -412,12 +412,12 @@ namespace Brimemex.DataImport.Forms
                         // Check if mobile phone is present and not empty
                         if (mobilePhone.Trim() != "")
                         {
-                            var bus = new NotificationProfile();
-                            bus.CommunicationType = CommunicationTypes.SMSMobile;
-                            bus.NumberOrAddress = mobilePhone;
-                            bus.IsActive = true;
-                            bus.Company = company;
-                            contact.NotificationProfiles.Add(bus);
+                            var mobileProfile = new NotificationProfile();
+                            mobileProfile.CommunicationType = CommunicationTypes.SMSMobile;
+                            mobileProfile.NumberOrAddress = mobilePhone;
+                            mobileProfile.IsActive = true;
+                            mobileProfile.Company = company;
+                            contact.NotificationProfiles.Add(mobileProfile);
                             profileCounter++;
                         }
 

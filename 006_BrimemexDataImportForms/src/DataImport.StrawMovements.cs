@@ -39,8 +39,8 @@ namespace Brimemex.DataImport.Forms
                     // 100 when it is shown.
                     decimal percentageDone = progress / count;
                     
-                    var stopwatch = DateTime.Now;
-                    TimeSpan elapsedTime = stopwatch.Subtract(startTime);
+                    var currentTime = DateTime.Now;
+                    TimeSpan elapsedTime = currentTime.Subtract(startTime);
 
 
                     // Remaining time assumes each row takes the average so far: elapsed seconds /
@@ -155,8 +155,8 @@ namespace Brimemex.DataImport.Forms
                     var strawNote = new StrawNote();
                     progress++;
                     decimal percentageDone = progress / count;
-                    var stopwatch = DateTime.Now;
-                    TimeSpan elapsedTime = stopwatch.Subtract(startTime);
+                    var currentTime = DateTime.Now;
+                    TimeSpan elapsedTime = currentTime.Subtract(startTime);
                     TimeSpan timeRemaining = TimeSpan.FromMinutes(Convert.ToDouble((decimal)elapsedTime.TotalSeconds / progress * (count - progress) / 60));
                     int hours = timeRemaining.Hours;
                     int minutes = timeRemaining.Minutes;
@@ -177,7 +177,7 @@ namespace Brimemex.DataImport.Forms
 
                     // FormatNull's result is only compared with "" here, so an empty value skips
                     // the straw lookup.
-                    if (strawID.ToString() != "")
+                    if (strawID != "")
                     {
                         // long.Parse throws on text that is not a whole number, which ends the
                         // import in the catch block.

@@ -289,8 +289,8 @@ namespace Brimemex.DataImport.Forms
 
         private async void btnDeleteImportedInvoices_Click(object sender, EventArgs e)
         {
-            var transactions = await Helpers.SQLCommandStringReader("SELECT COUNT(*) Counted FROM Invoices", "Counted", Helpers.DB.Garvetia);
-            tbLog.Text += string.Format("Before: {0}\r\n", transactions);
+            var invoices = await Helpers.SQLCommandStringReader("SELECT COUNT(*) Counted FROM Invoices", "Counted", Helpers.DB.Garvetia);
+            tbLog.Text += string.Format("Before: {0}\r\n", invoices);
 
             string sql = "";
             sql += "DELETE FROM Invoices WHERE IsImported = 1;";
@@ -307,8 +307,8 @@ namespace Brimemex.DataImport.Forms
                 tbLog.Text += string.Format("SQL: Cancelled\r\n");
             }
 
-            transactions = await Helpers.SQLCommandStringReader("SELECT COUNT(*) Counted FROM Invoices", "Counted", Helpers.DB.Garvetia);
-            tbLog.Text += string.Format("After: {0}\r\n", transactions);
+            invoices = await Helpers.SQLCommandStringReader("SELECT COUNT(*) Counted FROM Invoices", "Counted", Helpers.DB.Garvetia);
+            tbLog.Text += string.Format("After: {0}\r\n", invoices);
         }
 
         private async void btnIndex_Click(object sender, EventArgs e)
@@ -369,8 +369,8 @@ namespace Brimemex.DataImport.Forms
 
         private async void btnDeleteSubjects_Click(object sender, EventArgs e)
         {
-            var straws = await Helpers.SQLCommandStringReader("SELECT COUNT(*) Counted FROM Subjects", "Counted", Helpers.DB.Garvetia);
-            tbLog.Text += string.Format("Before: {0}\r\n", straws);
+            var subjects = await Helpers.SQLCommandStringReader("SELECT COUNT(*) Counted FROM Subjects", "Counted", Helpers.DB.Garvetia);
+            tbLog.Text += string.Format("Before: {0}\r\n", subjects);
 
             string sql = "";
 
@@ -386,8 +386,8 @@ namespace Brimemex.DataImport.Forms
                 tbLog.Text += string.Format("SQL: Cancelled\r\n");
             }
 
-            straws = await Helpers.SQLCommandStringReader("SELECT COUNT(*) Counted FROM Subjects", "Counted", Helpers.DB.Garvetia);
-            tbLog.Text += string.Format("After: {0}\r\n", straws);
+            subjects = await Helpers.SQLCommandStringReader("SELECT COUNT(*) Counted FROM Subjects", "Counted", Helpers.DB.Garvetia);
+            tbLog.Text += string.Format("After: {0}\r\n", subjects);
         }
 
         private async void btnDeleteStraws_Click(object sender, EventArgs e)
@@ -417,8 +417,8 @@ namespace Brimemex.DataImport.Forms
 
         private async void btnDeleteBreeds_Click(object sender, EventArgs e)
         {
-            var subjects = await Helpers.SQLCommandStringReader("SELECT COUNT(*) Counted FROM Breeds", "Counted", Helpers.DB.Garvetia);
-            tbLog.Text += string.Format("Before: {0}\r\n", subjects);
+            var breeds = await Helpers.SQLCommandStringReader("SELECT COUNT(*) Counted FROM Breeds", "Counted", Helpers.DB.Garvetia);
+            tbLog.Text += string.Format("Before: {0}\r\n", breeds);
 
             string sql = "";
             sql += "DELETE FROM Breeds";
@@ -435,14 +435,14 @@ namespace Brimemex.DataImport.Forms
                 tbLog.Text += string.Format("SQL: Cancelled\r\n");
             }
 
-            subjects = await Helpers.SQLCommandStringReader("SELECT COUNT(*) Counted FROM Breeds", "Counted", Helpers.DB.Garvetia);
-            tbLog.Text += string.Format("After: {0}\r\n", subjects);
+            breeds = await Helpers.SQLCommandStringReader("SELECT COUNT(*) Counted FROM Breeds", "Counted", Helpers.DB.Garvetia);
+            tbLog.Text += string.Format("After: {0}\r\n", breeds);
         }
 
         private async void btnDeleteStrawMovements_Click(object sender, EventArgs e)
         {
-            var subjects = await Helpers.SQLCommandStringReader("SELECT COUNT(*) Counted FROM StrawMovements", "Counted", Helpers.DB.Garvetia);
-            tbLog.Text += string.Format("Before: {0}\r\n", subjects);
+            var strawMovements = await Helpers.SQLCommandStringReader("SELECT COUNT(*) Counted FROM StrawMovements", "Counted", Helpers.DB.Garvetia);
+            tbLog.Text += string.Format("Before: {0}\r\n", strawMovements);
 
             string sql = "";
             sql += "DELETE FROM StrawMovements";
@@ -459,8 +459,8 @@ namespace Brimemex.DataImport.Forms
                 tbLog.Text += string.Format("SQL: Cancelled\r\n");
             }
 
-            subjects = await Helpers.SQLCommandStringReader("SELECT COUNT(*) Counted FROM StrawMovements", "Counted", Helpers.DB.Garvetia);
-            tbLog.Text += string.Format("After: {0}\r\n", subjects);
+            strawMovements = await Helpers.SQLCommandStringReader("SELECT COUNT(*) Counted FROM StrawMovements", "Counted", Helpers.DB.Garvetia);
+            tbLog.Text += string.Format("After: {0}\r\n", strawMovements);
         }
 
         private async void btnDeleteNotes_Click(object sender, EventArgs e)
