@@ -17,7 +17,7 @@ namespace Brimemex.Library.Classes
         public static async Task<TreeNode> Add(bool isRoot, TreeView treeView)
         {
             DatabaseContext db = new DatabaseContext();
-            TreeNode obj = new TreeNode();
+            TreeNode newNode = new TreeNode();
             TreeNode selectedNode = treeView.SelectedNode;
             string input = "";
             string description = "";                
@@ -28,18 +28,18 @@ namespace Brimemex.Library.Classes
             // Always true while the name is fixed to "Folder".
             if (input.Trim() != "")
             {
-                Company cmp = await db.Companies.FindAsync(Session.Company.CompanyID);
+                Company company = await db.Companies.FindAsync(Session.Company.CompanyID);
                 Folder folderItem = new Folder();
 				folderItem.CreatedBy = Session.User.UserName;
-				obj.Text = input;
-                obj.ToolTipText = description;
+				newNode.Text = input;
+                newNode.ToolTipText = description;
                 // The GUID is both the tree node's Name and the folder's Key, which children use
                 // as their ParentKey.
-                obj.Name = Guid.NewGuid().ToString();
+                newNode.Name = Guid.NewGuid().ToString();
 				
 				if (isRoot == false)
                 {
-                    treeView.SelectedNode.Nodes.Add(obj);
+                    treeView.SelectedNode.Nodes.Add(newNode);
                     treeView.SelectedNode.ExpandAll();
                     // Assumes a node is selected; with no selection a non-root add throws.
                     ParentKey = selectedNode.Name;
@@ -48,21 +48,21 @@ namespace Brimemex.Library.Classes
                 {
 					// The literal "Folder" marks root folders, matching the filter in DrawNodes.
 					ParentKey = "Folder";                      
-					treeView.Nodes.Add(obj);
+					treeView.Nodes.Add(newNode);
                 }
 
                 folderItem.RootKey = Session.ControlParameter;
 				folderItem.Value = input;
                 folderItem.Description = description;
-                folderItem.Key = obj.Name;
+                folderItem.Key = newNode.Name;
                 folderItem.ParentKey = ParentKey;              
-                folderItem.Company = cmp;
+                folderItem.Company = company;
                 db.Folders.Add(folderItem);
                 await db.SaveChangesAsync();
-                obj.Tag = folderItem.FolderID;            
+                newNode.Tag = folderItem.FolderID;            
 			}
 
-            return obj;
+            return newNode;
         }
 
         public static async Task Rename(TreeNode treeNode, string newName)

@@ -382,7 +382,7 @@ namespace Brimemex.Core.Classes
                                                     }
 
                                                     //Transaction Dictionary
-                                                    string transactionValueText = ParseNull(transaction.Value).ToString().Trim();
+                                                    string transactionValueText = ParseNull(transaction.Value).Trim();
 
                                                     //if -then don't parse value number
                                                     if (transactionValueText.Contains('+') || transactionValueText.Contains('-') || (transactionValueText.Length > 2 && transactionValueText.IndexOf("0") == 0))
@@ -486,7 +486,7 @@ namespace Brimemex.Core.Classes
                                                 // DOCUMENT lookups and IMAGE/UID code matching rely
                                                 // on this full key.
                                                 string completeKey = key;
-                                                int rowNumber = kvp.Value;
+                                                int columnNumber = kvp.Value;
                                                 string headerValue = key;
 
                                                 // A "CODE:QC" header writes the transaction's
@@ -535,8 +535,8 @@ namespace Brimemex.Core.Classes
                                                         // path that is not an absolute URI makes the Uri
                                                         // constructor throw, and that failure reaches the
                                                         // outer catch.
-                                                        ws.Cells[currentRow, rowNumber].Value = FormatNull(invoice.Photo.UID);
-                                                        ws.Cells[currentRow, rowNumber].Hyperlink = new Uri(invoice.Photo.ImagePath);
+                                                        ws.Cells[currentRow, columnNumber].Value = FormatNull(invoice.Photo.UID);
+                                                        ws.Cells[currentRow, columnNumber].Hyperlink = new Uri(invoice.Photo.ImagePath);
                                                     }
                                                 }
                                                 else if (key == "REPORT")
@@ -547,8 +547,8 @@ namespace Brimemex.Core.Classes
                                                         List<Report> reports = await db.Reports.Where(r => r.Invoice.InvoiceID == invoice.InvoiceID && r.IsDeleted == false).OrderByDescending(o => o.CreatedAt).Take(1).ToListAsync();
                                                         if (reports.Count > 0)
                                                         {
-                                                            ws.Cells[currentRow, rowNumber].Value = FormatNull(reports[0].Description);
-                                                            ws.Cells[currentRow, rowNumber].Hyperlink = new Uri(reports[0].Path);
+                                                            ws.Cells[currentRow, columnNumber].Value = FormatNull(reports[0].Description);
+                                                            ws.Cells[currentRow, columnNumber].Hyperlink = new Uri(reports[0].Path);
                                                         }
                                                     }
                                                 }
@@ -556,42 +556,42 @@ namespace Brimemex.Core.Classes
                                                 {
                                                     if (invoice != null)
                                                     {
-                                                        ws.Cells[currentRow, rowNumber].Value = FormatNull(invoice.InvoiceNumber);
+                                                        ws.Cells[currentRow, columnNumber].Value = FormatNull(invoice.InvoiceNumber);
                                                     }
                                                 }
                                                 else if (key == "GEOLOCATION")
                                                 {
                                                     if (invoice != null && invoice.Photo != null)
                                                     {
-                                                        ws.Cells[currentRow, rowNumber].Value = FormatNull(invoice.Photo.LocationMarker);
+                                                        ws.Cells[currentRow, columnNumber].Value = FormatNull(invoice.Photo.LocationMarker);
                                                     }
                                                 }
                                                 else if (key == "CATEGORY")
                                                 {
                                                     if (invoice != null && invoice.Photo != null)
                                                     {
-                                                        ws.Cells[currentRow, rowNumber].Value = FormatNull(invoice.Photo.Category);
+                                                        ws.Cells[currentRow, columnNumber].Value = FormatNull(invoice.Photo.Category);
                                                     }
                                                 }
                                                 else if (key == "FOLDER")
                                                 {
                                                     if (invoice != null && invoice.Photo != null)
                                                     {
-                                                        ws.Cells[currentRow, rowNumber].Value = FormatNull(invoice.Photo.Folder);
+                                                        ws.Cells[currentRow, columnNumber].Value = FormatNull(invoice.Photo.Folder);
                                                     }
                                                 }
                                                 else if (key == "CAUSE")
                                                 {
                                                     if (invoice != null && invoice.Photo != null)
                                                     {
-                                                        ws.Cells[currentRow, rowNumber].Value = FormatNull(invoice.Photo.Cause);
+                                                        ws.Cells[currentRow, columnNumber].Value = FormatNull(invoice.Photo.Cause);
                                                     }
                                                 }
                                                 else if (key == "DESCRIPTION")
                                                 {
                                                     if (invoice != null && invoice.Photo != null)
                                                     {
-                                                        ws.Cells[currentRow, rowNumber].Value = FormatNull(invoice.Photo.Description);
+                                                        ws.Cells[currentRow, columnNumber].Value = FormatNull(invoice.Photo.Description);
                                                     }
                                                 }
                                                 else if (key == "ASSIGNEDTO")
@@ -600,7 +600,7 @@ namespace Brimemex.Core.Classes
                                                     {
                                                         if (invoice.Photo.AssignedAffiliate != null)
                                                         {
-                                                            ws.Cells[currentRow, rowNumber].Value = FormatNull(invoice.Photo.AssignedAffiliate.Name);
+                                                            ws.Cells[currentRow, columnNumber].Value = FormatNull(invoice.Photo.AssignedAffiliate.Name);
                                                         }
                                                     }
                                                 }
@@ -608,21 +608,21 @@ namespace Brimemex.Core.Classes
                                                 {
                                                     if (invoice != null && invoice.Client != null)
                                                     {
-                                                        ws.Cells[currentRow, rowNumber].Value = FormatNull(invoice.Client.ClientNumber);
+                                                        ws.Cells[currentRow, columnNumber].Value = FormatNull(invoice.Client.ClientNumber);
                                                     }
                                                 }
                                                 else if (key == "COMPANYNAME")
                                                 {
                                                     if (invoice != null && invoice.Client != null)
                                                     {
-                                                        ws.Cells[currentRow, rowNumber].Value = FormatNull(invoice.Client.CompanyName);
+                                                        ws.Cells[currentRow, columnNumber].Value = FormatNull(invoice.Client.CompanyName);
                                                     }
                                                 }
                                                 else if (key == "REGISTRATION#")
                                                 {
                                                     if (invoice != null && invoice.Client != null)
                                                     {
-                                                        ws.Cells[currentRow, rowNumber].Value = FormatNull(invoice.Client.RegistrationNumber);
+                                                        ws.Cells[currentRow, columnNumber].Value = FormatNull(invoice.Client.RegistrationNumber);
                                                     }
                                                 }
                                                 else if (headerValue == "DOCUMENT")
@@ -632,7 +632,7 @@ namespace Brimemex.Core.Classes
                                                     // "DOCUMENT." prefix.
                                                     if (invoiceDictionary.ContainsKey(completeKey))
                                                     {
-                                                        ws.Cells[currentRow, rowNumber].Value = FormatNull(invoiceDictionary[completeKey]);
+                                                        ws.Cells[currentRow, columnNumber].Value = FormatNull(invoiceDictionary[completeKey]);
                                                     }
                                                 }
                                                 else
@@ -645,11 +645,11 @@ namespace Brimemex.Core.Classes
                                                     {
                                                         if (key == "CODE")
                                                         {
-                                                            ws.Cells[currentRow, rowNumber].Value = FormatNull(transaction.BillableItemCode);
+                                                            ws.Cells[currentRow, columnNumber].Value = FormatNull(transaction.BillableItemCode);
                                                         }
                                                         else if (key == "DESCRIPTION")
                                                         {
-                                                            ws.Cells[currentRow, rowNumber].Value = FormatNull(transaction.Description);
+                                                            ws.Cells[currentRow, columnNumber].Value = FormatNull(transaction.Description);
                                                         }
                                                         else if (transaction.BillableItemCode == key)
                                                         {
@@ -675,7 +675,7 @@ namespace Brimemex.Core.Classes
                                                                 setValue = FormatNull(transaction.Value);
                                                             }
 
-                                                            //A value with a leading zero like: 03 would be coerced into a number when using ws.Cells[currentRow, rowNumber].Value = output2
+                                                            //A value with a leading zero like: 03 would be coerced into a number when using ws.Cells[currentRow, columnNumber].Value = output2
                                                             //Leading zeroes selected from a ComboBox, that are numeric strings, should render exactly as-is
                                                             //transactions with - or + are date formats and should be rendered exactly as is
                                                             if (setValue.Contains('+') || setValue.Contains('-') || (setValue.Length > 2 && setValue.IndexOf("0") == 0))
@@ -688,11 +688,11 @@ namespace Brimemex.Core.Classes
                                                                     if (format.StartsWith("~"))
                                                                     {
                                                                         string formatted = FormatString(translated, format);
-                                                                        ws.Cells[currentRow, rowNumber].Value = formatted;
+                                                                        ws.Cells[currentRow, columnNumber].Value = formatted;
                                                                     }
                                                                     else
                                                                     {
-                                                                        ws.Cells[currentRow, rowNumber].Value = translated;
+                                                                        ws.Cells[currentRow, columnNumber].Value = translated;
                                                                     }
                                                                 }
                                                             }
@@ -705,17 +705,17 @@ namespace Brimemex.Core.Classes
                                                                 if (format.StartsWith("~"))
                                                                 {
                                                                     string formatted = FormatString(output2.ToString(), format);
-                                                                    ws.Cells[currentRow, rowNumber].Value = formatted;
+                                                                    ws.Cells[currentRow, columnNumber].Value = formatted;
                                                                 }
                                                                 else if (format != "")
                                                                 {
-                                                                    ws.Cells[currentRow, rowNumber].Value = output2.ToString(format);
+                                                                    ws.Cells[currentRow, columnNumber].Value = output2.ToString(format);
                                                                 }
                                                                 else
                                                                 {
                                                                     // With no format, the value is stored as a number so
                                                                     // Excel formulas can use it.
-                                                                    ws.Cells[currentRow, rowNumber].Value = output2;
+                                                                    ws.Cells[currentRow, columnNumber].Value = output2;
                                                                 }
                                                             }
                                                             else
@@ -735,17 +735,17 @@ namespace Brimemex.Core.Classes
                                                                         {
                                                                             if (field.ToUpper() == "UID")
                                                                             {
-                                                                                ws.Cells[currentRow, rowNumber].Value = FormatNull(snap.UID);
-                                                                                ws.Cells[currentRow, rowNumber].Hyperlink = new Uri(snap.ImagePath);
+                                                                                ws.Cells[currentRow, columnNumber].Value = FormatNull(snap.UID);
+                                                                                ws.Cells[currentRow, columnNumber].Hyperlink = new Uri(snap.ImagePath);
                                                                             }
                                                                             else if (field.ToUpper() == "COMPASSDIRECTION")
                                                                             {
-                                                                                ws.Cells[currentRow, rowNumber].Value = FormatNull(snap.CompassDirection);
+                                                                                ws.Cells[currentRow, columnNumber].Value = FormatNull(snap.CompassDirection);
                                                                             }
                                                                             else if (field.ToUpper() == "ID")
                                                                             {
-                                                                                ws.Cells[currentRow, rowNumber].Value = FormatNull(snap.SnapshotID);
-                                                                                ws.Cells[currentRow, rowNumber].Hyperlink = new Uri(snap.ImagePath);
+                                                                                ws.Cells[currentRow, columnNumber].Value = FormatNull(snap.SnapshotID);
+                                                                                ws.Cells[currentRow, columnNumber].Hyperlink = new Uri(snap.ImagePath);
                                                                             }
                                                                         }
                                                                     }
@@ -755,7 +755,7 @@ namespace Brimemex.Core.Classes
                                                                         if (format.StartsWith("~"))
                                                                         {
                                                                             string formatted = FormatString(translated, format);
-                                                                            ws.Cells[currentRow, rowNumber].Value = formatted;
+                                                                            ws.Cells[currentRow, columnNumber].Value = formatted;
                                                                         }
                                                                         //checks if the datatype is date
                                                                         else if (typeDictionary.ContainsKey(transaction.BillableItemCode))
@@ -780,28 +780,28 @@ namespace Brimemex.Core.Classes
                                                                                         int outputInt = 0;
                                                                                         if (int.TryParse(dateString, out outputInt))
                                                                                         {
-                                                                                            ws.Cells[currentRow, rowNumber].Value = outputInt;
+                                                                                            ws.Cells[currentRow, columnNumber].Value = outputInt;
                                                                                         }
                                                                                         else
                                                                                         {
-                                                                                            ws.Cells[currentRow, rowNumber].Value = dateString;
+                                                                                            ws.Cells[currentRow, columnNumber].Value = dateString;
                                                                                         }
                                                                                     }
                                                                                 }
                                                                                 //format not specified, add as string
                                                                                 else
                                                                                 {
-                                                                                    ws.Cells[currentRow, rowNumber].Value = translated;
+                                                                                    ws.Cells[currentRow, columnNumber].Value = translated;
                                                                                 }
                                                                             }
                                                                             else
                                                                             {
-                                                                                ws.Cells[currentRow, rowNumber].Value = translated;
+                                                                                ws.Cells[currentRow, columnNumber].Value = translated;
                                                                             }
                                                                         }
                                                                         else
                                                                         {
-                                                                            ws.Cells[currentRow, rowNumber].Value = translated;
+                                                                            ws.Cells[currentRow, columnNumber].Value = translated;
                                                                         }
                                                                     }
                                                                 }
@@ -830,18 +830,18 @@ namespace Brimemex.Core.Classes
                                                                             string snapLocation = snaps.FirstOrDefault().ImagePath;
                                                                             if (snapLocation.Contains("http"))
                                                                             {
-                                                                                var cell = ws.Cells[currentRow, rowNumber];
+                                                                                var cell = ws.Cells[currentRow, columnNumber];
 
                                                                                 // The image is sized one pixel smaller than the cell
                                                                                 // in each direction so it stays inside the cell
                                                                                 // bounds. The column index is passed to AddImage
                                                                                 // minus one.
                                                                                 int imageHeightPixels = ExcelHeightPointsToPixels(ws.Row(currentRow).Height);
-                                                                                int imageWidthPixels = ExcelWidthInchesToPixels(ws.Column(rowNumber).Width);
-                                                                                await AddImage(ws, currentRow, rowNumber - 1, snapLocation, imageHeightPixels - 1, imageWidthPixels - 1);
+                                                                                int imageWidthPixels = ExcelWidthInchesToPixels(ws.Column(columnNumber).Width);
+                                                                                await AddImage(ws, currentRow, columnNumber - 1, snapLocation, imageHeightPixels - 1, imageWidthPixels - 1);
 
                                                                                 //clear the token of the image column after inserting the image
-                                                                                ws.Cells[currentRow, rowNumber].Value = "";
+                                                                                ws.Cells[currentRow, columnNumber].Value = "";
                                                                             }
                                                                         }
                                                                     }
@@ -868,10 +868,10 @@ namespace Brimemex.Core.Classes
                                                                             string snapUID = snaps.FirstOrDefault().Photo.UID;
                                                                             if (snapLocation.Contains("http"))
                                                                             {
-                                                                                var cell = ws.Cells[currentRow, rowNumber];
+                                                                                var cell = ws.Cells[currentRow, columnNumber];
 
-                                                                                ws.Cells[currentRow, rowNumber].Value = FormatNull(snapUID);
-                                                                                ws.Cells[currentRow, rowNumber].Hyperlink = new Uri(snapLocation);
+                                                                                ws.Cells[currentRow, columnNumber].Value = FormatNull(snapUID);
+                                                                                ws.Cells[currentRow, columnNumber].Hyperlink = new Uri(snapLocation);
                                                                             }
                                                                         }
                                                                     }

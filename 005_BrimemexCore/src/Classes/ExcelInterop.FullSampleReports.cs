@@ -240,7 +240,7 @@ public static partial class ExcelInterop
                                             }
 
 
-                                            var value = ParseNull(transaction.Value).ToString().Trim();
+                                            var value = ParseNull(transaction.Value).Trim();
 
                                             // Values containing '+' or '-', or starting with "0",
                                             // stay as text so signs, ranges and leading zeros

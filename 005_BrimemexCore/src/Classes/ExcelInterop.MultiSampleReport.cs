@@ -224,7 +224,7 @@ namespace Brimemex.Core.Classes
                                         // Everything from there down to the end row of the last
                                         // section is deleted. With rowStart 43 and a last range
                                         // ending at 61, 19 rows go.
-                                        if (ws.Cells[rowStart, sampleCol2].Text.ToString() == "{{" + reportTemplate.SampleNumberCode + "}}")
+                                        if (ws.Cells[rowStart, sampleCol2].Text == "{{" + reportTemplate.SampleNumberCode + "}}")
                                         {
                                             //if it's value is {{SampleNumber}}
                                             //this is a template, delete this row

@@ -699,14 +699,14 @@ namespace Brimemex.Core.Classes
 
                                             var rx = new System.Text.RegularExpressions.Regex("[^a-zA-Z]");
 
-                                            string startingPixel = rx.Replace(getLocations[0], "").ToUpper();
-                                            string endingPixel = rx.Replace(getLocations[1], "").ToUpper();
+                                            string startColumnLetters = rx.Replace(getLocations[0], "").ToUpper();
+                                            string endColumnLetters = rx.Replace(getLocations[1], "").ToUpper();
 
-                                            int startRowNumber = TextToNumber(startingPixel);
-                                            int endRowNumber = TextToNumber(endingPixel);
+                                            int startColumn = TextToNumber(startColumnLetters);
+                                            int endColumn = TextToNumber(endColumnLetters);
                                             int combWidth = 0;
 
-                                            for(int i = startRowNumber; i <= endRowNumber; i++)
+                                            for(int i = startColumn; i <= endColumn; i++)
                                             {
                                                 combWidth = combWidth + GetWidthInPixels(ws.Cells[row, i]);
 
@@ -715,7 +715,7 @@ namespace Brimemex.Core.Classes
                                             // One pixel is added per gap between the spanned
                                             // columns. For example, A–C with widths of 64 each
                                             // gives 192 + 2 = 194.
-                                            combWidth = combWidth + (endRowNumber - startRowNumber);
+                                            combWidth = combWidth + (endColumn - startColumn);
 
                                             // The height comes from the token cell's row, while
                                             // the width is summed across the span on the same row.
@@ -871,20 +871,20 @@ namespace Brimemex.Core.Classes
 
                                                 var rx = new System.Text.RegularExpressions.Regex("[^a-zA-Z]");
 
-                                                string startingPixel = rx.Replace(getLocationsSplit[0], "").ToUpper();
-                                                string endingPixel = rx.Replace(getLocationsSplit[1], "").ToUpper();
+                                                string startColumnLetters = rx.Replace(getLocationsSplit[0], "").ToUpper();
+                                                string endColumnLetters = rx.Replace(getLocationsSplit[1], "").ToUpper();
 
-                                                int startRowNumber = TextToNumber(startingPixel);
-                                                int endRowNumber = TextToNumber(endingPixel);
+                                                int startColumn = TextToNumber(startColumnLetters);
+                                                int endColumn = TextToNumber(endColumnLetters);
                                                 int combWidth = 0;
 
-                                                for (int i = startRowNumber; i <= endRowNumber; i++)
+                                                for (int i = startColumn; i <= endColumn; i++)
                                                 {
                                                     combWidth = combWidth + GetWidthInPixels(ws.Cells[row, i]);
 
                                                 }
 
-                                                combWidth = combWidth + (endRowNumber - startRowNumber);
+                                                combWidth = combWidth + (endColumn - startColumn);
 
                                                 int outHeight = GetHeightInPixels(ws.Cells[row, col]);
 

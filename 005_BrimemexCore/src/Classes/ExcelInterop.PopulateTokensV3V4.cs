@@ -146,10 +146,10 @@ namespace Brimemex.Core.Classes
                                             var rgx = new Regex("[^a-zA-Z]");
                                             var left = rgx.Replace(spl[0], "").ToUpper();
                                             var right = rgx.Replace(spl[1], "").ToUpper();
-                                            var ss = left.TextToNumber();
-                                            var tt = right.TextToNumber();
+                                            var firstColumn = left.TextToNumber();
+                                            var lastColumn = right.TextToNumber();
                                             var width = 0;
-                                            for (var i = ss; i <= tt; i++)
+                                            for (var i = firstColumn; i <= lastColumn; i++)
                                             {
                                                 width += ExcelWidthInchesToPixels(ws.Column(i).Width);
                                             }
@@ -326,10 +326,10 @@ namespace Brimemex.Core.Classes
                                             var rgx = new Regex("[^a-zA-Z]");
                                             var left = rgx.Replace(spl[0], "").ToUpper();
                                             var right = rgx.Replace(spl[1], "").ToUpper();
-                                            var ss = left.TextToNumber();
-                                            var tt = right.TextToNumber();
+                                            var firstColumn = left.TextToNumber();
+                                            var lastColumn = right.TextToNumber();
                                             var width = 0;
-                                            for (var i = ss; i <= tt; i++)
+                                            for (var i = firstColumn; i <= lastColumn; i++)
                                             {
                                                 width += ExcelWidthInchesToPixels(ws.Column(i).Width);
                                             }

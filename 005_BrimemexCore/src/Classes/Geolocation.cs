@@ -454,7 +454,7 @@ namespace Brimemex.Core.Classes
             {
                 // Get the node's InnerXml.
                 List<PointF> points = new List<PointF>();
-                string node_string = node.InnerXml.ToString();
+                string node_string = node.InnerXml;
                 // Removing the default namespace attribute lets the plain "<name>" and
                 // "<coordinates>" text searches match.
                 node_string = node_string.Replace(" xmlns=\"http://www.opengis.net/kml/2.2\"", "");
@@ -575,7 +575,7 @@ namespace Brimemex.Core.Classes
             {
                 // Get the node's InnerXml.
                 List<PointF> points = new List<PointF>();
-                string node_string = node.InnerXml.ToString();
+                string node_string = node.InnerXml;
                 node_string = node_string.Replace(" xmlns=\"http://www.opengis.net/kml/2.2\"", "");
 
                 // Find the needed elements.
@@ -663,7 +663,7 @@ namespace Brimemex.Core.Classes
             {
                 // Get the node's InnerXml.
                 List<PointF> points = new List<PointF>();
-                string node_string = node.InnerXml.ToString();
+                string node_string = node.InnerXml;
                 node_string = node_string.Replace(" xmlns=\"http://www.opengis.net/kml/2.2\"", "");
 
                 // Find the needed elements.
@@ -755,7 +755,7 @@ namespace Brimemex.Core.Classes
             {
                 // Get the node's InnerXml.
                 List<PointF> points = new List<PointF>();
-                string node_string = node.InnerXml.ToString();
+                string node_string = node.InnerXml;
                 node_string = node_string.Replace(" xmlns=\"http://www.opengis.net/kml/2.2\"", "");
 
                 // Find the needed elements.

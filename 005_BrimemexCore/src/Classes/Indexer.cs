@@ -31,9 +31,7 @@ namespace Brimemex.Core.Classes
 
             // The body is read as an int even when the request failed, so an error body makes this
             // throw.
-            var response1 = JsonConvert.DeserializeObject<int>(response.Content);
-
-            return response1;
+            return JsonConvert.DeserializeObject<int>(response.Content);
 
         }
 
@@ -49,9 +47,7 @@ namespace Brimemex.Core.Classes
 
             var response = await client.ExecuteAsync(request);
 
-            var response1 = JsonConvert.DeserializeObject<string>(response.Content);
-
-            return response1;
+            return JsonConvert.DeserializeObject<string>(response.Content);
         }
 
         /// <summary>
@@ -68,9 +64,7 @@ namespace Brimemex.Core.Classes
             var response = await client.ExecuteAsync(request);
 
             // A missing or non-boolean body makes this throw instead of returning false.
-            var response1 = JsonConvert.DeserializeObject<bool>(response.Content);
-
-            return response1;
+            return JsonConvert.DeserializeObject<bool>(response.Content);
         }
 
     }

@@ -77,7 +77,7 @@ namespace Brimemex.Core.Classes
                             // and is taken literally.
                             if (keywordToCount.Contains('*') || keywordToCount.Contains('?'))
                             {
-                                if (Regex.IsMatch(gr.Key.ToString(), WildCardToRegular(partialTestCode), RegexOptions.IgnoreCase))
+                                if (Regex.IsMatch(gr.Key, WildCardToRegular(partialTestCode), RegexOptions.IgnoreCase))
                                 {
                                     if (Regex.IsMatch(gr.Value.ToString(), WildCardToRegular(keywordToCount), RegexOptions.IgnoreCase))
                                     {

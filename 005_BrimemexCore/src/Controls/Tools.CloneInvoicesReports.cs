@@ -79,7 +79,7 @@ namespace Brimemex.Core.Controls
             Dictionary<long, Batch> batchMap, Dictionary<long, Subject> subjectMap, Dictionary<long, Straw> strawMap,
             List<long> affFilter)
         {
-            bool fev = affFilter != null && affFilter.Count > 0;
+            bool hasAffiliateFilter = affFilter != null && affFilter.Count > 0;
             var invoiceIdMap = new Dictionary<long, long>();
             string createdBy = Session.User != null && !string.IsNullOrEmpty(Session.User.Email)
                 ? Session.User.Email : "CompanyClone";
@@ -87,7 +87,7 @@ namespace Brimemex.Core.Controls
             var idQuery = db.Invoices.AsNoTracking().Where(i => i.Company.CompanyID == fromCompanyID);
             // With an affiliate filter, template invoices are still copied whatever their
             // affiliate. Other invoices need an affiliate that is in the filter.
-            if (fev) idQuery = idQuery.Where(i => i.IsTemplate || (i.Affiliate != null && affFilter.Contains(i.Affiliate.AffiliateID)));
+            if (hasAffiliateFilter) idQuery = idQuery.Where(i => i.IsTemplate || (i.Affiliate != null && affFilter.Contains(i.Affiliate.AffiliateID)));
             // The IDs are sorted so that the chunks of 200 walk the invoices in a fixed order.
             // Only the IDs are loaded up front, and the full rows come in per chunk.
             var invoiceIds = await idQuery.OrderBy(i => i.InvoiceID).Select(i => i.InvoiceID).ToListAsync();
@@ -138,8 +138,8 @@ namespace Brimemex.Core.Controls
                         inv.Company = toCompany;
                         inv.Affiliate = srcInv.Affiliate != null && affiliateMap.TryGetValue(srcInv.Affiliate.AffiliateID, out var aff) ? aff : null;
                         inv.Batch = srcInv.Batch != null && batchMap.TryGetValue(srcInv.Batch.BatchID, out var bat) ? bat : null;
-                        inv.TransactionType = srcInv.TransactionType != null && txTypeById.TryGetValue(srcInv.TransactionType.TransactionTypeID, out var ityp) ? ityp : null;
-                        inv.Client = srcInv.Client != null && clientMap.TryGetValue(srcInv.Client.ClientID, out var cid) ? cid : null;
+                        inv.TransactionType = srcInv.TransactionType != null && txTypeById.TryGetValue(srcInv.TransactionType.TransactionTypeID, out var mappedType) ? mappedType : null;
+                        inv.Client = srcInv.Client != null && clientMap.TryGetValue(srcInv.Client.ClientID, out var mappedClient) ? mappedClient : null;
                         inv.Subject = srcInv.Subject != null && subjectMap.TryGetValue(srcInv.Subject.SubjectID, out var sub) ? sub : null;
                         inv.Straw = srcInv.Straw != null && strawMap.TryGetValue(srcInv.Straw.StrawID, out var st) ? st : null;
                         // Contact, notification profile and photo are not remapped, so the copies
@@ -171,8 +171,8 @@ namespace Brimemex.Core.Controls
                                 t.UpdatedAt = srcTx.UpdatedAt;
                                 t.CreatedBy = !string.IsNullOrEmpty(srcTx.CreatedBy) ? srcTx.CreatedBy : createdBy;
                                 t.UpdatedBy = !string.IsNullOrEmpty(srcTx.UpdatedBy) ? srcTx.UpdatedBy : createdBy;
-                                t.TransactionType = srcTx.TransactionType != null && txTypeById.TryGetValue(srcTx.TransactionType.TransactionTypeID, out var ttx) ? ttx : null;
-                                t.Client = srcTx.Client != null && clientMap.TryGetValue(srcTx.Client.ClientID, out var tcid) ? tcid : null;
+                                t.TransactionType = srcTx.TransactionType != null && txTypeById.TryGetValue(srcTx.TransactionType.TransactionTypeID, out var mappedTxType) ? mappedTxType : null;
+                                t.Client = srcTx.Client != null && clientMap.TryGetValue(srcTx.Client.ClientID, out var mappedTxClient) ? mappedTxClient : null;
                                 // The billable item is resolved through the source transaction's
                                 // code, not its ID, because item IDs differ between companies. An
                                 // unknown code leaves it null.

@@ -1,4 +1,3 @@
-using exif = Microsoft.Azure.Storage;
 
 namespace Brimemex.Core.Entities
 {

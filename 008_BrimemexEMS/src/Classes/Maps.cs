@@ -16,28 +16,28 @@ namespace Brimemex.EMS.Classes
         /// </summary>
         public static async System.Threading.Tasks.Task<String> MarkersOldSQL(long companyID, AssignmentTypes assignmentType)
         {
-            DataTable table1 = await Helpers.GetDataTableAsync("SELECT * FROM Photos WHERE Company_CompanyID = " + companyID + " AND IsDeleted = 0 AND IsActive = 1"
+            DataTable photosTable = await Helpers.GetDataTableAsync("SELECT * FROM Photos WHERE Company_CompanyID = " + companyID + " AND IsDeleted = 0 AND IsActive = 1"
                                                         + " AND IsCloseoutProof = 0 and AssignmentType = " + (int)assignmentType);
 
             string markers = "";
 
-            // y holds the row count once, so the loop bound is read only at the start.
-            for (int y = table1.Rows.Count, x = 0; x < y; x++)
+            // rowCount holds the row count once, so the loop bound is read only at the start.
+            for (int rowCount = photosTable.Rows.Count, rowIndex = 0; rowIndex < rowCount; rowIndex++)
             {
-                string locationMakrker = table1.Rows[x]["LocationMarker"].ToString();
-                string lat = table1.Rows[x]["Latitude"].ToString();
-                string lng = table1.Rows[x]["Longitude"].ToString();
+                string locationMakrker = photosTable.Rows[rowIndex]["LocationMarker"].ToString();
+                string lat = photosTable.Rows[rowIndex]["Latitude"].ToString();
+                string lng = photosTable.Rows[rowIndex]["Longitude"].ToString();
 
                 string icon = "sign/" + assignmentType + ".png";
                 string address = "";
-                string category = table1.Rows[x]["Category"].ToString();
-                string description = table1.Rows[x]["Description"].ToString();
-                string createdBy = table1.Rows[x]["CreatedBy"].ToString();
-                string createdAt = table1.Rows[x]["CreatedAt"].ToString();
+                string category = photosTable.Rows[rowIndex]["Category"].ToString();
+                string description = photosTable.Rows[rowIndex]["Description"].ToString();
+                string createdBy = photosTable.Rows[rowIndex]["CreatedBy"].ToString();
+                string createdAt = photosTable.Rows[rowIndex]["CreatedAt"].ToString();
                 string imagePath = ""; 
                 // Square brackets stand in for braces because string.Format reads braces as
                 // placeholders. Latitude and longitude go in unquoted, as raw numbers.
-                var marker = string.Format("[\"id\":{0},\"locationMarker\":\"{1}\",\"position\":[\"lat\":{2},\"long\":{3}], \"icon\":\"{4}\", \"address\":\"{5}\", \"category\":\"{6}\", \"createdBy\":\"{7}\", \"createdAt\":\"{8}\", \"description\":\"{9}\", \"imagePath\":\"{10}\"],\r\n", x, JsonText(locationMakrker), lat, lng, JsonText(icon), JsonText(address), JsonText(category), JsonText(createdBy), JsonText(createdAt), JsonText(description), JsonText(imagePath));
+                var marker = string.Format("[\"id\":{0},\"locationMarker\":\"{1}\",\"position\":[\"lat\":{2},\"long\":{3}], \"icon\":\"{4}\", \"address\":\"{5}\", \"category\":\"{6}\", \"createdBy\":\"{7}\", \"createdAt\":\"{8}\", \"description\":\"{9}\", \"imagePath\":\"{10}\"],\r\n", rowIndex, JsonText(locationMakrker), lat, lng, JsonText(icon), JsonText(address), JsonText(category), JsonText(createdBy), JsonText(createdAt), JsonText(description), JsonText(imagePath));
                 // Turns the placeholder brackets into JSON braces.
                 marker = marker.Replace("[", "{").Replace("]", "}");
                 markers = markers + marker;

@@ -17,14 +17,14 @@ namespace Brimemex.EMS.Classes
         public static async Task<string> GetSnapshotsAsync(string email)
         {
             var data = new DatabaseContext();
-            var photos = await data.Snapshots.Where(s => s.CreatedBy == email).ToListAsync();
+            var snapshots = await data.Snapshots.Where(s => s.CreatedBy == email).ToListAsync();
 
-            if(photos.Any())
+            if(snapshots.Any())
             {
-                foreach(Snapshot p in photos)
+                foreach(Snapshot snapshot in snapshots)
                 {
-                    string CompassDirection = FormatNull(p.CompassDirection);
-                    var photoHolder = p.Photo;
+                    string CompassDirection = FormatNull(snapshot.CompassDirection);
+                    var photoHolder = snapshot.Photo;
                     // Splits on single spaces. An empty direction gives one empty element.
                     var holder = CompassDirection.Split(' ');
                 }
