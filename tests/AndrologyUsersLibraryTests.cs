@@ -11,7 +11,7 @@ using Xunit;
 namespace Brimemex.Tests
 {
     /// <summary>
-    /// Issue 9's parts through their own code: Andrology (002) straws and morphology, the user and
+    /// Exercises these parts through their own code: Andrology (002) straws and morphology, the user and
     /// affiliate screens (013), the document index detail (007), the library folders (009). Each
     /// test runs on a fresh seeded database (company 1, client 3 with three straws).
     /// </summary>
