@@ -361,7 +361,7 @@ namespace Brimemex.Authentication
                                         // A non-null bundle supplies the dictionary; otherwise it
                                         // is built for the signed-in company.
                                         Session.GUIDictionary = loginBundle?.GUIDictionary
-                                            ?? Helpers.CreateDictionary(1, Session.Company.CompanyID, true);
+                                            ?? Helpers.CreateDictionary(Languages.English, Session.Company.CompanyID, true);
 
                                         if (Session.Setting?.TransactionColumns != null)
                                         {
@@ -678,9 +678,9 @@ namespace Brimemex.Authentication
         {
             // decimal.ToInt32 rounds toward zero, so step 5 of 12 on a 391-pixel container gives
             // 162.92 and a 162-pixel bar. A total of 0 would throw, and every caller passes 12.
-            var p = progress / (decimal)total * panProgressBarContainer.Width;
+            var p = progress / total * panProgressBarContainer.Width;
 
-            panProgressBar.Width = (int)decimal.ToInt32(p);
+            panProgressBar.Width = decimal.ToInt32(p);
 
             panProgressBar.Refresh();
         }

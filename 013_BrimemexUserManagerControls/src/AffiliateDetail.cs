@@ -143,9 +143,8 @@ namespace Brimemex.UserManager.Controls
             //get details from database via EF6
             var db = new DatabaseContext();
 
-            var a = await db.Affiliates.FindAsync(affiliateID);
+            var affiliate = await db.Affiliates.FindAsync(affiliateID);
 
-            var affiliate = a;
             var className = "Brimemex.Core.Entities.Affiliate";
             var classInstance = db.Set(className);
 

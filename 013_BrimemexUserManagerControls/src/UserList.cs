@@ -431,7 +431,7 @@ namespace Brimemex.UserManager.Controls
         {
             DatabaseContext db = new DatabaseContext();
             string clientTerm = "Client";
-            var dic = Helpers.CreateDictionary((byte)1, Session.Company.CompanyID, showAction: true) ;
+            var dic = Helpers.CreateDictionary(Languages.English, Session.Company.CompanyID, showAction: true) ;
             // The client term is translated per company, and the same translated word is used both
             // in the heading and as the Tags value filtered on.
             clientTerm = Helpers.Translate("*|" + clientTerm + "|*", dic);

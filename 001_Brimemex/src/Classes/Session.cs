@@ -9,7 +9,6 @@ using MenuItem = Brimemex.Core.Entities.MenuItem;
 using Object = System.Object;
 using SubMenuItem = Brimemex.Controls.SubMenuItem;
 using System.Windows.Forms;
-using MenuStrip = System.Windows.Forms.FlowLayoutPanel;
 using Brimemex.Application.Classes;
 
 namespace Brimemex.Classes

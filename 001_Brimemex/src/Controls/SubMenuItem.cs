@@ -71,7 +71,7 @@ namespace Brimemex.Controls
                 // The name converter turns "fa-angle-right" into "AngleRight". If Enum.Parse finds
                 // no matching member it throws, and the catch hides the icon instead of failing
                 // Render.
-                IconType iconType = (FontAwesomeIcons.IconType)Convert.ToInt32((IconType)Enum.Parse(typeof(IconType), GetFontAwesomePascalCaseName(faString)));
+                IconType iconType = (IconType)Enum.Parse(typeof(IconType), GetFontAwesomePascalCaseName(faString));
                 this.ibFontAwesome.InActiveColor = Session.Highlight;
 
                 this.ibFontAwesome.IconType = iconType;

@@ -56,7 +56,7 @@ namespace Brimemex.MachineInterface.Controls
         {
             // A null upload mode falls back to 1. This is set before any import, because
             // ResolveAndImport reads Mode per batch.
-            Mode = (ImportMode)(Session.InterfaceUploadMode ?? 1);
+            Mode = (ImportMode)(Session.InterfaceUploadMode ?? (int)ImportMode.Add);
             lblHeading.Text = "Loading pending classifications...";
             List<ReconItem> pending;
             try

@@ -81,7 +81,7 @@ namespace Brimemex.Transactions.Classes
                                     qualityControlDictionary.Add(billableItemCode, qcValue);
 
                                 // Check if the Value will parse as a decimal. If NOT, DynamicExpresso won't handle it right at all, so we need to treat it as a string.
-                                string transactionValue = ParseNull(transaction.Value).ToString().Trim();
+                                string transactionValue = ParseNull(transaction.Value).Trim();
                                 // The parse follows the current culture, so the decimal separator
                                 // the stored values use must match the machine's culture.
                                 var isDecimal = decimal.TryParse(transactionValue, out numericValue);

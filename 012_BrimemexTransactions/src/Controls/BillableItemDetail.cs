@@ -80,7 +80,7 @@ namespace Brimemex.Transactions.Controls
                 this.RemoveTabPage("Laboratory");
             else if (action == Action.Add && !this.tcMain.TabPages.ContainsKey("Laboratory"))
             {
-                var parameters = Helpers.CreateDictionary((byte)1, Session.Company.CompanyID, true, false, false);
+                var parameters = Helpers.CreateDictionary(Languages.English, Session.Company.CompanyID, true, false, false);
                 var tabLabel = Helpers.Translate("*|Laboratory|*", parameters);
                 var tp = new TabPage(tabLabel);
                 tp.Name = "Laboratory";

@@ -294,8 +294,8 @@ namespace Brimemex.Transactions.Controls
                 // ReloadItemsAsync must run after this call with applyEngineResults=true so that
                 // Actual reflects the new values and errors. The breakdown and error prompt read
                 // Actual.
-                var i = await Laboratory.Calculations(invoiceId, null);
-                Log("Engine finished. Success = " + i?.IsCalculationSuccessful);
+                var calculation = await Laboratory.Calculations(invoiceId, null);
+                Log("Engine finished. Success = " + calculation?.IsCalculationSuccessful);
 
                 await ReloadItemsAsync(profile, invoiceId, true);
                 EvaluateChecks(profile);

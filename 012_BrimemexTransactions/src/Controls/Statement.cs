@@ -212,7 +212,7 @@ namespace Brimemex.Transactions.Controls
                                             string invoiceUrl = "";
                                             html = html.Replace("*|STATEMENTLINK|*", url);
                                             html = html.Replace("*|TOTALOWING|*", totalAmount.ToString("0.00"));
-                                            CoverLetter coverLetter = databaseContext.CoverLetters.FirstOrDefault(c => c.Company.CompanyID == Session.Company.CompanyID && c.Affiliate.AffiliateID == Session.Affiliate.AffiliateID && (int)c.Category == (int)severity && (int)(byte)c.Language == (int)(byte)client.Language);
+                                            CoverLetter coverLetter = databaseContext.CoverLetters.FirstOrDefault(c => c.Company.CompanyID == Session.Company.CompanyID && c.Affiliate.AffiliateID == Session.Affiliate.AffiliateID && c.Category == severity && c.Language == client.Language);
                                             // A missing cover letter does not stop the send. The
                                             // payload is still queued with an ERROR internal note,
                                             // and the *|BODY|* placeholder is left in the HTML.
@@ -280,8 +280,8 @@ namespace Brimemex.Transactions.Controls
                                             notificationPayload.Client = client;
                                             notificationPayload.CreatedAt = DateTime.Now;
                                             notificationPayload.Affiliate = databaseContext.Affiliates.SingleOrDefault(s => s.AffiliateID == Session.Affiliate.AffiliateID);
-                                            notificationPayload.CommunicationTypeID = 0;
-                                            notificationPayload.CommunicationCategoryID = 1L;
+                                            notificationPayload.CommunicationTypeID = (byte)CommunicationTypes.Email;
+                                            notificationPayload.CommunicationCategoryID = (long)CommunicationCategories.Financial;
                                             notificationPayload.HTMLBody = html;
                                             notificationPayload.Subject = defaultSubject;
                                             notificationPayload.IsSendToAffiliate = false;

@@ -56,7 +56,7 @@ namespace Brimemex.Transactions.Controls
             if (group != null)
             {
                 // Drilling into a specific child tab — show only transactions for that group
-                string normalised = NormaliseGroupName((string)group);
+                string normalised = NormaliseGroupName(group);
                 if (hasOwnTabs && !string.IsNullOrEmpty(normalised))
                 {
                     // The case-insensitive check keeps a group from getting a second tab when it

@@ -354,7 +354,7 @@ namespace Brimemex.Transactions.Controls
             string transactionCode = invoiceEntity.TransactionType.Code.ToUpper();
             string[] validTransactionTypes = { "LAB", "EST", "PRO" };
             string[] validConversions = { "LAB", "EST", "PRO", "INV" };
-            Dictionary<string, string> dict = Helpers.CreateDictionary(1, Session.Company.CompanyID, true);
+            Dictionary<string, string> dict = Helpers.CreateDictionary(Languages.English, Session.Company.CompanyID, true);
             string transactionType = StripTokens(Helpers.Translate("*|" + invoiceEntity.TransactionType.Description + "|*", dict));
             // Only LAB, EST and PRO codes pass this check. PRO converts to INV, and LAB and EST
             // convert to PRO.
@@ -381,7 +381,7 @@ namespace Brimemex.Transactions.Controls
                     // an explanation.
                     if (invoiceEntity.IsProforma)
                     {
-                        string mustHidenventory = "";
+                        string hideInventoryWarning = "";
 
                         //JI Certificate
                         string invoiceJICertificate = "JI Certificate";
@@ -391,12 +391,12 @@ namespace Brimemex.Transactions.Controls
                         {
                             if (transactionCode == "PRO" && convertTo == "INV")
                             {
-                                mustHidenventory = "\r\n\r\nJIs will be flagged as hidden and the Tasks archived";
+                                hideInventoryWarning = "\r\n\r\nJIs will be flagged as hidden and the Tasks archived";
                             }
                         }
 
                         // No is the default button, so pressing Enter does not convert.
-                        if (MessageBox.Show("You are about to convert " + transactionType + " " + invoiceEntity.InvoiceNumber + " into a " + convertTEXT + mustHidenventory + ". A new " + convertTEXT + " number will be created." + "\r\n\r\nAre you sure you want to continue?", "Convert " + invoiceEntity.TransactionType.Description, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
+                        if (MessageBox.Show("You are about to convert " + transactionType + " " + invoiceEntity.InvoiceNumber + " into a " + convertTEXT + hideInventoryWarning + ". A new " + convertTEXT + " number will be created." + "\r\n\r\nAre you sure you want to continue?", "Convert " + invoiceEntity.TransactionType.Description, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                         {
                             Classes.Invoice invoice = new Classes.Invoice();
                             await invoice.ConvertInvoice(invoiceEntity.InvoiceID, transactionCode, convertTo, lblEntityStatus);

@@ -61,9 +61,7 @@ namespace Brimemex.Transactions.Controls
                 if (billableItem != null)
                 {
 
-                    // The cast throws if the invoice has no transaction date, even when the today
-                    // default below would replace it.
-                    DateTime transactionDate = (DateTime)Session.Invoice.TransactionDate;
+                    DateTime transactionDate = Session.Invoice.TransactionDate;
 
                     if (Session.Developer != null && Session.Developer.DefaultNewTransactionsToToday != null && Session.Developer.DefaultNewTransactionsToToday)
                     {

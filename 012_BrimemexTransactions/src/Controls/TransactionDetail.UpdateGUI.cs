@@ -238,7 +238,7 @@ namespace Brimemex.Transactions.Controls
                 // types get a conversion label instead, and all other types have the switch and
                 // delete labels shown as disabled.
                 bool showSwitchTransaction = true;
-                Dictionary<string, string> dicLocalise = Helpers.CreateDictionary(1, Session.Company.CompanyID, true, false, false);
+                Dictionary<string, string> dicLocalise = Helpers.CreateDictionary(Languages.English, Session.Company.CompanyID, true, false, false);
                 // The three texts are translated through the company dictionary with the *| |*
                 // tokens, and the tokens are then stripped for display.
                 string txtTaxInvoice = StripTokens(Helpers.Translate("*|Tax Invoice|*", dicLocalise));

@@ -383,8 +383,8 @@ namespace Brimemex.Transactions.Controls
                         var bits = term.Split(':');
                         if (bits.Length == 2)
                         {
-                            var cName = bits[0].ToString().Trim('\'').Trim();
-                            var cValue = bits[1].ToString().Trim('\'').Trim();
+                            var cName = bits[0].Trim('\'').Trim();
+                            var cValue = bits[1].Trim('\'').Trim();
                             // Any "]" in the name is doubled so it stays inside the bracketed
                             // identifier, e.g. "a]b" becomes "[a]]b]".
                             var cColumn = "[" + cName.Replace("]", "]]") + "]";
@@ -397,10 +397,10 @@ namespace Brimemex.Transactions.Controls
                                 var vals = cValue.Split('=');
                                 if (vals.Length == 2)
                                 {
-                                    var les = vals[1].Split(';');
+                                    var listValues = vals[1].Split(';');
                                     var valSet = "";
-                                    foreach (var le in les)
-                                        valSet += AddSearchParameter(le.Trim().Replace("'", "")) + ",";
+                                    foreach (var listValue in listValues)
+                                        valSet += AddSearchParameter(listValue.Trim().Replace("'", "")) + ",";
                                     valSet = valSet.Trim(',');
                                     if (valSet != "")
                                     {
@@ -422,14 +422,14 @@ namespace Brimemex.Transactions.Controls
                             else if (cName.ToUpper() == "CREATED")
                             {
                                 // Accepts created:yyyyMMdd-yyyyMMdd as a date range.
-                                var bits3 = cValue.Split('-');
+                                var dateRange = cValue.Split('-');
                                 // Both halves must be exactly eight characters and must parse as
                                 // dates, or no clause is added. The bounds are written as literal
                                 // times 00:00:00 and 23:59:59, so the end day is included whole.
-                                if (bits3.Length == 2)
+                                if (dateRange.Length == 2)
                                 {
-                                    var bitsS = bits3[0].Trim();
-                                    var bitsE = bits3[1].Trim();
+                                    var bitsS = dateRange[0].Trim();
+                                    var bitsE = dateRange[1].Trim();
                                     if (bitsS.Length == 8 && bitsE.Length == 8)
                                     {
                                         // Each half is rebuilt in yyyy-MM-dd form before TryParse.
@@ -674,15 +674,15 @@ namespace Brimemex.Transactions.Controls
                     // already open, and the using block closes it.
                     await Task.Run(() => adapter.Fill(datatable));
 
-                    var sth = Helpers.LocaliseText(SortColumn);
+                    var sortColumnLabel = Helpers.LocaliseText(SortColumn);
                     // enablePaging is false for the CSV export, which reads every matching row.
                     if (!enablePaging)
                     {
-                        lblLoading.Text = $"Displaying {rowOffset + 1} - {rowOffset + pageSize + 1} of {datatable.Rows.Count} record(s) sorted by {sth} {SortDirection}";
+                        lblLoading.Text = $"Displaying {rowOffset + 1} - {rowOffset + pageSize + 1} of {datatable.Rows.Count} record(s) sorted by {sortColumnLabel} {SortDirection}";
                     }
                     else
                     {
-                        lblLoading.Text = $"Displaying {datatable.Rows.Count} record(s) sorted by {sth} {SortDirection}";
+                        lblLoading.Text = $"Displaying {datatable.Rows.Count} record(s) sorted by {sortColumnLabel} {SortDirection}";
 
                         // A short page means no rows follow, so Page Right is disabled. A full
                         // last page leaves it enabled, and the next page comes back empty.

@@ -45,25 +45,25 @@ namespace Brimemex.Transactions.Controls
                         var parts = term.Split(':');
                         if (parts.Length == 2)
                         {
-                            var fieldName = parts[0].ToString().Trim('\'').Trim().Replace("]", "]]");
-                            var fieldValue = parts[1].ToString().Trim('\'').Trim();
+                            var fieldName = parts[0].Trim('\'').Trim().Replace("]", "]]");
+                            var fieldValue = parts[1].Trim('\'').Trim();
 
                             if (fieldValue.ToUpper().Contains("LIST="))
                             {
-                                var vv = fieldValue.Split('=');
-                                if (vv.Length == 2)
+                                var listParts = fieldValue.Split('=');
+                                if (listParts.Length == 2)
                                 {
-                                    var x = vv[1].Split(';');
-                                    var y = "";
-                                    foreach (var z in x)
+                                    var listValues = listParts[1].Split(';');
+                                    var inList = "";
+                                    foreach (var value in listValues)
                                     {
-                                        y = y + "\'" + z.Trim().Replace("'", "") + "\',";
+                                        inList = inList + "\'" + value.Trim().Replace("'", "") + "\',";
                                     }
-                                    y = y.Trim(',');
-                                    if (y != "")
+                                    inList = inList.Trim(',');
+                                    if (inList != "")
                                     {
-                                        y = "(" + y + ")";
-                                        filter = filter + $"AND [{fieldName}] IN " + y + " ";
+                                        inList = "(" + inList + ")";
+                                        filter = filter + $"AND [{fieldName}] IN " + inList + " ";
                                     }
                                 }
                             }
@@ -86,12 +86,12 @@ namespace Brimemex.Transactions.Controls
                                 var date = fieldValue.Split('-');
                                 if (date.Length == 2)
                                 {
-                                    var x = date[0].Trim();
-                                    var y = date[1].Trim();
-                                    if ((x.Length == 8) && (y.Length == 8))
+                                    var startText = date[0].Trim();
+                                    var endText = date[1].Trim();
+                                    if ((startText.Length == 8) && (endText.Length == 8))
                                     {
-                                        var startDateString = x.Substring(0, 4) + "-" + x.Substring(4, 2) + "-" + x.Substring(6, 2);
-                                        var endDateString = y.Substring(0, 4) + "-" + y.Substring(4, 2) + "-" + y.Substring(6, 2);
+                                        var startDateString = startText.Substring(0, 4) + "-" + startText.Substring(4, 2) + "-" + startText.Substring(6, 2);
+                                        var endDateString = endText.Substring(0, 4) + "-" + endText.Substring(4, 2) + "-" + endText.Substring(6, 2);
                                         if (DateTime.TryParse(startDateString, out DateTime startDate))
                                         {
                                             if (DateTime.TryParse(endDateString, out DateTime endDate))
@@ -191,34 +191,34 @@ namespace Brimemex.Transactions.Controls
                     }
                     else if (Session.ControlParameter.Contains("TESTNOT:"))
                     {
-                        var aa = Session.ControlParameter.Split(':');
-                        if (aa.Length == 3)
+                        var parts = Session.ControlParameter.Split(':');
+                        if (parts.Length == 3)
                         {
-                            var testCode = aa[1];
-                            var testValue = aa[2];
+                            var testCode = parts[1];
+                            var testValue = parts[2];
                             filter1 = Brimemex.Transactions.Classes.Invoice.GetInvoiceIDsSQLFromTestValue(testCode, testValue, Session.Company.CompanyID, "<>");
                             sql = string.Format("SELECT * FROM InvoiceGrid WHERE (Company_CompanyID = @CompanyID AND (ClientID <> {0} OR ClientID IS NULL)) AND InvoiceID IN ({1}) {2} {3} AND IsVisible = 1 ORDER BY {4} {5}", testInvoiceClientID, filter1, showLocked, clientFilter, column, direction);
                         }
                     }
                     else if (Session.ControlParameter.Contains("TESTIN:"))
                     {
-                        var aa = Session.ControlParameter.Split(':');
-                        if (aa.Length == 3)
+                        var parts = Session.ControlParameter.Split(':');
+                        if (parts.Length == 3)
                         {
-                            var testCode = aa[1];
-                            var testValue = aa[2];
+                            var testCode = parts[1];
+                            var testValue = parts[2];
                             filter1 = Brimemex.Transactions.Classes.Invoice.GetInvoiceIDsSQLFromTestValue(testCode, testValue, Session.Company.CompanyID, "=");
                             sql = string.Format("SELECT * FROM InvoiceGrid WHERE (Company_CompanyID = @CompanyID AND (ClientID <> {0} OR ClientID IS NULL)) AND InvoiceID IN ({1}) {2} {3} AND IsVisible = 1 ORDER BY {4} {5}", testInvoiceClientID, filter1, showLocked, clientFilter, column, direction);
                         }
                     }
                     else if (Session.ControlParameter.Contains("TRANSACTIONGROUPIN:"))
                     {
-                        var aa = Session.ControlParameter.Split(':');
-                        if (aa.Length == 4)
+                        var parts = Session.ControlParameter.Split(':');
+                        if (parts.Length == 4)
                         {
-                            var TransactionTypeCode = aa[1];
-                            var TransactionGroupCode = aa[2];
-                            var clientID = aa[3];
+                            var TransactionTypeCode = parts[1];
+                            var TransactionGroupCode = parts[2];
+                            var clientID = parts[3];
                             parameters.Add(new SqlParameter("@GroupClientID", clientID));
                             filter1 = Brimemex.Transactions.Classes.Invoice.GetInvoiceIDsSQLFromTransactionGroups(TransactionTypeCode, TransactionGroupCode, Session.Company.CompanyID);
                             sql = string.Format("SELECT * FROM InvoiceGrid WHERE (Company_CompanyID = @CompanyID AND (ClientID <> {0} OR ClientID IS NULL) AND ClientID = {1}) AND InvoiceID IN ({2}) {3} {4} AND IsVisible = 1 ORDER BY {5} {6}", testInvoiceClientID, "@GroupClientID", filter1, showLocked, clientFilter, column, direction);
@@ -226,10 +226,10 @@ namespace Brimemex.Transactions.Controls
                     }
                     else if (Session.ControlParameter.StartsWith("REPORT:"))
                     {
-                        var aa = Session.ControlParameter.Split(':');
-                        if (aa.Length == 2)
+                        var parts = Session.ControlParameter.Split(':');
+                        if (parts.Length == 2)
                         {
-                            var reportName = aa[1];
+                            var reportName = parts[1];
                             parameters.Add(new SqlParameter("@ReportName", reportName));
                             sql = string.Format("SELECT * FROM InvoiceGrid WHERE (Company_CompanyID = @CompanyID AND (ClientID <> {0} OR ClientID IS NULL)) AND IsTemplate = 0 AND ReportName = {1} {2} {3} AND IsVisible = 1 ORDER BY {4} {5}", testInvoiceClientID, "@ReportName", showLocked, clientFilter, column, direction);
                         }
@@ -550,9 +550,9 @@ namespace Brimemex.Transactions.Controls
                 }
                 else
                 {
-                    var transactionEnvoy = new TransactionDetail();
-                    transactionEnvoy.BillableItemCodeFilter = testFilter;
-                    SetControl((Control)transactionEnvoy, "");
+                    var transactionDetail = new TransactionDetail();
+                    transactionDetail.BillableItemCodeFilter = testFilter;
+                    SetControl(transactionDetail, "");
                 }
             }
         }

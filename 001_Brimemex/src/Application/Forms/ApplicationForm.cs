@@ -138,9 +138,9 @@ namespace Brimemex.Application.Forms
                         }
                         else
                         {
-                            var sad = new Uri("http://www.splash-assets.example/assets/images/companies/splash-background-grey.png");
+                            var defaultSplashUri = new Uri("http://www.splash-assets.example/assets/images/companies/splash-background-grey.png");
                             fileAddress = $"{path}{guid}.png";
-                            webClient.DownloadFile(sad, fileAddress);
+                            webClient.DownloadFile(defaultSplashUri, fileAddress);
                         }
                     }
                 }
