@@ -1,6 +1,6 @@
 -- Seed data for the SQLite replacement of SQL Server: one runnable company (stands in for the maker's
 -- production data). Apply after the schema:
---   sqlite3 brimemex.db < 005_BrimemexCore/Database/schema.sql
+--   sqlite3 brimemex.db < Brimemex.Core/Database/schema.sql
 --   sqlite3 brimemex.db < stubs/seed.sql
 -- Login: user "admin", password "brimemex" (BCrypt hash in ApiPasswords, read by the web API replacement).
 -- NOT NULL columns left out take the schema's defaults (0, '' or the current time).
@@ -254,7 +254,7 @@ VALUES (5, 95, 'NDL-2024-01', 'Collected for the farm', '2024-02-01 10:00:00', '
 INSERT INTO DocumentIndexes (DocumentIndexID, ParagraphNumber, Paragraph, Comments, Recurrence, RecurEvery, StartDate, EndDate, IsIncludedInSchedule, CreatedAt, CreatedBy, IsActive, Affiliate_AffiliateID, Company_CompanyID)
 VALUES (1, '4.2', 'Calibration of the flame photometer', '', 'Monthly', 1, '2024-01-01 00:00:00', '2024-12-31 00:00:00', 1, '2024-01-01 08:00:00', 'seed', 1, 1, 1);
 
--- The client search index as the host's index/clients builds it (002's client picker lists it).
+-- The client search index as the host's index/clients builds it (Brimemex.Andrology's client picker lists it).
 INSERT INTO SearchIndexes (TableName, TableID, SearchText, DisplayText, IsActive, Company_CompanyID)
 VALUES
   ('Clients', 1, 'C0001 Highveld Farms Highveld Farms Pieter Botha', 'Highveld Farms (C0001)', 1, 1),

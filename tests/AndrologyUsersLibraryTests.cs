@@ -11,8 +11,8 @@ using Xunit;
 namespace Brimemex.Tests
 {
     /// <summary>
-    /// Exercises these parts through their own code: Andrology (002) straws and morphology, the user and
-    /// affiliate screens (013), the document index detail (007), the library folders (009). Each
+    /// Exercises these parts through their own code: Andrology (Brimemex.Andrology) straws and morphology, the user and
+    /// affiliate screens (Brimemex.UserManager), the document index detail (Brimemex.DocumentControl), the library folders (Brimemex.Library). Each
     /// test runs on a fresh seeded database (company 1, client 3 with three straws).
     /// </summary>
     [Collection("Database")]

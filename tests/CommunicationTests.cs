@@ -10,7 +10,7 @@ using Xunit;
 namespace Brimemex.Tests
 {
     /// <summary>
-    /// 004 Communication: the Email form queues its message with the attachment links.
+    /// Brimemex.Communication: the Email form queues its message with the attachment links.
     /// </summary>
     [Collection("Database")]
     public class CommunicationTests

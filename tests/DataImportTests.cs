@@ -14,7 +14,7 @@ using DataImportForm = Brimemex.DataImport.Forms.DataImport;
 
 namespace Brimemex.Tests
 {
-    /// <summary>The Data Import form (006): its designer and the jobs that run on the seeded database.</summary>
+    /// <summary>The Data Import form (Brimemex.DataImport): its designer and the jobs that run on the seeded database.</summary>
     [Collection("Database")]
     public partial class DataImportTests
     {

@@ -16,7 +16,7 @@ namespace Brimemex.Tests
 {
     /// <summary>
     /// The SQLite replacement of SQL Server: DatabaseContext, as configured by the shared App.config, on a
-    /// fresh database built from 005_BrimemexCore/Database/schema.sql.
+    /// fresh database built from Brimemex.Core/Database/schema.sql.
     /// </summary>
     [Collection("Database")]
     public class DatabaseTests
@@ -35,7 +35,7 @@ namespace Brimemex.Tests
             using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(folder, "brimemex.db")))
             {
                 connection.Open();
-                foreach (string script in seed ? new[] { "005_BrimemexCore/Database/schema.sql", "stubs/seed.sql" } : new[] { "005_BrimemexCore/Database/schema.sql" })
+                foreach (string script in seed ? new[] { "Brimemex.Core/Database/schema.sql", "stubs/seed.sql" } : new[] { "Brimemex.Core/Database/schema.sql" })
                 {
                     using (var command = connection.CreateCommand())
                     {

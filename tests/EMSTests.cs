@@ -13,7 +13,7 @@ using Geolocation = Brimemex.EMS.Classes.Geolocation;
 
 namespace Brimemex.Tests
 {
-    /// <summary>008 EMS: photos exported as KML placemarks, and the map's marker list.</summary>
+    /// <summary>Brimemex.EMS: photos exported as KML placemarks, and the map's marker list.</summary>
     [Collection("Database")]
     public class EMSTests
     {

@@ -29,7 +29,7 @@ using InterfaceResultEntity = Brimemex.Core.Entities.Interface.InterfaceResult;
 namespace Brimemex.Tests
 {
     /// <summary>
-    /// The machine interface (010): every parser on a sample file of its format, chosen by the shipped
+    /// The machine interface (Brimemex.MachineInterface): every parser on a sample file of its format, chosen by the shipped
     /// appsettings.json rules, and the upload jobs of its screens, posting to the web API replacement
     /// run in-process on a fresh seeded database.
     /// </summary>

@@ -14,7 +14,7 @@ using Report = Brimemex.ReportViewer.Classes.Report;
 namespace Brimemex.Tests
 {
     /// <summary>
-    /// 011 ReportViewer: the report template detail screen and its view, duplicate, edit and save jobs on
+    /// Brimemex.ReportViewer: the report template detail screen and its view, duplicate, edit and save jobs on
     /// the seeded template (ReportTemplateID 1), given a workbook as its file.
     /// </summary>
     [Collection("Database")]

@@ -19,7 +19,7 @@ using Xunit;
 namespace Brimemex.Tests
 {
     /// <summary>
-    /// 012's lists and screens whose own SqlClient code reaches the SQL Server stand-in, run from the signed-in
+    /// Brimemex.Transactions's lists and screens whose own SqlClient code reaches the SQL Server stand-in, run from the signed-in
     /// program's menu on the seeded company, with the web API replacement (and the stand-in it starts) on
     /// App.config's ports.
     /// </summary>

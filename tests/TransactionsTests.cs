@@ -19,7 +19,7 @@ using Laboratory = Brimemex.Transactions.Classes.Laboratory;
 namespace Brimemex.Tests
 {
     /// <summary>
-    /// 012 Transactions: documents (new, items, profiles, totals, numbering, conversion), the
+    /// Brimemex.Transactions: documents (new, items, profiles, totals, numbering, conversion), the
     /// calculation engine, the explorer's search SQL, the statement run's data, the profile test
     /// bench's store, the report builder's keys and the Spire.Xls stand-in, on the seeded company.
     /// </summary>
@@ -323,7 +323,7 @@ namespace Brimemex.Tests
         }
     }
 
-    /// <summary>012 Transactions' Statements screen from a session with no affiliate, as sign-in leaves it.</summary>
+    /// <summary>Brimemex.Transactions' Statements screen from a session with no affiliate, as sign-in leaves it.</summary>
     [Collection("Database")]
     public class StatementScreenTests : ScreenTests
     {

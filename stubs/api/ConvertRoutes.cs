@@ -2,7 +2,7 @@
 // Reporting.ConvertXLSXtoPDF calls (App.config's ConvertAPIPath points it here):
 // services/convertapi/convert/xlsx/to/pdf reads the workbook at the File address and converts it on this
 // machine through the Spire.Xls replacement, answering the service's job shape (ConversionCost, Files
-// with FileName, FileSize, FileData). The geospatial token service of 012's report rendering
+// with FileName, FileSize, FileData). The geospatial token service of Brimemex.Transactions's report rendering
 // (GeospatialAPIPath): services/geospatial/token records the posted map token in the event log.
 using System;
 using System.IO;

@@ -1,7 +1,7 @@
 // Stands in for the web API's client search index (Brimemex.Core.Classes.Indexer and
 // Brimemex.Core.API.Client): index/clients (POST rebuilds the signed-in company's index, GET counts it),
 // index/client/{id} and index/clients/{dbName}. The index is the SearchIndexes table: one row per live
-// client (TableName "Clients", TableID the ClientID), which 002's Clients.SelectClient lists and searches.
+// client (TableName "Clients", TableID the ClientID), which Brimemex.Andrology's Clients.SelectClient lists and searches.
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

@@ -1,4 +1,4 @@
-// Stands in for the web API's machine-interface result route (posted by 010's InterfaceApiClient):
+// Stands in for the web API's machine-interface result route (posted by Brimemex.MachineInterface's InterfaceApiClient):
 // interface/results stores the results as Core's InterfaceResult rows, in the import mode asked for.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,7 @@
 // Stands in for the web API's laboratory and document-view routes (Brimemex.Core.API.Laboratory and
-// Brimemex.Core.API.Invoice): laboratory/calculate/{invoiceID} runs 012's calculation,
-// laboratory/duplicate-simple and laboratory/duplicate copy a document with 012's document code,
-// laboratory/sync-interface-results/{labNumber} runs 012's interface sync,
+// Brimemex.Core.API.Invoice): laboratory/calculate/{invoiceID} runs Brimemex.Transactions's calculation,
+// laboratory/duplicate-simple and laboratory/duplicate copy a document with Brimemex.Transactions's document code,
+// laboratory/sync-interface-results/{labNumber} runs Brimemex.Transactions's interface sync,
 // laboratory/populate-lab-result-fact/{invoiceID} writes a lab report's results into rpt.LabResultFact,
 // laboratory/create-interface-reports/{template}/{client}/{affiliate} makes lab reports of interface
 // results (copy, sync, calculate, result facts), and
@@ -63,7 +63,7 @@ namespace Brimemex.Stubs.Api
             return invoice != null && invoice.Company != null && invoice.Company.CompanyID == request.Account.CompanyID ? invoice : null;
         }
 
-        /// <summary>Recalculates every live line of the document (012's Laboratory.Calculations); answers "OK" or an error.</summary>
+        /// <summary>Recalculates every live line of the document (Brimemex.Transactions's Laboratory.Calculations); answers "OK" or an error.</summary>
         private static async Task<ApiResult> Calculate(ApiRequest request)
         {
             if (!long.TryParse(request.Segment(2), out long invoiceID))
@@ -86,7 +86,7 @@ namespace Brimemex.Stubs.Api
             }
         }
 
-        /// <summary>Imports the lab number's interface weighings and results into its document (012's Laboratory.SyncInterfaceResults); answers the document ID, or -1.</summary>
+        /// <summary>Imports the lab number's interface weighings and results into its document (Brimemex.Transactions's Laboratory.SyncInterfaceResults); answers the document ID, or -1.</summary>
         private static async Task<ApiResult> SyncInterfaceResults(ApiRequest request)
         {
             try
@@ -154,7 +154,7 @@ namespace Brimemex.Stubs.Api
 
         /// <summary>
         /// Copies the document's live lines onto a new document of the type for the affiliate (0: none) and
-        /// client (012's CreateNewInvoice, AssignPattern, CalculateInvoiceTotals, UpdateInvoiceMetaData);
+        /// client (Brimemex.Transactions's CreateNewInvoice, AssignPattern, CalculateInvoiceTotals, UpdateInvoiceMetaData);
         /// adjust may set fields, and a number it sets is kept; numbered unless assignNumber is false.
         /// Answers the new InvoiceID.
         /// </summary>
@@ -257,7 +257,7 @@ namespace Brimemex.Stubs.Api
         /// <summary>
         /// For each lab number without a lab report of the template's type: copies the template for the client
         /// and affiliate, numbered with the lab number and dated its first interface result, imports its
-        /// interface results (012's SyncInterfaceResults), calculates it and writes its result facts.
+        /// interface results (Brimemex.Transactions's SyncInterfaceResults), calculates it and writes its result facts.
         /// Answers one CreateReportOutcome per lab number ("created", "skipped" or "failed" with the error).
         /// </summary>
         private static async Task<ApiResult> CreateInterfaceReports(ApiRequest request)

@@ -3,7 +3,7 @@
 // JsonDocumentStore's version rule (its own code opens SqlClient connections, so the same statements are
 // run here on SQLite); recon/test-data/{from}/{to} and recon/client-payments/{clientID} read the
 // company's clients, payment (PAY) documents and invoiced (INV) totals; recon/import-payment captures a
-// payment as the transaction screen does, through 012's own document code, with its Payment row.
+// payment as the transaction screen does, through Brimemex.Transactions's own document code, with its Payment row.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -154,7 +154,7 @@ namespace Brimemex.Stubs.Api
 
         /// <summary>
         /// Captures the payment as the transaction screen does: a numbered PAY document for the client
-        /// with one line of the company's payment item at minus the amount (012's CreateNewInvoice,
+        /// with one line of the company's payment item at minus the amount (Brimemex.Transactions's CreateNewInvoice,
         /// AddItem, CalculateInvoiceTotals, UpdateInvoiceMetaData), the line
         /// allocated to a new Payment row (EFT) of the amount. Answers the document.
         /// </summary>

@@ -1,7 +1,7 @@
 // Stands in for the web API's transaction routes: the capture lookup and add
 // (Brimemex.Core.API.TransactionCapture: transaction/billable-items/{company}[/{term}], transaction/add-item),
-// TransactionDetail's profile add (transaction/add-profile), both through 012's Invoice.AddItem/AddProfile,
-// and the group status counts of 012's Classes.Transaction (transaction/groups/{company}[/{description}],
+// TransactionDetail's profile add (transaction/add-profile), both through Brimemex.Transactions's Invoice.AddItem/AddProfile,
+// and the group status counts of Brimemex.Transactions's Classes.Transaction (transaction/groups/{company}[/{description}],
 // transaction/grouped-clients/{company}/{description}/{status}).
 using System;
 using System.Collections.Generic;
@@ -64,7 +64,7 @@ namespace Brimemex.Stubs.Api
         }
 
         /// <summary>
-        /// Adds the item to the company's document (012's Invoice.AddItem; a profile's items with AddProfile)
+        /// Adds the item to the company's document (Brimemex.Transactions's Invoice.AddItem; a profile's items with AddProfile)
         /// and totals the document; answers the lines added.
         /// </summary>
         private static async Task<ApiResult> AddItem(ApiRequest request)
@@ -120,7 +120,7 @@ namespace Brimemex.Stubs.Api
             }
         }
 
-        /// <summary>Adds the profile's items to the company's document in the given group (012's Invoice.AddProfile); the caller totals it.</summary>
+        /// <summary>Adds the profile's items to the company's document in the given group (Brimemex.Transactions's Invoice.AddProfile); the caller totals it.</summary>
         private static async Task<ApiResult> AddProfile(ApiRequest request)
         {
             TransactionParameters body = request.BodyAs<TransactionParameters>();

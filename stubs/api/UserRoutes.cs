@@ -1,7 +1,7 @@
 // Stands in for the web API's user routes that the login chain calls (AuthenticationForm.ValidateUser,
 // Brimemex.Core.API.User, Brimemex.Core.API.Menu.RefreshDesktopMenuAsync): user/info, user/company,
 // user/desktop-login, user/search-cache and user/desktopmenu/{tab}; and the host's user base that
-// 013's UserList and Core's Tools call: invitation/send (an Invitations row; the welcome message is
+// Brimemex.UserManager's UserList and Core's Tools call: invitation/send (an Invitations row; the welcome message is
 // recorded in the event log, none is sent), user/register (the Users row and its host account in
 // ApiPasswords, as stubs/api/Accounts.cs reads them) and user/create-user-base/{company}.
 using System;
@@ -19,7 +19,7 @@ namespace Brimemex.Stubs.Api
 {
     public static class UserRoutes
     {
-        /// <summary>The members of 013's UserList.AppUser that registration reads.</summary>
+        /// <summary>The members of Brimemex.UserManager's UserList.AppUser that registration reads.</summary>
         private class RegistrationBody
         {
             public string RegistrationEmail { get; set; }

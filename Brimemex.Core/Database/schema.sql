@@ -9,7 +9,7 @@
 -- SQLite names them quoted, [cfg.JsonDocuments] (unquoted, SQLite would look for an attached database "cfg";
 -- attaching this same file under a second name deadlocks EF6's write transactions).
 --
--- Create a database:  sqlite3 brimemex.db < 005_BrimemexCore/Database/schema.sql
+-- Create a database:  sqlite3 brimemex.db < Brimemex.Core/Database/schema.sql
 PRAGMA foreign_keys = ON;
 
 CREATE TABLE [Addresses] (
