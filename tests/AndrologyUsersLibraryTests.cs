@@ -11,9 +11,10 @@ using Xunit;
 namespace Brimemex.Tests
 {
     /// <summary>
-    /// Exercises these parts through their own code: Andrology (Brimemex.Andrology) straws and morphology, the user and
-    /// affiliate screens (Brimemex.UserManager), the document index detail (Brimemex.DocumentControl), the library folders (Brimemex.Library). Each
-    /// test runs on a fresh seeded database (company 1, client 3 with three straws).
+    /// Exercises these parts through their own code: Brimemex.Andrology's straws and morphology,
+    /// Brimemex.UserManager's user and affiliate screens, Brimemex.DocumentControl's document index
+    /// detail and Brimemex.Library's folders. Each test runs on a fresh seeded database (company 1,
+    /// client 3 with three straws).
     /// </summary>
     [Collection("Database")]
     public class AndrologyUsersLibraryTests

@@ -1,4 +1,3 @@
-
 namespace Brimemex.Core.Entities
 {
     /// <summary>
