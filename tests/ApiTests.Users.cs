@@ -136,7 +136,7 @@ namespace Brimemex.Tests
 
             // Another user id: the Token header no longer belongs to the signed-in user.
             Session.User = new User { UserID = 2, UserName = "admin" };
-            await Assert.ThrowsAnyAsync<JsonException>(() => Core.Classes.Image.UploadLogo(file));
+            Assert.Null(await Core.Classes.Image.UploadLogo(file));
         });
     }
 }

@@ -289,6 +289,21 @@ namespace Brimemex.Tests
         }
 
         [Fact]
+        public async Task Lab_report_tokens_check_a_result_against_its_limits_without_a_detection_limit_phrase()
+        {
+            using (var db = new DatabaseContext())
+            {
+                db.BillableItems.Find(1L).IsLimitWarningEnabled = true;
+                await db.SaveChangesAsync();
+            }
+            // LAB24-00001's pH of 7.2 lies within 6.5 to 8.5; pH has no detection-limit phrase.
+            var excelTokens = await ExcelInterop.CreateTransactionDictionaryForReference(3, Languages.English, "");
+            Assert.Equal("7.2", excelTokens.Single(t => t.Key == "PH:CHECK").Value);
+            var openXmlTokens = await OpenXMLExcel.CreateTransactionDictionaryForReference(3, Languages.English, "");
+            Assert.Equal("7.2", openXmlTokens.Single(t => t.Key == "PH:CHECK").Value);
+        }
+
+        [Fact]
         public void The_sheet_inspector_shows_a_workbooks_cells()
         {
             string xlsx = Path.Combine(Path.GetTempPath(), "inspect-" + Guid.NewGuid().ToString("N") + ".xlsx");
@@ -303,6 +318,18 @@ namespace Brimemex.Tests
                 var grid = inspector.Controls.OfType<DataGridView>().First();
                 Assert.Equal("Results", inspector.SheetName);
                 Assert.Contains(grid.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>()), c => "Dam inlet".Equals(c.Value));
+
+                // An edit saved to another file, then saved: the working copy gets it too.
+                grid.Rows[1].Cells[2].Value = "Dam outlet";
+                inspector.SaveAs(Path.ChangeExtension(xlsx, ".copy.xlsx"));
+                inspector.Save();
+                using (var package = new ExcelPackage(new FileInfo(inspector.FilePath)))
+                    Assert.Equal("Dam outlet", package.Workbook.Worksheets["Results"].Cells[2, 3].Text);
+
+                // A file that cannot be opened leaves the shown workbook saveable.
+                Assert.ThrowsAny<IOException>(() => inspector.LoadWorkbook(xlsx + ".missing"));
+                inspector.Save();
+                Assert.Equal(xlsx, inspector.OriginalFilePath);
             }
         }
 

@@ -55,9 +55,11 @@ namespace Brimemex.Core.Classes
                 string filepath = "";
 
                 // Without a template GUID, the workbook comes from an embedded resource named
-                // after the invoice's ReportName. With a GUID, it comes from the company's stored
-                // template.
+                // after the invoice's ReportName, with the invoice's company and a template's
+                // defaults. With a GUID, it comes from the company's stored template.
                 if (reportGUID == null) {
+                    company = invoice.Company;
+                    reportTemplate = new ReportTemplate();
                     filepath = Helpers.CreateFileFromResource(string.Format("Brimemex.Core.Resources.{0}.xlsx", invoice.ReportName));
                 }
                 else {
@@ -534,44 +536,44 @@ namespace Brimemex.Core.Classes
                             {
                                 _documentValueLimited = limitedPhrase;
                             }
+                        }
 
-                            // complex logic to determine the value to render for LOW, OK, and HIGH limits.
-                            // if the value is out of spec then we produce a line that shows the result is out of specification
-                            if (transaction.BillableItem.IsLimitWarningEnabled)
+                        // complex logic to determine the value to render for LOW, OK, and HIGH limits.
+                        // if the value is out of spec then we produce a line that shows the result is out of specification
+                        if (transaction.BillableItem.IsLimitWarningEnabled)
+                        {
+                            if (isDecimal)
                             {
-                                if (isDecimal)
+                                var lower = transaction.BillableItem.LowerLimitReference;
+                                var upper = transaction.BillableItem.UpperLimitReference;
+                                var lowerPhrase = FormatNull(transaction.BillableItem.LowerLimitReferencePhrase);
+                                var upperPhrase = FormatNull(transaction.BillableItem.UpperLimitReferencePhrase);
+                                var withinLimitPhrase = FormatNull(transaction.BillableItem.WithinLimitReferencePhrase);
+
+                                // An empty phrase falls back to the formatted value, so CHECK
+                                // always carries some text for a numeric result.
+                                if (lowerPhrase == "")
+                                    lowerPhrase = _documentValue;
+                                if (upperPhrase == "")
+                                    upperPhrase = _documentValue;
+                                if (withinLimitPhrase == "")
+                                    withinLimitPhrase = _documentValue;
+
+                                // Both bounds are inclusive. With lower 6.5 and upper 8.5, the
+                                // value 8.5 gets the within phrase and 8.6 gets the upper
+                                // phrase. CHECK is only produced when the value parses as a
+                                // decimal.
+                                if (valueDecimal >= lower && valueDecimal <= upper)
                                 {
-                                    var lower = transaction.BillableItem.LowerLimitReference;
-                                    var upper = transaction.BillableItem.UpperLimitReference;
-                                    var lowerPhrase = FormatNull(transaction.BillableItem.LowerLimitReferencePhrase);
-                                    var upperPhrase = FormatNull(transaction.BillableItem.UpperLimitReferencePhrase);
-                                    var withinLimitPhrase = FormatNull(transaction.BillableItem.WithinLimitReferencePhrase);
-
-                                    // An empty phrase falls back to the formatted value, so CHECK
-                                    // always carries some text for a numeric result.
-                                    if (lowerPhrase == "")
-                                        lowerPhrase = _documentValue;
-                                    if (upperPhrase == "")
-                                        upperPhrase = _documentValue;
-                                    if (withinLimitPhrase == "")
-                                        withinLimitPhrase = _documentValue;
-
-                                    // Both bounds are inclusive. With lower 6.5 and upper 8.5, the
-                                    // value 8.5 gets the within phrase and 8.6 gets the upper
-                                    // phrase. CHECK is only produced when the value parses as a
-                                    // decimal.
-                                    if (valueDecimal >= lower && valueDecimal <= upper)
-                                    {
-                                        AddToken(tokens, transaction.Group, transaction.BillableItemCode + ":CHECK", withinLimitPhrase);
-                                    }
-                                    else if (valueDecimal < lower)
-                                    {
-                                        AddToken(tokens, transaction.Group, transaction.BillableItemCode + ":CHECK", lowerPhrase);
-                                    }
-                                    else if (valueDecimal > upper)
-                                    {
-                                        AddToken(tokens, transaction.Group, transaction.BillableItemCode + ":CHECK", upperPhrase);
-                                    }
+                                    AddToken(tokens, transaction.Group, transaction.BillableItemCode + ":CHECK", withinLimitPhrase);
+                                }
+                                else if (valueDecimal < lower)
+                                {
+                                    AddToken(tokens, transaction.Group, transaction.BillableItemCode + ":CHECK", lowerPhrase);
+                                }
+                                else if (valueDecimal > upper)
+                                {
+                                    AddToken(tokens, transaction.Group, transaction.BillableItemCode + ":CHECK", upperPhrase);
                                 }
                             }
                         }

@@ -72,12 +72,10 @@ namespace Brimemex.Core.Classes
 
                 var response = await client.ExecuteAsync(request);
 
-                // Deserialization runs before the success check, so a non-JSON error body throws
-                // here instead of returning null.
-                var response1 = JsonConvert.DeserializeObject<string>(response.Content);
-
+                // Only a successful body is read as JSON, so a failed request returns null.
                 if (response.IsSuccessful)
                 {
+                    var response1 = JsonConvert.DeserializeObject<string>(response.Content);
                     return response1;
                 }
 

@@ -869,44 +869,43 @@ namespace Brimemex.Core.Classes
                         if (methodDetectionLimitPhrase != "")
                         {
                             // Values below the detection limit show the phrase in :LIMITED, while
-                            // :VALUE keeps the number. The limit check and :CHECK are reached only
-                            // when a detection-limit phrase is set.
+                            // :VALUE keeps the number.
                             if (isNumeric && valueDecimal < decimal.Parse(methodDetectionLimit))
                             {
                                 mappedValue = methodDetectionLimitPhrase;
                             }
+                        }
 
-                            if (transaction.BillableItem.IsLimitWarningEnabled)
+                        if (transaction.BillableItem.IsLimitWarningEnabled)
+                        {
+                            if (isNumeric)
                             {
-                                if (isNumeric)
+                                decimal lowerLimit = transaction.BillableItem.LowerLimitReference;
+                                decimal upperLimit = transaction.BillableItem.UpperLimitReference;
+
+                                var lowerLimitReference = FormatNull(transaction.BillableItem.LowerLimitReferencePhrase);
+                                var upperLimitReference = FormatNull(transaction.BillableItem.UpperLimitReferencePhrase);
+                                var betweenLimitReference = FormatNull(transaction.BillableItem.WithinLimitReferencePhrase);
+
+                                // An empty limit phrase falls back to the formatted value
+                                // itself.
+                                if (lowerLimitReference == "") { lowerLimitReference = value; }
+                                if (upperLimitReference == "") { upperLimitReference = value; }
+                                if (betweenLimitReference == "") { betweenLimitReference = value; }
+
+                                // The bounds are inclusive. With limits 5 to 10, a value of 10
+                                // counts as within and 10.1 counts as above.
+                                if(valueDecimal >= lowerLimit && valueDecimal <= upperLimit)
                                 {
-                                    decimal lowerLimit = transaction.BillableItem.LowerLimitReference;
-                                    decimal upperLimit = transaction.BillableItem.UpperLimitReference;
-
-                                    var lowerLimitReference = FormatNull(transaction.BillableItem.LowerLimitReferencePhrase);
-                                    var upperLimitReference = FormatNull(transaction.BillableItem.UpperLimitReferencePhrase);
-                                    var betweenLimitReference = FormatNull(transaction.BillableItem.WithinLimitReferencePhrase);
-
-                                    // An empty limit phrase falls back to the formatted value
-                                    // itself.
-                                    if (lowerLimitReference == "") { lowerLimitReference = value; }
-                                    if (upperLimitReference == "") { upperLimitReference = value; }
-                                    if (betweenLimitReference == "") { betweenLimitReference = value; }
-
-                                    // The bounds are inclusive. With limits 5 to 10, a value of 10
-                                    // counts as within and 10.1 counts as above.
-                                    if(valueDecimal >= lowerLimit && valueDecimal <= upperLimit)
-                                    {
-                                        AddToken(tokens, transaction.Group, transaction.BillableItemCode + ":CHECK", betweenLimitReference);
-                                    }
-                                    else if(valueDecimal <  lowerLimit)
-                                    {
-                                        AddToken(tokens, transaction.Group, transaction.BillableItemCode + ":CHECK", lowerLimitReference);
-                                    }
-                                    else if (valueDecimal > upperLimit)
-                                    {
-                                        AddToken(tokens, transaction.Group, transaction.BillableItemCode + ":CHECK", upperLimitReference);
-                                    }
+                                    AddToken(tokens, transaction.Group, transaction.BillableItemCode + ":CHECK", betweenLimitReference);
+                                }
+                                else if(valueDecimal <  lowerLimit)
+                                {
+                                    AddToken(tokens, transaction.Group, transaction.BillableItemCode + ":CHECK", lowerLimitReference);
+                                }
+                                else if (valueDecimal > upperLimit)
+                                {
+                                    AddToken(tokens, transaction.Group, transaction.BillableItemCode + ":CHECK", upperLimitReference);
                                 }
                             }
                         }

@@ -108,11 +108,24 @@ namespace Brimemex.Transactions.Controls
         /// </summary>
         public void LoadWorkbook(string path, string sheetName = null)
         {
-            // The copy is made before _originalPath is assigned, so if File.Copy throws,
-            // _originalPath keeps its previous value and the buttons keep their previous state.
+            // The copy is made and loaded before _originalPath is assigned and the previous
+            // working copy is removed, so if File.Copy or the load throws, the workbook shown
+            // keeps its original, its working copy and the buttons their previous state.
+            string previous = _filePath;
             string copy = CreateWorkingCopy(path);
-            _originalPath = path;
             LoadFrom(copy, sheetName);
+            _originalPath = path;
+            if (previous != null)
+            {
+                try
+                {
+                    File.Delete(previous);
+                }
+                catch
+                {
+                    // Best effort, as DeleteWorkingCopy.
+                }
+            }
 
             RefreshSheetSelector();
             _saveButton.Enabled = true;
@@ -173,9 +186,6 @@ namespace Brimemex.Transactions.Controls
         /// </summary>
         private string CreateWorkingCopy(string path)
         {
-            // Removes the previous working copy first, so a control owns at most one temp file at
-            // a time. _filePath is null from here until LoadFrom sets it again.
-            DeleteWorkingCopy();
             string folder = Path.Combine(Path.GetTempPath(), "BrimemexSheetInspector");
             Directory.CreateDirectory(folder);
             // A GUID name keeps several controls, or several opens, from sharing one temp file.
@@ -320,8 +330,13 @@ namespace Brimemex.Transactions.Controls
                 package.SaveAs(new FileInfo(path));
             }
 
-            // The saved file now matches the grid, so refresh the baseline or every
-            // subsequent save would diff against the wrong snapshot.
+            // When the working copy itself was saved it now matches the grid, so refresh the
+            // baseline or every subsequent save would diff against the wrong snapshot. A save to
+            // another file leaves the working copy without the edits, so the baseline stays.
+            if (path != _filePath)
+            {
+                return;
+            }
             for (int r = 0; r < _grid.Rows.Count; r++)
             {
                 for (int c = 0; c < _grid.Columns.Count; c++)
