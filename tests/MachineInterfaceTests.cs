@@ -98,7 +98,8 @@ namespace Brimemex.Tests
 
         /// <summary>
         /// A two-page Gallery report in Helvetica: header, date and time, then sample and results
-        /// columns; the first sample's results wrap onto the top of the second page.
+        /// columns; the first sample's results wrap onto the top of the second page, and the second sample's id
+        /// onto a second line.
         /// </summary>
         private string GallerySample()
         {
@@ -114,6 +115,7 @@ namespace Brimemex.Tests
                 Tuple.Create(50, 710, "Sample ID"), Tuple.Create(200, 710, "Results"),
                 Tuple.Create(200, 690, "Ammonia 0.5"),
                 Tuple.Create(50, 670, "Dam inlet"), Tuple.Create(200, 670, "Chloride 22"),
+                Tuple.Create(50, 650, "north"),
             };
             string path = Path.Combine(config.Incoming.FolderPath, "Gallery_20250301.pdf");
             WritePdf(path, first, second);
@@ -264,7 +266,7 @@ namespace Brimemex.Tests
             Assert.Equal(4.1m, One(results, "Reservoir", "Nitrate").ResultValue);
             Assert.Equal(0.02m, One(results, "Reservoir", "Nitrite").ResultValue);
             Assert.Equal(0.5m, One(results, "Reservoir", "Ammonia").ResultValue);
-            Assert.Equal(22m, One(results, "Dam inlet", "Chloride").ResultValue);
+            Assert.Equal(22m, One(results, "Dam inlet north", "Chloride").ResultValue);
             Assert.All(results, r => Assert.Equal(new DateTime(2025, 3, 1, 14, 0, 0), r.ReportDate));
         }
 

@@ -84,9 +84,13 @@ namespace Brimemex.MachineInterface.Parsing
                     var col1Words = line.Words.Where(w => w.X <  colBoundary).ToList();
                     var col2Words = line.Words.Where(w => w.X >= colBoundary).ToList();
 
-                    // A row with any column 1 text starts a new sample, so a sample id that wraps
-                    // onto a second line becomes a separate sample.
-                    if (col1Words.Count > 0)
+                    // A row with column 1 text and results starts a new sample; column 1 text
+                    // alone continues a sample id that wrapped onto a second line.
+                    if (col1Words.Count > 0 && col2Words.Count == 0 && currentSample != null)
+                    {
+                        currentSample += " " + string.Join(" ", col1Words.Select(w => w.Text)).Trim();
+                    }
+                    else if (col1Words.Count > 0)
                     {
                         // New sample block starts.
                         Flush(results, rule, currentSample, currentData, fileReportDate, fileName, filePath);
