@@ -153,10 +153,13 @@ namespace Brimemex.Tests
         {
             using (var form = OpenForm())
             {
+                var seen = new System.Collections.Generic.List<string>();
                 Press(form, "button1", "OK", () =>
                 {
                     using (var db = new DatabaseContext()) return db.BillableItems.Any(b => b.Code == "HARD") && form.Controls.Find("button1", true).Single().Text == "total hardness";
-                });
+                }, seen);
+                // The tax rate reminder is the one box, shown once for the run, not once an item.
+                Assert.Single(seen);
                 using (var db = new DatabaseContext())
                 {
                     var sodium = db.BillableItems.Include(b => b.Translations).Single(b => b.Code == "NA");
@@ -191,6 +194,12 @@ namespace Brimemex.Tests
 
                     Assert.Contains(db.EventLogs.ToList(), l => l.Tag.StartsWith("FenmerioRecon") && l.Description == "Bul.ID:509 not found in EF");
                 }
+
+                // With the owners' database gone, the import reports the error: the row reached and the exception, each in a box.
+                System.Data.SqlClient.SqlConnection.ClearAllPools();
+                File.Delete(Path.Combine(folder, "briritodatatolab.db"));
+                var seen = new System.Collections.Generic.List<string>();
+                Press(form, "btnImportEienaar", "Yes", () => seen.Count(t => t == "OK") == 2, seen);
                 form.Close();
             }
         }

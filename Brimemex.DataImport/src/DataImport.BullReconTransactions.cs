@@ -29,16 +29,14 @@ namespace Brimemex.DataImport.Forms
                 // Blanks every ReconNote first, so after the run only subjects matched in this
                 // pass carry 'OK'.
                 await Helpers.SQLQuery("UPDATE Subjects SET ReconNote = '';", Helpers.DB.Dalvolix);
-                DataTable dtBulls = await Helpers.GetDataTableAsync("SELECT Bul.ID,  Bul.Bul_No,  Bul.Ras ,Klient.Nommer AS Kliente_No FROM Eienaar INNER JOIN Bul ON Eienaar.Bul = Bul.ID INNER JOIN Klient ON Eienaar.Klient = Klient.ID", Helpers.DB.Access);
-
-                decimal rowsCount = dtBulls.Rows.Count;
-
-                tbLog.Text += string.Format("Subject (Bul) recon started at {0}. Total of {1} records to recon\r\n", DateTime.Now, rowsCount);
-
                 decimal rowsDone = 0;
-
                 try
                 {
+                    DataTable dtBulls = await Helpers.GetDataTableAsync("SELECT Bul.ID,  Bul.Bul_No,  Bul.Ras ,Klient.Nommer AS Kliente_No FROM Eienaar INNER JOIN Bul ON Eienaar.Bul = Bul.ID INNER JOIN Klient ON Eienaar.Klient = Klient.ID", Helpers.DB.Access);
+
+                    decimal rowsCount = dtBulls.Rows.Count;
+
+                    tbLog.Text += string.Format("Subject (Bul) recon started at {0}. Total of {1} records to recon\r\n", DateTime.Now, rowsCount);
                     DateTime recStart = DateTime.Now;
 
                     foreach (DataRow row in dtBulls.Rows)

@@ -22,15 +22,15 @@ namespace Brimemex.DataImport.Forms
             decimal rowsDone;
             // The highest LegacyID already stored marks where the incremental run resumes. Only
             // Bul rows with a larger ID are read, so animals copied earlier are skipped.
-            long maxLegacyID = Convert.ToInt64(await Helpers.SQLCommandReader("SELECT MAX(LegacyID) AS MaxID FROM [BrimemexCore].[dbo].[Subjects]", "MaxID", Helpers.DB.Brimemex));
-            // DISTINCT folds bundle rows that repeat the same animal and client into one. Rows
-            // with no Bul_No are left out, and ordering by Bul_No fixes the import order.
-            dataTable = await Helpers.GetDataTableAsync("SELECT Distinct Bul.Bul_No, Bul.Ras, Klient.Nommer AS Kliente_No, Bul.ID FROM Strooitjie_Bundel LEFT OUTER JOIN Bul ON Strooitjie_Bundel.Bul = Bul.ID LEFT OUTER JOIN Klient ON Strooitjie_Bundel.Klient = Klient.ID WHERE Bul.Bul_No IS NOT NULL AND Bul.ID > " + maxLegacyID.ToString() + " ORDER BY Bul.Bul_No ", Helpers.DB.Ran);
-            totalRows = Convert.ToDecimal(dataTable.Rows.Count);
-            this.tbLog.Text = this.tbLog.Text + string.Format("Subject (Bul) import started at {0}. Total of {1} records to import\r\n", DateTime.Now, totalRows);
             rowsDone = 0m;
             try
             {
+                long maxLegacyID = Convert.ToInt64(await Helpers.SQLCommandReader("SELECT MAX(LegacyID) AS MaxID FROM [BrimemexCore].[dbo].[Subjects]", "MaxID", Helpers.DB.Brimemex));
+                // DISTINCT folds bundle rows that repeat the same animal and client into one. Rows
+                // with no Bul_No are left out, and ordering by Bul_No fixes the import order.
+                dataTable = await Helpers.GetDataTableAsync("SELECT Distinct Bul.Bul_No, Bul.Ras, Klient.Nommer AS Kliente_No, Bul.ID FROM Strooitjie_Bundel LEFT OUTER JOIN Bul ON Strooitjie_Bundel.Bul = Bul.ID LEFT OUTER JOIN Klient ON Strooitjie_Bundel.Klient = Klient.ID WHERE Bul.Bul_No IS NOT NULL AND Bul.ID > " + maxLegacyID.ToString() + " ORDER BY Bul.Bul_No ", Helpers.DB.Ran);
+                totalRows = Convert.ToDecimal(dataTable.Rows.Count);
+                this.tbLog.Text = this.tbLog.Text + string.Format("Subject (Bul) import started at {0}. Total of {1} records to import\r\n", DateTime.Now, totalRows);
                 DateTime now = DateTime.Now;
                 foreach (DataRow row in dataTable.Rows)
                 {
@@ -101,12 +101,12 @@ namespace Brimemex.DataImport.Forms
             decimal rowsDone;
             // This is the full run. Every owner link is read, with no LegacyID cut-off, so an
             // animal with several owners gives several rows.
-            dataTable = await Helpers.GetDataTableAsync("SELECT Bul.ID,  Bul.Bul_No,  Bul.Ras ,Klient.Nommer AS Kliente_No FROM Eienaar INNER JOIN Bul ON Eienaar.Bul = Bul.ID INNER JOIN Klient ON Eienaar.Klient = Klient.ID", Helpers.DB.Ran);
-            totalRows = Convert.ToDecimal(dataTable.Rows.Count);
-            this.tbLog.Text = this.tbLog.Text + string.Format("Subject (Bul) import started at {0}. Total of {1} records to import\r\n", DateTime.Now, totalRows);
             rowsDone = 0m;
             try
             {
+                dataTable = await Helpers.GetDataTableAsync("SELECT Bul.ID,  Bul.Bul_No,  Bul.Ras ,Klient.Nommer AS Kliente_No FROM Eienaar INNER JOIN Bul ON Eienaar.Bul = Bul.ID INNER JOIN Klient ON Eienaar.Klient = Klient.ID", Helpers.DB.Ran);
+                totalRows = Convert.ToDecimal(dataTable.Rows.Count);
+                this.tbLog.Text = this.tbLog.Text + string.Format("Subject (Bul) import started at {0}. Total of {1} records to import\r\n", DateTime.Now, totalRows);
                 DateTime now = DateTime.Now;
                 foreach (DataRow row in dataTable.Rows)
                 {

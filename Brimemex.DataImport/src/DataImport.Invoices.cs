@@ -226,16 +226,15 @@ namespace Brimemex.DataImport.Forms
         private async Task NoteImport()
         {
             this.tbLog.Text += string.Format("Notes Started: \r\n");
-            System.Data.DataTable dtData = await Core.Classes.Helpers.GetDataTableAsync("SELECT Notas.ID, Notas.Datum, Notas.Nota, Notas.Outeur, Klient.Nommer AS ClientNumber " +
-                                                "FROM Notas LEFT OUTER JOIN Klient ON Notas.FK_Klient_ID = Klient.ID", Helpers.DB.Server2DBConnection);
-            // The count is kept as a decimal so the progress division is not done as integer
-            // division.
-            decimal rowsTotal = dtData.Rows.Count;
-            this.tbLog.Text += string.Format("Notes import started at {0}. Total of {1} records to import\r\n", DateTime.Now, rowsTotal);
             decimal dCounter = 0;
-
             try
             {
+                System.Data.DataTable dtData = await Core.Classes.Helpers.GetDataTableAsync("SELECT Notas.ID, Notas.Datum, Notas.Nota, Notas.Outeur, Klient.Nommer AS ClientNumber " +
+                                                    "FROM Notas LEFT OUTER JOIN Klient ON Notas.FK_Klient_ID = Klient.ID", Helpers.DB.Server2DBConnection);
+                // The count is kept as a decimal so the progress division is not done as integer
+                // division.
+                decimal rowsTotal = dtData.Rows.Count;
+                this.tbLog.Text += string.Format("Notes import started at {0}. Total of {1} records to import\r\n", DateTime.Now, rowsTotal);
                 DateTime startTime = DateTime.Now;
                 foreach (System.Data.DataRow r in dtData.Rows)
                 {

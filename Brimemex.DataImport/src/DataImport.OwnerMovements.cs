@@ -17,12 +17,12 @@ namespace Brimemex.DataImport.Forms
         {
             if (Helpers.ConfirmRequest())
             {
-                var dt = await Helpers.GetDataTableAsync("SELECT * FROM Eienaar", Helpers.DB.BriritodataToLab);
-                var totalRows = (decimal)dt.Rows.Count;
-                this.tbLog.Text += String.Format("SubjectMovements (Eienaar) import started at {0}. Total of {1} records to import\r\n", DateTime.Now, totalRows);
                 decimal currentRow = 0;
                 try
                 {
+                    var dt = await Helpers.GetDataTableAsync("SELECT * FROM Eienaar", Helpers.DB.BriritodataToLab);
+                    var totalRows = (decimal)dt.Rows.Count;
+                    this.tbLog.Text += String.Format("SubjectMovements (Eienaar) import started at {0}. Total of {1} records to import\r\n", DateTime.Now, totalRows);
                     DateTime start = DateTime.Now;
                     foreach (DataRow row in dt.Rows)
                     {

@@ -14,12 +14,12 @@ namespace Brimemex.DataImport.Forms
 
         public async Task StrawMovementAsync() { 
             tbLog.Text += string.Format("StrawMovements Started: \r\n");
-            var strawMovements = await Helpers.GetDataTableAsync("SELECT Onttrekking.ID, Onttrekking.Strooitjie_Bundel, Onttrekking.Hoeveelheid, Onttrekking.Datum, Onttrekking.Onttrekker, Onttrekking.Nota, Klient.Nommer AS Kliente_No FROM Onttrekking INNER JOIN Strooitjie_Bundel ON Onttrekking.Strooitjie_Bundel = Strooitjie_Bundel.ID INNER JOIN Klient ON Strooitjie_Bundel.Klient = Klient.ID", Helpers.DB.labstrawguard);
-            decimal count = strawMovements.Rows.Count;
-            tbLog.Text += string.Format("StrawMovement import started at {0}. Total of {1} records to import\r\n", DateTime.Now, count);
             decimal progress = 0;
             try
             {
+                var strawMovements = await Helpers.GetDataTableAsync("SELECT Onttrekking.ID, Onttrekking.Strooitjie_Bundel, Onttrekking.Hoeveelheid, Onttrekking.Datum, Onttrekking.Onttrekker, Onttrekking.Nota, Klient.Nommer AS Kliente_No FROM Onttrekking INNER JOIN Strooitjie_Bundel ON Onttrekking.Strooitjie_Bundel = Strooitjie_Bundel.ID INNER JOIN Klient ON Strooitjie_Bundel.Klient = Klient.ID", Helpers.DB.labstrawguard);
+                decimal count = strawMovements.Rows.Count;
+                tbLog.Text += string.Format("StrawMovement import started at {0}. Total of {1} records to import\r\n", DateTime.Now, count);
                 var startTime = DateTime.Now;
                 foreach (DataRow row in strawMovements.Rows)
                 {
@@ -138,12 +138,12 @@ namespace Brimemex.DataImport.Forms
         public async Task StrawNotesAsync()
         {
             tbLog.Text += String.Format("Notes Started: \r\n");
-            var strawNotes = await Helpers.GetDataTableAsync("SELECT * FROM Strooitjie_Notas", Helpers.DB.labstrawguard);
-            decimal count = strawNotes.Rows.Count;
-            tbLog.Text += string.Format("Straw Notes import started at {0}. Total of {1} records to import\r\n", DateTime.Now, count);
             decimal progress = 0;
             try
             {
+                var strawNotes = await Helpers.GetDataTableAsync("SELECT * FROM Strooitjie_Notas", Helpers.DB.labstrawguard);
+                decimal count = strawNotes.Rows.Count;
+                tbLog.Text += string.Format("Straw Notes import started at {0}. Total of {1} records to import\r\n", DateTime.Now, count);
                 var startTime = DateTime.Now;
                 foreach (DataRow row in strawNotes.Rows)
                 {

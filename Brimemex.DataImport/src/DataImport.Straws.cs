@@ -15,14 +15,13 @@ namespace Brimemex.DataImport.Forms
         /// </summary>
         private async Task button1_Click()
         {
-            DataTable strawsTable = await Helpers.GetDataTableAsync("SELECT * FROM BrimemexImportStraws WHERE Bergings_Verteenvoordiger <> 'WG'", Helpers.DB.Live);
-
-            decimal strawsTotal = (decimal)strawsTable.Rows.Count;
-            tbLog.Text += String.Format("Straws import started at {0}. Total of {1} records to import\r\n", DateTime.Now, strawsTotal);
             decimal strawsProcessed = 0;
-
             try
             {
+                DataTable strawsTable = await Helpers.GetDataTableAsync("SELECT * FROM BrimemexImportStraws WHERE Bergings_Verteenvoordiger <> 'WG'", Helpers.DB.Live);
+
+                decimal strawsTotal = (decimal)strawsTable.Rows.Count;
+                tbLog.Text += String.Format("Straws import started at {0}. Total of {1} records to import\r\n", DateTime.Now, strawsTotal);
                 // Straws START
                 DateTime start = DateTime.Now;
                 foreach (DataRow row in strawsTable.Rows)

@@ -63,6 +63,7 @@ namespace Brimemex.DataImport.Forms
             DatabaseContext db = new DatabaseContext();
 
             Company lab = await db.Companies.FindAsync(Session.Company.CompanyID);
+            MessageBox.Show("Tax rate must be indicated. Not the tax inc price");
 
             while (myReader.Read())
             {
@@ -85,7 +86,6 @@ namespace Brimemex.DataImport.Forms
                 decimal amountIncTax;
                 amountIncTax = 0;
                 decimal.TryParse(myReader["VATAmount"].ToString(), out amountIncTax);
-                MessageBox.Show("Tax rate must be indicated. Not the tax inc price");
 
                 bool isTaxApplicable = false;
                 // bool.TryParse accepts only "True" or "False" in any case, so a column that reads
